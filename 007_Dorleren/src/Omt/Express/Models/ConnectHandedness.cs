@@ -1,0 +1,12 @@
+namespace Dorleren.Omt.Express.Models
+{
+    /// <summary>
+    /// Retrieved from the <see cref="ConnectUserProfile"/>
+    /// </summary>
+    public enum ConnectHandedness
+    {
+        Unknown,
+        Right,
+        Left,
+    }
+}

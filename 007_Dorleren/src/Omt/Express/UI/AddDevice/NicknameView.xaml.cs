@@ -1,0 +1,28 @@
+using CefSharp;
+using CefSharp.Wpf;
+using Dorleren.Omt.Express.Utils;
+using Dorleren.Omt.Express.ViewModel;
+using DorlerenCore;
+using DorlerenCore.Services.Filesystem;
+using DorlerenCore.Services.Todo;
+using DorlerenCore.Util;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Dorleren.Omt.Express.UI.AddDevice
+{
+	/// <summary>
+	/// Interaction logic for NicknameView.xaml
+	/// </summary>
+	public partial class NicknameView : UserControl
+	{
+		/// <summary>
+		/// Has no code of its own; the Next button and other elements come from NicknameView.xaml
+		/// through InitializeComponent.
+		/// </summary>
+		public NicknameView()
+		{
+			InitializeComponent();
+		}
+	}
+}

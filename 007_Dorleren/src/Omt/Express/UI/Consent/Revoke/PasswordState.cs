@@ -1,0 +1,9 @@
+namespace Dorleren.Omt.Express.UI.Consent.Revoke
+{
+    public enum PasswordState
+    {
+        Empty,
+        Valid,
+        Invalid
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dorleren.Omt.Express.UI.Controls
+{
+    public enum ProgressStatusState
+    {
+        Normal,
+        Warning,
+        Alert,
+    }
+}

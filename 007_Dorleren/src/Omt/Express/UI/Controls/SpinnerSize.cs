@@ -1,0 +1,10 @@
+namespace Dorleren.Omt.Express.UI.Controls
+{
+    public enum SpinnerSize
+    {
+        Inline,
+        Small,
+        Normal,
+        Large
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
+{
+    public interface IDlcItem
+    {
+        string Name { get; }
+    }
+}

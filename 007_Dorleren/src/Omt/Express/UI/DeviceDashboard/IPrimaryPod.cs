@@ -1,0 +1,7 @@
+namespace Dorleren.Omt.Express.UI.DeviceDashboard
+{
+    public interface IPrimaryPod
+    {
+        void OnAppear();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dorleren.Omt.Express.UI.DeviceDashboard
+{
+    public enum UpdateInstallMode
+    {
+        InstallSingle,
+        InstallMultiple,
+        DeviceInitiatedSync
+    }
+}

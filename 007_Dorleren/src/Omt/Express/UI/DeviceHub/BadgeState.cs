@@ -1,0 +1,11 @@
+namespace Dorleren.Omt.Express.UI.DeviceHub
+{
+    public enum BadgeState
+    {
+        Default,
+        Success,
+        Error,
+        Locked,
+        Syncing
+    }
+}

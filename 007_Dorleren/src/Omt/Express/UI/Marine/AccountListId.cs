@@ -1,0 +1,7 @@
+namespace Dorleren.Omt.Express.UI.Marine
+{
+    public static class AccountListId
+    {
+        public const string Marine = "Marine";
+    }
+}

@@ -1,0 +1,8 @@
+namespace Dorleren.Omt.Express.UI.Media
+{
+    public enum TransferDirection
+    {
+        Send,
+        Remove
+    }
+}

@@ -1,0 +1,8 @@
+namespace Dorleren.Omt.Express.UI.Navigation
+{
+    public enum NavigationRequestType
+    {
+        Normal,
+        LaunchedFromUrl,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Dorleren.Omt.Express.UI.OptionalMaps
+{
+    public enum MapState
+    {
+        NotInstalled,
+        InstalledInternal,
+        InstalledRemovable,
+        UpdateAvailableInternal,
+        UpdateAvailableRemovable
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dorleren.Omt.Express.UI.OptionalMaps
+{
+    public enum MapTab
+    {
+        Internal,
+        Sd,
+        Computer
+    }
+}

@@ -1,0 +1,10 @@
+namespace Dorleren.Omt.Express.UI.Store.Vehicles
+{
+    public enum GarageFilterType
+    {
+        All,
+        Bundles,
+        Vehicles,
+        Voices,
+    }
+}

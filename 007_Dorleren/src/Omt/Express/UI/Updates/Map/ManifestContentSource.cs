@@ -1,0 +1,8 @@
+namespace Dorleren.Omt.Express.UI.Updates.Map
+{
+    public enum ManifestContentSource
+    {
+        Unspecified,
+        Dorleren
+    }
+}

@@ -1,0 +1,26 @@
+using Dorleren.Omt.Service.Account;
+using Dorleren.Omt.Service.Marine;
+using Networking.Omt.Dto.MarineChartService;
+using System.Collections.Generic;
+
+namespace Dorleren.Omt.Express.UI.Updates.Marine
+{
+    /// <summary>
+    /// Carries the account, chart and images into drive selection.
+    /// </summary>
+    public class MarineSdCardSelectionRequest
+    {
+        public IAccount Account { get; set; }
+
+        public IEnumerable<ChartImage> ChartImages { get; set; }
+
+        public IChartInfo Chart { get; set; }
+
+        public string ChartName { get; set; }
+
+        /// <summary>
+        /// Passed through unchanged; this class applies no rule to it.
+        /// </summary>
+        public bool DoesAccountSupportsNMaps { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using Dorleren.Seldelia.Express.UI.AddDevice.Help;
+using System.Windows.Controls;
+
+namespace Dorleren.Seldelia.Express.UI.AddDevice
+{
+	// Interaction logic for WifiSetupView.xaml
+	public partial class WifiSetupView : UserControl
+	{
+		/// <summary>
+		/// Hosts the Wi-Fi step of the add-device wizard; its view model is supplied from outside
+		/// this class.
+		/// </summary>
+		public WifiSetupView()
+		{
+			this.InitializeComponent();
+		}
+	}
+}

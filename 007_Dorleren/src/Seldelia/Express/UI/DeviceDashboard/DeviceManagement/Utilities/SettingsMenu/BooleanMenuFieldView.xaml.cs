@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
+{
+    public partial class BooleanMenuFieldView : UserControl
+    {
+        /// <summary>
+        /// Renders one boolean setting as a check box.
+        /// </summary>
+        public BooleanMenuFieldView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Windows.Controls;
+
+namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities;
+
+public partial class WifiNoConnectAccountView : UserControl
+{
+    public WifiNoConnectAccountView()
+    {
+        // Named elements such as ui_WifiNoConnectAccountView_Accept stay null until this call
+        // loads the markup.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+{
+    public partial class UrlFieldView : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; the button's text and click action come from bindings
+        /// on the view model.
+        /// </summary>
+        public UrlFieldView()
+        {
+            InitializeComponent();
+        }
+    }
+}

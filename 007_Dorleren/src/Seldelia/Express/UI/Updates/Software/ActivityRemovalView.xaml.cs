@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace Dorleren.Seldelia.Express.UI.Updates.Software
+{
+    /// <summary>
+    /// Interaction logic for ActivityRemovalView.xaml
+    /// </summary>
+    public partial class ActivityRemovalView : UserControl
+    {
+        /// <summary>
+        /// Loads the markup for the activity removal step.
+        /// </summary>
+        public ActivityRemovalView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace Dorleren.Seldelia.Express.UI.Updates.Software
+{
+    /// <summary>
+    /// Interaction logic for RestartDeviceView.xaml
+    /// </summary>
+    public partial class RestartDeviceView : UserControl
+    {
+        /// <summary>
+        /// Loads the markup for the restart step.
+        /// </summary>
+        public RestartDeviceView()
+        {
+            InitializeComponent();
+        }
+    }
+}

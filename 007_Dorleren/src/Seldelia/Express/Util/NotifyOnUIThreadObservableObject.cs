@@ -1,0 +1,35 @@
+using System;
+using System.Linq.Expressions;
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Threading;
+
+namespace Dorleren.Seldelia.Express.Util
+{
+    /// <summary>
+    /// Base for view models whose change notifications may be raised from worker threads.
+    /// </summary>
+    public abstract class NotifyOnUIThreadObservableObject : ObservableObject
+    {
+        protected override void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
+        {
+            // Runs on the UI thread, directly when already there, otherwise queued;
+            // DispatcherHelper must be initialized first.
+            DispatcherHelper.CheckBeginInvokeOnUI(() => base.RaisePropertyChanged(propertyExpression));
+        }
+
+        protected override void RaisePropertyChanged(string propertyName)
+        {
+            DispatcherHelper.CheckBeginInvokeOnUI(() => base.RaisePropertyChanged(propertyName));
+        }
+
+        protected override void RaisePropertyChanging<T>(Expression<Func<T>> propertyExpression)
+        {
+            DispatcherHelper.CheckBeginInvokeOnUI(() => base.RaisePropertyChanging(propertyExpression));
+        }
+
+        protected override void RaisePropertyChanging(string propertyName)
+        {
+            DispatcherHelper.CheckBeginInvokeOnUI(() => base.RaisePropertyChanging(propertyName));
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dorleren.Seldelia.Device.DataTypes.MountPoints
+{
+    public interface IMountable
+    {
+        IMountPoint MountPoint { get; }
+    }
+}

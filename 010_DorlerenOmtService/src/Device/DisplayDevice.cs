@@ -1,0 +1,130 @@
+using System;
+
+namespace Dorleren.Omt.Service.Device
+{
+    /// <summary>
+    /// Display details for one unit. All values are set once in the constructor and never changed.
+    /// </summary>
+    public class DisplayDevice
+    {
+        private long m_unitId;
+        private string m_model;
+        private MarketSegment m_marketSegment;
+        private Uri m_imageUri;
+        private Uri m_supportUri;
+        private string m_serial;
+        private MapStorageLocation m_mapStorageLocation;
+        private ExpansionType m_expansionType;
+        private bool m_isGemini;
+        private bool m_needsUpdateTxt;
+
+        /// <summary>
+        /// Gets the unit id
+        /// </summary>
+        public long UnitId
+        {
+            get { return m_unitId; }
+        }
+
+        /// <summary>
+        /// Gets the market name of the device
+        /// </summary>
+        public string DeviceModel
+        {
+            get { return m_model; }
+        }
+
+        /// <summary>
+        /// Gets the device market segment
+        /// </summary>
+        public MarketSegment MarketSegment
+        {
+            get { return m_marketSegment; }
+        }
+
+        /// <summary>
+        /// Gets the imageUri that can be used to download an image for the device
+        /// </summary>
+        public Uri ImageUri
+        {
+            get { return m_imageUri; }
+        }
+
+        /// <summary>
+        /// Gets the uri that can be used to navigate to the support page for the device
+        /// </summary>
+        public Uri SupportPageUri
+        {
+            get { return m_supportUri; }
+        }
+
+        /// <summary>
+        /// Gets device serial number, null if no serial number queried
+        /// </summary>
+        public string SerialNumber
+        {
+            // Null when no serial number was queried.
+            get { return m_serial; }
+        }
+
+        /// <summary>
+        /// Gets the various storage option for map data DLCs for the device
+        /// </summary>
+        public MapStorageLocation MapStorageLocation
+        {
+            get { return m_mapStorageLocation; }
+        }
+
+        /// <summary>
+        /// Gets the device expansion type
+        /// </summary>
+        public ExpansionType ExpansionType
+        {
+            get { return m_expansionType; }
+        }
+
+        /// <summary>
+        /// Gets whether or not the device is a gemini
+        /// </summary>
+        public bool IsGemini
+        {
+            get { return m_isGemini; }
+        }
+
+        /// <summary>
+        /// Gets whether or not an update_v2.txt is required
+        /// </summary>
+        public bool NeedsUpdateTxt
+        {
+            get { return m_needsUpdateTxt; }
+        }
+
+        /// <summary>
+        /// Initializes a new <see cref="DisplayDevice"/>
+        /// </summary>
+        public DisplayDevice(
+            long unitId,
+            string model,
+            MarketSegment marketSegment,
+            Uri imageUri,
+            Uri supportUri,
+            string serial,
+            MapStorageLocation mapLocation,
+            ExpansionType expansionType,
+            bool isGemini = false,
+            bool needsUpdateTxt = false)
+        {
+            // The Gemini and update text flags default to false when omitted.
+            m_unitId = unitId;
+            m_model = model;
+            m_imageUri = imageUri;
+            m_supportUri = supportUri;
+            m_serial = serial;
+            m_mapStorageLocation = mapLocation;
+            m_expansionType = expansionType;
+            m_marketSegment = marketSegment;
+            m_isGemini = isGemini;
+            m_needsUpdateTxt = needsUpdateTxt;
+        }
+    }
+}

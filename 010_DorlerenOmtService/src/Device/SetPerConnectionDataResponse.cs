@@ -1,0 +1,24 @@
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Serv.DataTypes;
+using Dorleren.Omt.Services.Garage.GarageApi.Dto.Tunneling;
+using System;
+
+namespace Dorleren.Omt.Service.Device
+{
+  /// <summary>
+  /// Immutable result carrying the data store set for one connection.
+  /// </summary>
+  public  class SetPerConnectionDataResponse
+    {
+        private readonly IDataStore m_dataStore;
+
+        public IDataStore DataStore { get { return m_dataStore; } }
+
+        public SetPerConnectionDataResponse(IDataStore dataStore)
+        {
+            // The store is required; DataStore is never null once constructed.
+            if (dataStore == null) { throw new ArgumentNullException("dataStore"); }
+            m_dataStore = dataStore;
+        }
+    }
+}

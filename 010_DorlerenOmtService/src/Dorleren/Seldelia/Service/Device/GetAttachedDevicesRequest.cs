@@ -1,0 +1,10 @@
+namespace Dorleren.Seldelia.Service.Device
+{
+    /// <summary>
+    /// IncludeInaccessible defaults to false when not set.
+    /// </summary>
+    public class GetAttachedDevicesRequest
+    {
+        public bool IncludeInaccessible { get; set; }
+    }
+}

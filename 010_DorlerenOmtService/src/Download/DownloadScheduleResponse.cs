@@ -1,0 +1,30 @@
+namespace Dorleren.Omt.Service.Download
+{
+    public class DownloadScheduleResponse
+    {
+        private readonly bool[][] m_schedule;
+        private readonly int m_startOfWeekOffset;
+
+        public bool[][] Schedule
+        {
+            get { return m_schedule; }
+        }
+
+        /// <summary>
+        /// indicates which day of the schedule is the first day of the week. 0=user match, 1=Monday, 2=Tuesday, etc.
+        /// </summary>
+        public int StartOfWeekOffset
+        {
+            get { return m_startOfWeekOffset; }
+        }
+
+        /// <summary>
+        /// Schedule and offset are stored without checks, unlike in DownloadSettingsResponse.
+        /// </summary>
+        public DownloadScheduleResponse(bool[][] schedule, int startOfWeekOffset)
+        {
+            m_schedule = schedule;
+            m_startOfWeekOffset = startOfWeekOffset;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Dorleren.Omt.Service.Hunting
+{
+    /// <summary>
+    /// Hunting audio query response.
+    /// </summary>
+    public class EnumerateAudioResponse
+    {
+        private readonly List<AudioFile> m_files;
+
+        public IReadOnlyList<AudioFile> Files
+        {
+            get { return m_files.AsReadOnly(); }
+        }
+
+        public EnumerateAudioResponse(IEnumerable<AudioFile> files)
+        {
+            // A null file list becomes an empty list, so Files never returns null.
+            m_files = files != null ? files.ToList() : Enumerable.Empty<AudioFile>().ToList();
+        }
+    }
+}

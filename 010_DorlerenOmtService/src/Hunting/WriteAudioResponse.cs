@@ -1,0 +1,27 @@
+using System;
+
+namespace Dorleren.Omt.Service.Hunting
+{
+    /// <summary>
+    /// Response result for write audio request.
+    /// </summary>
+    public class WriteAudioResponse
+    {
+        private readonly AudioFile m_audioFile;
+        public AudioFile AudioFile
+        {
+            get { return m_audioFile; }
+        }
+
+        public WriteAudioResponse(AudioFile audioFile)
+        {
+            // A response always carries the written file; a null file is rejected here rather than
+            // surfacing later.
+            if (audioFile == null)
+            {
+                throw new ArgumentNullException("audioFile");
+            }
+            m_audioFile = audioFile;
+        }
+    }
+}

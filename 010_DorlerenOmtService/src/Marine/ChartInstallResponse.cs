@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using Dorleren.Omt.Service.Device;
+
+namespace Dorleren.Omt.Service.Marine
+{
+    /// <summary>
+    /// Represents the response when continue chart install.
+    /// </summary>
+    public class ChartInstallResponse
+    {
+        private readonly string m_productName;
+        private List<DisplayDevice> m_unlockedDevices;
+
+        public string ProductName
+        {
+            get { return m_productName; }
+        }
+
+        public IReadOnlyList<DisplayDevice> UnlockedDevices
+        {
+            get
+            {
+                return m_unlockedDevices.AsReadOnly();
+            }
+        }
+        
+        public ChartInstallResponse(string productName, IEnumerable<DisplayDevice> unlockedDevices)
+        {
+            m_productName = productName;
+            // A null device list becomes an empty list, so UnlockedDevices never returns null.
+            // ProductName is stored as given and may be null.
+            m_unlockedDevices = unlockedDevices != null ? unlockedDevices.ToList() : new List<DisplayDevice>();
+        }
+    }
+}

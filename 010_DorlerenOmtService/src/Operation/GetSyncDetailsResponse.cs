@@ -1,0 +1,36 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.ServiceModel;
+using Dorleren.Omt.Device.DataTypes;
+
+namespace Dorleren.Omt.Service.Operation
+{
+    /// <summary>
+    /// Sync details response.
+    /// </summary>
+    public class GetSyncDetailsResponse
+    {
+        /// <summary>
+        /// Gets the time of the last sync.
+        /// </summary>
+        /// <value>The time of the last sync.</value>
+        public DateTime LastSyncTimestamp
+        {
+            get { return m_lastSyncTimestamp; }
+        }
+        
+        /// <summary>
+        /// Readonly and set only by the constructor, so the timestamp cannot change after the
+        /// response is built.
+        /// </summary>
+        private readonly DateTime m_lastSyncTimestamp;
+
+        /// <summary>
+        /// The value is stored as given, with no conversion between local time and UTC.
+        /// </summary>
+        public GetSyncDetailsResponse(DateTime lastSyncTime)
+        {
+            m_lastSyncTimestamp = lastSyncTime;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dorleren.Omt.Device.DataTypes;
+
+namespace Dorleren.Omt.Service.Device
+{
+    public class GetDevicesResponse
+    {
+        private readonly List<IDevice> m_devices;
+        private readonly string m_deviceListId;
+
+        public IReadOnlyList<IDevice> Devices
+        {
+            // Wraps the list read-only on each call; changes to a caller-held List still show
+            // through.
+            get { return m_devices.AsReadOnly(); }
+        }
+
+        public string DeviceListId
+        {
+            get { return m_deviceListId; }
+        }
+
+        /// <summary>
+        /// Requires a non-blank list id. A null device sequence becomes an empty list, and an
+        /// incoming List&lt;IDevice&gt; is kept as is, not copied.
+        /// </summary>
+        public GetDevicesResponse(string deviceListId, IEnumerable<IDevice> devices)
+        {
+            if (string.IsNullOrWhiteSpace(deviceListId))
+                throw new ArgumentException("deviceListID can not be empty");
+
+            devices = devices ?? Enumerable.Empty<IDevice>();
+
+            m_devices = devices as List<IDevice> ?? devices.ToList();
+            m_deviceListId = deviceListId;
+        }
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DeviceManagement.Fit;
+using Dynastream.Fit;
+using FitSetting = DeviceManagement.Fit.FitSetting;
+using Dorleren.Omt.Device.DataTypes;
+using NLog;
+using File = Dynastream.Fit.File;
+
+namespace Dorleren.Omt.Service.Device.Settings
+{
+    /// <summary>
+    /// Reads bike-light settings from a FIT file, keeping only the setting types listed for the
+    /// given fit type unless includeUnsupported is set.
+    /// </summary>
+    public class FitSettingsParser
+    {
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+        private readonly bool m_includeUnsupported;
+        private readonly IEnumerable<DeviceFitSetting> m_supportedSettings;
+        private List<FitSetting> m_settings;
+
+        public IEnumerable<FitSetting> Settings => m_settings;
+
+        public FitSettingsParser(string path, string fitType, ILookup<string, DeviceFitSetting> supportedSettings, bool includeUnsupported)
+        {
+            if (path == null) throw new ArgumentNullException("path");
+            if (string.IsNullOrWhiteSpace(fitType)) throw new ArgumentNullException("fitType");
+            // A fit type with no entry in the lookup is refused here, so the handlers always have
+            // a settings list to filter against, even an empty one.
+            if (!supportedSettings.Contains(fitType)) throw new ArgumentException("The device has no settings for the specified type.");
+
+            m_includeUnsupported = includeUnsupported;
+            m_supportedSettings = supportedSettings[fitType];
+
+            // The file is opened for reading and closed again once parsing finishes, even when it
+            // throws.
+            using (var stream = new FileStream(path, FileMode.Open))
+            {
+                ParseFitFile(stream);
+            }
+        }
+
+        public FitSettingsParser(Stream stream, string fitType, ILookup<string, DeviceFitSetting> supportedSettings, bool includeUnsupported)
+        {
+            if (stream == null) throw new ArgumentNullException("stream");
+            if (string.IsNullOrWhiteSpace(fitType)) throw new ArgumentNullException("fitType");
+            if (!supportedSettings.Contains(fitType)) throw new ArgumentException("The device has no settings for the specified type.");
+
+            m_includeUnsupported = includeUnsupported;
+            m_supportedSettings = supportedSettings[fitType];
+
+            ParseFitFile(stream);
+        }
+
+        private void ParseFitFile(Stream source)
+        {
+            // The list is reset per parse, so Settings reflects only this file and is empty if the
+            // file holds no bike-light messages.
+            m_settings = new List<FitSetting>();
+
+            var decoder = new Decode();
+            var broadcaster = new MesgBroadcaster();
+
+            decoder.MesgEvent += broadcaster.OnMesg;
+            decoder.MesgDefinitionEvent += broadcaster.OnMesgDefinition;
+
+            try
+            {
+                // IsFIT and CheckIntegrity both read the stream; the decoder is expected to rewind
+                // it before Read, so the stream must be seekable.
+                if (decoder.IsFIT(source) && decoder.CheckIntegrity(source))
+                {
+                    // Handlers are attached only after the integrity check passes, so a corrupt
+                    // file adds no settings before it is rejected.
+                    broadcaster.BikelightAutoSettingsMesgEvent += OnBikelightAutoSettingsMesg;
+                    broadcaster.BikelightButtonSettingsMesgEvent += OnBikelightButtonSettingsMesg;
+                    broadcaster.BikelightControllerAutoSettingsMesgEvent += OnBikelightControllerAutoSettingsMesg;
+
+                    decoder.Read(source);
+                }
+                else
+                {
+                    // This IOException is outside the FitException catch, so it reaches the caller
+                    // without the warning log.
+                    throw new IOException("Settings FIT integrity check failed.");
+                }
+            }
+            catch (FitException e)
+            {
+                Logger.Warn(e, "FitSettingsParser failed to parse fit file.");
+                throw;
+            }
+        }
+
+        private void OnBikelightAutoSettingsMesg(object sender, MesgEventArgs e)
+        {
+            var bikelightAuto = (BikelightAutoSettingsMesg)e.mesg;
+            // If the file repeats a message, its settings are added again, so Settings can hold
+            // the same type twice.
+            var supportedSettingTypes = m_supportedSettings.Select(x => x.Type).ToList();
+
+            // Getters may return null for fields the file omits; the setting is still added with
+            // that null value.
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Deceleration))
+                m_settings.Add(new FitSetting(FitSettingType.Deceleration, bikelightAuto.GetDeceleration()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.PowerConservation))
+                m_settings.Add(new FitSetting(FitSettingType.PowerConservation, bikelightAuto.GetPowerConservation()));
+        }
+
+        private void OnBikelightButtonSettingsMesg(object sender, MesgEventArgs e)
+        {
+            var bikelightButton = (BikelightButtonSettingsMesg)e.mesg;
+            var supportedSettingTypes = m_supportedSettings.Select(x => x.Type).ToList();
+
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Overdrive))
+                m_settings.Add(new FitSetting(FitSettingType.Overdrive, bikelightButton.GetOverdrive()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.High))
+                m_settings.Add(new FitSetting(FitSettingType.High, bikelightButton.GetHigh()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Medium))
+                m_settings.Add(new FitSetting(FitSettingType.Medium, bikelightButton.GetMedium()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Low))
+                m_settings.Add(new FitSetting(FitSettingType.Low, bikelightButton.GetLow()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Flashing))
+                m_settings.Add(new FitSetting(FitSettingType.Flashing, bikelightButton.GetFlashing()));
+        }
+
+        private void OnBikelightControllerAutoSettingsMesg(object sender, MesgEventArgs e)
+        {
+            var bikelightControllerAuto = (BikelightControllerAutoSettingsMesg)e.mesg;
+            var supportedSettingTypes = m_supportedSettings.Select(x => x.Type).ToList();
+
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerOnOff))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerOnOff, bikelightControllerAuto.GetOnOff()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerLightIntensity))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerLightIntensity, bikelightControllerAuto.GetLightIntensity()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerTurnSignalCancellation))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerTurnSignalCancellation, bikelightControllerAuto.GetTurnSignalCancellation()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerBeamMode))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerBeamMode, bikelightControllerAuto.GetBeamMode()));
+        }
+    }
+}

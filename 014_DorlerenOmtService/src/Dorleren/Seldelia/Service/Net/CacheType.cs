@@ -1,0 +1,18 @@
+namespace Dorleren.Seldelia.Service.Net
+{
+    /// <summary>
+    /// Supported cache locations.
+    /// </summary>
+    public enum CacheType
+    {
+        /// <summary>
+        /// The in-memory cache.
+        /// </summary>
+        Memory,
+
+        /// <summary>
+        /// The on-disk cache.
+        /// </summary>
+        Disk
+    }
+}

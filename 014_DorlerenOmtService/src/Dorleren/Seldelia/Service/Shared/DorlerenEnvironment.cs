@@ -1,0 +1,13 @@
+namespace Dorleren.Seldelia.Service.Shared
+{
+    /// <summary>
+    /// Deployment environment; Production is the default value.
+    /// </summary>
+    public enum DorlerenEnvironment
+    {
+        Production,
+        Stage,
+        Test,
+        Demo
+    }
+}

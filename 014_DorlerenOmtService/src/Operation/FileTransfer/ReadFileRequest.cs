@@ -1,0 +1,17 @@
+using Dorleren.Omt.Service.Device;
+using System.Runtime.Serialization;
+
+namespace Dorleren.Omt.Service.Operation.FileTransfer
+{
+    /// <summary>
+    /// Asks for the bytes of the file at SourcePath on the device.
+    /// </summary>
+    [DataContract]
+    [KnownType(typeof(DetailedDevice))]
+    public class ReadFileRequest
+    {
+        public IDetailedDevice Device { get; set; }
+
+        public string SourcePath { get; set; }
+    }
+}

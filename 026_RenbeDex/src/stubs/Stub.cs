@@ -1,0 +1,9 @@
+namespace stubs
+{
+    /// <summary>
+    /// This empty class has no members.
+    /// </summary>
+    class Stub
+    {
+    }
+}

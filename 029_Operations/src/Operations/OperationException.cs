@@ -1,0 +1,15 @@
+using System;
+
+namespace Operations
+{
+    public class OperationException : Exception
+    {
+        public OperationException()
+        {
+        }
+
+        public OperationException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+#pragma warning disable 436 //The searched-for type is defined in an assembly that is not referenced
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// Explicitly declared version of the compiler-synthesized IsReadOnlyAttribute.
+    /// The compiler does not
+    /// synthesize the attribute if it exists on the current compilation.
+    /// </summary>
+    internal sealed class IsReadOnlyAttribute : Attribute
+    {
+    }
+}
