@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Deployment.WindowsInstaller;
+using FileAttributes = System.IO.FileAttributes;
 
-namespace Dorleren.Seldelia.Service.InstallerCustomActions
+namespace Dorleren.Omt.Service.InstallerCustomActions
 {
     /// <summary>
     /// Custom actions for the installer to allow for custom logic

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using Microsoft.Deployment.WindowsInstaller;
 
-namespace Dorleren.Seldelia.Service.InstallerCustomActions
+namespace Dorleren.Omt.Service.InstallerCustomActions
 {
     /// <summary>
     /// Custom actions for the installer to allow for custom logic

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace Dorleren.Seldelia.Service.Shared
+namespace Dorleren.Omt.Service.Shared
 {
     /// <summary>
     /// Shared static constants
