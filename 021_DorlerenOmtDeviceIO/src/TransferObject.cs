@@ -127,8 +127,8 @@ namespace Dorleren.Omt.Device.IO
         /// <returns>The TransferObject.</returns>
         public static TransferObject CreateMediaTransferObject(string computerPath, string devicePath)
         {
-            // Media objects are always placed in MultiMedia storage and always go to the device.
-            return new TransferObject(computerPath, devicePath, StorageLocation.MultiMedia, TransferDirection.ToDevice, SourceType.Media);
+            // Media objects are always placed in Media storage and always go to the device.
+            return new TransferObject(computerPath, devicePath, StorageLocation.Media, TransferDirection.ToDevice, SourceType.Media);
         }
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace Dorleren.Omt.Device.IO
         {
             string arrow = Direction == TransferDirection.ToDevice ? "=>" : "<=";
 
-            // Every location other than Internal is labelled SD, including MultiMedia. The doubled
+            // Every location other than Internal is labelled SD, including Media. The doubled
             // backslash prints as a single backslash.
             return string.Format("TransferObject ({0}): {1} {2} {3}\\{4}", 
                 Enum.GetName(typeof(SourceType), Type),

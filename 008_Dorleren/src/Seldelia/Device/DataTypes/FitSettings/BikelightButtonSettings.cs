@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Device.DataTypes.FitSettings
+namespace Dorleren.Omt.Device.DataTypes.FitSettings
 {
     /// <summary>
     /// Values are implicit from 0 to 4, so reordering changes the stored ushort values.

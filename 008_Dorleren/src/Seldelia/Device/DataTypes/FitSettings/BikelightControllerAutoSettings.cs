@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Device.DataTypes.FitSettings
+namespace Dorleren.Omt.Device.DataTypes.FitSettings
 {
     /// <summary>
     /// Values are implicit from 0 to 3, so inserting a member renumbers everything after it.

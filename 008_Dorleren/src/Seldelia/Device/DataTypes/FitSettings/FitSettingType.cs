@@ -1,6 +1,6 @@
 using System;
 
-namespace Dorleren.Seldelia.Device.DataTypes.FitSettings
+namespace Dorleren.Omt.Device.DataTypes.FitSettings
 {
     public enum FitSettingType
     {

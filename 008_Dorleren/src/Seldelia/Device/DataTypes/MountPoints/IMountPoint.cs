@@ -1,6 +1,6 @@
 using System;
 
-namespace Dorleren.Seldelia.Device.DataTypes.MountPoints
+namespace Dorleren.Omt.Device.DataTypes.MountPoints
 {
     public interface IMountPoint : IEquatable<IMountPoint>
     {

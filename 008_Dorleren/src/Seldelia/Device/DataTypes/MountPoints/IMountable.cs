@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Device.DataTypes.MountPoints
+namespace Dorleren.Omt.Device.DataTypes.MountPoints
 {
     public interface IMountable
     {
