@@ -7,16 +7,16 @@ namespace fitness
 public enum GcsLocationType
 {
 
-            [ProtoBuf.ProtoEnum(Name=@"PRODUCTION", Value=0)]
+            [ProtoBuf.ProtoEnum(Name=@"PRODUCTION")]
     PRODUCTION = 0,
             
-            [ProtoBuf.ProtoEnum(Name=@"CHINA", Value=1)]
+            [ProtoBuf.ProtoEnum(Name=@"CHINA")]
     CHINA = 1,
             
-            [ProtoBuf.ProtoEnum(Name=@"TEST", Value=2)]
+            [ProtoBuf.ProtoEnum(Name=@"TEST")]
     TEST = 2,
             
-            [ProtoBuf.ProtoEnum(Name=@"STAGE", Value=3)]
+            [ProtoBuf.ProtoEnum(Name=@"STAGE")]
     STAGE = 3
 }
 

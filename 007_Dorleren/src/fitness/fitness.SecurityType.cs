@@ -7,16 +7,16 @@ namespace fitness
 public enum SecurityType
 {
 
-            [ProtoBuf.ProtoEnum(Name=@"OPEN", Value=0)]
+            [ProtoBuf.ProtoEnum(Name=@"OPEN")]
     OPEN = 0,
             
-            [ProtoBuf.ProtoEnum(Name=@"WEP", Value=1)]
+            [ProtoBuf.ProtoEnum(Name=@"WEP")]
     WEP = 1,
             
-            [ProtoBuf.ProtoEnum(Name=@"WPA", Value=2)]
+            [ProtoBuf.ProtoEnum(Name=@"WPA")]
     WPA = 2,
             
-            [ProtoBuf.ProtoEnum(Name=@"WPA2", Value=3)]
+            [ProtoBuf.ProtoEnum(Name=@"WPA2")]
     WPA2 = 3
 }
 

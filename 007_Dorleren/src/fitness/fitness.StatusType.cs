@@ -7,16 +7,16 @@ namespace fitness
 public enum StatusType
 {
 
-            [ProtoBuf.ProtoEnum(Name=@"Unknown", Value=0)]
+            [ProtoBuf.ProtoEnum(Name=@"Unknown")]
     Unknown = 0,
             
-            [ProtoBuf.ProtoEnum(Name=@"ConnectionSuccess", Value=1)]
+            [ProtoBuf.ProtoEnum(Name=@"ConnectionSuccess")]
     ConnectionSuccess = 1,
             
-            [ProtoBuf.ProtoEnum(Name=@"InvalidCredentials", Value=2)]
+            [ProtoBuf.ProtoEnum(Name=@"InvalidCredentials")]
     InvalidCredentials = 2,
             
-            [ProtoBuf.ProtoEnum(Name=@"NotFound", Value=3)]
+            [ProtoBuf.ProtoEnum(Name=@"NotFound")]
     NotFound = 3
 }
 

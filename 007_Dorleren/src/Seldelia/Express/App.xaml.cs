@@ -18,53 +18,53 @@ using Autofac;
 using CefSharp;
 using CefSharp.Wpf;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto;
-using Dorleren.Seldelia.Device.IO;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Net;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.Repositories;
-using Dorleren.Seldelia.Express.Sync;
-using Dorleren.Seldelia.Express.UI;
-using Dorleren.Seldelia.Express.UI.AddDevice.DeviceDetection;
-using Dorleren.Seldelia.Express.UI.AddDevice.DeviceDetection.ViewProviders;
-using Dorleren.Seldelia.Express.UI.AddDevice.Help;
-using Dorleren.Seldelia.Express.UI.AddVessel;
-using Dorleren.Seldelia.Express.UI.Consent;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.MarineManagement;
-using Dorleren.Seldelia.Express.UI.DeviceHub;
-using Dorleren.Seldelia.Express.UI.ErrorHandling;
-using Dorleren.Seldelia.Express.UI.Marine;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Store.ConnectIq;
-using Dorleren.Seldelia.Express.UI.Updates;
-using Dorleren.Seldelia.Express.UI.Updates.WebInstall;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Express.UI.WhiteLabelCheckout;
-using Dorleren.Seldelia.Express.UI.Styles;
-using Dorleren.Seldelia.Express.Update;
-using Dorleren.Seldelia.Express.Util;
-using Dorleren.Seldelia.Express.Velopack;
-using Dorleren.Seldelia.Express.Wizard;
-using Dorleren.Seldelia.Service;
-using Dorleren.Seldelia.Service.Account;
-using Dorleren.Seldelia.Service.Configuration;
-using Dorleren.Seldelia.Service.Download;
-using Dorleren.Seldelia.Service.Event;
-using Dorleren.Seldelia.Service.Locale;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Settings;
-using Dorleren.Seldelia.Service.Shared;
-using Dorleren.Seldelia.Service.Shared.IO;
-using Dorleren.Seldelia.Service.Shared.Locale;
-using Dorleren.Seldelia.Service.Shared.Net;
-using Dorleren.Seldelia.Service.Shared.Wav;
-using Dorleren.Seldelia.Service.Subscription;
-using Dorleren.Seldelia.Service.Update;
-using Dorleren.Seldelia.Shared.Net;
+using Dorleren.Omt.Device.IO;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Net;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.Repositories;
+using Dorleren.Omt.Express.Sync;
+using Dorleren.Omt.Express.UI;
+using Dorleren.Omt.Express.UI.AddDevice.DeviceDetection;
+using Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders;
+using Dorleren.Omt.Express.UI.AddDevice.Help;
+using Dorleren.Omt.Express.UI.AddVessel;
+using Dorleren.Omt.Express.UI.Consent;
+using Dorleren.Omt.Express.UI.DeviceDashboard;
+using Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement;
+using Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities;
+using Dorleren.Omt.Express.UI.DeviceDashboard.MarineManagement;
+using Dorleren.Omt.Express.UI.DeviceHub;
+using Dorleren.Omt.Express.UI.ErrorHandling;
+using Dorleren.Omt.Express.UI.Marine;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Store.ConnectIq;
+using Dorleren.Omt.Express.UI.Updates;
+using Dorleren.Omt.Express.UI.Updates.WebInstall;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Express.UI.WhiteLabelCheckout;
+using Dorleren.Omt.Express.UI.Styles;
+using Dorleren.Omt.Express.Update;
+using Dorleren.Omt.Express.Util;
+using Dorleren.Omt.Express.Velopack;
+using Dorleren.Omt.Express.Wizard;
+using Dorleren.Omt.Service;
+using Dorleren.Omt.Service.Account;
+using Dorleren.Omt.Service.Configuration;
+using Dorleren.Omt.Service.Download;
+using Dorleren.Omt.Service.Event;
+using Dorleren.Omt.Service.Locale;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Settings;
+using Dorleren.Omt.Service.Shared;
+using Dorleren.Omt.Service.Shared.IO;
+using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Service.Shared.Net;
+using Dorleren.Omt.Service.Shared.Wav;
+using Dorleren.Omt.Service.Subscription;
+using Dorleren.Omt.Service.Update;
+using Dorleren.Omt.Shared.Net;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
@@ -79,7 +79,7 @@ using DeviceManagement;
 using DeviceManagement.Ant;
 using Networking;
 using Networking.Geolocation;
-using Networking.Seldelia;
+using Networking.Omt;
 using Newtonsoft.Json;
 using Services;
 using Services.Analytics;
@@ -89,7 +89,7 @@ using Utilities;
 using Velopack;
 
 
-namespace Dorleren.Seldelia.Express
+namespace Dorleren.Omt.Express
 {
    /// <summary>
    /// Interaction logic for App.xaml
@@ -212,7 +212,7 @@ namespace Dorleren.Seldelia.Express
          builder.RegisterType<OperationEstimationCalculator>().As<IOperationEstimationCalculator>().SingleInstance();
          builder.RegisterType<InternetManager>().SingleInstance();
 
-         builder.RegisterType<DeviceRepository>().As<IDeviceRepository>().WithParameter(new TypedParameter(typeof(string), "Dorleren.Seldelia.Express.DeviceList")).SingleInstance();
+         builder.RegisterType<DeviceRepository>().As<IDeviceRepository>().WithParameter(new TypedParameter(typeof(string), "Dorleren.Omt.Express.DeviceList")).SingleInstance();
 
          builder.RegisterType<EulaServiceAgent>().As<IEulaServiceAgent>().SingleInstance();
          builder.RegisterType<WebInstallHelper>();
@@ -749,8 +749,8 @@ namespace Dorleren.Seldelia.Express
             if (m_operationService.GetOperationQueueStatus().RunningOperations.Any(x => x.Type != OperationType.SyncLiveTracks))
             {
                Logger.Info("Attempting to close while operation is in progress");
-               var messageModal = MessageViewModel.CreateMultiOptionMessage(global::Dorleren.Seldelia.Express.Properties.Resources.QuitConfirmTitle,
-                  global::Dorleren.Seldelia.Express.Properties.Resources.QuitConfirmMessage, global::Dorleren.Seldelia.Express.Properties.Resources.Quit, global::Dorleren.Seldelia.Express.Properties.Resources.DontQuit);
+               var messageModal = MessageViewModel.CreateMultiOptionMessage(global::Dorleren.Omt.Express.Properties.Resources.QuitConfirmTitle,
+                  global::Dorleren.Omt.Express.Properties.Resources.QuitConfirmMessage, global::Dorleren.Omt.Express.Properties.Resources.Quit, global::Dorleren.Omt.Express.Properties.Resources.DontQuit);
                if (!m_navigationService.ShowModal(messageModal, true))
                {
                   return;

@@ -7,28 +7,28 @@ using Autofac;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Repositories;
-using Dorleren.Seldelia.Express.Service;
-using Dorleren.Seldelia.Express.Sync;
-using Dorleren.Seldelia.Express.UI;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Updates.WebInstall;
-using Dorleren.Seldelia.Express.Util;
-using Dorleren.Seldelia.Service.Account;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Shared;
-using Dorleren.Seldelia.Service.Shared.Locale;
-using Dorleren.Seldelia.Service.Shared.Sync;
-using Dorleren.Seldelia.Service.Subscription;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Repositories;
+using Dorleren.Omt.Express.Service;
+using Dorleren.Omt.Express.Sync;
+using Dorleren.Omt.Express.UI;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Updates.WebInstall;
+using Dorleren.Omt.Express.Util;
+using Dorleren.Omt.Service.Account;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Shared;
+using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Service.Shared.Sync;
+using Dorleren.Omt.Service.Subscription;
 using Networking;
 using Networking.Auth;
 using Networking.OAuth;
-using Networking.Seldelia;
+using Networking.Omt;
 using NLog;
 
-namespace Dorleren.Seldelia.Express
+namespace Dorleren.Omt.Express
 {
     /// <summary>
     /// Responsible for handling incoming messages from the message service and responding

@@ -12,12 +12,12 @@ using NLog;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting;
-using Dorleren.Seldelia.Service.Shared;
+using Dorleren.Omt.Service.Shared;
 using System.Threading;
 using System.Security.Principal;
 using Newtonsoft.Json;
 
-namespace Dorleren.Seldelia.Express
+namespace Dorleren.Omt.Express
 {
     /// <summary>
     /// Entry point into the application.

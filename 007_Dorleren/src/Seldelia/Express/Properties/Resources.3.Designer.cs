@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.Properties
+namespace Dorleren.Omt.Express.Properties
 {
     public partial class Resources
     {

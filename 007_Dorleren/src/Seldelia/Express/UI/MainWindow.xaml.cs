@@ -6,15 +6,15 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
 using GalaSoft.MvvmLight.Messaging;
 using NLog;
 using Screen = System.Windows.Forms.Screen;
 using Win32Window = System.Windows.Window;
 
-namespace Dorleren.Seldelia.Express.UI
+namespace Dorleren.Omt.Express.UI
 {
     /// <summary>
     /// Interaction logic for MainWindow.xaml

@@ -1,8 +1,8 @@
 using System.Diagnostics;
 using System.Linq;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     public class AntProcessUtilities
     {

@@ -3,7 +3,7 @@ using System.Reflection;
 
 // ReSharper disable once CheckNamespace
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     public static class AssemblyUtil
     {

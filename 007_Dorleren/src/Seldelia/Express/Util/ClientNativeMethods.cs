@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dorleren.Seldelia.Express.Util {
+namespace Dorleren.Omt.Express.Util {
     public class ClientNativeMethods {
         [DllImport("user32", EntryPoint="PostMessage")]
         public static extern bool PostMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam, ref bool handled);

@@ -2,7 +2,7 @@ using HtmlAgilityPack;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     public static class DataUtilities
     {

@@ -1,13 +1,13 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Operation.Device;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.Device;
 using NLog;
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     public class DeviceCommunicationHelper
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     public static class ExceptionExtensions
     {

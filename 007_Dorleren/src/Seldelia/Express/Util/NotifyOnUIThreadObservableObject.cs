@@ -3,7 +3,7 @@ using System.Linq.Expressions;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Threading;
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     /// <summary>
     /// Base for view models whose change notifications may be raised from worker threads.

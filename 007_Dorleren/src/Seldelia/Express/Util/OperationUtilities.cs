@@ -1,6 +1,6 @@
-using Dorleren.Seldelia.Service.Operation;
+using Dorleren.Omt.Service.Operation;
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     public static class OperationUtilities
     {

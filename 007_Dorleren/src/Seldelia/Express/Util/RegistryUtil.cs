@@ -1,6 +1,6 @@
 using Microsoft.Win32;
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     public static class RegistryUtil
     {

@@ -1,7 +1,7 @@
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Service.Subscription;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Service.Subscription;
 
-namespace Dorleren.Seldelia.Express.Util
+namespace Dorleren.Omt.Express.Util
 {
     /// <summary>
     /// Published when an app update is found, carrying its version text.

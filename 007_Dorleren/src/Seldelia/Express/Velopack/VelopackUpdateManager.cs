@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using NLog;
 using Velopack;
 
-namespace Dorleren.Seldelia.Express.Velopack
+namespace Dorleren.Omt.Express.Velopack
 {
     public class VelopackUpdateManager
     {

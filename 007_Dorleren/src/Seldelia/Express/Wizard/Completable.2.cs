@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.Wizard
+namespace Dorleren.Omt.Express.Wizard
 {
     /// <summary>
     /// A completable object with meaningful results.

@@ -1,11 +1,11 @@
-namespace Dorleren.Seldelia.Express.Wizard
+namespace Dorleren.Omt.Express.Wizard
 {
     using System;
     using System.Threading.Tasks;
     using GalaSoft.MvvmLight;
-    using Dorleren.Seldelia.Express.UI.Navigation;
-    using Dorleren.Seldelia.Service.Operation;
-    using Dorleren.Seldelia.Service.Operation.Progress;
+    using Dorleren.Omt.Express.UI.Navigation;
+    using Dorleren.Omt.Service.Operation;
+    using Dorleren.Omt.Service.Operation.Progress;
 
     /// <summary>
     /// A base implementation that may be used by anything that is completable.

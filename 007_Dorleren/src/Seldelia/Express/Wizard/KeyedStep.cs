@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.Wizard
+namespace Dorleren.Omt.Express.Wizard
 {
     /// <summary>
     /// A step that is accompanied by a key to identify it.

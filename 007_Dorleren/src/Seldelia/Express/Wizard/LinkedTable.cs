@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.Wizard
+namespace Dorleren.Omt.Express.Wizard
 {
     using System.Collections.Generic;
     using System.Linq;

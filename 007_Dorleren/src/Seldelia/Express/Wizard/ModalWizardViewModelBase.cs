@@ -1,13 +1,13 @@
-namespace Dorleren.Seldelia.Express.Wizard
+namespace Dorleren.Omt.Express.Wizard
 {
     using System;
     using NLog;
-    using Dorleren.Seldelia.Express.UI.Navigation;
+    using Dorleren.Omt.Express.UI.Navigation;
 
     /// <summary>
     /// A view model that is both a modal and a wizard.
     /// </summary>
-    /// <seealso cref="Dorleren.Seldelia.Express.Wizard.WizardViewModelBase{T}" />
+    /// <seealso cref="Dorleren.Omt.Express.Wizard.WizardViewModelBase{T}" />
     public abstract class ModalWizardViewModelBase<T> : WizardViewModelBase<T>, ICloseableView where T : class, ICompletable, ICloseableView
     {
         #region Fields (1)

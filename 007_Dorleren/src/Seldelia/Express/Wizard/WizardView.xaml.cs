@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.Wizard
+namespace Dorleren.Omt.Express.Wizard
 {
     /// <summary>
     /// Interaction logic for WizardView.xaml

@@ -10,6 +10,7 @@ using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Operation.FileTransfer;
 using GalaSoft.MvvmLight;
 using NLog;
+using SpaceMeterType = Dorleren.Omt.Express.UI.Converters.SpaceMeterType;
  
 namespace Dorleren.Omt.Express.UI.Media
 {

@@ -304,16 +304,16 @@ namespace Dorleren.Omt.Express.UI.Wifi
     public enum SecurityType
     {
             
-      [global::ProtoBuf.ProtoEnum(Name="OPEN", Value=0)]
+      [global::ProtoBuf.ProtoEnum(Name="OPEN")]
       OPEN = 0,
             
-      [global::ProtoBuf.ProtoEnum(Name="WEP", Value=1)]
+      [global::ProtoBuf.ProtoEnum(Name="WEP")]
       WEP = 1,
             
-      [global::ProtoBuf.ProtoEnum(Name="WPA", Value=2)]
+      [global::ProtoBuf.ProtoEnum(Name="WPA")]
       WPA = 2,
             
-      [global::ProtoBuf.ProtoEnum(Name="WPA2", Value=3)]
+      [global::ProtoBuf.ProtoEnum(Name="WPA2")]
       WPA2 = 3
     }
 

@@ -1,13 +1,13 @@
 using System;
 using System.ServiceModel;
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Device.DataTypes.MountPoints;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Faults;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Faults;
 
-namespace Dorleren.Seldelia.Express.UI.AddDevice
+namespace Dorleren.Omt.Express.UI.AddDevice
 {
     /// <summary>
     /// A device offered for adding, classified into a NewDeviceState once at creation;

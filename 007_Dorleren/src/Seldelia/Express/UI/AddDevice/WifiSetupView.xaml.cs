@@ -1,7 +1,7 @@
-using Dorleren.Seldelia.Express.UI.AddDevice.Help;
+using Dorleren.Omt.Express.UI.AddDevice.Help;
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.AddDevice
+namespace Dorleren.Omt.Express.UI.AddDevice
 {
 	// Interaction logic for WifiSetupView.xaml
 	public partial class WifiSetupView : UserControl

@@ -5,14 +5,14 @@ using System.Windows.Input;
 
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Wifi;
-using Dorleren.Seldelia.Express.Wizard;
-using Dorleren.Seldelia.Service.Device;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Wifi;
+using Dorleren.Omt.Express.Wizard;
+using Dorleren.Omt.Service.Device;
 
-namespace Dorleren.Seldelia.Express.UI.AddDevice
+namespace Dorleren.Omt.Express.UI.AddDevice
 {
     /// <summary>
     /// Wizard step that manages a new device's Wi-Fi networks and completes when the forward

@@ -1,12 +1,12 @@
 using System.Reflection;
 using Autofac;
 using Autofac.Core;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Service.Account;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Service.Account;
 
-namespace Dorleren.Seldelia.Express.UI.AddVessel
+namespace Dorleren.Omt.Express.UI.AddVessel
 {
-    public class AddVesselModule : Module
+    public class AddVesselModule : Autofac.Module
     {
         protected override void Load(ContainerBuilder builder)
         {

@@ -4,24 +4,24 @@ using System.Linq;
 using System.Threading.Tasks;
 using Autofac.Features.OwnedInstances;
 using DeviceXmlUtil;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Marine;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Express.Wizard;
-using Dorleren.Seldelia.Service.Account;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Shared.Locale;
-using Dorleren.Seldelia.Service.Utility;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Marine;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Express.Wizard;
+using Dorleren.Omt.Service.Account;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Service.Utility;
 using Networking;
-using Networking.Seldelia;
-using Networking.Seldelia.Dto.MarineAccountService;
-using Networking.Seldelia.Dto.MarineChartService;
-using RegistrationStatus = Networking.Seldelia.Dto.MarineAccountService.RegistrationStatus;
+using Networking.Omt;
+using Networking.Omt.Dto.MarineAccountService;
+using Networking.Omt.Dto.MarineChartService;
+using RegistrationStatus = Networking.Omt.Dto.MarineAccountService.RegistrationStatus;
 
 // ReSharper disable InconsistentNaming
-namespace Dorleren.Seldelia.Express.UI.AddVessel
+namespace Dorleren.Omt.Express.UI.AddVessel
 {
     public class AddVesselViewModel : PageWizardViewModelBase<ICompletable>
     {
@@ -234,7 +234,7 @@ namespace Dorleren.Seldelia.Express.UI.AddVessel
                 NotificationType.WorkStatus,
                 NotificationDisplayType.Error,
                 Properties.Resources.AddVesselError,
-                "Dorleren.Seldelia.Express.UI.DeviceHub.DeviceHubNotifications");
+                "Dorleren.Omt.Express.UI.DeviceHub.DeviceHubNotifications");
 
             m_notificationManager.AddNotification(errorMessageBanner);
             m_navigationService.GoBackToRoot(NavigationArgs.NonUser);

@@ -1,9 +1,9 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 
-namespace Dorleren.Seldelia.Express.UI.Converters
+namespace Dorleren.Omt.Express.UI.Converters
 {
     public class BytesPerSecondRateConverter : IValueConverter
     {

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard
+namespace Dorleren.Omt.Express.UI.DeviceDashboard
 {
     /// <summary>
     /// Interaction logic for DetailsView.xaml

@@ -5,37 +5,37 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Autofac.Features.OwnedInstances;
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Device.IO.DotNet;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.Repositories;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Converters;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.MarineManagement;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.MarineManagement.MapManagement;
-using Dorleren.Seldelia.Express.UI.General;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Updates;
-using Dorleren.Seldelia.Express.UI.Updates.Gemini;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Express.Util;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Shared.Locale;
-using Dorleren.Seldelia.Service.Update;
-using Dorleren.Seldelia.Service.Update.Map;
-using Dorleren.Seldelia.Service.Update.Map.Gemini;
-using Dorleren.Seldelia.Service.Utility;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.IO.DotNet;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.Repositories;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Converters;
+using Dorleren.Omt.Express.UI.DeviceDashboard.MarineManagement;
+using Dorleren.Omt.Express.UI.DeviceDashboard.MarineManagement.MapManagement;
+using Dorleren.Omt.Express.UI.General;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Updates;
+using Dorleren.Omt.Express.UI.Updates.Gemini;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Express.Util;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Service.Update;
+using Dorleren.Omt.Service.Update.Map;
+using Dorleren.Omt.Service.Update.Map.Gemini;
+using Dorleren.Omt.Service.Utility;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Networking.Seldelia;
-using Networking.Seldelia.Dto.Gemini;
+using Networking.Omt;
+using Networking.Omt.Dto.Gemini;
 using Newtonsoft.Json;
 using NLog;
 using DeviceManagement;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard
+namespace Dorleren.Omt.Express.UI.DeviceDashboard
 {
     /// <summary>
     /// View model for the map-update tile. It checks for map updates when it appears, shows the
@@ -278,7 +278,7 @@ namespace Dorleren.Seldelia.Express.UI.DeviceDashboard
                     NotificationType.WorkStatus,
                     NotificationDisplayType.Error,
                     Resources.ServerError,
-                    $"{nameof(Dorleren)}.{nameof(Seldelia)}.{nameof(Express)}.{nameof(UI)}.{nameof(DeviceDashboard)}.{nameof(DashboardNotifications)}");
+                    $"{nameof(Dorleren)}.{nameof(Omt)}.{nameof(Express)}.{nameof(UI)}.{nameof(DeviceDashboard)}.{nameof(DashboardNotifications)}");
 
                 m_notifManager.AddNotification(m_updateCheckErrorNotification);
 

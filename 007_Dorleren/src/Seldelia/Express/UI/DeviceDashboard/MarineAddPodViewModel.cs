@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Input;
-using Dorleren.Seldelia.Express.UI.Marine;
+using Dorleren.Omt.Express.UI.Marine;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard
+namespace Dorleren.Omt.Express.UI.DeviceDashboard
 {
     /// <summary>
     /// Secondary tile that is always enabled and starts the add-device wizard.

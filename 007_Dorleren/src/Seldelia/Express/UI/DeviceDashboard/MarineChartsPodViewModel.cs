@@ -1,14 +1,14 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.Marine;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Service.Subscription;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.Marine;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Service.Subscription;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard
+namespace Dorleren.Omt.Express.UI.DeviceDashboard
 {
     /// <summary>
     /// Charts tile. It starts disabled and becomes enabled when a message reports either charts or

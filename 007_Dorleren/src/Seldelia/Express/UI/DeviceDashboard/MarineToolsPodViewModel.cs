@@ -1,12 +1,12 @@
 using System;
 using System.Windows.Input;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.MarineManagement;
-using Dorleren.Seldelia.Express.UI.Navigation;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.DeviceDashboard.MarineManagement;
+using Dorleren.Omt.Express.UI.Navigation;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard
+namespace Dorleren.Omt.Express.UI.DeviceDashboard
 {
     /// <summary>
     /// Secondary tile that is always enabled and opens the marine device tools page.

@@ -1,10 +1,10 @@
-namespace Dorleren.Seldelia.Express.UI.Help
+namespace Dorleren.Omt.Express.UI.Help
 {
     using System;
     using System.Windows.Input;
     using GalaSoft.MvvmLight.Command;
-    using Dorleren.Seldelia.Express.Properties;
-    using Dorleren.Seldelia.Express.UI.Navigation;
+    using Dorleren.Omt.Express.Properties;
+    using Dorleren.Omt.Express.UI.Navigation;
 
     /// <summary>
     /// A view model to support managing limited space to add maps. No actions are needed here since the user

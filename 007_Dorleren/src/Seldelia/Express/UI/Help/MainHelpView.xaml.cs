@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.UI.Help
+namespace Dorleren.Omt.Express.UI.Help
 {
     using System.Windows.Controls;
 

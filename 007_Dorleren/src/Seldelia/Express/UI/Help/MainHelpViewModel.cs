@@ -1,11 +1,11 @@
-namespace Dorleren.Seldelia.Express.UI.Help
+namespace Dorleren.Omt.Express.UI.Help
 {
     using System;
     using System.Windows.Input;
     using GalaSoft.MvvmLight.Command;
-    using Dorleren.Seldelia.Express.Properties;
-    using Dorleren.Seldelia.Express.UI.Navigation;
-    using Dorleren.Seldelia.Express.UI.Util;
+    using Dorleren.Omt.Express.Properties;
+    using Dorleren.Omt.Express.UI.Navigation;
+    using Dorleren.Omt.Express.UI.Util;
 
     /// <summary>
     /// The view model for the Help Page

@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.UI.Hunting
+namespace Dorleren.Omt.Express.UI.Hunting
 {
     using System.Windows.Controls;
 

@@ -1,14 +1,14 @@
-namespace Dorleren.Seldelia.Express.UI.Hunting
+namespace Dorleren.Omt.Express.UI.Hunting
 {
     using System;
     using System.Collections.Generic;
     using System.Windows.Input;
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Command;
-    using Dorleren.Seldelia.Express.UI.Util;
-    using Dorleren.Seldelia.Service.Hunting;
-    using Dorleren.Seldelia.Express.UI.Navigation;
-    using Dorleren.Seldelia.Service.Update.Software;
+    using Dorleren.Omt.Express.UI.Util;
+    using Dorleren.Omt.Service.Hunting;
+    using Dorleren.Omt.Express.UI.Navigation;
+    using Dorleren.Omt.Service.Update.Software;
 
     /// <summary>
     /// Provides the logic for the Hunting Button configuration sound selection.

@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.UI.Hunting
+namespace Dorleren.Omt.Express.UI.Hunting
 {
     using System;
     using System.Collections.Generic;
@@ -9,20 +9,20 @@ namespace Dorleren.Seldelia.Express.UI.Hunting
     using System.Windows.Input;
     using Autofac.Features.OwnedInstances;
     using DeviceManagement;
-    using Dorleren.Seldelia.Device.IO.DotNet;
+    using Dorleren.Omt.Device.IO.DotNet;
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Command;
     using NLog;
-    using Dorleren.Seldelia.Express.UI.Adapters;
-    using Dorleren.Seldelia.Express.UI.Navigation;
-    using Dorleren.Seldelia.Express.UI.Notification;
-    using Dorleren.Seldelia.Express.UI.Util;
-    using Dorleren.Seldelia.Service.Device;
-    using Dorleren.Seldelia.Service.Hunting;
-    using Dorleren.Seldelia.Service.Operation;
-    using Dorleren.Seldelia.Service.Shared.Locale;
-    using Dorleren.Seldelia.Service.Update;
-    using Dorleren.Seldelia.Service.Update.Software;
+    using Dorleren.Omt.Express.UI.Adapters;
+    using Dorleren.Omt.Express.UI.Navigation;
+    using Dorleren.Omt.Express.UI.Notification;
+    using Dorleren.Omt.Express.UI.Util;
+    using Dorleren.Omt.Service.Device;
+    using Dorleren.Omt.Service.Hunting;
+    using Dorleren.Omt.Service.Operation;
+    using Dorleren.Omt.Service.Shared.Locale;
+    using Dorleren.Omt.Service.Update;
+    using Dorleren.Omt.Service.Update.Software;
     using Properties;
     using Models;
 
@@ -33,7 +33,7 @@ namespace Dorleren.Seldelia.Express.UI.Hunting
     {
         #region Private Members
 
-        public const string SoundsNotifications = "Dorleren.Seldelia.Express.UI.Hunting.SoundsNotifications";
+        public const string SoundsNotifications = "Dorleren.Omt.Express.UI.Hunting.SoundsNotifications";
 
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private IReadOnlyList<SoundItemViewModel> m_soundSlots;
@@ -219,7 +219,7 @@ namespace Dorleren.Seldelia.Express.UI.Hunting
                 {
                     Device = m_device.Device,
                     Locale = LocaleHelper.GetDorlerenLocale(),
-                    CacheLevel = Dorleren.Seldelia.Service.Utility.RequestCacheLevel.Disable,
+                    CacheLevel = Dorleren.Omt.Service.Utility.RequestCacheLevel.Disable,
                 };
                 SoftwareUpdateResponse softwareResponse = await m_updateService.GetSoftwareUpdatesAsync(softwareRequest);
                 // Kept as a field because the slot items, the sound library and the enumeration

@@ -1,7 +1,7 @@
-using Dorleren.Seldelia.Express.UI.Sso;
+using Dorleren.Omt.Express.UI.Sso;
 using Networking;
 
-namespace Dorleren.Seldelia.Express.UI.Marine
+namespace Dorleren.Omt.Express.UI.Marine
 {
     /// <summary>
     /// Carries what the marine widget needs to build its config; a null CustomerGuid lets any

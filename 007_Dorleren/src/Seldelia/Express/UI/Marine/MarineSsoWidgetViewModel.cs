@@ -1,5 +1,5 @@
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Sso;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Sso;
 using Networking;
 using Networking.Auth;
 using Networking.Connect;
@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-namespace Dorleren.Seldelia.Express.UI.Marine
+namespace Dorleren.Omt.Express.UI.Marine
 {
     public class MarineSsoWidgetViewModel : SsoWidgetViewModel<CustomerGuid>
     {

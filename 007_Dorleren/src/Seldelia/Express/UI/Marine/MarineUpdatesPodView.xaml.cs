@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.Marine
+namespace Dorleren.Omt.Express.UI.Marine
 {
     /// <summary>
     /// Displays marine charts for the subscription.

@@ -4,20 +4,20 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Autofac.Features.OwnedInstances;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Updates.Marine;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Service.Settings;
-using Dorleren.Seldelia.Service.Shared;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Updates.Marine;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Service.Settings;
+using Dorleren.Omt.Service.Shared;
 using GalaSoft.MvvmLight;
 using Networking;
 using Networking.OAuth;
-using Networking.Seldelia.Dto.MarineSubscriptionService;
+using Networking.Omt.Dto.MarineSubscriptionService;
 using NLog;
 
-namespace Dorleren.Seldelia.Express.UI.Marine
+namespace Dorleren.Omt.Express.UI.Marine
 {
     /// <summary>
     /// Presents chart information and updates operations.

@@ -1,15 +1,15 @@
 using System;
 using System.Globalization;
 
-namespace Dorleren.Seldelia.Express.UI.Notification
+namespace Dorleren.Omt.Express.UI.Notification
 {
     public class NotificationBanner
     {
         /// <summary>
         /// Banners with this tag pass every consumer's filters in NotificationManager.
         /// </summary>
-        public const string GlobalTag = "Dorleren.Seldelia.Express.UI.Notification.NotificationBanner.GlobalTag";
-        public const string SyncTag = "Dorleren.Seldelia.Express.UI.Notification.NotificationBanner.SyncTag";
+        public const string GlobalTag = "Dorleren.Omt.Express.UI.Notification.NotificationBanner.GlobalTag";
+        public const string SyncTag = "Dorleren.Omt.Express.UI.Notification.NotificationBanner.SyncTag";
 
         public NotificationType NotificationType { get; }
         public NotificationDisplayType NotificationDisplayType { get; }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Dorleren.Seldelia.Express.UI.Notification
+namespace Dorleren.Omt.Express.UI.Notification
 {
     /// <summary>
     /// The event arguments carry the set of active banners after a change.

@@ -1,6 +1,6 @@
 using System.Globalization;
 
-namespace Dorleren.Seldelia.Express.UI.Notification
+namespace Dorleren.Omt.Express.UI.Notification
 {
     public class NotificationFilter
     {

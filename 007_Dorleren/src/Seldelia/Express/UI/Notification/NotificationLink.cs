@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-namespace Dorleren.Seldelia.Express.UI.Notification
+namespace Dorleren.Omt.Express.UI.Notification
 {
     public class NotificationLink
     {

@@ -4,16 +4,16 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Repositories;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Notifications;
-using Dorleren.Seldelia.Service.Shared.Locale;
-using Dorleren.Seldelia.Service.Utility;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Repositories;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Notifications;
+using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Service.Utility;
 using NLog;
 
-namespace Dorleren.Seldelia.Express.UI.Notification
+namespace Dorleren.Omt.Express.UI.Notification
 {
     /// <summary>
     /// The manager keeps waiting banners keyed by tag and type, and shown banners keyed by type, so
@@ -333,7 +333,7 @@ namespace Dorleren.Seldelia.Express.UI.Notification
             // "42".
             var tag = notification.UnitId > 0 // UnitId > 0 means that it's an API notification for a specific device
                 ? notification.UnitId.ToString(CultureInfo.InvariantCulture) // use UnitId directly as tag so this notification only shown for that device
-                : "Dorleren.Seldelia.Express.UI.DeviceHub.DeviceHubNotifications"; // just send generic device hub notifications back to the generic Device Hub notifcations
+                : "Dorleren.Omt.Express.UI.DeviceHub.DeviceHubNotifications"; // just send generic device hub notifications back to the generic Device Hub notifcations
             var link = new NotificationLink(notification.LinkText, () => { m_linkProcess.TryStart(notification.LinkUrl); });
 
             return NotificationBanner.CreateNotification(NotificationType.NewsAlert, type, title, message, tag, link);

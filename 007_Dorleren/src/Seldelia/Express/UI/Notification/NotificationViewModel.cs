@@ -1,13 +1,13 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.Navigation;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.Navigation;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using NLog;
 
-namespace Dorleren.Seldelia.Express.UI.Notification
+namespace Dorleren.Omt.Express.UI.Notification
 {
    public class NotificationViewModel : ViewModelBase, IDisposable
    {

@@ -1,8 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 
-namespace Dorleren.Seldelia.Express.UI.Settings
+namespace Dorleren.Omt.Express.UI.Settings
 {
     public partial class AboutView : UserControl
     {

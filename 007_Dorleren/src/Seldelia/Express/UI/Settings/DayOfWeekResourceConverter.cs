@@ -1,7 +1,7 @@
 using System.Windows.Data;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 
-namespace Dorleren.Seldelia.Express.UI.Settings
+namespace Dorleren.Omt.Express.UI.Settings
 {
     using System;
     using System.Globalization;

@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.UI.Settings
+namespace Dorleren.Omt.Express.UI.Settings
 {
     using System.Windows.Controls;
 

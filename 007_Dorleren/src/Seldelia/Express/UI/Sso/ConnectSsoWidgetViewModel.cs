@@ -1,13 +1,13 @@
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Wifi;
-using Dorleren.Seldelia.Networking.Connect.Dto;
-using Dorleren.Seldelia.Networking.OAuth;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Wifi;
+using Dorleren.Omt.Networking.Connect.Dto;
+using Dorleren.Omt.Networking.OAuth;
 using System;
 using System.Collections.Generic;
 
-namespace Dorleren.Seldelia.Express.UI.Sso
+namespace Dorleren.Omt.Express.UI.Sso
 {
     /// <summary>
     /// An immutable outcome of an account sign-in. Wi-Fi data, Wi-Fi OAuth and short name stay null

@@ -1,12 +1,12 @@
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Networking;
-using Dorleren.Seldelia.Networking.Auth;
-using Dorleren.Seldelia.Networking.OAuth;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Networking;
+using Dorleren.Omt.Networking.Auth;
+using Dorleren.Omt.Networking.OAuth;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-namespace Dorleren.Seldelia.Express.UI.Sso
+namespace Dorleren.Omt.Express.UI.Sso
 {
     /// <summary>
     /// Signs in for device credentials; the result is true only when the first ticket was exchanged

@@ -1,11 +1,11 @@
-using Dorleren.Seldelia.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Navigation;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Networking;
-using Dorleren.Seldelia.Networking.Auth;
-using Dorleren.Seldelia.Networking.OAuth;
+using Dorleren.Omt.Networking;
+using Dorleren.Omt.Networking.Auth;
+using Dorleren.Omt.Networking.OAuth;
 using System.Collections.Generic;
 
-namespace Dorleren.Seldelia.Express.UI.Sso
+namespace Dorleren.Omt.Express.UI.Sso
 {
     /// <summary>
     /// Signs in to the fitness service. The result is the customer id from the exchanged auth.

@@ -1,12 +1,12 @@
 using Networking;
 
-namespace Dorleren.Seldelia.Express.UI.Sso
+namespace Dorleren.Omt.Express.UI.Sso
 {
     using System;
     using System.Net.Http;
     using System.Text;
-    using Dorleren.Seldelia.Service.Shared;
-    using Dorleren.Seldelia.Service.Shared.Locale;
+    using Dorleren.Omt.Service.Shared;
+    using Dorleren.Omt.Service.Shared.Locale;
 
     /// <summary>
     /// Settings for one embedded sign-in session: which page variant to show, which client it is

@@ -9,7 +9,7 @@ using CefSharp.Handler;
 using CefSharp.Wpf;
 using NLog;
 
-namespace Dorleren.Seldelia.Express.UI.Sso
+namespace Dorleren.Omt.Express.UI.Sso
 {
     using System.Globalization;
     using Controls;

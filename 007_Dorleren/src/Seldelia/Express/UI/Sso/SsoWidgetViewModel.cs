@@ -1,6 +1,6 @@
 using NLog;
 
-namespace Dorleren.Seldelia.Express.UI.Sso
+namespace Dorleren.Omt.Express.UI.Sso
 {
     using System;
     using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Interaction logic for ChooseADeviceView.xaml

@@ -2,17 +2,17 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.AddDevice.DeviceDetection;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Updates.Map;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.AddDevice.DeviceDetection;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Updates.Map;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using NLog;
-using Prople = Dorleren.Seldelia.Express.Properties.Resources;
+using Prople = Dorleren.Omt.Express.Properties.Resources;
 
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Lists the devices that can receive a manifest's content and shows a banner that depends on
@@ -25,7 +25,7 @@ namespace Dorleren.Seldelia.Express.UI.Updates
         /// Notification group key; the filter and every banner added here use it, so both must
         /// change together.
         /// </summary>
-        private const string ChooseADeviceNotifications = "Dorleren.Seldelia.Express.UI.Updates.ChooseADeviceNotifications.Notifications";
+        private const string ChooseADeviceNotifications = "Dorleren.Omt.Express.UI.Updates.ChooseADeviceNotifications.Notifications";
 
         private readonly INavigationService m_navigationService;
         private readonly INotificationManager m_notificationManager;

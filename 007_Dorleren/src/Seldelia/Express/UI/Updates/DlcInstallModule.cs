@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using Autofac;
-using Dorleren.Seldelia.Express.Models;
+using Dorleren.Omt.Express.Models;
 
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Registers a per-device store of add-on operations, kept for the life of the container.

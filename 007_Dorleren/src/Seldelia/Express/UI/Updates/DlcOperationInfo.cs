@@ -1,14 +1,14 @@
 using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Updates.Map;
-using Dorleren.Seldelia.Service.Dlc;
-using Dorleren.Seldelia.Service.Operation;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Updates.Map;
+using Dorleren.Omt.Service.Dlc;
+using Dorleren.Omt.Service.Operation;
 using GalaSoft.MvvmLight;
 
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Tracks one add-on install operation for one device and raises OperationTask changes when its

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dorleren.Seldelia.Express.UI.DeviceOperations.DeviceNavigation;
-using Dorleren.Seldelia.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.DeviceOperations.DeviceNavigation;
+using Dorleren.Omt.Express.UI.Navigation;
 using GalaSoft.MvvmLight.Command;
 using NLog;
-using Dorleren.Seldelia.Service.Sync;
-using ProrateResources = Dorleren.Seldelia.Express.Properties.Resources;
+using Dorleren.Omt.Service.Sync;
+using ProrateResources = Dorleren.Omt.Express.Properties.Resources;
 
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Dialog that lists failed downloads and a failed true up, each with a readable reason.

@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Interaction logic for PartialSyncFailureView.xaml

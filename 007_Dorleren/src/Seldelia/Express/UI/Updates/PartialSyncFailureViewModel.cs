@@ -5,19 +5,19 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Sync;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.DeviceOperations.DeviceNavigation;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Util;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Sync;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.DeviceOperations.DeviceNavigation;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Util;
 using GalaSoft.MvvmLight.Command;
-using Networking.Seldelia;
-using Networking.Seldelia.Dto.UnitService;
+using Networking.Omt;
+using Networking.Omt.Dto.UnitService;
 using NLog;
-using ProrateResources = Dorleren.Seldelia.Express.Properties.Resources;
+using ProrateResources = Dorleren.Omt.Express.Properties.Resources;
 
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Dialog for files that failed to upload during sync. It picks the body text, button text and
@@ -54,7 +54,7 @@ namespace Dorleren.Seldelia.Express.UI.Updates
 
         public ICommand OpenManualCommand { get; private set; }
 
-        public PartialSyncFailureViewModel(IClientDevice device, IClientSyncHelper syncHelper, IUnitService unitService, ILinkProcess linkProcess, IEnumerable<KeyValuePair<string, Dorleren.Seldelia.Service.Sync.SyncUploadFaultInfo>> failedFileList)
+        public PartialSyncFailureViewModel(IClientDevice device, IClientSyncHelper syncHelper, IUnitService unitService, ILinkProcess linkProcess, IEnumerable<KeyValuePair<string, Dorleren.Omt.Service.Sync.SyncUploadFaultInfo>> failedFileList)
         {
             if (failedFileList == null)
             {
@@ -77,7 +77,7 @@ namespace Dorleren.Seldelia.Express.UI.Updates
             OpenManualCommand = new AsyncCommand(StartOpenManual, null);
             // Any activity fault turns OK into Close and gives the acknowledgement body with no
             // help link.
-            bool hasActivityFailure = failedFileList.Count((KeyValuePair<string, Dorleren.Seldelia.Service.Sync.SyncUploadFaultInfo> f) => f.Value.FaultType == Dorleren.Seldelia.Service.Sync.SyncUploadFaultInfoType.Activity) > 0;
+            bool hasActivityFailure = failedFileList.Count((KeyValuePair<string, Dorleren.Omt.Service.Sync.SyncUploadFaultInfo> f) => f.Value.FaultType == Dorleren.Omt.Service.Sync.SyncUploadFaultInfoType.Activity) > 0;
             if (hasActivityFailure)
             {
                 _okButtonText = ProrateResources.CloseButtonText;
@@ -145,10 +145,10 @@ namespace Dorleren.Seldelia.Express.UI.Updates
             _linkProcess.TryStart(FallbackHelpUrl);
         }
 
-        private List<string> GetFilesWithErrorMessage(IEnumerable<KeyValuePair<string, Dorleren.Seldelia.Service.Sync.SyncUploadFaultInfo>> failedFileList)
+        private List<string> GetFilesWithErrorMessage(IEnumerable<KeyValuePair<string, Dorleren.Omt.Service.Sync.SyncUploadFaultInfo>> failedFileList)
         {
             List<string> filesWithErrors = new List<string>();
-            foreach (KeyValuePair<string, Dorleren.Seldelia.Service.Sync.SyncUploadFaultInfo> failedFile in failedFileList)
+            foreach (KeyValuePair<string, Dorleren.Omt.Service.Sync.SyncUploadFaultInfo> failedFile in failedFileList)
             {
                 string errorText = null;
                 // Status codes not listed here give the file name alone.

@@ -1,8 +1,8 @@
 using System;
-using Dorleren.Seldelia.Express.Wizard;
+using Dorleren.Omt.Express.Wizard;
 using System.Diagnostics.CodeAnalysis;
 
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Pairs a wizard step with the key used to find it; the key cannot be empty or whitespace.

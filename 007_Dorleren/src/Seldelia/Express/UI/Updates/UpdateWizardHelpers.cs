@@ -1,17 +1,17 @@
 using System.Collections.Generic;
 using System.Linq;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Operation.FileTransfer;
-using Dorleren.Seldelia.Service.Operation.Software;
-using Dorleren.Seldelia.Service.Update.Map;
-using Dorleren.Seldelia.Service.Update.Software;
-using Dorleren.Seldelia.Util.IO;
-using Networking.Seldelia.Dto.UnitService;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.FileTransfer;
+using Dorleren.Omt.Service.Operation.Software;
+using Dorleren.Omt.Service.Update.Map;
+using Dorleren.Omt.Service.Update.Software;
+using Dorleren.Omt.Util.IO;
+using Networking.Omt.Dto.UnitService;
 using System.Collections.ObjectModel;
 
-namespace Dorleren.Seldelia.Express.UI.Updates
+namespace Dorleren.Omt.Express.UI.Updates
 {
     /// <summary>
     /// Static utility behavior for the update wizards

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.Util
+namespace Dorleren.Omt.Express.UI.Util
 {
     /// <summary>
     /// Loads its own resource dictionary so the blur styles are available wherever the panel is

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.Util
+namespace Dorleren.Omt.Express.UI.Util
 {
     /// <summary>
     /// Attached property that turns a Button into a link which opens NavigateUri on click.

@@ -1,19 +1,19 @@
 using Autofac.Features.Indexed;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.Utilities;
-using Dorleren.Seldelia.Express.Wizard;
-using Dorleren.Seldelia.Service.Account;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.Utilities;
+using Dorleren.Omt.Express.Wizard;
+using Dorleren.Omt.Service.Account;
 using GalaSoft.MvvmLight.Command;
 using Networking;
-using Networking.Seldelia.Dto.Activation;
-using Networking.Seldelia.Dto.ShopService;
+using Networking.Omt.Dto.Activation;
+using Networking.Omt.Dto.ShopService;
 using NLog;
 using System;
 using System.Collections.Generic;
 
-namespace Dorleren.Seldelia.Express.UI.WhiteLabelCheckout
+namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 {
     /// <summary>
     /// Modal wizard for buying one add-on. The steps depend on whether a device was given, and a

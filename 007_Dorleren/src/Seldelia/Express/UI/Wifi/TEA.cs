@@ -1,12 +1,12 @@
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Operation.Wifi;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.Wifi;
 using ProtoBuf;
 using System.IO;
 using System.Threading.Tasks;
 using fitness;
 
-namespace Dorleren.Seldelia.Express.UI.Wifi
+namespace Dorleren.Omt.Express.UI.Wifi
 {
     public static class TEA
     {
@@ -34,10 +34,10 @@ namespace Dorleren.Seldelia.Express.UI.Wifi
             }
 
             //Read Agent Data
-            var decryptedHuntParser = Dorleren.Seldelia.Service.Util.TEA.Decrypt(response.PendingData, device.UnitId);
+            var decryptedHuntParser = Dorleren.Omt.Service.Util.TEA.Decrypt(response.PendingData, device.UnitId);
             
             //Read Device Data
-            var decryptedDeviceParser = Dorleren.Seldelia.Service.Util.TEA.Decrypt(response.ProcessedData, device.UnitId);
+            var decryptedDeviceParser = Dorleren.Omt.Service.Util.TEA.Decrypt(response.ProcessedData, device.UnitId);
             if (decryptedDeviceParser != null)
             {
                 using (Stream stream = new MemoryStream(decryptedDeviceParser))
@@ -79,7 +79,7 @@ namespace Dorleren.Seldelia.Express.UI.Wifi
                 fileBytes = ms.ToArray();
             }
 
-            fileBytes = Dorleren.Seldelia.Service.Util.TEA.Encrypt(fileBytes, device.UnitId);
+            fileBytes = Dorleren.Omt.Service.Util.TEA.Encrypt(fileBytes, device.UnitId);
 
             var writeTask = operationService.StartWriteWifi(new WriteWifiRequest()
             {
@@ -92,7 +92,7 @@ namespace Dorleren.Seldelia.Express.UI.Wifi
 
             if (validateData)
             {
-                var decrypted = Dorleren.Seldelia.Service.Util.TEA.Decrypt(response.Data, device.UnitId);
+                var decrypted = Dorleren.Omt.Service.Util.TEA.Decrypt(response.Data, device.UnitId);
                 if (decrypted != null)
                 {
                     using (Stream stream = new MemoryStream(decrypted))

@@ -1,11 +1,11 @@
 using fitness;
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Sso;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Operation;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Sso;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Operation;
 using GalaSoft.MvvmLight.Command;
 using Networking;
 using System;
@@ -17,7 +17,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Dorleren.Seldelia.Express.UI.Wifi
+namespace Dorleren.Omt.Express.UI.Wifi
 {
     public class WifiNetworksViewModel : DialogViewModelBase<WifiNetworksResponse>
     {

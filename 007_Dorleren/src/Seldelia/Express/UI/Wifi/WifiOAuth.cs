@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace Dorleren.Seldelia.Express.UI.Wifi
+namespace Dorleren.Omt.Express.UI.Wifi
 {
     [DataContract]
     public class WifiOAuth

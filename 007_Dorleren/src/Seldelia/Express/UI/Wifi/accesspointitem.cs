@@ -1,9 +1,9 @@
 using fitness;
-using prop = Dorleren.Seldelia.Express.Properties;
+using prop = Dorleren.Omt.Express.Properties;
 using System;
 using GalaSoft.MvvmLight;
 
-namespace Dorleren.Seldelia.Express.UI.Wifi
+namespace Dorleren.Omt.Express.UI.Wifi
 {
     /// <summary>
     /// Wraps a scanned access point, a stored one, both, or neither; with neither it stands for the

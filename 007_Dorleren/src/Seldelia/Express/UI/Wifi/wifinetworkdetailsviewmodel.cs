@@ -1,9 +1,9 @@
 using fitness;
 using GalaSoft.MvvmLight.Command;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Util;
-using prop = Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Util;
+using prop = Dorleren.Omt.Express.Properties;
 
 using System;
 using System.Collections;
@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 
-namespace Dorleren.Seldelia.Express.UI.Wifi
+namespace Dorleren.Omt.Express.UI.Wifi
 {
     /// <summary>
     /// Dialog state for entering or changing a Wi-Fi network's name, security type and password,

@@ -1,7 +1,7 @@
 using System;
-using Dorleren.Seldelia.Express.Models;
+using Dorleren.Omt.Express.Models;
 
-namespace Dorleren.Seldelia.Express.UI.Wifi
+namespace Dorleren.Omt.Express.UI.Wifi
 {
     /// <summary>
     /// Outcome passed back from the networks dialog: an error, the saved item, or new Wi-Fi data.

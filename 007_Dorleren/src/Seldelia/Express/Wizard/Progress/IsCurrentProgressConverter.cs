@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-namespace Dorleren.Seldelia.Express.Wizard.Progress
+namespace Dorleren.Omt.Express.Wizard.Progress
 {
     /// <summary>
     /// Returns true if the progress steps associated index is equal to the one stored in the state of the wizard.

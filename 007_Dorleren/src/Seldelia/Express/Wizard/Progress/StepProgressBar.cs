@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.Wizard.Progress
+namespace Dorleren.Omt.Express.Wizard.Progress
 {
     /// <summary>
     /// Items control that shows step progress; its default template comes from the theme style

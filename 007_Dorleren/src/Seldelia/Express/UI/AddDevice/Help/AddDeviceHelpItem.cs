@@ -1,7 +1,7 @@
 using System;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 
-namespace Dorleren.Seldelia.Express.UI.AddDevice.Help
+namespace Dorleren.Omt.Express.UI.AddDevice.Help
 {
     /// <summary>
     /// Node in the add-device help catalogue: a group has Children, a leaf has null Children and

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.AddDevice.Help
+namespace Dorleren.Omt.Express.UI.AddDevice.Help
 {
     /// <summary>
     /// Groups get the pod template; leaves get a template looked up by the item itself as the

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.AddDevice.Help
+namespace Dorleren.Omt.Express.UI.AddDevice.Help
 {
     public partial class AddVivomoveHelpView : UserControl
     {

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.Consent.Revoke
+namespace Dorleren.Omt.Express.UI.Consent.Revoke
 {
     /// <summary>
     /// Interaction logic for RevokeConsentSecondaryView.xaml

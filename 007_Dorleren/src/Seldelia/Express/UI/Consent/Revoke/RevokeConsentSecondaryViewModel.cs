@@ -1,12 +1,12 @@
 using GalaSoft.MvvmLight.Command;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Ioc;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Service.Consent;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Ioc;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Service.Consent;
 using Networking;
 using Networking.ITServices;
 using Networking.ITServices.Dto;
@@ -17,7 +17,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
-namespace Dorleren.Seldelia.Express.UI.Consent.Revoke
+namespace Dorleren.Omt.Express.UI.Consent.Revoke
 {
     /// <summary>
     /// Dialog for revoking navigational consent: the user must confirm their account password

@@ -8,33 +8,33 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.Repositories;
-using Dorleren.Seldelia.Express.Sync;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.AddDevice;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.ViewModels;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Sso;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Service.Shared;
-using Dorleren.Seldelia.Service.Shared.Net;
-using Dorleren.Seldelia.Service.Shared.Sync;
-using Dorleren.Seldelia.Util.Net.OAuth;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.Repositories;
+using Dorleren.Omt.Express.Sync;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.AddDevice;
+using Dorleren.Omt.Express.UI.DeviceDashboard.ViewModels;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Sso;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Service.Shared;
+using Dorleren.Omt.Service.Shared.Net;
+using Dorleren.Omt.Service.Shared.Sync;
+using Dorleren.Omt.Util.Net.OAuth;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Newtonsoft.Json;
 using NLog;
 using Exception = System.Exception;
 using HttpClient = System.Net.Http.HttpClient;
-using HttpHandler = Dorleren.Seldelia.Util.Net.OAuth.OAuthHandler;
+using HttpHandler = Dorleren.Omt.Util.Net.OAuth.OAuthHandler;
 using HttpRequest = System.Net.Http.HttpRequestMessage;
 using Uri = System.Uri;
 
 #endregion
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
 {
     /// <summary>
     /// Dashboard tab for the linked fitness account. It shows its profile, runs sign-in and account

@@ -6,33 +6,33 @@ using System.Windows;
 using System.Collections.Generic;
 using GalaSoft.MvvmLight;
 
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard.Devices;
-using Dorleren.Seldelia.Express.UI.WhiteLabelCheckout.ItemSelection;
-using Dorleren.Seldelia.Express.UI.Sso;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Service.Dlc;
-using Dorleren.Seldelia.Service.Shared.Locale;
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Dlc.SafetyCamera;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.DeviceDashboard.Devices;
+using Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection;
+using Dorleren.Omt.Express.UI.Sso;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Service.Dlc;
+using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Dlc.SafetyCamera;
 using NuGet.Versioning;
-using Dorleren.Seldelia.Service.Update;
-using Dorleren.Seldelia.Service.Update.Software;
-using Dorleren.Seldelia.Service.Utility;
+using Dorleren.Omt.Service.Update;
+using Dorleren.Omt.Service.Update.Software;
+using Dorleren.Omt.Service.Utility;
 
 using Networking;
-using Networking.Seldelia;
-using Networking.Seldelia.Dto.DlcService;
-using Networking.Seldelia.Dto.ShopService;
+using Networking.Omt;
+using Networking.Omt.Dto.DlcService;
+using Networking.Omt.Dto.ShopService;
 using Networking.Connect.Dto.UserProfileService;
-using Networking.Seldelia.Dto.Vouchers;
+using Networking.Omt.Dto.Vouchers;
 
 using NLog;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
 {
     public partial class PurchasedDlcTabViewModel : ViewModelBase, IManagementTab, IDisposable
     {
@@ -45,8 +45,8 @@ namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement
         private readonly INavigationService _navigationService;
         private readonly INotificationManager _notificationManager;
 
-        private readonly Dorleren.Seldelia.Service.Dlc.IDlcService _dlcService;
-        private readonly Networking.Seldelia.IDlcService _networkingDlcService;
+        private readonly Dorleren.Omt.Service.Dlc.IDlcService _dlcService;
+        private readonly Networking.Omt.IDlcService _networkingDlcService;
         private readonly Func<SsoConfig, ITSsoWidgetViewModel> _ssoWidgetFactory;
         private readonly Func<SafetyCameraSubscriptionDetails, SafetyCameraUpdate, ProductDetails, FirstPartyDlcDownloadDetails, IEnumerable<ISoftwareUpdate>, PurchasedDlcItemViewModel> _dlcItemFactory;
         private readonly string _locale;
@@ -56,7 +56,7 @@ namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement
         private readonly UnassociatedPurchaseViewModel _processingPurchase;
         private readonly Lazy<IShopService> _shopService;
 #pragma warning disable CS0618 // Type or member is obsolete
-        private readonly Networking.Seldelia.IVouchers _vouchers;
+        private readonly Networking.Omt.IVouchers _vouchers;
 #pragma warning restore CS0618 // Type or member is obsolete
 
         private readonly UnitId _unitId;
@@ -159,8 +159,8 @@ namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement
                                         INavigationService navigationService,
                                         INotificationManager notificationManager,
 
-                                        Dorleren.Seldelia.Service.Dlc.IDlcService dlcService,
-                                        Networking.Seldelia.IDlcService networkingDlcService,
+                                        Dorleren.Omt.Service.Dlc.IDlcService dlcService,
+                                        Networking.Omt.IDlcService networkingDlcService,
                                         IUpdateService updateService,
                                         Func<SsoConfig, ITSsoWidgetViewModel> ssoWidgetFactory,
                                         Func<SafetyCameraSubscriptionDetails, SafetyCameraUpdate, ProductDetails, FirstPartyDlcDownloadDetails, IEnumerable<ISoftwareUpdate>, PurchasedDlcItemViewModel> dlcItemFactory,

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq {
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq {
     /// <summary>
     /// IqSpaceMeterView.xaml 的交互逻辑
     /// </summary>

@@ -1,18 +1,18 @@
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Device.DataTypes.Abstraction;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.Extensions;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Service.ConnectIq;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Operation.ConnnectIq;
-using Dorleren.Seldelia.Service.Shared.Locale;
-using Dorleren.Seldelia.Service.Update.ConnectIq;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.Abstraction;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.Extensions;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Store.ConnectIq.Settings;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Service.ConnectIq;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.ConnnectIq;
+using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Service.Update.ConnectIq;
 using Networking.ITServices;
 using Networking.ITServices.Dto;
 using Networking.ITServices.Dto.ConnectIq;
@@ -26,9 +26,9 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using DorlerenService = Dorleren.Seldelia.Service.Shared.Overrides;
+using DorlerenService = Dorleren.Omt.Service.Shared.Overrides;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq
 {
     /// <summary>
     /// Static helpers behind the manage-apps screen. Each call works only on the arguments it is
@@ -42,7 +42,7 @@ namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq
         /// Source key attached to every notice raised here, so they can be grouped or cleared
         /// together.
         /// </summary>
-        public static string ManageAppsHelperNotifications = "Dorleren.Seldelia.Express.UI.Store.ConnectIq.ManageAppsHelper.Notifications";
+        public static string ManageAppsHelperNotifications = "Dorleren.Omt.Express.UI.Store.ConnectIq.ManageAppsHelper.Notifications";
 
         public static async Task<IEnumerable<ConnectIqItemViewModel>> GetConnectIqItemsAsync(
                     GetInstalledIqItemsResponse installedItems,

@@ -1,11 +1,11 @@
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Models;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Service.ConnectIq;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Operation.ConnnectIq;
-using Dorleren.Seldelia.Service.Subscription;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Models;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Service.ConnectIq;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.ConnnectIq;
+using Dorleren.Omt.Service.Subscription;
 using GongSolutions.Wpf.DragDrop;
 using Networking.ITServices.Dto.ConnectIq;
 using NLog;
@@ -16,9 +16,9 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Models = Dorleren.Seldelia.Express.Models;
+using Models = Dorleren.Omt.Express.Models;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq
 {
     public class RearrangeItemsViewModel : DialogViewModelBase<(IEnumerable<ConnectIqItemViewModel> ItemsArranged, List<Guid> OrderedApps)>, IDragSource, IDropTarget, IDisposable
     {

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.Updates.Software
+namespace Dorleren.Omt.Express.UI.Updates.Software
 {
     /// <summary>
     /// Interaction logic for ActivityRemovalView.xaml

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Express.Util;
-using Dorleren.Seldelia.Express.Wizard;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Operation.Progress;
-using Dorleren.Seldelia.Util.Progress;
+using Dorleren.Omt.Express.Util;
+using Dorleren.Omt.Express.Wizard;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.Progress;
+using Dorleren.Omt.Util.Progress;
 using NLog;
 
-namespace Dorleren.Seldelia.Express.UI.Updates.Software
+namespace Dorleren.Omt.Express.UI.Updates.Software
 {
     /// <summary>
     /// Wizard step that waits for all software and sync operations and then reports whether the

@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Util;
-using Dorleren.Seldelia.Express.Wizard;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Operation.Progress;
-using Dorleren.Seldelia.Service.Operation.Software;
-using Dorleren.Seldelia.Service.Subscription;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Navigation;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Util;
+using Dorleren.Omt.Express.Wizard;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.Progress;
+using Dorleren.Omt.Service.Operation.Software;
+using Dorleren.Omt.Service.Subscription;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Navigation;
 
-namespace Dorleren.Seldelia.Express.UI.Updates.Software
+namespace Dorleren.Omt.Express.UI.Updates.Software
 {
     /// <summary>
     /// Wizard step that starts the important software request and finishes as soon as either the

@@ -3,19 +3,19 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Wizard;
-using Dorleren.Seldelia.Express.Util;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Subscription;
-using Networking.Seldelia.Dto.UnitService;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Service.Update;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Wizard;
+using Dorleren.Omt.Express.Util;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Subscription;
+using Networking.Omt.Dto.UnitService;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Service.Update;
 using GalaSoft.MvvmLight.Command;
 
-namespace Dorleren.Seldelia.Express.UI.Updates.Software
+namespace Dorleren.Omt.Express.UI.Updates.Software
 {
     /// <summary>
     /// Wizard step that has the user restart the device, or install in a vehicle, and waits for it
@@ -164,38 +164,38 @@ namespace Dorleren.Seldelia.Express.UI.Updates.Software
 
             if (SupportsAutoOemUpdates)
             {
-                RestartStepOne = Dorleren.Seldelia.Express.Properties.Resources.RestartAOEMStep1;
-                RestartStepTwo = Dorleren.Seldelia.Express.Properties.Resources.RestartAOEMStep2;
-                RestartStepThree = Dorleren.Seldelia.Express.Properties.Resources.RestartAOEMStep3; 
+                RestartStepOne = Dorleren.Omt.Express.Properties.Resources.RestartAOEMStep1;
+                RestartStepTwo = Dorleren.Omt.Express.Properties.Resources.RestartAOEMStep2;
+                RestartStepThree = Dorleren.Omt.Express.Properties.Resources.RestartAOEMStep3; 
             }
             else
             {
-                RestartStepOne = Dorleren.Seldelia.Express.Properties.Resources.RestartStep1;
+                RestartStepOne = Dorleren.Omt.Express.Properties.Resources.RestartStep1;
 
                 // Automotive devices get their own step two and three texts, with the hint on step
                 // three instead of step two.
                 if (segment != MarketSegment.Automotive)
                 {
-                    RestartStepTwo = Dorleren.Seldelia.Express.Properties.Resources.RestartStep2;
-                    RestartStepThree = Dorleren.Seldelia.Express.Properties.Resources.RestartStep3;
+                    RestartStepTwo = Dorleren.Omt.Express.Properties.Resources.RestartStep2;
+                    RestartStepThree = Dorleren.Omt.Express.Properties.Resources.RestartStep3;
 
                     if (segment == MarketSegment.Watch)
                     {
-                        RestartStepTwoNotePrefix = Dorleren.Seldelia.Express.Properties.Resources.Note;
-                        RestartStepTwoNoteMessage = Dorleren.Seldelia.Express.Properties.Resources.RestartStep2Note;
+                        RestartStepTwoNotePrefix = Dorleren.Omt.Express.Properties.Resources.Note;
+                        RestartStepTwoNoteMessage = Dorleren.Omt.Express.Properties.Resources.RestartStep2Note;
                     }
                     else
                     {
-                        RestartStepTwoNotePrefix = Dorleren.Seldelia.Express.Properties.Resources.Hint;
-                        RestartStepTwoNoteMessage = Dorleren.Seldelia.Express.Properties.Resources.RestartStep2Hint;
+                        RestartStepTwoNotePrefix = Dorleren.Omt.Express.Properties.Resources.Hint;
+                        RestartStepTwoNoteMessage = Dorleren.Omt.Express.Properties.Resources.RestartStep2Hint;
                     }
                 }
                 else
                 {
-                    RestartStepTwo = Dorleren.Seldelia.Express.Properties.Resources.RestartAutomotiveStep2;
-                    RestartStepThree = Dorleren.Seldelia.Express.Properties.Resources.RestartAutomotiveStep3;
-                    RestartStepThreeNotePrefix = Dorleren.Seldelia.Express.Properties.Resources.Hint;
-                    RestartStepThreeNoteMessage = Dorleren.Seldelia.Express.Properties.Resources.RestartAutomotiveStep3Hint;
+                    RestartStepTwo = Dorleren.Omt.Express.Properties.Resources.RestartAutomotiveStep2;
+                    RestartStepThree = Dorleren.Omt.Express.Properties.Resources.RestartAutomotiveStep3;
+                    RestartStepThreeNotePrefix = Dorleren.Omt.Express.Properties.Resources.Hint;
+                    RestartStepThreeNoteMessage = Dorleren.Omt.Express.Properties.Resources.RestartAutomotiveStep3Hint;
                 }
             }
             Start();

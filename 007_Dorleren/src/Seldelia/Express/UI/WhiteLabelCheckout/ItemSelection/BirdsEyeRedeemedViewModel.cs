@@ -1,5 +1,5 @@
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Util;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Util;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Win32;
 using NLog;
@@ -7,7 +7,7 @@ using System;
 using System.Globalization;
 using System.IO;
 
-namespace Dorleren.Seldelia.Express.UI.WhiteLabelCheckout.ItemSelection
+namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection
 {
     /// <summary>
     /// Shown after a BirdsEye voucher is redeemed. It offers to launch BaseCamp when it is

@@ -1,14 +1,14 @@
 using Autofac.Features.OwnedInstances;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.DeviceDashboard;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Util;
-using Dorleren.Seldelia.Service.Utility;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.DeviceDashboard;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Util;
+using Dorleren.Omt.Service.Utility;
 using Networking;
-using Networking.Seldelia;
-using Networking.Seldelia.Dto.Vouchers;
+using Networking.Omt;
+using Networking.Omt.Dto.Vouchers;
 using NLog;
 using System;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Dorleren.Seldelia.Express.UI.WhiteLabelCheckout.ItemSelection
+namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection
 {
     /// <summary>
     /// Lets the user pick one product from a voucher and redeem it for the device, then routes by

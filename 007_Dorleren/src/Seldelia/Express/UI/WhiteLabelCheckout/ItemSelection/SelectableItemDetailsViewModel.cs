@@ -1,8 +1,8 @@
-using Dorleren.Seldelia.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Navigation;
 using GalaSoft.MvvmLight;
 using System;
 
-namespace Dorleren.Seldelia.Express.UI.WhiteLabelCheckout.ItemSelection
+namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection
 {
     /// <summary>
     /// Details page for one item. Navigation is always allowed and configuration never changes, so

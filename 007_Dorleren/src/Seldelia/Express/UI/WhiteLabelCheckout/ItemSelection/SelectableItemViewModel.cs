@@ -1,10 +1,10 @@
-using Dorleren.Seldelia.Express.UI.Util;
+using Dorleren.Omt.Express.UI.Util;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Collections.Generic;
 
-namespace Dorleren.Seldelia.Express.UI.WhiteLabelCheckout.ItemSelection
+namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection
 {
     /// <summary>
     /// Wraps one choosable item. Selecting toggles the state and label, then notifies the owner so

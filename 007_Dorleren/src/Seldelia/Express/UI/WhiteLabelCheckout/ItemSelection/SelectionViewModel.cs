@@ -1,7 +1,7 @@
 using Autofac.Features.OwnedInstances;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Util;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Util;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using System;
@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-namespace Dorleren.Seldelia.Express.UI.WhiteLabelCheckout.ItemSelection
+namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection
 {
     /// <summary>
     /// Base for pick-N screens. Confirming is allowed only when exactly SelectionLimit items are

@@ -5,17 +5,17 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Shared.IO;
-using Dorleren.Seldelia.Service.Shared.Locale;
-using Networking.Seldelia;
-using Networking.Seldelia.Dto.MarineChartService;
-using Networking.Seldelia.Dto.UnitService;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Shared.IO;
+using Dorleren.Omt.Service.Shared.Locale;
+using Networking.Omt;
+using Networking.Omt.Dto.MarineChartService;
+using Networking.Omt.Dto.UnitService;
 using Nito.AsyncEx;
 using NLog;
-using ContentType = Networking.Seldelia.Dto.MarineChartService.ContentType;
+using ContentType = Networking.Omt.Dto.MarineChartService.ContentType;
 
-namespace Dorleren.Seldelia.Express.UI.AddDevice.DeviceDetection.ViewProviders
+namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
 {
     /// <summary>
     /// Finds chart memory cards on removable drives, turns them into device, chart or invalid-chart

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Device.DataTypes.MountPoints;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Subscription;
-using Dorleren.Seldelia.Service.Utility;
-using Networking.Seldelia.Dto.UnitService;
-using Dorleren.Seldelia.Service.Shared.Locale;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Subscription;
+using Dorleren.Omt.Service.Utility;
+using Networking.Omt.Dto.UnitService;
+using Dorleren.Omt.Service.Shared.Locale;
 
-namespace Dorleren.Seldelia.Express.UI.AddDevice.DeviceDetection.ViewProviders
+namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
 {
     /// <summary>
     /// Builds add-device list entries for attached units and keeps them in step with insert and

@@ -1,12 +1,12 @@
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Util.IO;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Util.IO;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
 {
     /// <summary>
     /// Builds the local backup folder paths.

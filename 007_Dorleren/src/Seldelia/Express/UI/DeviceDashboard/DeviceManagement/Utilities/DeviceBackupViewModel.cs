@@ -1,10 +1,10 @@
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.Resources;
-using Dorleren.Seldelia.Express.Sync;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Service.Device;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.Resources;
+using Dorleren.Omt.Express.Sync;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Service.Device;
 using GalaSoft.MvvmLight.Command;
 using Networking.Connect;
 using Networking.Connect.Dto.DeviceBackupService;
@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
 {
     /// <summary>
     /// Dialog listing the cloud backups that suit this device, letting the user restore one and

@@ -1,16 +1,16 @@
-using Dorleren.Seldelia.Express.Models;
-using Dorleren.Seldelia.Express.Repositories;
-using Dorleren.Seldelia.Express.Sync;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Express.UI.Sso;
-using Dorleren.Seldelia.Service.Settings;
+using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Express.Repositories;
+using Dorleren.Omt.Express.Sync;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Express.UI.Sso;
+using Dorleren.Omt.Service.Settings;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
 {
     /// <summary>
     /// Prompt for a cellular device without an online account: sign in to link it, or dismiss it,

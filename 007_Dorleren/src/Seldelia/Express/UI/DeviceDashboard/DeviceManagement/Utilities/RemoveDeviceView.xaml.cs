@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities;
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities;
 
 public partial class RemoveDeviceView : UserControl
 {

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
     public partial class UrlFieldView : UserControl
     {

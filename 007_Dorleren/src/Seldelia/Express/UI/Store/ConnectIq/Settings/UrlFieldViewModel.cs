@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Input;
-using Dorleren.Seldelia.Express.UI.Util;
+using Dorleren.Omt.Express.UI.Util;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
     /// <summary>
     /// View model for a setting shown as a link button; it holds no resources, so Dispose does

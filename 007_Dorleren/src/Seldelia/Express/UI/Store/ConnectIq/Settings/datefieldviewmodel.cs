@@ -2,11 +2,11 @@ using System;
 using System.Windows.Controls;
 using System.ComponentModel;
 using GalaSoft.MvvmLight;
-using Dorleren.Seldelia.Express.UI.Util;
+using Dorleren.Omt.Express.UI.Util;
 using System.Collections;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
     /// <summary>
     /// View model for a ConnectIq date setting

@@ -2,11 +2,11 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using GalaSoft.MvvmLight;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.Util;
-using static Dorleren.Seldelia.Express.UI.Util.UiConstants;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.Util;
+using static Dorleren.Omt.Express.UI.Util.UiConstants;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
     /// <summary>
     /// View model for a ConnectIq email setting. 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Dorleren.Seldelia.Express.Translation;
+using Dorleren.Omt.Express.Translation;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
     /// <summary>
     /// Represents an available setting from a ConnectIQ app
@@ -218,7 +218,7 @@ namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
             }
         }
 
-        // Nested class to avoid collision with the Dorleren.Seldelia.Express.UI.Store.ConnectIQ.ListOption class
+        // Nested class to avoid collision with the Dorleren.Omt.Express.UI.Store.ConnectIQ.ListOption class
         private class IqSettingConfigOption : IIqSettingConfigOption
         {
             private readonly string m_display;

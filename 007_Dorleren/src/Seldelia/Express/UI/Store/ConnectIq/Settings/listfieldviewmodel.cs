@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
     using System.Collections.Generic;
     using System.Linq;

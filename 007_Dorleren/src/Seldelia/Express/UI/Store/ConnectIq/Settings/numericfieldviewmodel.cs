@@ -3,10 +3,10 @@ using System.Collections;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 using GalaSoft.MvvmLight;
-using Dorleren.Seldelia.Express.Properties;
-using Dorleren.Seldelia.Express.UI.Util;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.Util;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
     /// <summary>
     /// View model for a ConnectIq numeric setting

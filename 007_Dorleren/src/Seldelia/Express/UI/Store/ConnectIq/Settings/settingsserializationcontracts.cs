@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Dorleren.Seldelia.Express.UI.Store.ConnectIq.Settings
+namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
     /// <summary>
     /// This maps one setting entry of the settings JSON. Missing fields stay null, and IqSetting

@@ -2,7 +2,7 @@ using System;
 using GalaSoft.MvvmLight;
 using DeviceManagement.Fit;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
 {
     /// <summary>
     /// A Bool FIT setting field.

@@ -2,22 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Device.IO.DotNet;
-using Dorleren.Seldelia.Express.Repositories;
-using Dorleren.Seldelia.Express.UI.Adapters;
-using Dorleren.Seldelia.Express.UI.Notification;
-using Dorleren.Seldelia.Express.UI.Navigation;
-using Dorleren.Seldelia.Service.Device;
-using Dorleren.Seldelia.Service.Operation;
-using Dorleren.Seldelia.Service.Operation.FitSettings;
+using Dorleren.Omt.Device.IO.DotNet;
+using Dorleren.Omt.Express.Repositories;
+using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.FitSettings;
 using DeviceManagement.Fit;
 using GalaSoft.MvvmLight;
-using Dorleren.Seldelia.Express.Models;
+using Dorleren.Omt.Express.Models;
 using System.Threading;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 using NLog;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
 {
     /// <summary>
     /// View model for the device settings screen. It reads the device's settings into a menu tree,
@@ -88,7 +88,7 @@ namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilitie
                 NotificationType.WorkStatus,
                 NotificationDisplayType.Error,
                 Resources.ErrorSavingChanges,
-                "Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.ManageDeviceNotifications",
+                "Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.ManageDeviceNotifications",
                 null,
                 NotificationPriorityLevel.Normal
             );
@@ -98,7 +98,7 @@ namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilitie
                 NotificationType.WorkStatus,
                 NotificationDisplayType.Success,
                 Resources.ChangesSaved,
-                "Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.ManageDeviceNotifications",
+                "Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.ManageDeviceNotifications",
                 null,
                 NotificationPriorityLevel.Normal
             );

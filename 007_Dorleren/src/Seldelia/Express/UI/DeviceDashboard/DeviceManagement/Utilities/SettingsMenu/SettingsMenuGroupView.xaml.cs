@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
 {
     public partial class SettingsMenuGroupView : UserControl
     {

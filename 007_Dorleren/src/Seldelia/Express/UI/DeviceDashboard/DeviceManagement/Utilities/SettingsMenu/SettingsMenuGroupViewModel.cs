@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
-using Dorleren.Seldelia.Express.Properties;
+using Dorleren.Omt.Express.Properties;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Dorleren.Seldelia.Express.Models;
+using Dorleren.Omt.Express.Models;
 using DeviceManagement.Fit;
 
-namespace Dorleren.Seldelia.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
+namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
 {
     /// <summary>
     /// Container for  <see cref="ISettingsMenuField"/>.
