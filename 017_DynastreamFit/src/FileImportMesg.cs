@@ -53,7 +53,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable FileImportMode enum representing the ImportMode field</returns>
         public FileImportMode? GetImportMode()
         {
-            object val = GetFieldValue(0, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(0, 0, Fit.SubfieldIndexMainField);
             // This is an unboxing cast, not a conversion. The boxed value must be exactly the
             // enum's underlying integral type, or InvalidCastException is thrown. An absent field
             // comes back as null and stays null.
@@ -71,7 +71,7 @@ namespace Dynastream.Fit
         {
             // A null argument boxes to a null reference, so SetFieldValue receives null rather
             // than zero.
-            SetFieldValue(0, 0, importMode_, Fit.SubFieldIndexMainField);
+            SetFieldValue(0, 0, importMode_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -83,7 +83,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Checksum field</returns>
         public byte? GetChecksum()
         {
-            object val = GetFieldValue(252, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(252, 0, Fit.SubfieldIndexMainField);
             // Convert.ToByte accepts any boxed numeric type. It throws OverflowException outside 0
             // to 255 and rounds a fractional value to the nearest integer instead of truncating.
             return val != null ? Convert.ToByte(val) : (byte?)null;
@@ -98,7 +98,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetChecksum(byte? checksum_)
         {
-            SetFieldValue(252, 0, checksum_, Fit.SubFieldIndexMainField);
+            SetFieldValue(252, 0, checksum_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -108,7 +108,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Pad field</returns>
         public byte? GetPad()
         {
-            object val = GetFieldValue(251, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(251, 0, Fit.SubfieldIndexMainField);
             return val != null ? Convert.ToByte(val) : (byte?)null;
         }
 
@@ -120,7 +120,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetPad(byte? pad_)
         {
-            SetFieldValue(251, 0, pad_, Fit.SubFieldIndexMainField);
+            SetFieldValue(251, 0, pad_, Fit.SubfieldIndexMainField);
         }
         #endregion // Methods
     } // Class

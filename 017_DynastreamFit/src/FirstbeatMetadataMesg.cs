@@ -55,7 +55,7 @@ namespace Dynastream.Fit
         /// <returns>Returns DateTime representing the Timestamp field</returns>
         public DateTime GetTimestamp()
         {
-            object val = GetFieldValue(253, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(253, 0, Fit.SubfieldIndexMainField);
             // An absent field yields null rather than a default value, so callers must check the
             // result before use. The stored form is an unsigned count of seconds.
             return val != null ? TimestampToDateTime(Convert.ToUInt32(val)) : null;
@@ -72,7 +72,7 @@ namespace Dynastream.Fit
             // Writes the raw seconds from GetTimeStamp, not the DateTime object itself. The
             // parameter is not nullable, so unlike the other setters this one offers no way to
             // clear the field.
-            SetFieldValue(253, 0, timestamp_.GetTimeStamp(), Fit.SubFieldIndexMainField);
+            SetFieldValue(253, 0, timestamp_.GetTimeStamp(), Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -85,7 +85,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable sbyte representing the Temperature field</returns>
         public sbyte? GetTemperature()
         {
-            object val = GetFieldValue(0, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(0, 0, Fit.SubfieldIndexMainField);
             // A signed byte covers -128 to 127 C. Convert.ToSByte throws OverflowException for a
             // stored value outside that range.
             return val != null ? Convert.ToSByte(val) : (sbyte?)null;
@@ -99,7 +99,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetTemperature(sbyte? temperature_)
         {
-            SetFieldValue(0, 0, temperature_, Fit.SubFieldIndexMainField);
+            SetFieldValue(0, 0, temperature_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -112,7 +112,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable sbyte representing the Humidity field</returns>
         public sbyte? GetHumidity()
         {
-            object val = GetFieldValue(1, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(1, 0, Fit.SubfieldIndexMainField);
             // Signed although it is a percentage. 0 to 100 fits within the positive range, which
             // ends at 127.
             return val != null ? Convert.ToSByte(val) : (sbyte?)null;
@@ -126,7 +126,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetHumidity(sbyte? humidity_)
         {
-            SetFieldValue(1, 0, humidity_, Fit.SubFieldIndexMainField);
+            SetFieldValue(1, 0, humidity_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -139,7 +139,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable ushort representing the WeatherReportAge field</returns>
         public ushort? GetWeatherReportAge()
         {
-            object val = GetFieldValue(2, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(2, 0, Fit.SubfieldIndexMainField);
             // A ushort caps the age at 65535 s, which is 65535 / 3600, about 18.2 hours. A value
             // past that cannot be stored.
             return val != null ? Convert.ToUInt16(val) : (ushort?)null;
@@ -155,7 +155,7 @@ namespace Dynastream.Fit
         {
             // Passing null stores no age rather than an age of zero, because a null nullable boxes
             // to a null reference.
-            SetFieldValue(2, 0, weatherReportAge_, Fit.SubFieldIndexMainField);
+            SetFieldValue(2, 0, weatherReportAge_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -167,7 +167,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Checksum field</returns>
         public byte? GetChecksum()
         {
-            object val = GetFieldValue(252, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(252, 0, Fit.SubfieldIndexMainField);
             return val != null ? Convert.ToByte(val) : (byte?)null;
         }
 
@@ -180,7 +180,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetChecksum(byte? checksum_)
         {
-            SetFieldValue(252, 0, checksum_, Fit.SubFieldIndexMainField);
+            SetFieldValue(252, 0, checksum_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -190,7 +190,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Pad field</returns>
         public byte? GetPad()
         {
-            object val = GetFieldValue(251, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(251, 0, Fit.SubfieldIndexMainField);
             return val != null ? Convert.ToByte(val) : (byte?)null;
         }
 
@@ -202,7 +202,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetPad(byte? pad_)
         {
-            SetFieldValue(251, 0, pad_, Fit.SubFieldIndexMainField);
+            SetFieldValue(251, 0, pad_, Fit.SubfieldIndexMainField);
         }
         #endregion // Methods
     } // Class

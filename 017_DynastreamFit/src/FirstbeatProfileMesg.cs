@@ -72,7 +72,7 @@ namespace Dynastream.Fit
         /// <returns>Returns DateTime representing the Timestamp field</returns>
         public DateTime GetTimestamp()
         {
-            object val = GetFieldValue(253, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(253, 0, Fit.SubfieldIndexMainField);
             // Null means the field is absent, so callers must test for it. The raw value is
             // seconds held in 32 bits.
             return val != null ? TimestampToDateTime(Convert.ToUInt32(val)) : null;
@@ -88,7 +88,7 @@ namespace Dynastream.Fit
         {
             // The DateTime is converted to raw seconds before storing. Because the argument is not
             // nullable, this setter cannot be used to clear the field.
-            SetFieldValue(253, 0, timestamp_.GetTimeStamp(), Fit.SubFieldIndexMainField);
+            SetFieldValue(253, 0, timestamp_.GetTimeStamp(), Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -101,7 +101,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable float representing the MaxMet field</returns>
         public float? GetMaxMet()
         {
-            object val = GetFieldValue(0, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(0, 0, Fit.SubfieldIndexMainField);
             // Convert.ToSingle narrows a boxed double, keeping only about 7 significant digits. A
             // value such as 52.123456789 reads back as roughly 52.12346.
             return val != null ? Convert.ToSingle(val) : (float?)null;
@@ -117,7 +117,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetMaxMet(float? maxMet_)
         {
-            SetFieldValue(0, 0, maxMet_, Fit.SubFieldIndexMainField);
+            SetFieldValue(0, 0, maxMet_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -128,7 +128,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Age field</returns>
         public byte? GetAge()
         {
-            object val = GetFieldValue(1, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(1, 0, Fit.SubfieldIndexMainField);
             // A byte holds ages 0 to 255. Convert.ToByte throws OverflowException if the stored
             // value lies outside that range.
             return val != null ? Convert.ToByte(val) : (byte?)null;
@@ -142,7 +142,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetAge(byte? age_)
         {
-            SetFieldValue(1, 0, age_, Fit.SubFieldIndexMainField);
+            SetFieldValue(1, 0, age_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -153,7 +153,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable float representing the Height field</returns>
         public float? GetHeight()
         {
-            object val = GetFieldValue(2, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(2, 0, Fit.SubfieldIndexMainField);
             // The unit is metres, so a height of 180 cm is stored as 1.8, not 180.
             return val != null ? Convert.ToSingle(val) : (float?)null;
         }
@@ -166,7 +166,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetHeight(float? height_)
         {
-            SetFieldValue(2, 0, height_, Fit.SubFieldIndexMainField);
+            SetFieldValue(2, 0, height_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -177,7 +177,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable float representing the Weight field</returns>
         public float? GetWeight()
         {
-            object val = GetFieldValue(3, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(3, 0, Fit.SubfieldIndexMainField);
             // The unit is kilograms as a float, so fractional weights such as 72.5 are kept
             // without scaling.
             return val != null ? Convert.ToSingle(val) : (float?)null;
@@ -191,7 +191,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetWeight(float? weight_)
         {
-            SetFieldValue(3, 0, weight_, Fit.SubFieldIndexMainField);
+            SetFieldValue(3, 0, weight_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -204,7 +204,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable Gender enum representing the Gender field</returns>
         public Gender? GetGender()
         {
-            object val = GetFieldValue(4, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(4, 0, Fit.SubfieldIndexMainField);
             // This is an unboxing cast: the boxed value must be Gender's exact underlying type, or
             // InvalidCastException is thrown. No check is made that the number is a named member.
             Gender? value = val != null ? (Gender)val : (Gender?)null;
@@ -221,7 +221,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetGender(Gender? gender_)
         {
-            SetFieldValue(4, 0, gender_, Fit.SubFieldIndexMainField);
+            SetFieldValue(4, 0, gender_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -234,7 +234,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable ActivityClass enum representing the ActivityClass field</returns>
         public ActivityClass? GetActivityClass()
         {
-            object val = GetFieldValue(5, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(5, 0, Fit.SubfieldIndexMainField);
             // The cast does not validate the value. A stored number between the listed steps, such
             // as 50, still yields an ActivityClass that has no named member.
             ActivityClass? value = val != null ? (ActivityClass)val : (ActivityClass?)null;
@@ -253,7 +253,7 @@ namespace Dynastream.Fit
         {
             // The value is stored as its enum, and a null argument reaches SetFieldValue as a null
             // reference.
-            SetFieldValue(5, 0, activityClass_, Fit.SubFieldIndexMainField);
+            SetFieldValue(5, 0, activityClass_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -264,7 +264,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the MaxHr field</returns>
         public byte? GetMaxHr()
         {
-            object val = GetFieldValue(6, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(6, 0, Fit.SubfieldIndexMainField);
             // A byte caps the rate at 255 bpm. A stored value outside 0 to 255 makes
             // Convert.ToByte throw OverflowException.
             return val != null ? Convert.ToByte(val) : (byte?)null;
@@ -278,7 +278,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetMaxHr(byte? maxHr_)
         {
-            SetFieldValue(6, 0, maxHr_, Fit.SubFieldIndexMainField);
+            SetFieldValue(6, 0, maxHr_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -291,7 +291,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable sbyte representing the FbStatus field</returns>
         public sbyte? GetFbStatus()
         {
-            object val = GetFieldValue(7, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(7, 0, Fit.SubfieldIndexMainField);
             // This is a signed byte from -128 to 127, so negative status values can be
             // represented.
             return val != null ? Convert.ToSByte(val) : (sbyte?)null;
@@ -307,7 +307,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetFbStatus(sbyte? fbStatus_)
         {
-            SetFieldValue(7, 0, fbStatus_, Fit.SubFieldIndexMainField);
+            SetFieldValue(7, 0, fbStatus_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -320,7 +320,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable ushort representing the ResourceRecovery field</returns>
         public ushort? GetResourceRecovery()
         {
-            object val = GetFieldValue(8, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(8, 0, Fit.SubfieldIndexMainField);
             // A ushort in minutes reaches at most 65535 min, which is 65535 / 1440, about 45.5
             // days.
             return val != null ? Convert.ToUInt16(val) : (ushort?)null;
@@ -336,7 +336,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetResourceRecovery(ushort? resourceRecovery_)
         {
-            SetFieldValue(8, 0, resourceRecovery_, Fit.SubFieldIndexMainField);
+            SetFieldValue(8, 0, resourceRecovery_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -349,7 +349,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable ushort representing the MonthlyLoad field</returns>
         public ushort? GetMonthlyLoad()
         {
-            object val = GetFieldValue(9, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(9, 0, Fit.SubfieldIndexMainField);
             // Unsigned 16 bits, so the range is 0 to 65535 and negative loads cannot be held.
             return val != null ? Convert.ToUInt16(val) : (ushort?)null;
         }
@@ -364,7 +364,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetMonthlyLoad(ushort? monthlyLoad_)
         {
-            SetFieldValue(9, 0, monthlyLoad_, Fit.SubFieldIndexMainField);
+            SetFieldValue(9, 0, monthlyLoad_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -375,7 +375,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the MinimalHr field</returns>
         public byte? GetMinimalHr()
         {
-            object val = GetFieldValue(10, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(10, 0, Fit.SubfieldIndexMainField);
             // This has the same 0 to 255 byte range as MaxHr.
             return val != null ? Convert.ToByte(val) : (byte?)null;
         }
@@ -388,7 +388,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetMinimalHr(byte? minimalHr_)
         {
-            SetFieldValue(10, 0, minimalHr_, Fit.SubFieldIndexMainField);
+            SetFieldValue(10, 0, minimalHr_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -399,7 +399,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable ushort representing the AnaerobicThresholdBpm field</returns>
         public ushort? GetAnaerobicThresholdBpm()
         {
-            object val = GetFieldValue(11, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(11, 0, Fit.SubfieldIndexMainField);
             // This field is 16 bits, while MaxHr and MinimalHr are 8. Moving a value from here
             // into those setters needs an explicit narrowing, and any value above 255 does not
             // fit.
@@ -414,7 +414,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetAnaerobicThresholdBpm(ushort? anaerobicThresholdBpm_)
         {
-            SetFieldValue(11, 0, anaerobicThresholdBpm_, Fit.SubFieldIndexMainField);
+            SetFieldValue(11, 0, anaerobicThresholdBpm_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -425,7 +425,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable ushort representing the AnaerobicThresholdWatts field</returns>
         public ushort? GetAnaerobicThresholdWatts()
         {
-            object val = GetFieldValue(12, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(12, 0, Fit.SubfieldIndexMainField);
             // The range is 0 to 65535 W in whole watts. A fractional power would have to be
             // rounded before it is set.
             return val != null ? Convert.ToUInt16(val) : (ushort?)null;
@@ -439,7 +439,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetAnaerobicThresholdWatts(ushort? anaerobicThresholdWatts_)
         {
-            SetFieldValue(12, 0, anaerobicThresholdWatts_, Fit.SubFieldIndexMainField);
+            SetFieldValue(12, 0, anaerobicThresholdWatts_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -450,7 +450,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable float representing the AnaerobicThresholdKmh field</returns>
         public float? GetAnaerobicThresholdKmh()
         {
-            object val = GetFieldValue(13, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(13, 0, Fit.SubfieldIndexMainField);
             // A float in km/h, so 12.5 km/h is stored as is, without scaling.
             return val != null ? Convert.ToSingle(val) : (float?)null;
         }
@@ -463,7 +463,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetAnaerobicThresholdKmh(float? anaerobicThresholdKmh_)
         {
-            SetFieldValue(13, 0, anaerobicThresholdKmh_, Fit.SubFieldIndexMainField);
+            SetFieldValue(13, 0, anaerobicThresholdKmh_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -476,7 +476,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the MaxBodyStatus field</returns>
         public byte? GetMaxBodyStatus()
         {
-            object val = GetFieldValue(14, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(14, 0, Fit.SubfieldIndexMainField);
             // A byte from 0 to 255. A value outside that range makes Convert.ToByte throw
             // OverflowException.
             return val != null ? Convert.ToByte(val) : (byte?)null;
@@ -492,7 +492,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetMaxBodyStatus(byte? maxBodyStatus_)
         {
-            SetFieldValue(14, 0, maxBodyStatus_, Fit.SubFieldIndexMainField);
+            SetFieldValue(14, 0, maxBodyStatus_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -503,7 +503,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the StressBalance field</returns>
         public byte? GetStressBalance()
         {
-            object val = GetFieldValue(15, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(15, 0, Fit.SubfieldIndexMainField);
             // Unsigned, unlike Humidity in the metadata message, so the range is 0 to 255.
             return val != null ? Convert.ToByte(val) : (byte?)null;
         }
@@ -516,7 +516,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetStressBalance(byte? stressBalance_)
         {
-            SetFieldValue(15, 0, stressBalance_, Fit.SubFieldIndexMainField);
+            SetFieldValue(15, 0, stressBalance_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -529,7 +529,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable uint representing the DateId field</returns>
         public uint? GetDateId()
         {
-            object val = GetFieldValue(16, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(16, 0, Fit.SubfieldIndexMainField);
             // The date is packed in decimal as year * 10000 + month * 100 + day. Split it with v /
             // 10000, v / 100 % 100 and v % 100. The largest such value, 99991231, fits easily
             // below the uint limit of 4294967295.
@@ -546,7 +546,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetDateId(uint? dateId_)
         {
-            SetFieldValue(16, 0, dateId_, Fit.SubFieldIndexMainField);
+            SetFieldValue(16, 0, dateId_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -559,7 +559,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable float representing the MaximalMetHeat field</returns>
         public float? GetMaximalMetHeat()
         {
-            object val = GetFieldValue(17, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(17, 0, Fit.SubfieldIndexMainField);
             // This is one of four float max met fields, alongside numbers 0, 18 and 19, all in
             // ml/kg/min. Each is read separately, and none is derived from another here.
             return val != null ? Convert.ToSingle(val) : (float?)null;
@@ -575,7 +575,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetMaximalMetHeat(float? maximalMetHeat_)
         {
-            SetFieldValue(17, 0, maximalMetHeat_, Fit.SubFieldIndexMainField);
+            SetFieldValue(17, 0, maximalMetHeat_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -588,7 +588,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable float representing the MaximalMetHeatAlti field</returns>
         public float? GetMaximalMetHeatAlti()
         {
-            object val = GetFieldValue(18, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(18, 0, Fit.SubfieldIndexMainField);
             // This field is number 18, separate from 17 above, even though both carry the same
             // descriptive comment. Read each one by its own number.
             return val != null ? Convert.ToSingle(val) : (float?)null;
@@ -604,7 +604,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetMaximalMetHeatAlti(float? maximalMetHeatAlti_)
         {
-            SetFieldValue(18, 0, maximalMetHeatAlti_, Fit.SubFieldIndexMainField);
+            SetFieldValue(18, 0, maximalMetHeatAlti_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -617,7 +617,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable float representing the MaximalMetUncorrected field</returns>
         public float? GetMaximalMetUncorrected()
         {
-            object val = GetFieldValue(19, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(19, 0, Fit.SubfieldIndexMainField);
             // This field is number 19. It shares its unit and float narrowing with MaxMet at
             // number 0.
             return val != null ? Convert.ToSingle(val) : (float?)null;
@@ -633,7 +633,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetMaximalMetUncorrected(float? maximalMetUncorrected_)
         {
-            SetFieldValue(19, 0, maximalMetUncorrected_, Fit.SubFieldIndexMainField);
+            SetFieldValue(19, 0, maximalMetUncorrected_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -646,7 +646,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable ushort representing the ErrorCode field</returns>
         public ushort? GetErrorCode()
         {
-            object val = GetFieldValue(20, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(20, 0, Fit.SubfieldIndexMainField);
             // The range is 0 to 65535. Null means the field is absent, which differs from a stored
             // 0.
             return val != null ? Convert.ToUInt16(val) : (ushort?)null;
@@ -662,7 +662,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetErrorCode(ushort? errorCode_)
         {
-            SetFieldValue(20, 0, errorCode_, Fit.SubFieldIndexMainField);
+            SetFieldValue(20, 0, errorCode_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -674,7 +674,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Checksum field</returns>
         public byte? GetChecksum()
         {
-            object val = GetFieldValue(252, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(252, 0, Fit.SubfieldIndexMainField);
             // Field 252 is defined in all three messages shown. Here it is read as a single byte
             // in the range 0 to 255.
             return val != null ? Convert.ToByte(val) : (byte?)null;
@@ -689,7 +689,7 @@ namespace Dynastream.Fit
         ///</summary>
         public void SetChecksum(byte? checksum_)
         {
-            SetFieldValue(252, 0, checksum_, Fit.SubFieldIndexMainField);
+            SetFieldValue(252, 0, checksum_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -699,7 +699,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Pad field</returns>
         public byte? GetPad()
         {
-            object val = GetFieldValue(251, 0, Fit.SubFieldIndexMainField);
+            object val = GetFieldValue(251, 0, Fit.SubfieldIndexMainField);
             // Field 251 is handled like Checksum: a byte, with null when the field is absent.
             return val != null ? Convert.ToByte(val) : (byte?)null;
         }
@@ -713,7 +713,7 @@ namespace Dynastream.Fit
         public void SetPad(byte? pad_)
         {
             // Null reaches SetFieldValue as a null reference, not as a zero pad byte.
-            SetFieldValue(251, 0, pad_, Fit.SubFieldIndexMainField);
+            SetFieldValue(251, 0, pad_, Fit.SubfieldIndexMainField);
         }
         #endregion // Methods
     } // Class

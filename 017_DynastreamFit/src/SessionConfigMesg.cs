@@ -54,7 +54,7 @@ namespace Dynastream.Fit
             // The literal 0 must match FieldDefNum.StopTimeReset; the getters and setters pass raw
             // numbers, so renumbering a constant without editing these calls would read and write
             // a different field.
-            Object val = GetFieldValue(0, 0, SubField.SubFieldIndexMainField);
+            Object val = GetFieldValue(0, 0, Fit.SubfieldIndexMainField);
             // A null here means the field is absent from this message, and it is passed through as
             // null rather than turned into a default such as 0.
             if(val == null)
@@ -76,7 +76,7 @@ namespace Dynastream.Fit
         {
             // Passing null stores null through the same call, which is how a caller marks the
             // field as absent; the second argument 0 selects the first element of the field.
-            SetFieldValue(0, 0, stopTimeReset_, SubField.SubFieldIndexMainField);
+            SetFieldValue(0, 0, stopTimeReset_, Fit.SubfieldIndexMainField);
         }
         
         ///<summary>
@@ -86,7 +86,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the StartTimeReset field</returns>
         public byte? GetStartTimeReset()
         {
-            Object val = GetFieldValue(1, 0, SubField.SubFieldIndexMainField);
+            Object val = GetFieldValue(1, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -101,7 +101,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetStartTimeReset(byte? startTimeReset_)
         {
-            SetFieldValue(1, 0, startTimeReset_, SubField.SubFieldIndexMainField);
+            SetFieldValue(1, 0, startTimeReset_, Fit.SubfieldIndexMainField);
         }
         
         ///<summary>
@@ -111,7 +111,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable ushort representing the ResetStopTime field</returns>
         public ushort? GetResetStopTime()
         {
-            Object val = GetFieldValue(2, 0, SubField.SubFieldIndexMainField);
+            Object val = GetFieldValue(2, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -128,7 +128,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetResetStopTime(ushort? resetStopTime_)
         {
-            SetFieldValue(2, 0, resetStopTime_, SubField.SubFieldIndexMainField);
+            SetFieldValue(2, 0, resetStopTime_, Fit.SubfieldIndexMainField);
         }
         
         ///<summary>
@@ -138,7 +138,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the ResetFactor field</returns>
         public byte? GetResetFactor()
         {
-            Object val = GetFieldValue(3, 0, SubField.SubFieldIndexMainField);
+            Object val = GetFieldValue(3, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -155,7 +155,7 @@ namespace Dynastream.Fit
         {
             // The value is stored as a plain byte, so nothing here checks it against the values
             // the enum defines.
-            SetFieldValue(3, 0, resetFactor_, SubField.SubFieldIndexMainField);
+            SetFieldValue(3, 0, resetFactor_, Fit.SubfieldIndexMainField);
         }
         
         ///<summary>
@@ -165,7 +165,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Checksum field</returns>
         public byte? GetChecksum()
         {
-            Object val = GetFieldValue(252, 0, SubField.SubFieldIndexMainField);
+            Object val = GetFieldValue(252, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -181,7 +181,7 @@ namespace Dynastream.Fit
         public void SetChecksum(byte? checksum_)
         {
             // The byte is stored exactly as given; no checksum is computed over the other fields.
-            SetFieldValue(252, 0, checksum_, SubField.SubFieldIndexMainField);
+            SetFieldValue(252, 0, checksum_, Fit.SubfieldIndexMainField);
         }
         
         ///<summary>
@@ -191,7 +191,7 @@ namespace Dynastream.Fit
         /// <returns>Returns nullable byte representing the Pad field</returns>
         public byte? GetPad()
         {
-            Object val = GetFieldValue(251, 0, SubField.SubFieldIndexMainField);
+            Object val = GetFieldValue(251, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -206,7 +206,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetPad(byte? pad_)
         {
-            SetFieldValue(251, 0, pad_, SubField.SubFieldIndexMainField);
+            SetFieldValue(251, 0, pad_, Fit.SubfieldIndexMainField);
         }
         #endregion // Methods
     } // Class

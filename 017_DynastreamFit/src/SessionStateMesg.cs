@@ -52,7 +52,7 @@ namespace Dynastream.Fit
         {
             // Reads element 0 of the main field, with no sub-field interpretation. A null from
             // GetFieldValue is passed on as null rather than turned into zero.
-            Object val = GetFieldValue(0, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(0, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -71,7 +71,7 @@ namespace Dynastream.Fit
         public void SetStartTime(byte? startTime_)
         {
             // Null is handed straight to SetFieldValue, which decides what an absent value means.
-            SetFieldValue(0, 0, startTime_, Fit.SubFieldIndexMainField);
+            SetFieldValue(0, 0, startTime_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -80,7 +80,7 @@ namespace Dynastream.Fit
         /// <returns>Returns ushort representing the StopTime field</returns>
         public ushort? GetStopTime()
         {
-            Object val = GetFieldValue(1, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(1, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -98,7 +98,7 @@ namespace Dynastream.Fit
         /// <param name="stopTime_">ushort representing the stopTime field</param>
         public void SetStopTime(ushort? stopTime_)
         {
-            SetFieldValue(1, 0, stopTime_, Fit.SubFieldIndexMainField);
+            SetFieldValue(1, 0, stopTime_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -107,7 +107,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the Checksum field</returns>
         public byte? GetChecksum()
         {
-            Object val = GetFieldValue(252, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(252, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -124,7 +124,7 @@ namespace Dynastream.Fit
         /// <param name="checksum_">byte representing the checksum field</param>
         public void SetChecksum(byte? checksum_)
         {
-            SetFieldValue(252, 0, checksum_, Fit.SubFieldIndexMainField);
+            SetFieldValue(252, 0, checksum_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -133,7 +133,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the Pad field</returns>
         public byte? GetPad()
         {
-            Object val = GetFieldValue(251, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(251, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -150,7 +150,7 @@ namespace Dynastream.Fit
         /// <param name="pad_">byte representing the pad field</param>
         public void SetPad(byte? pad_)
         {
-            SetFieldValue(251, 0, pad_, Fit.SubFieldIndexMainField);
+            SetFieldValue(251, 0, pad_, Fit.SubfieldIndexMainField);
         }
         #endregion // Methods
     } // Class

@@ -54,7 +54,7 @@ namespace Dynastream.Fit
         /// <returns>Returns DateTime representing the TimeStamp field</returns>
         public DateTime GetTimeStamp()
         {
-            Object val = GetFieldValue(253, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(253, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -77,7 +77,7 @@ namespace Dynastream.Fit
         {
             // Stores the seconds count from GetTimeStamp, not the DateTime object. Reads therefore
             // go back through TimestampToDateTime.
-            SetFieldValue(253, 0, timeStamp_.GetTimeStamp(), Fit.SubFieldIndexMainField);
+            SetFieldValue(253, 0, timeStamp_.GetTimeStamp(), Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -86,7 +86,7 @@ namespace Dynastream.Fit
          /// <returns>Returns nullable ushort representing the MessageIndex field</returns>
        public ushort? GetMessageIndex()
         {
-            Object val = GetFieldValue(0, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(0, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -105,7 +105,7 @@ namespace Dynastream.Fit
         /// <param name="messageIndex_">Nullable ushort representing the messageIndex field</param>
         public void SetMessageIndex(ushort? messageIndex_)
         {
-            SetFieldValue(0, 0, messageIndex_, Fit.SubFieldIndexMainField);
+            SetFieldValue(0, 0, messageIndex_, Fit.SubfieldIndexMainField);
         }
 
 
@@ -115,7 +115,7 @@ namespace Dynastream.Fit
         /// <returns>Returns ushort representing the SetNumber field</returns>
         public ushort? GetSetNumber()
         {
-            Object val = GetFieldValue(1, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(1, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -132,7 +132,7 @@ namespace Dynastream.Fit
         /// <param name="setNumber_">ushort representing the setNumber field</param>
         public void SetSetNumber(ushort? setNumber_)
         {
-            SetFieldValue(1, 0, setNumber_, Fit.SubFieldIndexMainField);
+            SetFieldValue(1, 0, setNumber_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -141,7 +141,7 @@ namespace Dynastream.Fit
         /// <returns>Returns BikePosition enum representing the BikePosition field</returns>
         public BikePosition? GetBikePosition()
         {
-            Object val = GetFieldValue(2, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(2, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -161,7 +161,7 @@ namespace Dynastream.Fit
         /// <param name="bikePosition_">nullable BikePosition enum value</param>
         public void SetBikePosition(BikePosition? bikePosition_)
         {
-            SetFieldValue(2, 0, bikePosition_, Fit.SubFieldIndexMainField);
+            SetFieldValue(2, 0, bikePosition_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -170,7 +170,7 @@ namespace Dynastream.Fit
         /// <returns>Returns BikeEquipment enum representing the BikeEquipment field</returns>
         public BikeEquipment? GetBikeEquipment()
         {
-            Object val = GetFieldValue(3, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(3, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -189,7 +189,7 @@ namespace Dynastream.Fit
         /// <param name="bikeEquipment_">nullable BikeEquipment enum value</param>
         public void SetBikeEquipment(BikeEquipment? bikeEquipment_)
         {
-            SetFieldValue(3, 0, bikeEquipment_, Fit.SubFieldIndexMainField);
+            SetFieldValue(3, 0, bikeEquipment_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -199,7 +199,7 @@ namespace Dynastream.Fit
         /// <returns>Returns float representing the Cda field</returns>
         public float? GetCda()
         {
-            Object val = GetFieldValue(4, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(4, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -221,7 +221,7 @@ namespace Dynastream.Fit
         {
             // Null is handed to SetFieldValue like every other setter here. Range checks, if any,
             // happen there.
-            SetFieldValue(4, 0, cda_, Fit.SubFieldIndexMainField);
+            SetFieldValue(4, 0, cda_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -230,7 +230,7 @@ namespace Dynastream.Fit
         /// <returns>Returns float representing the Error field</returns>
         public float? GetError()
         {
-            Object val = GetFieldValue(5, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(5, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -248,7 +248,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetError(float? error_)
         {
-            SetFieldValue(5, 0, error_, Fit.SubFieldIndexMainField);
+            SetFieldValue(5, 0, error_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -257,7 +257,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the Checksum field</returns>
         public byte? GetChecksum()
         {
-            Object val = GetFieldValue(252, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(252, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -274,7 +274,7 @@ namespace Dynastream.Fit
         /// <param name="checksum_">byte representing the checksum field</param>
         public void SetChecksum(byte? checksum_)
         {
-            SetFieldValue(252, 0, checksum_, Fit.SubFieldIndexMainField);
+            SetFieldValue(252, 0, checksum_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -283,7 +283,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the Pad field</returns>
         public byte? GetPad()
         {
-            Object val = GetFieldValue(251, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(251, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -300,7 +300,7 @@ namespace Dynastream.Fit
         /// <param name="pad_">byte representing the pad field</param>
         public void SetPad(byte? pad_)
         {
-            SetFieldValue(251, 0, pad_, Fit.SubFieldIndexMainField);
+            SetFieldValue(251, 0, pad_, Fit.SubfieldIndexMainField);
         }
         #endregion // Methods
     } // Class

@@ -63,7 +63,7 @@ namespace Dynastream.Fit
         /// <returns>Returns DateTime representing the Timestamp field</returns>
         public DateTime GetTimestamp()
         {
-            Object val = GetFieldValue(253, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(253, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -84,7 +84,7 @@ namespace Dynastream.Fit
         public void SetTimestamp(DateTime timestamp_)
         {
             // Stores the seconds count from GetTimeStamp, not the DateTime object.
-            SetFieldValue(253, 0, timestamp_.GetTimeStamp(), Fit.SubFieldIndexMainField);
+            SetFieldValue(253, 0, timestamp_.GetTimeStamp(), Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -93,7 +93,7 @@ namespace Dynastream.Fit
         /// <returns>Returns ushort representing the MessageNumber field</returns>
         public ushort? GetMessageNumber()
         {
-            Object val = GetFieldValue(0, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(0, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -110,7 +110,7 @@ namespace Dynastream.Fit
         /// <param name="messageNumber_">ushort representing the messageNumber field</param>
         public void SetMessageNumber(ushort? messageNumber_)
         {
-            SetFieldValue(0, 0, messageNumber_, Fit.SubFieldIndexMainField);
+            SetFieldValue(0, 0, messageNumber_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -120,7 +120,7 @@ namespace Dynastream.Fit
         /// <returns>Returns ushort representing the MessageIdx field</returns>
         public ushort? GetMessageIdx()
         {
-            Object val = GetFieldValue(1, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(1, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -138,7 +138,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetMessageIdx(ushort? messageIdx_)
         {
-            SetFieldValue(1, 0, messageIdx_, Fit.SubFieldIndexMainField);
+            SetFieldValue(1, 0, messageIdx_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -147,7 +147,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the FieldNumber field</returns>
         public byte? GetFieldNumber()
         {
-            Object val = GetFieldValue(2, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(2, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -165,7 +165,7 @@ namespace Dynastream.Fit
         /// <param name="fieldNumber_">byte representing the fieldNumber field</param>
         public void SetFieldNumber(byte? fieldNumber_)
         {
-            SetFieldValue(2, 0, fieldNumber_, Fit.SubFieldIndexMainField);
+            SetFieldValue(2, 0, fieldNumber_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -175,7 +175,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the FieldIdx field</returns>
         public byte? GetFieldIdx()
         {
-            Object val = GetFieldValue(3, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(3, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -193,7 +193,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetFieldIdx(byte? fieldIdx_)
         {
-            SetFieldValue(3, 0, fieldIdx_, Fit.SubFieldIndexMainField);
+            SetFieldValue(3, 0, fieldIdx_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -202,7 +202,7 @@ namespace Dynastream.Fit
         /// <returns>Returns uint representing the Data field</returns>
         public uint? GetData()
         {
-            Object val = GetFieldValue(4, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(4, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -221,7 +221,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetData(uint? data_)
         {
-            SetFieldValue(4, 0, data_, Fit.SubFieldIndexMainField);
+            SetFieldValue(4, 0, data_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -233,7 +233,7 @@ namespace Dynastream.Fit
         {
             // The cast throws InvalidCastException unless the stored value is a byte array. A
             // missing field returns null.
-            byte[] stringArray = (byte[])GetFieldValue(5, 0, Fit.SubFieldIndexMainField);
+            byte[] stringArray = (byte[])GetFieldValue(5, 0, Fit.SubfieldIndexMainField);
             if (stringArray == null)
                 return null;
             // Take and ToArray build a new array, so the stored bytes are not altered. Example: a
@@ -249,7 +249,7 @@ namespace Dynastream.Fit
         public string GetStringAsString()
         {
             // Reads the same stored bytes as GetString, with the same null handling.
-            byte[] stringArray = (byte[])GetFieldValue(5, 0, Fit.SubFieldIndexMainField);
+            byte[] stringArray = (byte[])GetFieldValue(5, 0, Fit.SubfieldIndexMainField);
             if (stringArray == null)
                 return null;
             // Decodes every byte but the last as UTF-8, matching how GetString drops the
@@ -274,7 +274,7 @@ namespace Dynastream.Fit
             // zero is the terminator the getters strip.
             byte[] arrayTerm = new byte[array.Length + 1];
             array.CopyTo(arrayTerm, 0);
-            SetFieldValue(5, 0, arrayTerm, Fit.SubFieldIndexMainField);
+            SetFieldValue(5, 0, arrayTerm, Fit.SubfieldIndexMainField);
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace Dynastream.Fit
         {
             // Stores the bytes exactly as given, with no terminator added. The getters still drop
             // the final byte, so the caller must supply the terminator or lose a character.
-            SetFieldValue(5, 0, string_, Fit.SubFieldIndexMainField);
+            SetFieldValue(5, 0, string_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -297,7 +297,7 @@ namespace Dynastream.Fit
         /// <returns>Returns Sport enum representing the Sport field</returns>
         public Sport? GetSport()
         {
-            Object val = GetFieldValue(6, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(6, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -317,7 +317,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetSport(Sport? sport_)
         {
-            SetFieldValue(6, 0, sport_, Fit.SubFieldIndexMainField);
+            SetFieldValue(6, 0, sport_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -327,7 +327,7 @@ namespace Dynastream.Fit
         /// <returns>Returns SubSport enum representing the SubSport field</returns>
         public SubSport? GetSubSport()
         {
-            Object val = GetFieldValue(7, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(7, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -347,7 +347,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetSubSport(SubSport? subSport_)
         {
-            SetFieldValue(7, 0, subSport_, Fit.SubFieldIndexMainField);
+            SetFieldValue(7, 0, subSport_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -357,7 +357,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the ProfileIndex field</returns>
         public byte? GetProfileIndex()
         {
-            Object val = GetFieldValue(8, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(8, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -376,7 +376,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetProfileIndex(byte? profileIndex_)
         {
-            SetFieldValue(8, 0, profileIndex_, Fit.SubFieldIndexMainField);
+            SetFieldValue(8, 0, profileIndex_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -386,7 +386,7 @@ namespace Dynastream.Fit
         /// <returns>Returns SettingsChangeType enum representing the ChangeType field</returns>
         public SettingsChangeType? GetChangeType()
         {
-            Object val = GetFieldValue(9, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(9, 0, Fit.SubfieldIndexMainField);
             if(val == null)
             {
                 return null;
@@ -405,7 +405,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetChangeType(SettingsChangeType? changeType_)
         {
-            SetFieldValue(9, 0, changeType_, Fit.SubFieldIndexMainField);
+            SetFieldValue(9, 0, changeType_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -415,7 +415,7 @@ namespace Dynastream.Fit
         /// <returns>Returns uint representing the ChangeIdUpper field</returns>
         public uint? GetChangeIdUpper()
         {
-            Object val = GetFieldValue(10, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(10, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -435,7 +435,7 @@ namespace Dynastream.Fit
         /// </summary>
         public void SetChangeIdUpper(uint? changeIdUpper_)
         {
-            SetFieldValue(10, 0, changeIdUpper_, Fit.SubFieldIndexMainField);
+            SetFieldValue(10, 0, changeIdUpper_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -445,7 +445,7 @@ namespace Dynastream.Fit
         /// <returns>Returns uint representing the ChangeIdLower field</returns>
         public uint? GetChangeIdLower()
         {
-            Object val = GetFieldValue(11, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(11, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -464,7 +464,7 @@ namespace Dynastream.Fit
         public void SetChangeIdLower(uint? changeIdLower_)
         {
             // Null is handed to SetFieldValue unchanged, as with every setter in this class.
-            SetFieldValue(11, 0, changeIdLower_, Fit.SubFieldIndexMainField);
+            SetFieldValue(11, 0, changeIdLower_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -473,7 +473,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the Checksum field</returns>
         public byte? GetChecksum()
         {
-            Object val = GetFieldValue(252, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(252, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -490,7 +490,7 @@ namespace Dynastream.Fit
         /// <param name="checksum_">byte representing the checksum field</param>
         public void SetChecksum(byte? checksum_)
         {
-            SetFieldValue(252, 0, checksum_, Fit.SubFieldIndexMainField);
+            SetFieldValue(252, 0, checksum_, Fit.SubfieldIndexMainField);
         }
 
         ///<summary>
@@ -499,7 +499,7 @@ namespace Dynastream.Fit
         /// <returns>Returns byte representing the Pad field</returns>
         public byte? GetPad()
         {
-            Object val = GetFieldValue(251, 0, Fit.SubFieldIndexMainField);
+            Object val = GetFieldValue(251, 0, Fit.SubfieldIndexMainField);
             if (val == null)
             {
                 return null;
@@ -516,7 +516,7 @@ namespace Dynastream.Fit
         /// <param name="pad_">byte representing the pad field</param>
         public void SetPad(byte? pad_)
         {
-            SetFieldValue(251, 0, pad_, Fit.SubFieldIndexMainField);
+            SetFieldValue(251, 0, pad_, Fit.SubfieldIndexMainField);
         }
         #endregion // Methods
     } // Class

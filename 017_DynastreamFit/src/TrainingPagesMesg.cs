@@ -189,13 +189,13 @@ namespace Dynastream.Fit
         /// Retrieves the FieldDisplay field value
         /// For field values with an Accumulate attribute, setting this with an index will set the value on its source subfield.
         ///<summary>
-        /// <returns>Returns nullable Fit.DisplayField enum representing the FieldDisplay field value</returns>
-        public Fit.DisplayField? GetFieldDisplay(int index)
+        /// <returns>Returns nullable DisplayField enum representing the FieldDisplay field value</returns>
+        public DisplayField? GetFieldDisplay(int index)
         {
             Object val = GetFieldValue(5, index, Fit.SubfieldIndexMainField);
             // This is an unboxing cast to the enum, so the stored object must already be a
             // DisplayField. It is not converted from a raw number.
-            Fit.DisplayField? value = (val != null ? (DisplayField?)val : null);
+            DisplayField? value = (val != null ? (DisplayField?)val : null);
             return value;
         }
 
@@ -206,7 +206,7 @@ namespace Dynastream.Fit
         /// <summary>
         /// <param name="fieldDisplay_">Nullable field value to be set</param>
         /// <param name="index">Index representing index of the value to be set.</param>
-        public void SetFieldDisplay(int index, Fit.DisplayField? fieldDisplay_)
+        public void SetFieldDisplay(int index, DisplayField? fieldDisplay_)
         {
             SetFieldValue(5, index, fieldDisplay_, Fit.SubfieldIndexMainField);
         }
@@ -313,13 +313,13 @@ namespace Dynastream.Fit
         ///<summary>
         /// Retrieves the Layout field value
         ///<summary>
-        /// <returns>Returns nullable Fit.TrainingPageLayout enum representing the Layout field value</returns>
-        public Fit.TrainingPageLayout? GetLayout()
+        /// <returns>Returns nullable TrainingPageLayout enum representing the Layout field value</returns>
+        public TrainingPageLayout? GetLayout()
         {
             Object val = GetFieldValue(8, 0, Fit.SubfieldIndexMainField);
             // This is an unboxing cast, so it requires the stored object to be a
             // TrainingPageLayout value.
-            Fit.TrainingPageLayout? value = (val != null ? (TrainingPageLayout?)val : null);
+            TrainingPageLayout? value = (val != null ? (TrainingPageLayout?)val : null);
             return value;
         }
 
@@ -327,7 +327,7 @@ namespace Dynastream.Fit
         /// Set Layout field value.<para/>
         /// <summary>
         /// <param name="layout_">Nullable field value to be set</param>
-        public void SetLayout(Fit.TrainingPageLayout? layout_)
+        public void SetLayout(TrainingPageLayout? layout_)
         {
             SetFieldValue(8, 0, layout_, Fit.SubfieldIndexMainField);
         }
@@ -360,12 +360,12 @@ namespace Dynastream.Fit
         ///<summary>
         /// Retrieves the DataScreenType field value
         ///<summary>
-        /// <returns>Returns nullable Fit.DataScreen enum representing the DataScreenType field value</returns>
-        public Fit.DataScreen? GetDataScreenType()
+        /// <returns>Returns nullable DataScreen enum representing the DataScreenType field value</returns>
+        public DataScreen? GetDataScreenType()
         {
             Object val = GetFieldValue(10, 0, Fit.SubfieldIndexMainField);
             // This is an unboxing cast, so it requires the stored object to be a DataScreen value.
-            Fit.DataScreen? value = (val != null ? (DataScreen?)val : null);
+            DataScreen? value = (val != null ? (DataScreen?)val : null);
             return value;
         }
 
@@ -373,7 +373,7 @@ namespace Dynastream.Fit
         /// Set DataScreenType field value.<para/>
         /// <summary>
         /// <param name="dataScreenType_">Nullable field value to be set</param>
-        public void SetDataScreenType(Fit.DataScreen? dataScreenType_)
+        public void SetDataScreenType(DataScreen? dataScreenType_)
         {
             SetFieldValue(10, 0, dataScreenType_, Fit.SubfieldIndexMainField);
         }
@@ -381,13 +381,13 @@ namespace Dynastream.Fit
         ///<summary>
         /// Retrieves the VisibilityMode field value
         ///<summary>
-        /// <returns>Returns nullable Fit.VisibilityMode enum representing the VisibilityMode field value</returns>
-        public Fit.VisibilityMode? GetVisibilityMode()
+        /// <returns>Returns nullable VisibilityMode enum representing the VisibilityMode field value</returns>
+        public VisibilityMode? GetVisibilityMode()
         {
             Object val = GetFieldValue(11, 0, Fit.SubfieldIndexMainField);
             // This is an unboxing cast, so it requires the stored object to be a VisibilityMode
             // value.
-            Fit.VisibilityMode? value = (val != null ? (VisibilityMode?)val : null);
+            VisibilityMode? value = (val != null ? (VisibilityMode?)val : null);
             return value;
         }
 
@@ -395,7 +395,7 @@ namespace Dynastream.Fit
         /// Set VisibilityMode field value.<para/>
         /// <summary>
         /// <param name="visibilityMode_">Nullable field value to be set</param>
-        public void SetVisibilityMode(Fit.VisibilityMode? visibilityMode_)
+        public void SetVisibilityMode(VisibilityMode? visibilityMode_)
         {
             SetFieldValue(11, 0, visibilityMode_, Fit.SubfieldIndexMainField);
         }

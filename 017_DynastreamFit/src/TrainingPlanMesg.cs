@@ -213,12 +213,12 @@ namespace Dynastream.Fit
         ///<summary>
         /// Retrieves the TrainingPlanType field value
         ///<summary>
-        /// <returns>Returns nullable Fit.TrainingPlanType enum representing the TrainingPlanType field value</returns>
-        public Fit.TrainingPlanType? GetTrainingPlanType()
+        /// <returns>Returns nullable TrainingPlanType enum representing the TrainingPlanType field value</returns>
+        public TrainingPlanType? GetTrainingPlanType()
         {
             Object val = GetFieldValue(4, 0, Fit.SubfieldIndexMainField);
             // This is an unboxing cast, so the stored object must already be a TrainingPlanType.
-            Fit.TrainingPlanType? value = (val != null ? (TrainingPlanType?)val : null);
+            TrainingPlanType? value = (val != null ? (TrainingPlanType?)val : null);
             return value;
         }
 
@@ -226,7 +226,7 @@ namespace Dynastream.Fit
         /// Set TrainingPlanType field value.<para/>
         /// <summary>
         /// <param name="trainingPlanType_">Nullable field value to be set</param>
-        public void SetTrainingPlanType(Fit.TrainingPlanType? trainingPlanType_)
+        public void SetTrainingPlanType(TrainingPlanType? trainingPlanType_)
         {
             SetFieldValue(4, 0, trainingPlanType_, Fit.SubfieldIndexMainField);
         }
@@ -234,13 +234,13 @@ namespace Dynastream.Fit
         ///<summary>
         /// Retrieves the TrainingPlanDifficulty field value
         ///<summary>
-        /// <returns>Returns nullable Fit.TrainingPlanDifficulty enum representing the TrainingPlanDifficulty field value</returns>
-        public Fit.TrainingPlanDifficulty? GetTrainingPlanDifficulty()
+        /// <returns>Returns nullable TrainingPlanDifficulty enum representing the TrainingPlanDifficulty field value</returns>
+        public TrainingPlanDifficulty? GetTrainingPlanDifficulty()
         {
             Object val = GetFieldValue(5, 0, Fit.SubfieldIndexMainField);
             // This is an unboxing cast, so the stored object must already be a
             // TrainingPlanDifficulty.
-            Fit.TrainingPlanDifficulty? value = (val != null ? (TrainingPlanDifficulty?)val : null);
+            TrainingPlanDifficulty? value = (val != null ? (TrainingPlanDifficulty?)val : null);
             return value;
         }
 
@@ -248,7 +248,7 @@ namespace Dynastream.Fit
         /// Set TrainingPlanDifficulty field value.<para/>
         /// <summary>
         /// <param name="trainingPlanDifficulty_">Nullable field value to be set</param>
-        public void SetTrainingPlanDifficulty(Fit.TrainingPlanDifficulty? trainingPlanDifficulty_)
+        public void SetTrainingPlanDifficulty(TrainingPlanDifficulty? trainingPlanDifficulty_)
         {
             SetFieldValue(5, 0, trainingPlanDifficulty_, Fit.SubfieldIndexMainField);
         }
@@ -256,12 +256,12 @@ namespace Dynastream.Fit
         ///<summary>
         /// Retrieves the TrainingPlanMethod field value
         ///<summary>
-        /// <returns>Returns nullable Fit.TrainingPlanMethod enum representing the TrainingPlanMethod field value</returns>
-        public Fit.TrainingPlanMethod? GetTrainingPlanMethod()
+        /// <returns>Returns nullable TrainingPlanMethod enum representing the TrainingPlanMethod field value</returns>
+        public TrainingPlanMethod? GetTrainingPlanMethod()
         {
             Object val = GetFieldValue(6, 0, Fit.SubfieldIndexMainField);
             // This is an unboxing cast, so the stored object must already be a TrainingPlanMethod.
-            Fit.TrainingPlanMethod? value = (val != null ? (TrainingPlanMethod?)val : null);
+            TrainingPlanMethod? value = (val != null ? (TrainingPlanMethod?)val : null);
             return value;
         }
 
@@ -269,7 +269,7 @@ namespace Dynastream.Fit
         /// Set TrainingPlanMethod field value.<para/>
         /// <summary>
         /// <param name="trainingPlanMethod_">Nullable field value to be set</param>
-        public void SetTrainingPlanMethod(Fit.TrainingPlanMethod? trainingPlanMethod_)
+        public void SetTrainingPlanMethod(TrainingPlanMethod? trainingPlanMethod_)
         {
             SetFieldValue(6, 0, trainingPlanMethod_, Fit.SubfieldIndexMainField);
         }
