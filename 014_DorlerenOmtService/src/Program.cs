@@ -14,7 +14,7 @@ namespace Dorleren.Omt.Service
             // picks the mode and any others are ignored.
             var serviceMode = args.Length == 0 ? "EXPRESS" : args[0];
 
-            ServiceBase.Run(new ServiceMain(serviceMode));   // Start as service
+            ServiceBase.Run(new DeviceInteractionService(serviceMode));   // Start as service
         }
 
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

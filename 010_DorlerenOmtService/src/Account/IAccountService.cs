@@ -97,28 +97,6 @@ namespace Dorleren.Omt.Service.Account
     }
 
     /// <summary>
-    /// Request object for <see cref="IAccountService.RemoveAccountAsync"/> corresponding to the response object <see cref="RemoveAccountResponse"/>
-    /// </summary>
-    [DataContract]
-    public class RemoveAccountRequest : IExtensibleDataObject
-    {
-        /// <summary>
-        /// Gets or sets the user information which is to be removed
-        /// </summary>
-        [DataMember(Order = 0)]
-        public string CustomerGuid { get; set; }
-
-        /// <summary>
-        /// Gets or sets the account list id of the user information which is to be removed
-        /// </summary>
-        [DataMember(Order = 1)]
-        public string AccountListId { get; set; }
-
-        /// <inheritdoc/>
-        public ExtensionDataObject ExtensionData { get; set; }
-    }
-
-    /// <summary>
     /// Response object for <see cref="IAccountService.RemoveAccountAsync"/> corresponding to the request object <see cref="RemoveAccountRequest"/>
     /// </summary>
     [DataContract(Name = "RemoveAccountResponse"), KnownType(typeof(Account))]
@@ -147,34 +125,6 @@ namespace Dorleren.Omt.Service.Account
         /// Gets the accounts after the user information has been removed
         /// </summary>
         public IReadOnlyList<IAccount> Accounts => m_accounts.AsReadOnly();
-
-        /// <inheritdoc/>
-        public ExtensionDataObject ExtensionData { get; set; }
-    }
-
-    /// <summary>
-    /// Request object for <see cref="IAccountService.RemoveDeviceFromAccountAsync"/>  corresponding to the response object <see cref="RemoveDeviceFromAccountResponse"/>
-    /// </summary>
-    [DataContract]
-    public class RemoveDeviceFromAccountRequest : IExtensibleDataObject
-    {
-        /// <summary>
-        /// Gets or sets the account list id of the user information
-        /// </summary>
-        [DataMember(Order = 0)]
-        public string AccountListId { get; set; }
-
-        /// <summary>
-        /// Gets or sets the user information
-        /// </summary>
-        [DataMember(Order = 1)]
-        public string CustomerGuid { get; set; }
-
-        /// <summary>
-        /// Gets or sets the unit id of the device which is to be removed from the user's account
-        /// </summary>
-        [DataMember(Order = 2)]
-        public uint UnitId { get; set; }
 
         /// <inheritdoc/>
         public ExtensionDataObject ExtensionData { get; set; }

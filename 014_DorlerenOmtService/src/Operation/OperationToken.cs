@@ -11,6 +11,8 @@ namespace Dorleren.Omt.Service.Operation {
 
         public string ClientId => m_clientId;
 
+        public uint UnitId => Convert.ToUInt32( m_clientId );
+
         /// <summary>
         /// Equals default(OperationToken): empty Guid, default type, null client id.
         /// </summary>

@@ -346,22 +346,6 @@ namespace Dorleren.Omt.Service.Util
     }
 
     /// <summary>
-    /// This class represents the type of upload consent that can be performed.
-    /// </summary>
-    [JsonConverter(typeof(StringEnumConverter))]
-    public enum ConsentState
-    {
-        /// <summary>
-        /// These strings go into the request body and are matched when responses are read. Renaming
-        /// one breaks both.
-        /// </summary>
-        [EnumMember(Value = "GRANTED")] Granted,
-        [EnumMember(Value = "REVOKED")] Revoked,
-        [EnumMember(Value = "EXPIRED")] Expired,
-        [EnumMember(Value = "UNKNOWN")] Unknown,
-    }
-
-    /// <summary>
     /// The available types of upload consents that can be given/revoked.
     /// </summary>
     [JsonConverter(typeof(StringEnumConverter))]

@@ -6,10 +6,6 @@ using Dorleren.Omt.Service.Operation.Progress;
 
 namespace Dorleren.Omt.Service.Operation.FitSettings
 {
-    public class ReadFitSettingsRequest
-    {
-        public IDetailedDevice Device { get; set; }
-    }
 
     /// <summary>
     /// The settings list is kept as given, and a null stays null, so Settings can be null.
@@ -26,13 +22,4 @@ namespace Dorleren.Omt.Service.Operation.FitSettings
         }
     }
 
-    /// <summary>
-    /// KnownType allows the concrete DetailedDevice to be serialized behind IDetailedDevice.
-    /// </summary>
-    [KnownType(typeof(DetailedDevice))]
-    public class WriteFitSettingsRequest
-    {
-        public IDetailedDevice Device { get; set; }
-        public IEnumerable<FitSetting> Settings { get; set; }
-    }
 }

@@ -81,28 +81,28 @@
   [global::System.Runtime.Serialization.DataContract(Name=@"AppType")]
   public enum AppType
   {
-    [global::ProtoBuf.ProtoEnum(Name=@"UNKNOWN_APP_TYPE", Value=0)]
+    [global::ProtoBuf.ProtoEnum(Name=@"UNKNOWN_APP_TYPE")]
     [global::System.Runtime.Serialization.EnumMember(Value = "UNKNOWN_APP_TYPE")]
     UNKNOWN_APP_TYPE = 0,
-    [global::ProtoBuf.ProtoEnum(Name=@"WATCH_APP", Value=1)]
+    [global::ProtoBuf.ProtoEnum(Name=@"WATCH_APP")]
     [global::System.Runtime.Serialization.EnumMember(Value = "WATCH_APP")]
     WATCH_APP = 1,
-    [global::ProtoBuf.ProtoEnum(Name=@"WIDGET", Value=2)]
+    [global::ProtoBuf.ProtoEnum(Name=@"WIDGET")]
     [global::System.Runtime.Serialization.EnumMember(Value = "WIDGET")]
     WIDGET = 2,
-    [global::ProtoBuf.ProtoEnum(Name=@"WATCH_FACE", Value=3)]
+    [global::ProtoBuf.ProtoEnum(Name=@"WATCH_FACE")]
     [global::System.Runtime.Serialization.EnumMember(Value = "WATCH_FACE")]
     WATCH_FACE = 3,
-    [global::ProtoBuf.ProtoEnum(Name=@"DATA_FIELD", Value=4)]
+    [global::ProtoBuf.ProtoEnum(Name=@"DATA_FIELD")]
     [global::System.Runtime.Serialization.EnumMember(Value = "DATA_FIELD")]
     DATA_FIELD = 4,
     /// <summary>
     /// ALL and NONE are filter values for a listing request, not kinds an installed app can have.
     /// </summary>
-    [global::ProtoBuf.ProtoEnum(Name=@"ALL", Value=5)]
+    [global::ProtoBuf.ProtoEnum(Name=@"ALL")]
     [global::System.Runtime.Serialization.EnumMember(Value = "ALL")]
     ALL = 5,
-    [global::ProtoBuf.ProtoEnum(Name=@"NONE", Value=6)]
+    [global::ProtoBuf.ProtoEnum(Name=@"NONE")]
     [global::System.Runtime.Serialization.EnumMember(Value = "NONE")]
     NONE = 6
   }
@@ -326,15 +326,15 @@
       public enum Status
       {
             
-        [global::ProtoBuf.ProtoEnum(Name=@"UNKNOWN_STATUS", Value=0)]
+        [global::ProtoBuf.ProtoEnum(Name=@"UNKNOWN_STATUS")]
         [global::System.Runtime.Serialization.EnumMember(Value = "UNKNOWN_STATUS")]
         UNKNOWN_STATUS = 0,
             
-        [global::ProtoBuf.ProtoEnum(Name=@"OK", Value=1)]
+        [global::ProtoBuf.ProtoEnum(Name=@"OK")]
         [global::System.Runtime.Serialization.EnumMember(Value = "OK")]
         OK = 1,
             
-        [global::ProtoBuf.ProtoEnum(Name=@"FAILED_TO_DELETE", Value=2)]
+        [global::ProtoBuf.ProtoEnum(Name=@"FAILED_TO_DELETE")]
         [global::System.Runtime.Serialization.EnumMember(Value = "FAILED_TO_DELETE")]
         FAILED_TO_DELETE = 2
       }
@@ -434,15 +434,15 @@
       public enum Status
       {
             
-        [global::ProtoBuf.ProtoEnum(Name=@"UNKNOWN_STATUS", Value=0)]
+        [global::ProtoBuf.ProtoEnum(Name=@"UNKNOWN_STATUS")]
         [global::System.Runtime.Serialization.EnumMember(Value = "UNKNOWN_STATUS")]
         UNKNOWN_STATUS = 0,
             
-        [global::ProtoBuf.ProtoEnum(Name=@"OK", Value=1)]
+        [global::ProtoBuf.ProtoEnum(Name=@"OK")]
         [global::System.Runtime.Serialization.EnumMember(Value = "OK")]
         OK = 1,
             
-        [global::ProtoBuf.ProtoEnum(Name=@"FAILED_TO_UPDATE", Value=2)]
+        [global::ProtoBuf.ProtoEnum(Name=@"FAILED_TO_UPDATE")]
         [global::System.Runtime.Serialization.EnumMember(Value = "FAILED_TO_UPDATE")]
         FAILED_TO_UPDATE = 2
       }

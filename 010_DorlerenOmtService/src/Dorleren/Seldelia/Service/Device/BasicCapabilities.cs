@@ -1,12 +1,12 @@
 #region
 
 using System.Runtime.Serialization;
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
 
 #endregion
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     ///     Provides basic information on a given device beased on its market segment.

@@ -1,11 +1,11 @@
-using Dorleren.Seldelia.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using Dorleren.Seldelia.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// The device and basic capabilities are held behind interface types, so DataContractSerializer

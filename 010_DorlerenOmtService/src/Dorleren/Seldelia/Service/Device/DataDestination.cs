@@ -1,9 +1,9 @@
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Service.Update;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Service.Update;
 
 using System;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     ///     A package to send to the device.

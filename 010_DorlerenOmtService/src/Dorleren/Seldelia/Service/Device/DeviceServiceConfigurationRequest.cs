@@ -1,6 +1,6 @@
 using System;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// Base type for configuration requests to the Device Service.

@@ -1,10 +1,10 @@
-using Dorleren.Seldelia.Device.DataTypes;
-using Dorleren.Seldelia.Service.Download;
-using Dorleren.Seldelia.Service.Update;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Service.Download;
+using Dorleren.Omt.Service.Update;
 
 using System;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     ///     Data container used to encapsulate and represent a ready-to-download file

@@ -1,6 +1,6 @@
 using System;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// Equality covers setting type, value type and value. Value must be non-null, since Equals and
@@ -8,14 +8,14 @@ namespace Dorleren.Seldelia.Service.Device
     /// </summary>
     public class FitSetting : IEquatable<FitSetting>
     {
-        private readonly Seldelia.Device.DataTypes.FitSettings.FitSettingType m_type;
+        private readonly Omt.Device.DataTypes.FitSettings.FitSettingType m_type;
         private readonly object m_value;
         private readonly FitValueType m_valueType;
 
         /// <summary>
         /// Fit Setting Type (i.e. time zone offset, etc).
         /// </summary>
-        public Seldelia.Device.DataTypes.FitSettings.FitSettingType Type => m_type;
+        public Omt.Device.DataTypes.FitSettings.FitSettingType Type => m_type;
 
         /// <summary>
         /// Value of the fit setting (i.e. -30 minutes == -1800000 milliseconds)
@@ -27,7 +27,7 @@ namespace Dorleren.Seldelia.Service.Device
         /// </summary>
         public FitValueType ValueType => m_valueType;
 
-        public FitSetting(Seldelia.Device.DataTypes.FitSettings.FitSettingType type, object value, FitValueType valueType)
+        public FitSetting(Omt.Device.DataTypes.FitSettings.FitSettingType type, object value, FitValueType valueType)
         {
             m_type = type;
             m_value = value;

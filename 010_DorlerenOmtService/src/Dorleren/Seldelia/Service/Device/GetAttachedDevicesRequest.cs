@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// IncludeInaccessible defaults to false when not set.

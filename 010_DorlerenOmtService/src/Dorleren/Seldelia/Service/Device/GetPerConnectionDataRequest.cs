@@ -1,6 +1,6 @@
-using Dorleren.Seldelia.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// Device defaults to null and is not checked here.

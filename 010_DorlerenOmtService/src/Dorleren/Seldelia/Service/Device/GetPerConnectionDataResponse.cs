@@ -1,6 +1,6 @@
 using System;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     public class GetPerConnectionDataResponse
     {

@@ -1,6 +1,6 @@
-using Dorleren.Seldelia.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// MountPoint defaults to null and is not checked here.

@@ -1,6 +1,6 @@
-using Dorleren.Seldelia.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes;
 
-namespace Dorleren.Seldelia.Service.Device
+namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// Both properties default to null and are not checked here.

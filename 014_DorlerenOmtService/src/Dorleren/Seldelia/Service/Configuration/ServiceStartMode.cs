@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Service.Configuration
+namespace Dorleren.Omt.Service.Configuration
 {
     public enum ServiceStartMode
     {

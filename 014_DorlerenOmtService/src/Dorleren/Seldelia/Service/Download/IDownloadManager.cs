@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Dorleren.Seldelia.Service.Download
+namespace Dorleren.Omt.Service.Download
 {
     public interface IDownloadManager
     {

@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Service.Net
+namespace Dorleren.Omt.Service.Net
 {
     /// <summary>
     /// Supported cache locations.

@@ -1,4 +1,4 @@
-namespace Dorleren.Seldelia.Service.Shared
+namespace Dorleren.Omt.Service.Shared
 {
     /// <summary>
     /// Deployment environment; Production is the default value.

@@ -5,7 +5,7 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 
-namespace Dorleren.Seldelia.Service.Shared
+namespace Dorleren.Omt.Service.Shared
 {
     /// <summary>
     /// Service behavior that adds one instance of the given error handler type to every channel

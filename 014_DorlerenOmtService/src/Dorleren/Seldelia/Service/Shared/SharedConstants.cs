@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace Dorleren.Seldelia.Service.Shared
+namespace Dorleren.Omt.Service.Shared
 {
     public static class SharedConstants
     {
@@ -13,7 +13,7 @@ namespace Dorleren.Seldelia.Service.Shared
         /// Windows message number for device arrival and removal notifications.
         /// </summary>
         public const int WM_DEVICECHANGE = 537;
-        public const string CompletedUpdatesDataStoreId = "Dorleren.Seldelia.Service.Update.CompletedUpdates";
+        public const string CompletedUpdatesDataStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates";
         /// <summary>
         /// Resolves under the machine-wide application data folder, so the path is shared by all
         /// users of the computer.

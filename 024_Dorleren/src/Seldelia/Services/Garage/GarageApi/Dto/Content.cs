@@ -1,9 +1,9 @@
 using System;
 using System.Runtime.Serialization;
-using Dorleren.Seldelia.Services.Garage.GarageApi.Dto.Contracts;
+using Dorleren.Omt.Services.Garage.GarageApi.Dto.Contracts;
 using Newtonsoft.Json;
 
-namespace Dorleren.Seldelia.Services.Garage.GarageApi.Dto
+namespace Dorleren.Omt.Services.Garage.GarageApi.Dto
 {
     /// <summary>
     /// Generic Media Type. This exist to allow serialization by checking the

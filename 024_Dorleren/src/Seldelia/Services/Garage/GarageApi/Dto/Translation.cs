@@ -1,7 +1,7 @@
 using System.Runtime.Serialization;
-using Dorleren.Seldelia.Services.Garage.GarageApi.Dto.Contracts;
+using Dorleren.Omt.Services.Garage.GarageApi.Dto.Contracts;
 
-namespace Dorleren.Seldelia.Services.Garage.GarageApi.Dto
+namespace Dorleren.Omt.Services.Garage.GarageApi.Dto
 {
     /// <summary>
     /// IsReference makes a shared instance serialize once and be referenced by id after that.
