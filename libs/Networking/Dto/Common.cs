@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+
+namespace Networking.Omt.Dto.Common
+{
+    public enum UrlType
+    {
+        Url,
+        Manifest,
+        Delivery,
+        Deliverable,
+        File,
+        HTTP,
+        Offline,
+        http
+    }
+
+    public class UrlDto
+    {
+        public string Url { get; set; }
+        public UrlType Type { get; set; }
+        public bool IsRelative { get; set; }
+        public string Md5 { get; set; }
+        public long? Size { get; set; }
+    }
+
+    public class DeliverableOption
+    {
+        public string Url { get; set; }
+        public UrlType Type { get; set; }
+        public string Md5 { get; set; }
+        public long SizeInBytes { get; set; }
+    }
+
+    public class DownloadHosts
+    {
+        public string ForegroundPrimaryHost { get; set; }
+        public string BackgroundPrimaryHost { get; set; }
+        public List<string> FailoverHosts { get; set; }
+    }
+
+    public class Release
+    {
+        public int MajorVersion { get; set; }
+        public int MinorVersion { get; set; }
+    }
+
+    public class FileToRemove
+    {
+        public string FileName { get; set; }
+    }
+
+    public class EmbeddedUnlock
+    {
+        public string PartNumber { get; set; }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    // Lets the records below compile for .NET Framework, which lacks this marker type.
+    internal static class IsExternalInit
+    {
+    }
+}

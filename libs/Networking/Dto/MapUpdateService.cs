@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using Networking.Omt.Dto.Common;
+
+namespace Networking.Omt.Dto.MapUpdateService
+{
+    public enum MapUpdateType
+    {
+        Unknown,
+        Lifetime,
+        Onetime,
+        Purchasable,
+        Purchased,
+        NuGuarantee,
+        NuMapsGuarantee
+    }
+
+    public class DeliverableContent
+    {
+        public string PartNumber { get; set; }
+        public string DisplayName { get; set; }
+        public string ContentType { get; set; }
+        public string Locale { get; set; }
+        public bool IsPackage { get; set; }
+        public bool IsRecommended { get; set; }
+        public bool IsReinstallOnly { get; set; }
+        public string PartNumberToReplace { get; set; }
+        public long SizeInBytes { get; set; }
+        public List<UrlDto> Urls { get; set; }
+        public DeliverableContent ContentToReplace { get; set; }
+        public List<DeliverableContent> AdditionalContent { get; set; }
+        public List<DeliverableContent> ExtraContents { get; set; }
+        public List<DeliverableContent> SmallerContentOptions { get; set; }
+    }
+
+    public class PurchasableProduct
+    {
+        public string PartNumber { get; set; }
+        public List<string> ProductGroups { get; set; }
+    }
+
+    public class ContentToRemove
+    {
+        public string Identifier { get; set; }
+        public bool IsFileName { get; set; }
+    }
+
+    public class DownloadedDetailsResponse
+    {
+        public List<DeliverableContent> AvailableContents { get; set; }
+        public string ComputerInstallUrl { get; set; }
+        public DownloadHosts DownloadHosts { get; set; }
+        public List<ContentToRemove> FilesToRemove { get; set; }
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+
+namespace Networking.Omt.Dto.MarineChartService
+{
+    public enum ContentType
+    {
+        DeviceGma,
+        Mapset,
+        Service,
+        VESSEL_BASE_ID
+    }
+
+    public enum CustomerAccountStatus
+    {
+        Ok,
+        RegisteredNoDevices,
+        Fraud,
+        FraudSuspect,
+        OverTheRegistrationLimit,
+        Suspended
+    }
+
+    public class AccountStatus
+    {
+        public CustomerAccountStatus StatusCode { get; set; }
+        public bool CanDownload { get; set; }
+    }
+
+    public class GmaContent
+    {
+        public string Gma { get; set; }
+        public string Identifier { get; set; }
+        public string Name { get; set; }
+        public Uri GraphicUrl { get; set; }
+        public ContentType Type { get; set; }
+    }
+
+    public class ChartUpdate
+    {
+        public int MajorVersion { get; set; }
+        public int MinorVersion { get; set; }
+    }
+
+    public interface IChartInfo
+    {
+    }
+
+    public class Chart : IChartInfo
+    {
+        public ChartUpdate Update { get; set; }
+    }
+
+    public class ChartsForCustomerResponse
+    {
+        public List<Chart> Charts { get; set; }
+        public AccountStatus CustomerAccountStatus { get; set; }
+        public DateTime? UtcTimeStamp { get; set; }
+    }
+
+    public class DeviceUnlock
+    {
+        public long UnitId { get; set; }
+        public string Unlock { get; set; }
+    }
+
+    public class ChartUnlocksResponse
+    {
+        public byte[] Gma { get; set; }
+        public List<DeviceUnlock> DeviceUnlocks { get; set; }
+    }
+}
+
+namespace Networking.Omt.Dto.MarineSubscriptionService
+{
+    public class Chart
+    {
+        public string ScrId { get; set; }
+        public Uri[] Eulas { get; set; }
+        public bool CompatibleDeviceRegistered { get; set; }
+        public DateTime SubscriptionExpirationDate { get; set; }
+    }
+
+    public class ChartSubscription
+    {
+        public List<Chart> Charts { get; set; }
+    }
+
+    public record ManifestFileInfo(string MapId, string FileName, string ProductIdentifier);
+
+    public record ManifestFileDownloadInfo(long FileSize, byte[] Md5, string Url);
+
+    public record CompressedFileDownloadInfo(long FileSize, byte[] Md5, string Url, long TotalUncompressedFileSize);
+
+    public record ChartSubscriptionDownloadInfo(CompressedFileDownloadInfo[] CompressedFileDownloadInfos, ManifestFileDownloadInfo ManifestFileDownloadInfo)
+    {
+        public string ScrId { get; init; }
+    }
+
+    public class FileDownloadInfo
+    {
+        public string MapId { get; set; }
+        public string FileName { get; set; }
+        public string DownloadFilePath { get; set; }
+        public string ProductIdentifier { get; set; }
+        public string Url { get; set; }
+        public string Md5 { get; set; }
+        public long FileSize { get; set; }
+        public string FileFlags { get; set; }
+        public int CreationDay { get; set; }
+        public bool Expires { get; set; }
+        public bool RemoveFile { get; set; }
+    }
+}
+
+namespace Networking.Omt.Dto.MarineAccountService
+{
+    public enum RegistrationStatus
+    {
+        Unknown,
+        UnKnown,
+        Success,
+        Registered,
+        AlreadyRegistered,
+        AlreadyRegisteredToCustomer,
+        RegisteredNeedsNewSetup,
+        NotRegistered,
+        NotFound,
+        DoesNotExistInBackend,
+        CartographyNotAssociated,
+        BottomReached
+    }
+
+    public class DeviceRegistration
+    {
+        public RegistrationStatus StatusCode { get; set; }
+    }
+
+    public class CardRegistration
+    {
+        public RegistrationStatus StatusCode { get; set; }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+
+namespace Networking.Omt.Dto.UnitService
+{
+    public enum MarketSegment
+    {
+        Undefined,
+        Unknown,
+        None,
+        NotRegistered,
+        ANTDevice,
+        OEMModule,
+        ProprietaryWithRepository,
+        ActionCamera,
+        ActiveTracker,
+        Aoem,
+        AOEMCTP,
+        AOEMGartavik,
+        AOEMRHB,
+        Auto,
+        Automotive,
+        Aviation,
+        Baseball,
+        Belvito,
+        ETrex,
+        Fishing,
+        Fitness,
+        FusionRv,
+        Gartavik,
+        GartavikActiveOpen,
+        General,
+        Golf,
+        Marine,
+        MCollar,
+        OemGearTrap,
+        Outdoor,
+        QuiverFlapJumpBack,
+        Watches,
+        Wellness,
+        WristWorn3Rd,
+        XT2,
+        Zalnodor
+    }
+
+    public enum ExpansionType
+    {
+        None,
+        MicroSd,
+        microSD
+    }
+
+    public enum MapStorageLocation
+    {
+        Device,
+        Cloud
+    }
+
+    public enum MapUpdateType
+    {
+        None,
+        EXPRESS,
+        MSUS,
+        Paid
+    }
+
+    public enum ConnectSupport
+    {
+        None,
+        Native,
+        CrossPlatform
+    }
+
+    public enum XmlRepair
+    {
+        None,
+        Required
+    }
+
+    public class UnitDisplayInfo
+    {
+        public string DeviceModel { get; set; }
+        public string SerialNumber { get; set; }
+        public Uri GraphicUrl { get; set; }
+        public MarketSegment SegmentType { get; set; }
+        public ExpansionType ExpansionType { get; set; }
+        public MapUpdateType MapUpdateType { get; set; }
+        public ConnectSupport ConnectSupport { get; set; }
+        public Dictionary<string, string> ApplicationBehaviors { get; set; }
+    }
+
+    public class UnitManual
+    {
+        public string Name { get; set; }
+        public Uri Url { get; set; }
+    }
+
+    public class UploadData
+    {
+    }
+
+    public class BasicUnitInfo
+    {
+        public BasicUnitInfo(UnitId unitId)
+        {
+            UnitId = unitId;
+        }
+
+        public UnitId UnitId { get; }
+    }
+
+    public record RegisterContactForUnitRequest(BasicUnitInfo UnitInfo, string EmailAddress, bool OptIn);
+}

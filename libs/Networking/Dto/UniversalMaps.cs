@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using Networking.Omt.Dto.Common;
+
+namespace Networking.Omt.Dto.UniversalMaps
+{
+    public enum MapGroupingMode
+    {
+        Product,
+        Maximize
+    }
+
+    public enum MapExtractionOption
+    {
+        Files,
+        Download
+    }
+
+    public enum InstallationState
+    {
+        NotInstalled,
+        AwaitingMapInstallation,
+        PartialTrial
+    }
+
+    public enum UniversalMapState
+    {
+        NotInstalled
+    }
+
+    public record UpdateOptions(MapGroupingMode GroupingMode, MapExtractionOption ExtractionOption);
+
+    public record GetUpdatesRequest(string DeviceXml, UpdateOptions Options);
+
+    public record ActivateUpdatesRequest(string DeviceXml, MapInstallIdentifier Identifier);
+
+    public record MapInstallIdentifier(string Value);
+
+    public record DeliverableOption
+    {
+        public string Url { get; init; }
+        public UrlType Type { get; init; }
+        public string Md5 { get; init; }
+        public ulong SizeInBytes { get; init; }
+    }
+
+    public record MapContent
+    {
+        public string FileName { get; init; }
+        public string ExternalFileName { get; init; }
+        public DeliverableOption[] DeliverableOptions { get; init; }
+    }
+
+    public record MapInstallOption
+    {
+        public MapInstallIdentifier Identifier { get; init; }
+        public string DisplayName { get; init; }
+        public bool IsPreferred { get; init; }
+        public string PreviewUrl { get; init; }
+        public MapContent[] Files { get; init; }
+    }
+
+    public record ComputerInstall
+    {
+        public string Manifest { get; init; }
+    }
+
+    public record UniversalMap
+    {
+        public string DisplayName { get; init; }
+        public string MapType { get; init; }
+        public Release Release { get; init; }
+        public bool IsReinstall { get; init; }
+        public bool CanUninstall { get; init; }
+        public InstallationState InstallationState { get; init; }
+        public MapInstallOption[] InstallOptions { get; init; }
+        public FileToRemove[] FilesToRemove { get; init; }
+        public DownloadHosts DownloadHosts { get; init; }
+        public Uri[] EulaUrls { get; init; }
+        public ComputerInstall ComputerInstall { get; init; }
+    }
+
+    public class GetUpdatesResponse
+    {
+        public UniversalMap[] Maps { get; set; }
+    }
+
+    public class MapUnlock
+    {
+        public string FileName { get; set; }
+        public byte[] Gma { get; set; }
+    }
+
+    public class ActivateUpdatesResponse
+    {
+        public MapUnlock[] Unlocks { get; set; }
+    }
+}
+
+namespace Networking.Omt.Dto.SdCardUpdateService
+{
+    public class DataTypeFileLocation
+    {
+        public string Path { get; set; }
+    }
+
+    public class File
+    {
+        public string FileName { get; set; }
+        public string PartNumber { get; set; }
+        public DataTypeFileLocation Location { get; set; }
+        public DeliverableOption[] DeliverableOptions { get; set; }
+    }
+
+    public class PurchasableUpdate
+    {
+        public Release Release { get; set; }
+    }
+
+    public class SdCardMap
+    {
+        public string DisplayName { get; set; }
+        public Release Release { get; set; }
+        public File[] Files { get; set; }
+        public PurchasableUpdate PurchasableUpdate { get; set; }
+    }
+
+    public class SdCardUpdateResponse
+    {
+        public SdCardMap[] Maps { get; set; }
+    }
+
+    public class DisplayInfoResponse
+    {
+        public string UniqueCardId { get; set; }
+        public string DisplayName { get; set; }
+    }
+}
