@@ -20,6 +20,9 @@ namespace Dynastream.Fit
         public abstract double Offset { get; }
         public abstract string Units { get; }
 
+        /// <summary>The profile's enum type of the values, which are kept as that enum so they unbox as it.</summary>
+        protected virtual System.Type EnumType => null;
+
         public int GetNumValues()
         {
             return values.Count;
@@ -38,7 +41,8 @@ namespace Dynastream.Fit
             {
                 values.Add(baseType.InvalidValue);
             }
-            values[index] = ToBaseValue(value, baseType);
+            value = ToBaseValue(value, baseType);
+            values[index] = EnumType != null && !(value is byte[]) ? Enum.ToObject(EnumType, value) : value;
         }
 
         public object GetValue(int index, double scale, double offset)
@@ -141,6 +145,7 @@ namespace Dynastream.Fit
                 switch (value)
                 {
                     case byte[] v: writer.Write(v); break;
+                    case Enum v: writer.Write(Convert.ToByte(v)); break;
                     case sbyte v: writer.Write(v); break;
                     case byte v: writer.Write(v); break;
                     case short v: writer.Write(v); break;
@@ -173,6 +178,7 @@ namespace Dynastream.Fit
 
         public List<Subfield> subfields = new List<Subfield>();
         public List<FieldComponent> components = new List<FieldComponent>();
+        private readonly System.Type enumType;
 
         public Field(string name, byte num, byte type, double scale, double offset, string units, bool accumulated, Profile.Type profileType)
         {
@@ -184,6 +190,8 @@ namespace Dynastream.Fit
             this.units = units;
             IsAccumulated = accumulated;
             ProfileType = profileType;
+            enumType = typeof(Field).Assembly.GetType("Dynastream.Fit." + profileType);
+            enumType = enumType != null && enumType.IsEnum ? enumType : null;
         }
 
         /// <summary>A field that the profile does not know, as a definition record gives it.</summary>
@@ -205,6 +213,7 @@ namespace Dynastream.Fit
         public override double Scale => scale;
         public override double Offset => offset;
         public override string Units => units;
+        protected override System.Type EnumType => enumType;
         public bool IsAccumulated { get; }
         public Profile.Type ProfileType { get; }
 

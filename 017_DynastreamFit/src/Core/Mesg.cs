@@ -22,13 +22,13 @@ namespace Dynastream.Fit
             Num = num;
         }
 
-        /// <summary>Copies a message with its fields and values.</summary>
+        /// <summary>Copies a message with the fields that hold values, so a profile layout copies as an empty message.</summary>
         public Mesg(Mesg mesg)
         {
             Name = mesg.Name;
             Num = mesg.Num;
             LocalNum = mesg.LocalNum;
-            FieldsList.AddRange(mesg.FieldsList.Select(f => new Field(f)));
+            FieldsList.AddRange(mesg.FieldsList.Where(f => f.GetNumValues() > 0).Select(f => new Field(f)));
             DeveloperFields.AddRange(mesg.DeveloperFields);
         }
 
