@@ -22,7 +22,7 @@ public static partial class Profile
        // FieldsList[i] must be the field set just above, so each component list relies on i being
        // advanced once after every SetField; a skipped or extra increment would attach components
        // to the wrong field.
-       mesg.FieldsList[i].components.Add(new FieldComponent(1, false, 0, 256.0, 0.0));
+       mesg.FieldsList[i].components.Add(new FieldComponent(1, false, 8, 256.0, 0.0));
 
          i++;
        mesg.SetField(new Field("FractionalTimestamp", 1, 132, 32768.0, 0.0, "s", false, Type.Uint16));

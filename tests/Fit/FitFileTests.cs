@@ -181,5 +181,29 @@ namespace Tests.Fit
             Assert.Equal((ushort)40, capabilities.GetCount());
             Assert.Null(otherMaker.GetDorlerenProduct());
         }
+
+        [Fact]
+        public void PackedFieldIsUnpackedIntoTheFieldsItsComponentsName()
+        {
+            var radar = new Mesg(Profile.GetMesg(214));
+            radar.SetFieldValue(0, 0, 0.5, FitConst.SubfieldIndexMainField);
+            radar.SetFieldValue(7, 0, (byte)0xE4, FitConst.SubfieldIndexMainField);
+            var stream = new MemoryStream();
+            var encode = new Encode(stream, ProtocolVersion.V10);
+            encode.Write(radar);
+            encode.Close();
+            var decode = new Decode();
+            var broadcaster = new MesgBroadcaster();
+            decode.MesgEvent += broadcaster.OnMesg;
+            Mesg read = null;
+            broadcaster.BikeRadarDataMesgEvent += (sender, e) => read = e.mesg;
+
+            decode.Read(stream);
+
+            // Time256 (1/256 s) fills FractionalTimestamp; ThreatLevel's four 2-bit parts fill fields 3 to 6.
+            Assert.Equal(0.5, read.GetFieldValue(1, 0, FitConst.SubfieldIndexMainField));
+            Assert.Equal(new object[] { (byte)0, (byte)1, (byte)2, (byte)3 },
+                new byte[] { 3, 4, 5, 6 }.Select(n => read.GetFieldValue(n, 0, FitConst.SubfieldIndexMainField)));
+        }
     }
 }

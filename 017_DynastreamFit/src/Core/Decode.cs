@@ -18,7 +18,6 @@ namespace Dynastream.Fit
         public event MesgDefinitionEventHandler MesgDefinitionEvent;
 
         private readonly MesgDefinition[] localMesgDefinitions = new MesgDefinition[Fit.MaxLocalMesgs];
-        private readonly Dictionary<int, ulong[]> accumulators = new Dictionary<int, ulong[]>();
         private readonly Dictionary<int, DeveloperField> developerFieldDescriptions = new Dictionary<int, DeveloperField>();
         private uint lastTimeStamp;
 
@@ -109,7 +108,6 @@ namespace Dynastream.Fit
         private void ReadRecords(BinaryReader reader)
         {
             Array.Clear(localMesgDefinitions, 0, localMesgDefinitions.Length);
-            accumulators.Clear();
             developerFieldDescriptions.Clear();
             lastTimeStamp = 0;
             try
@@ -232,7 +230,7 @@ namespace Dynastream.Fit
                 var components = field.GetActiveSubfield(mesg)?.Components ?? field.components;
                 var baseType = Fit.GetBaseType(field.Type);
                 if (components.Count == 0 || !baseType.IsInteger || field.GetNumValues() == 0
-                    || field.GetRawValue(0).Equals(baseType.InvalidValue))
+                    || Convert.ChangeType(field.GetRawValue(0), baseType.ValueType).Equals(baseType.InvalidValue))
                 {
                     continue;
                 }
@@ -246,9 +244,9 @@ namespace Dynastream.Fit
                 int bit = 0;
                 foreach (var component in components)
                 {
-                    if (bit + component.Bits > bytes.Count * 8)
+                    if (component.Bits == 0 || bit + component.Bits > bytes.Count * 8)
                     {
-                        break;
+                        continue;
                     }
                     ulong raw = 0;
                     for (int b = 0; b < component.Bits; b++, bit++)
@@ -270,27 +268,9 @@ namespace Dynastream.Fit
                         target = new Field(template);
                         mesg.FieldsList.Add(target);
                     }
-                    if (component.Accumulate)
-                    {
-                        raw = Accumulate(mesg.Num << 8 | component.FieldNum, raw, component.Bits);
-                    }
                     target.SetValue(target.GetNumValues(), raw / component.Scale - component.Offset, target.Scale, target.Offset);
                 }
             }
-        }
-
-        /// <summary>Adds a rolled-over count to the running total it continues.</summary>
-        private ulong Accumulate(int key, ulong raw, int bits)
-        {
-            if (!accumulators.TryGetValue(key, out var lastAndTotal))
-            {
-                accumulators[key] = new[] { raw, raw };
-                return raw;
-            }
-            ulong mask = bits >= 64 ? ulong.MaxValue : (1UL << bits) - 1;
-            lastAndTotal[1] += (raw - lastAndTotal[0]) & mask;
-            lastAndTotal[0] = raw;
-            return lastAndTotal[1];
         }
 
         /// <summary>Keeps what a field description message says of the developer field it describes.</summary>

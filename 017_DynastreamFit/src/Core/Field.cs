@@ -136,32 +136,41 @@ namespace Dynastream.Fit
             return BitConverter.ToUInt64(b, 0);
         }
 
-        /// <summary>Writes the values little endian, padded with invalid bytes up to size.</summary>
+        /// <summary>Writes the values little endian, filled up to size with invalid values.</summary>
         internal void Write(BinaryWriter writer, int size)
         {
+            var baseType = Fit.GetBaseType(Type);
             var start = writer.BaseStream.Position;
             foreach (var value in values)
             {
-                switch (value)
-                {
-                    case byte[] v: writer.Write(v); break;
-                    case Enum v: writer.Write(Convert.ToByte(v)); break;
-                    case sbyte v: writer.Write(v); break;
-                    case byte v: writer.Write(v); break;
-                    case short v: writer.Write(v); break;
-                    case ushort v: writer.Write(v); break;
-                    case int v: writer.Write(v); break;
-                    case uint v: writer.Write(v); break;
-                    case float v: writer.Write(v); break;
-                    case double v: writer.Write(v); break;
-                    case long v: writer.Write(v); break;
-                    case ulong v: writer.Write(v); break;
-                }
+                WriteValue(writer, value);
             }
-            var pad = Fit.GetBaseType(Type).ValueType == typeof(byte[]) ? (byte)0 : (byte)0xFF;
+            while (baseType.ValueType != typeof(byte[]) && writer.BaseStream.Position - start + baseType.Size <= size)
+            {
+                WriteValue(writer, baseType.InvalidValue);
+            }
             while (writer.BaseStream.Position - start < size)
             {
-                writer.Write(pad);
+                writer.Write((byte)0);
+            }
+        }
+
+        private static void WriteValue(BinaryWriter writer, object value)
+        {
+            switch (value)
+            {
+                case byte[] v: writer.Write(v); break;
+                case Enum v: writer.Write(Convert.ToByte(v)); break;
+                case sbyte v: writer.Write(v); break;
+                case byte v: writer.Write(v); break;
+                case short v: writer.Write(v); break;
+                case ushort v: writer.Write(v); break;
+                case int v: writer.Write(v); break;
+                case uint v: writer.Write(v); break;
+                case float v: writer.Write(v); break;
+                case double v: writer.Write(v); break;
+                case long v: writer.Write(v); break;
+                case ulong v: writer.Write(v); break;
             }
         }
     }
@@ -272,7 +281,7 @@ namespace Dynastream.Fit
 
     /// <summary>
     /// A run of bits in a field's raw value that stands for another field of the message, with
-    /// its own scale and offset; an accumulated one adds up across messages as its bits roll over.
+    /// its own scale and offset (no component of this profile accumulates).
     /// </summary>
     public class FieldComponent
     {
