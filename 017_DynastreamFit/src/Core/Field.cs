@@ -188,6 +188,7 @@ namespace Dynastream.Fit
         public List<Subfield> subfields = new List<Subfield>();
         public List<FieldComponent> components = new List<FieldComponent>();
         private readonly System.Type enumType;
+        private static readonly Dictionary<Profile.Type, System.Type> EnumTypes = new Dictionary<Profile.Type, System.Type>();
 
         public Field(string name, byte num, byte type, double scale, double offset, string units, bool accumulated, Profile.Type profileType)
         {
@@ -199,8 +200,14 @@ namespace Dynastream.Fit
             this.units = units;
             IsAccumulated = accumulated;
             ProfileType = profileType;
-            enumType = typeof(Field).Assembly.GetType("Dynastream.Fit." + profileType);
-            enumType = enumType != null && enumType.IsEnum ? enumType : null;
+            lock (EnumTypes)
+            {
+                if (!EnumTypes.TryGetValue(profileType, out enumType))
+                {
+                    enumType = typeof(Field).Assembly.GetType("Dynastream.Fit." + profileType);
+                    EnumTypes[profileType] = enumType = enumType != null && enumType.IsEnum ? enumType : null;
+                }
+            }
         }
 
         /// <summary>A field that the profile does not know, as a definition record gives it.</summary>
