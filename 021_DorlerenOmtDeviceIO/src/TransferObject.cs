@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text;
 using Dorleren.Omt.Device.DataTypes;
 
@@ -187,6 +188,19 @@ namespace Dorleren.Omt.Device.IO
             Location = location;
             Type = SourceType.Data;
             Direction = direction;
+        }
+
+        /// <summary>
+        /// Bytes this transfer moves: the host file or the data for a transfer to the device, the
+        /// device file's size, read through the agent, for one from it.
+        /// </summary>
+        public long GetSourceSize(IDeviceAgent agent)
+        {
+            if (Direction == TransferDirection.FromDevice)
+            {
+                return agent.FileSizeAtStorageLocation(Location, DevicePath);
+            }
+            return Type == SourceType.Data ? SourceData.Length : new FileInfo(ComputerPath).Length;
         }
 
         /// <summary>

@@ -157,6 +157,25 @@ namespace RenbeDex
         private Boolean m_isUserUpdateable;
 
         /// <summary>
+        /// Takes a region's facts from its inventory entry; the version's last two decimal digits
+        /// are the minor version, so 234 gives 2.34.
+        /// </summary>
+        public MemoryRegion(RegionInfo regInfo)
+        {
+            m_id = regInfo.Id;
+            m_versionMajor = (UInt16)(regInfo.Version / 100);
+            m_versionMinor = (UInt16)(regInfo.Version % 100);
+            m_description = regInfo.Description;
+            m_expectedPartNum = regInfo.ExpectedPartNum;
+            m_currentPartNum = regInfo.CurrentPartNum;
+            m_isErased = regInfo.Attributes.Contains(RegionInfo.InventoryType.Erased);
+            m_isInProgress = regInfo.Attributes.Contains(RegionInfo.InventoryType.InProgress);
+            m_isRemovable = regInfo.Attributes.Contains(RegionInfo.InventoryType.Removable);
+            m_isRemoved = regInfo.Attributes.Contains(RegionInfo.InventoryType.Removed);
+            m_isUserUpdateable = regInfo.Attributes.Contains(RegionInfo.InventoryType.UserUpdateable);
+        }
+
+        /// <summary>
         /// This region's ID (unique per-device).
         /// </summary>
         public UInt32 Id

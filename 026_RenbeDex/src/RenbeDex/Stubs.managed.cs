@@ -7,7 +7,7 @@ namespace RenbeDex
 	/// </summary>
 	public delegate void ProgressDelegate(Int64 complete, Int64 total);
 
-	public class UsbRenbeDexIOLink : RenbeDexIOLink
+	public partial class UsbRenbeDexIOLink : RenbeDexIOLink
 	{
 		private String mIoPath;
 	}

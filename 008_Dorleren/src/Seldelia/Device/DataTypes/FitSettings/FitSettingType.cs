@@ -15,7 +15,18 @@ namespace Dorleren.Omt.Device.DataTypes.FitSettings
         BikelightControllerAutoOnOff,
         BikelightControllerAutoLightIntensity,
         BikelightControllerAutoTurnSignalCancellation,
-        BikelightControllerAutoBeamMode
+        BikelightControllerAutoBeamMode,
+        LiveTracking,
+        WeeklyLiveTracking,
+        LiveTrackingAutoStart,
+        LiveTrackingMessaging,
+        LiveTrackingMapShare,
+        LiveTrackingBreadCrumb,
+        LiveTrackingSendLiveLink,
+        WiFi,
+        WiFiProxy,
+        WiFiAutoUpload,
+        WiFiAutoSync
     }
     /// <summary>
     /// Flags enum where Unknown is zero, meaning unset, while None is its own bit. Values combine

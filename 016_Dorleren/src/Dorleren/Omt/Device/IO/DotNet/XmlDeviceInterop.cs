@@ -29,7 +29,7 @@ namespace Dorleren.Omt.Device.IO.DotNet
                 foreach (var file in item.Value.Files)
                 {
                     // One entry per file; a data type without files yields none.
-                    yield return new DeviceDataType(item.Value.Name, file.Location.Path, file.Location.BaseName, file.Location.FileExtension, file.Location.ExternalPath, file.TransferDirection, file.Specification.Identifier, string.Empty, false, extensions);
+                    yield return new DeviceDataType(item.Value.Name, file.Location.Path, file.Location.BaseName, file.Location.FileExtension, file.Location.ExternalPath, (TransferDirectionType)file.TransferDirection, file.Specification.Identifier, string.Empty, false, extensions);
                 }
             }
         }

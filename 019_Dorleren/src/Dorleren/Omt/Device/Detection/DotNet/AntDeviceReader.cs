@@ -98,7 +98,7 @@ namespace Dorleren.Omt.Device.Detection.DotNet {
 
         private void InitStream(IDeviceIO deviceIO)
         {
-            string deviceFile = Constants.FitDataTypes[FitDataType.DeviceFit].FitName;
+            string deviceFile = Constants.FitDataTypes[FitDataType.Device].FitName;
             // When several paths match, only the first one is read.
             List<string> paths = deviceIO.EnumerateInternal(m_mountPoint, deviceFile, false, null).ToList();
             if (!paths.Any())
@@ -185,13 +185,13 @@ namespace Dorleren.Omt.Device.Detection.DotNet {
                     // Any other direction value adds no TransferDirection element.
                     switch (dt.TransferDirection)
                     {
-                        case TransferDirectionType.In:
+                        case TransferDirectionType.InputToUnit:
                             fileSpec.Add(new XElement(deviceXmlns + "TransferDirection", "InputToUnit"));
                             break;
-                        case TransferDirectionType.InOut:
+                        case TransferDirectionType.InputOutput:
                             fileSpec.Add(new XElement(deviceXmlns + "TransferDirection", "InputOutput"));
                             break;
-                        case TransferDirectionType.Out:
+                        case TransferDirectionType.OutputFromUnit:
                             fileSpec.Add(new XElement(deviceXmlns + "TransferDirection", "OutputFromUnit"));
                             break;
                     }
@@ -401,7 +401,7 @@ namespace Dorleren.Omt.Device.Detection.DotNet {
             // the parser reports WiFi support.
             if (m_deviceFitParser.IsWifiSupported)
             {
-                DeviceDataType dataType = new DeviceDataType("WiFiConfiguration", string.Empty, "OUT", "BIN", null, TransferDirectionType.InOut, "WIFI", null, false, null);
+                DeviceDataType dataType = new DeviceDataType("WiFiConfiguration", string.Empty, "OUT", "BIN", null, TransferDirectionType.InputOutput, "WIFI", null, false);
                 dataTypes.Add(dataType);
             }
             // Entries with the same Name are grouped under one key rather than rejected.

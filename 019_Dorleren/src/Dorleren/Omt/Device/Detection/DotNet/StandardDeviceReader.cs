@@ -24,7 +24,7 @@ namespace Dorleren.Omt.Device.Detection.DotNet
 	{
 		public static bool IsDorlerenDevice(string volumePath)
 		{
-			return File.Exists(Path.Combine(volumePath, "Dorleren\\DorlerenDevice.xml"));
+			return File.Exists(Path.Combine(volumePath, "Dorleren", "DorlerenDevice.xml"));
 		}
 
 		public static StandardDeviceReader CreateXmlOnlyDevice(XElement rootElement)
@@ -125,7 +125,7 @@ namespace Dorleren.Omt.Device.Detection.DotNet
 
 		public BatteryStatus GetBatteryStatus()
 		{
-			return BatteryStatus.NotAvailable;
+			return BatteryStatus.BatteryStatus_Unknown;
 		}
 
 		public string GetModel()
@@ -730,9 +730,9 @@ namespace Dorleren.Omt.Device.Detection.DotNet
 				select el).FirstOrDefault();
 			if (xelement == null)
 			{
-				return TransferDirectionType.NotConfigured;
+				return TransferDirectionType.Unknown;
 			}
-			// Values are compared ignoring case; an unknown or missing value gives NotConfigured.
+			// Values are compared ignoring case; an unknown or missing value gives Unknown.
 			if (xelement.Value.Equals("InputToUnit", StringComparison.OrdinalIgnoreCase))
 			{
 				return TransferDirectionType.InputToUnit;
@@ -745,7 +745,7 @@ namespace Dorleren.Omt.Device.Detection.DotNet
 			{
 				return TransferDirectionType.InputOutput;
 			}
-			return TransferDirectionType.NotConfigured;
+			return TransferDirectionType.Unknown;
 		}
 
 		private static string GetUpdateFilePartNumber(XElement updateFile)
@@ -811,9 +811,9 @@ namespace Dorleren.Omt.Device.Detection.DotNet
 				// The first three GUID fields are stored big-endian in the 16 bytes; reversing
 				// each group lets BitConverter read them on a little-endian machine. Example:
 				// bytes 01 02 03 04 give data1 0x01020304.
-				int data1 = BitConverter.ToInt32(bytes.GetRange(0, 4).ToArray().Reverse<byte>().ToArray<byte>(), 0);
-				short data2 = BitConverter.ToInt16(bytes.GetRange(4, 2).ToArray().Reverse<byte>().ToArray<byte>(), 0);
-				short data3 = BitConverter.ToInt16(bytes.GetRange(6, 2).ToArray().Reverse<byte>().ToArray<byte>(), 0);
+				int data1 = BitConverter.ToInt32(bytes.GetRange(0, 4).AsEnumerable().Reverse<byte>().ToArray<byte>(), 0);
+				short data2 = BitConverter.ToInt16(bytes.GetRange(4, 2).AsEnumerable().Reverse<byte>().ToArray<byte>(), 0);
+				short data3 = BitConverter.ToInt16(bytes.GetRange(6, 2).AsEnumerable().Reverse<byte>().ToArray<byte>(), 0);
 				// Bytes 8 to 15 go into the GUID unchanged, in the order they are stored.
 				guid = new Guid(data1, data2, data3, array[8], array[9], array[10], array[11], array[12], array[13], array[14], array[15]);
 				list.Add(new InstalledIqApp(guid, (long)installedApp.Version));

@@ -1,9 +1,9 @@
 using ANT_Managed_Library;
 using ANT_Managed_Library.ANTFS;
-using Dorleren.Seldelia.Util.Logging;
+using Dorleren.Omt.Util.Logging;
 using RenbeDex;
 
-namespace Dorleren.Seldelia.Device.IO.DotNet.Ant
+namespace Dorleren.Omt.Device.IO.DotNet.Ant
 {
     public class AntBridge : IAntBridge
     {

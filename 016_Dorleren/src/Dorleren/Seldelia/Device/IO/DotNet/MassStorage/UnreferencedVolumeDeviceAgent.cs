@@ -4,13 +4,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Util.Logging;
-using Dorleren.Seldelia.Util.Progress;
+using Dorleren.Omt.Util.Logging;
+using Dorleren.Omt.Util.Progress;
 using NLog;
-using Dorleren.Seldelia.Device.DataTypes.MountPoints;
-using Dorleren.Seldelia.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Device.DataTypes;
 
-namespace Dorleren.Seldelia.Device.IO.DotNet.MassStorage
+namespace Dorleren.Omt.Device.IO.DotNet.MassStorage
 {
     /// <summary>
     /// A device agent to represent unreferenced volumes.

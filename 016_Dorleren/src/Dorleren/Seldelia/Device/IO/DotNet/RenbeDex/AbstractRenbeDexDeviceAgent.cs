@@ -6,14 +6,14 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Dorleren.Seldelia.Util.Logging;
-using Dorleren.Seldelia.Util.Progress;
-using Dorleren.Seldelia.Device.DataTypes.MountPoints;
-using Dorleren.Seldelia.Device.DataTypes;
+using Dorleren.Omt.Util.Logging;
+using Dorleren.Omt.Util.Progress;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Device.DataTypes;
 using RenbeDex;
 using NLog;
 
-namespace Dorleren.Seldelia.Device.IO.DotNet.RenbeDex
+namespace Dorleren.Omt.Device.IO.DotNet.RenbeDex
 {
     /// <summary>Implementation of IDeviceAgent for the old RenbeDex agent.</summary>
     public abstract class AbstractRenbeDexDeviceAgent<T> : IDeviceAgent
@@ -132,7 +132,7 @@ namespace Dorleren.Seldelia.Device.IO.DotNet.RenbeDex
             {
                 case DataTypes.StorageLocation.Internal:
                     return EnumerateInternal(path, recursive, progress);
-                case DataTypes.StorageLocation.SD:
+                case DataTypes.StorageLocation.Sd:
                     return EnumerateSD(path, recursive);
                 case DataTypes.StorageLocation.Media:
                     return new List<string>();
@@ -347,7 +347,7 @@ namespace Dorleren.Seldelia.Device.IO.DotNet.RenbeDex
                     var file = new FileInfo(path);
                     return file.Length;
 
-                case DataTypes.StorageLocation.SD:
+                case DataTypes.StorageLocation.Sd:
                     throw new NotSupportedException("RenbeDex devices do not support SD.");
 
                 case DataTypes.StorageLocation.Media:
@@ -501,7 +501,7 @@ namespace Dorleren.Seldelia.Device.IO.DotNet.RenbeDex
                 
                 // we currently only support transferring files that exist, so
                 // transfer objects with data aren't supported.
-                if (transfer.Type == TransferObject.SourceType.Content)
+                if (transfer.Type == TransferObject.SourceType.Data)
                 {
                     // Raw content transfers are refused, so WriteWifiConfiguration, which builds a
                     // data transfer, always reaches this exception.
@@ -596,7 +596,7 @@ namespace Dorleren.Seldelia.Device.IO.DotNet.RenbeDex
             {
                 // ANT-only mounts get a connection-failure type so callers can treat a lost
                 // wireless link apart from a USB I/O error.
-                if(MountPoint.MountType == MountType.AntModeFsModeOnly)
+                if(MountPoint.MountType == MountType.RenbeDexAnt)
                     throw new AntConnectionFailedException("Ant Io Link Timeout");
                 else
                     throw new IOException("Io Link Timeout");

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using RenbeDex;
 
-namespace Dorleren.Seldelia.Device.IO.DotNet.RenbeDex
+namespace Dorleren.Omt.Device.IO.DotNet.RenbeDex
 {
     public class RenbeDexIoLinks
     {

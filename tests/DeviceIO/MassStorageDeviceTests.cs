@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Device.Detection.DotNet;
+using Dorleren.Omt.Device.IO;
+using Dorleren.Omt.Device.IO.DotNet;
+using Xunit;
+
+namespace Tests.DeviceIO
+{
+    /// <summary>
+    /// A folder laid out like a device's drive, detected by StandardDeviceReader and read through
+    /// DeviceIO with the mass storage agent.
+    /// </summary>
+    public class MassStorageDeviceTests : IDisposable
+    {
+        private readonly string m_root = Path.Combine(Path.GetTempPath(), "DeviceIOTests", Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        private string WriteDevice(string folder, string unitId)
+        {
+            string drive = Path.Combine(m_root, folder);
+            Directory.CreateDirectory(Path.Combine(drive, "Dorleren", "Activity"));
+            XNamespace ns = "http://www.dorleren.com/xmlschemas/DorlerenDevice/v2";
+            new XElement(ns + "Device",
+                new XElement(ns + "Model",
+                    new XElement(ns + "PartNumber", "006-B1234-00"),
+                    new XElement(ns + "SoftwareVersion", "340"),
+                    new XElement(ns + "Description", "Edge Test")),
+                new XElement(ns + "Id", unitId),
+                new XElement(ns + "MassStorageMode",
+                    new XElement(ns + "DataType",
+                        new XElement(ns + "Name", "FIT_TYPE_4"),
+                        new XElement(ns + "File",
+                            new XElement(ns + "Location",
+                                new XElement(ns + "Path", "Dorleren/Activity"),
+                                new XElement(ns + "FileExtension", "FIT")),
+                            new XElement(ns + "TransferDirection", "OutputFromUnit")))))
+                .Save(Path.Combine(drive, "Dorleren", "DorlerenDevice.xml"));
+            return drive;
+        }
+
+        private static DorlerenDevice Detect(string drive)
+        {
+            Assert.True(StandardDeviceReader.IsDorlerenDevice(drive));
+            var reader = StandardDeviceReader.CreateDevice(drive, XElement.Load(Path.Combine(drive, "Dorleren", "DorlerenDevice.xml")));
+            return new DorlerenDevice(reader, new MassStorageMountPoint(reader.GetUnitID(), drive, "volume-" + drive.GetHashCode(), null));
+        }
+
+        [Fact]
+        public void DetectedDeviceFolderIsReadAndWrittenThroughDeviceIO()
+        {
+            string drive = WriteDevice("E", "3871");
+            File.WriteAllText(Path.Combine(drive, "Dorleren", "Activity", "ride.fit"), "ride");
+            DorlerenDevice device = Detect(drive);
+
+            Assert.Equal(3871u, device.UnitID);
+            Assert.Equal("Edge Test", device.Model);
+            Assert.Equal("006-B1234-00", device.FirmwarePartNumber);
+            DeviceDataType activities = device.DataTypes["FIT_TYPE_4"].Single();
+            Assert.Equal(TransferDirectionType.OutputFromUnit, activities.TransferDirection);
+
+            IDeviceIO io = new Dorleren.Omt.Device.IO.DeviceIO(new DeviceAgentFactory(), null);
+            string listed = io.EnumerateInternal(device.MountPoint, activities.FilePath, false).Single();
+            Assert.Equal(Path.Combine("Dorleren", "Activity", "ride.fit"), listed);
+
+            string copy = Path.Combine(m_root, "ride-copy.fit");
+            io.TransferFile(device.MountPoint, TransferObject.CreateFileTransferObject(copy, listed, StorageLocation.Internal, TransferObject.TransferDirection.FromDevice), p => { });
+            Assert.Equal("ride", File.ReadAllText(copy));
+
+            string written = io.TransferFile(device.MountPoint, TransferObject.CreateDataTransferObject(Encoding.UTF8.GetBytes("course"), @"Dorleren\NewFiles\course.fit", StorageLocation.Internal), p => { });
+            Assert.Equal(Path.Combine(drive, "Dorleren", "NewFiles", "course.fit"), written);
+            Assert.True(io.FileExistsInternal(device.MountPoint, "Dorleren/NewFiles/course.fit"));
+            Assert.Equal(6, io.FileSizeInternal(device.MountPoint, "Dorleren/NewFiles/course.fit"));
+            Assert.False(io.FileExistsSD(device.MountPoint, "Dorleren/NewFiles/course.fit"));
+        }
+
+        [Fact]
+        public void FolderWithoutOrWithBrokenDeviceXmlIsRefused()
+        {
+            Directory.CreateDirectory(Path.Combine(m_root, "F"));
+            Assert.False(StandardDeviceReader.IsDorlerenDevice(Path.Combine(m_root, "F")));
+
+            string drive = WriteDevice("G", "not-a-unit-id");
+            Assert.Throws<FormatException>(() => Detect(drive));
+        }
+
+        [Fact]
+        public void ReconnectedDeviceIsReadAtItsNewMountPoint()
+        {
+            IDeviceIO io = new Dorleren.Omt.Device.IO.DeviceIO(new DeviceAgentFactory(), null);
+            DorlerenDevice first = Detect(WriteDevice("H", "42"));
+            Assert.False(io.FileExistsInternal(first.MountPoint, "Dorleren/Activity/walk.fit"));
+
+            string drive = WriteDevice("I", "42");
+            File.WriteAllText(Path.Combine(drive, "Dorleren", "Activity", "walk.fit"), "walk");
+            System.Threading.Thread.Sleep(20);
+            DorlerenDevice again = Detect(drive);
+            Assert.True(io.FileExistsInternal(again.MountPoint, "Dorleren/Activity/walk.fit"));
+        }
+    }
+}
