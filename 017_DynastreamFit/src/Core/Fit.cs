@@ -13,7 +13,6 @@ namespace Dynastream.Fit
         public const byte FieldNumInvalid = 255;
         public const byte FieldNumTimeStamp = 253;
 
-        public const byte HeaderTypeMask = 0xF0;
         public const byte CompressedHeaderMask = 0x80;
         public const byte CompressedLocalMesgNumMask = 0x60;
         public const byte CompressedTimeMask = 0x1F;
@@ -21,7 +20,6 @@ namespace Dynastream.Fit
         public const byte DevDataMask = 0x20;
         public const byte LocalMesgNumMask = 0x0F;
         public const byte BaseTypeNumMask = 0x1F;
-        public const byte ProtocolVersionMajorShift = 4;
         public const ushort ProfileVersion = 2100;
         public const byte HeaderWithCRCSize = 14;
         public const byte HeaderWithoutCRCSize = 12;

@@ -60,7 +60,7 @@ namespace Dynastream.Fit
         public int GetNumFieldValues(byte num, ushort subfieldIndex)
         {
             var field = GetField(num);
-            return field == null || GetSubfield(field, subfieldIndex, out _) == false ? 0 : field.GetNumValues();
+            return field == null || !GetSubfield(field, subfieldIndex, out _) ? 0 : field.GetNumValues();
         }
 
         public object GetFieldValue(byte num, int index, ushort subfieldIndex)
