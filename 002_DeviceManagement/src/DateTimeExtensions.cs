@@ -21,7 +21,7 @@ namespace DeviceManagement
         /// </summary>
         /// <param name="dorlerenTime"></param>
         /// <returns></returns>
-        public static DateTime FromDorlerenTime(TimeSpan dorlerenTime)
+        public static DateTime FromDorlerenTime(this TimeSpan dorlerenTime)
         {
             // Result is local time; a round trip through GetDorlerenTime yields the original
             // instant.

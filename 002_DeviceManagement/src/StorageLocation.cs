@@ -20,5 +20,9 @@ namespace DeviceManagement
 		/// Specifies the storage that is mounted to the "Media" location as it appears within mtp
 		/// </summary>
 		Media,
+
+		InternalPath,
+
+		SdTemp,
 	}
 }

@@ -211,7 +211,7 @@ internal class AntDeviceManager : IAntDeviceManager
     public async Task<IDeviceFitInfo> GetDeviceFitInfoAsync()
     {
         // The device FIT name acts as a filter, and only the first matching file is parsed.
-        string path = Constants.FitDataTypes[FitDataType.Device].FitName;
+        string path = Fit.Constants.FitDataTypes[FitDataType.Device].FitName;
         var files = (await EnumerateFilesAsync(path, false)).ToArray();
         using Stream stream = await OpenReadAsync(files[0]);
         return new DeviceFitParser(_device, stream);
@@ -261,7 +261,7 @@ internal class AntDeviceManager : IAntDeviceManager
         _antManager.AuthenticateDevice(_device.UnitId, "Dorleren");
 
         // Get hard coded device file list
-        string path = Constants.FitDataTypes[FitDataType.Device].FitName;
+        string path = Fit.Constants.FitDataTypes[FitDataType.Device].FitName;
         var files = (await EnumerateFilesAsync(path, false)).ToArray();
         using Stream stream = await OpenReadAsync(files[0]);
         var fit = new DeviceFitParser(_device, stream);

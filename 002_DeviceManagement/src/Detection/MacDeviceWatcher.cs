@@ -31,7 +31,7 @@ namespace DeviceManagement.Detection
         static MacDeviceWatcher()
         {
             Usb.Init(out s_libUsbContextHandle);
-            Mtp.LIBMTP_Init();
+            LibMtp.Mtp.LIBMTP_Init();
         }
 
         public event Action<Device> DeviceConnected;
@@ -155,11 +155,11 @@ namespace DeviceManagement.Detection
                         {
                             // Product 3 of this vendor is skipped; other products count only if
                             // libmtp accepts the device at that bus and address.
-                            case DorlerenValues.DorlerenVendorId when descr.IdProduct != 3:
+                            case Constants.DorlerenVendorId when descr.IdProduct != 3:
                                 {
                                     var id = Usb.GetBusNumber(deviceHandle);
                                     var address = Usb.GetDeviceAddress(deviceHandle);
-                                    if (Mtp.LIBMTP_Check_Specific_Device(id, address) == 1)
+                                    if (LibMtp.Mtp.LIBMTP_Check_Specific_Device(id, address) == 1)
                                     {
                                         using var handle = Usb.Open(deviceHandle);
                                         var serialNumber = Usb.GetStringDescriptor(handle, descr.SerialNumber);
@@ -334,8 +334,8 @@ namespace DeviceManagement.Detection
             // anything else is not reported.
             var deviceType = (index, vendorId) switch
             {
-                (0, DorlerenValues.DorlerenVendorId) => DeviceType.UMS,
-                (_, DorlerenValues.DorlerenVendorId) => DeviceType.SdCard,
+                (0, Constants.DorlerenVendorId) => DeviceType.UMS,
+                (_, Constants.DorlerenVendorId) => DeviceType.SdCard,
                 (0, _) when File.Exists(Path.Combine(volume, Constants.DorlerenDeviceXmlPath)) => DeviceType.FlashDrive,
                 _ => default(DeviceType?)
             };

@@ -97,7 +97,7 @@ namespace DeviceManagement.LibMtp
 
         #region IDeviceManager methods
 
-        async Task<XmlDevice> IDeviceManager.GetXmlDeviceAsync()
+        public async Task<XmlDevice> GetXmlDeviceAsync()
         {
             ThrowIfDisposed();
             using (await _lock.LockAsync())

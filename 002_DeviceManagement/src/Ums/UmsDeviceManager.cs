@@ -47,7 +47,7 @@ internal class UmsDeviceManager : IDeviceManager
 		ThrowIfDisposed();
 
 		var xmlDevice = await GetXmlDeviceAsync();
-		var deviceFitPath = xmlDevice.GetDataTypePath(DeviceManagement.Fit.Constants.FitDataTypes[DeviceManagement.Fit.FitDataType.Device].TcxName, DeviceXmlUtil.TransferDirection.FromDevice);
+		var deviceFitPath = xmlDevice.GetDataTypePath(DeviceManagement.Fit.Constants.FitDataTypes[DeviceManagement.Fit.FitDataType.Device].TcxName, DeviceXmlUtil.TransferDirection.OutputFromUnit);
 		if (deviceFitPath == null)
 		{
 			return null;

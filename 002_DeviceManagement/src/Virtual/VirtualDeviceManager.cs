@@ -271,6 +271,16 @@ internal sealed class VirtualDeviceManager : IDeviceManager
         }
     }
 
+    /// <summary>
+    /// A virtual file keeps no time, so an existing one reports DateTime.MinValue.
+    /// </summary>
+    public async Task<DeviceFileInfo> GetFileInfo(string relativePath, StorageLocation storageLocation) =>
+        await FileExistsAsync(relativePath, storageLocation)
+            ? new DeviceFileInfo(relativePath, DateTime.MinValue, (long)await GetFileSizeAsync(relativePath, storageLocation))
+            : new DeviceFileInfo(relativePath);
+
+    public Task SetTimeAsync() => Task.CompletedTask;
+
     public async Task<bool> StorageLocationExistsAsync(StorageLocation storageLocation)
     {
         using (await this._lock.LockAsync())

@@ -72,14 +72,14 @@ public class Model
 }
 
 /// <summary>
-/// The data types by name (a later one with the same name replaces an earlier one) and the update
-/// files, both empty when the element is absent.
+/// The data types by name, ignoring case (a later one with the same name replaces an earlier one),
+/// and the update files, both empty when the element is absent.
 /// </summary>
 public class MassStorageMode
 {
     internal MassStorageMode(XElement element)
     {
-        var dataTypes = new Dictionary<string, DataType>();
+        var dataTypes = new Dictionary<string, DataType>(StringComparer.OrdinalIgnoreCase);
         foreach (var dataType in element?.Elements(Namespaces.Default + "DataType") ?? Enumerable.Empty<XElement>())
         {
             var item = new DataType(dataType);
