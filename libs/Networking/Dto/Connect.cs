@@ -17,6 +17,8 @@ namespace Networking.Connect.Dto.UserProfileService
 
     public class ConnectAccount
     {
+        public long UserId { get; set; }
+        public string DorlerenGuid { get; set; }
         public string Username { get; set; }
         public string Email { get; set; }
         public string PhoneNumber { get; set; }
@@ -28,8 +30,19 @@ namespace Networking.Connect.Dto.UserProfileService
         public List<ConnectProfileUserRole> UserRoles { get; set; }
     }
 
+    public class ConnectUserSettings
+    {
+        public double? Height { get; set; }
+    }
+
     public class ConnectUserData
     {
+        public ConnectUserSettings UserSettings { get; set; }
+    }
+
+    public class UserLocation
+    {
+        public string CountryCode { get; set; }
     }
 
     public class WifiManagement
@@ -159,4 +172,16 @@ namespace Networking.ITServices.Dto.ConnectIq
     }
 
     public record IqAppRequest(Guid AppId, uint Version);
+
+    public class IqAppResult
+    {
+        public Guid AppId { get; set; }
+        public int Status { get; set; }
+    }
+
+    public class AppStoreImage
+    {
+        public Guid AppId { get; set; }
+        public string IconUrl { get; set; }
+    }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace Networking.Omt.Dto.MarineChartService
 {
+    using Networking.Omt.Dto.UnitService;
+
     public enum ContentType
     {
         DeviceGma,
@@ -34,20 +36,42 @@ namespace Networking.Omt.Dto.MarineChartService
         public string Name { get; set; }
         public Uri GraphicUrl { get; set; }
         public ContentType Type { get; set; }
+        public MarketSegment Segment { get; set; }
     }
 
-    public class ChartUpdate
-    {
-        public int MajorVersion { get; set; }
-        public int MinorVersion { get; set; }
-    }
-
+    /// <summary>
+    /// What identifies one chart release: its region, group, version and the part number to
+    /// download.
+    /// </summary>
     public interface IChartInfo
     {
+        string SellableChartRegionId { get; }
+        string GroupCode { get; }
+        int MajorVersion { get; }
+        int MinorVersion { get; }
+        string DownloadPartNumber { get; }
+    }
+
+    public class ChartUpdate : IChartInfo
+    {
+        public string SellableChartRegionId { get; set; }
+        public string GroupCode { get; set; }
+        public int MajorVersion { get; set; }
+        public int MinorVersion { get; set; }
+        public string DownloadPartNumber { get; set; }
+        public bool IsFree { get; set; }
+        public DateTime? FreeUpdateExpirationDate { get; set; }
     }
 
     public class Chart : IChartInfo
     {
+        public string SellableChartRegionId { get; set; }
+        public string GroupCode { get; set; }
+        public int MajorVersion { get; set; }
+        public int MinorVersion { get; set; }
+        public string DownloadPartNumber { get; set; }
+        public string ProductName { get; set; }
+        public string ShortDescription { get; set; }
         public ChartUpdate Update { get; set; }
     }
 
@@ -76,6 +100,7 @@ namespace Networking.Omt.Dto.MarineSubscriptionService
     public class Chart
     {
         public string ScrId { get; set; }
+        public string Name { get; set; }
         public Uri[] Eulas { get; set; }
         public bool CompatibleDeviceRegistered { get; set; }
         public DateTime SubscriptionExpirationDate { get; set; }
@@ -133,11 +158,13 @@ namespace Networking.Omt.Dto.MarineAccountService
 
     public class DeviceRegistration
     {
+        public long UnitId { get; set; }
         public RegistrationStatus StatusCode { get; set; }
     }
 
     public class CardRegistration
     {
+        public string Gma { get; set; }
         public RegistrationStatus StatusCode { get; set; }
     }
 }

@@ -11,6 +11,7 @@ namespace Networking.Omt.Dto.Gemini
 
     public class GeminiMapSection
     {
+        public string PartNumber { get; set; }
         public GeminiMapIdentifier Identifier { get; set; }
         public Release Release { get; set; }
         public bool IsReinstall { get; set; }
@@ -40,6 +41,7 @@ namespace Networking.Omt.Dto.Vouchers
     {
         public string Code { get; set; }
         public VoucherCodeType Type { get; set; }
+        public bool IsRedeemed { get; set; }
         public List<RedeemableProduct> Products { get; set; }
     }
 }
@@ -75,5 +77,13 @@ namespace Networking.SyncServices
     {
         Normal,
         Zip
+    }
+}
+
+namespace Networking.Ghs.Dto
+{
+    public class AccountStatus
+    {
+        public bool Exists { get; set; }
     }
 }

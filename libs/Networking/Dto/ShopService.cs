@@ -55,6 +55,7 @@ namespace Networking.Omt.Dto.ShopService
         public string Description { get; set; }
         public string ImageUrl { get; set; }
         public ProductType ProductType { get; set; }
+        public bool IsTrial { get; set; }
     }
 
     public class OrderDetails

@@ -32,6 +32,7 @@ namespace Networking.Omt.Dto.UnitService
         General,
         Golf,
         Marine,
+        MarineDisplay,
         MCollar,
         OemGearTrap,
         Outdoor,

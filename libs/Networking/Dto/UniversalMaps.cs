@@ -28,6 +28,18 @@ namespace Networking.Omt.Dto.UniversalMaps
         NotInstalled
     }
 
+    public enum RestrictionType
+    {
+        None,
+        Country
+    }
+
+    public record MapRestriction
+    {
+        public RestrictionType RestrictionType { get; init; }
+        public string Country { get; init; }
+    }
+
     public record UpdateOptions(MapGroupingMode GroupingMode, MapExtractionOption ExtractionOption);
 
     public record GetUpdatesRequest(string DeviceXml, UpdateOptions Options);
@@ -78,6 +90,7 @@ namespace Networking.Omt.Dto.UniversalMaps
         public DownloadHosts DownloadHosts { get; init; }
         public Uri[] EulaUrls { get; init; }
         public ComputerInstall ComputerInstall { get; init; }
+        public MapRestriction Restriction { get; init; }
     }
 
     public class GetUpdatesResponse
@@ -99,16 +112,10 @@ namespace Networking.Omt.Dto.UniversalMaps
 
 namespace Networking.Omt.Dto.SdCardUpdateService
 {
-    public class DataTypeFileLocation
-    {
-        public string Path { get; set; }
-    }
-
     public class File
     {
         public string FileName { get; set; }
         public string PartNumber { get; set; }
-        public DataTypeFileLocation Location { get; set; }
         public DeliverableOption[] DeliverableOptions { get; set; }
     }
 
