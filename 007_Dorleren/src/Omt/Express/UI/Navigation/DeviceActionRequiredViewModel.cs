@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Service.Subscription;

@@ -1,3 +1,4 @@
+using System;
 using GalaSoft.MvvmLight;
 using System.Windows;
 

@@ -1,3 +1,4 @@
+using System;
 using GalaSoft.MvvmLight.Command;
 
 namespace Dorleren.Omt.Express.UI.Navigation;

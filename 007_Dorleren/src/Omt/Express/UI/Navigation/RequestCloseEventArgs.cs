@@ -1,3 +1,4 @@
+using System;
 namespace Dorleren.Omt.Express.UI.Navigation;
 
 /// <summary>

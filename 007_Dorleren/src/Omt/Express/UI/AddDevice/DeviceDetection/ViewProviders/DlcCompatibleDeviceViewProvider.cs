@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using Dorleren.Omt.Express.UI.Updates;
 using Networking;
 using Networking.Omt;
