@@ -31,6 +31,37 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Applicatio
     }
 
     [ProtoContract]
+    public enum NotificationMessageType
+    {
+        Unknown = 0,
+        Application = 1,
+        MapRelease = 2,
+        Server = 3,
+        Unit = 4
+    }
+
+    [ProtoContract]
+    public class NotificationMessage
+    {
+        [ProtoMember(1)] public NotificationMessageType Type { get; set; }
+        [ProtoMember(2)] public NotificationLevel Level { get; set; }
+        [ProtoMember(3)] public string Title { get; set; }
+        [ProtoMember(4)] public string Message { get; set; }
+        [ProtoMember(5)] public string LinkText { get; set; }
+        [ProtoMember(6)] public string LinkUrl { get; set; }
+        [ProtoMember(7)] public long? UnitId { get; set; }
+    }
+
+    [ProtoContract]
+    public class ApplicationUpdateResponse
+    {
+        [ProtoMember(1)] public string VersionNumber { get; set; }
+        [ProtoMember(2)] public bool IsRequiredUpdate { get; set; }
+        [ProtoMember(3)] public bool CanInstallSilently { get; set; }
+        [ProtoMember(4)] public MapUpdate.UrlDto FileUrl { get; set; }
+    }
+
+    [ProtoContract]
     public class ExpressSyncEventRequest
     {
         [ProtoMember(1)] public EventClientInfo ClientInfo { get; set; }

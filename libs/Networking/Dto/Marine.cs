@@ -162,6 +162,10 @@ namespace Networking.Omt.Dto.MarineAccountService
         public RegistrationStatus StatusCode { get; set; }
     }
 
+    public class RegisteredDeviceCategory
+    {
+    }
+
     public class CardRegistration
     {
         public string Gma { get; set; }

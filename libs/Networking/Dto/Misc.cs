@@ -4,15 +4,27 @@ using Networking.Omt.Dto.Common;
 
 namespace Networking.Omt.Dto.Gemini
 {
-    public class GeminiMapIdentifier
+    public class GeminiMapSectionIdentifier
     {
         public string MapImagePartNumber { get; set; }
+        public string RegionPartNumber { get; set; }
+    }
+
+    public class ContentsUnlock
+    {
+        public List<string> PartNumbers { get; set; }
+        public byte[] Gma { get; set; }
+    }
+
+    public class GeminiActivationResponse
+    {
+        public List<ContentsUnlock> ContentsUnlocks { get; set; }
     }
 
     public class GeminiMapSection
     {
         public string PartNumber { get; set; }
-        public GeminiMapIdentifier Identifier { get; set; }
+        public GeminiMapSectionIdentifier Identifier { get; set; }
         public Release Release { get; set; }
         public bool IsReinstall { get; set; }
         public List<UrlDto> Deliverables { get; set; }
@@ -55,12 +67,42 @@ namespace Networking.Omt.Dto.ApplicationService
         Important,
         Critical
     }
+
+    public enum NotificationMessageType
+    {
+        ApplicationMessage,
+        ApplicationUpdate,
+        MapReleaseMessage,
+        ServerMessage,
+        UnitMessage
+    }
+
+    public class NotificationMessage
+    {
+        public NotificationMessageType Type { get; set; }
+        public NotificationLevel Level { get; set; }
+        public string Title { get; set; }
+        public string Message { get; set; }
+        public string LinkText { get; set; }
+        public string LinkUrl { get; set; }
+        public long? UnitId { get; set; }
+    }
+
+    public class ApplicationUpdateResponse
+    {
+        public string VersionNumber { get; set; }
+        public bool IsRequiredUpdate { get; set; }
+        public bool CanInstallSilently { get; set; }
+        public UrlDto FileUrl { get; set; }
+    }
 }
 
 namespace Networking.Omt.Dto.AppConfig
 {
-    public class AppConfig
+    public class AppRule
     {
+        public string Name { get; set; }
+        public string Value { get; set; }
     }
 }
 
