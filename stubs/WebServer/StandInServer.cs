@@ -1,0 +1,239 @@
+// Stand-in for the maker's web servers (OMT, Connect, IT services, SSO, geolocation, downloads):
+// listens on 127.0.0.1 and computes each answer from the data folder it is given. No sign-in is
+// ever made (every sign-in call answers 401, no account), shop orders stay unpaid, and a path it
+// does not know answers 404.
+//
+// Data folder: units.json (the units it knows: unitId, partNumber, softwareVersion, deviceModel,
+// serialNumber, manuals with urls relative to the server), software.json (the software it offers: partNumber, version,
+// productName, isPrimaryFirmware, severity, releaseNotes, file, marine), apps.json (the Connect IQ
+// apps queued per unitId), files/ (the files it serves under /files/).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace Stubs.WebServer
+{
+    public class StandInServer : IDisposable
+    {
+        private readonly string _dataFolder;
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly Dictionary<string, string> _orders = new Dictionary<string, string>();
+
+        public StandInServer(string dataFolder, int port)
+        {
+            _dataFolder = Path.GetFullPath(dataFolder);
+            BaseUrl = $"http://127.0.0.1:{port}/";
+            _listener.Prefixes.Add(BaseUrl);
+        }
+
+        public string BaseUrl { get; }
+
+        public void Start()
+        {
+            _listener.Start();
+            Task.Run(ListenAsync);
+        }
+
+        public void Dispose() => _listener.Close();
+
+        private async Task ListenAsync()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await _listener.GetContextAsync().ConfigureAwait(false);
+                }
+                catch (Exception) when (!_listener.IsListening)
+                {
+                    return;
+                }
+
+                _ = Task.Run(() => Answer(context));
+            }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            var response = context.Response;
+            try
+            {
+                var path = context.Request.Url.AbsolutePath.Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
+                if (path[0] == "files" && path.Length == 2)
+                {
+                    SendFile(context, Path.Combine(_dataFolder, "files", Path.GetFileName(path[1])));
+                    return;
+                }
+
+                var (status, body) = Route(context.Request.HttpMethod, path, context.Request.QueryString);
+                Send(response, status, Json.Write(body));
+            }
+            catch (Exception ex)
+            {
+                Send(response, 500, Json.Write(new Dictionary<string, object> { ["error"] = ex.Message }));
+            }
+        }
+
+        private (int Status, object Body) Route(string method, string[] path, System.Collections.Specialized.NameValueCollection query)
+        {
+            var route = string.Join("/", path.Skip(1).Select((segment, i) => IsId(segment) ? "{id}" : segment));
+            var id = path.Skip(1).FirstOrDefault(IsId);
+            switch (path[0] + "/" + route)
+            {
+                case "omt/device-software/units/{id}/updates":
+                    return (200, SoftwareUpdates(id, query["partNumber"], query["softwareVersion"]));
+                case "omt/device-software/marine":
+                    return (200, new Dictionary<string, object> { ["updates"] = Software().Where(s => Get(s, "marine") is true).Select(SoftwareUpdate).ToList() });
+                case "omt/unit-service/units/{id}/display-info":
+                    var unit = Unit(id);
+                    return unit == null ? NotFound($"unit {id}") : (200, new Dictionary<string, object> { ["deviceModel"] = Get(unit, "deviceModel"), ["serialNumber"] = Get(unit, "serialNumber") });
+                case "omt/unit-service/units/{id}/manuals":
+                    return Unit(id) == null ? NotFound($"unit {id}") : (200, ((Get(Unit(id), "manuals") as List<object>) ?? new List<object>())
+                        .OfType<Dictionary<string, object>>().Select(m => new Dictionary<string, object> { ["name"] = Get(m, "name"), ["url"] = BaseUrl + Get(m, "url") }).ToList());
+                case "it/connect-iq/units/{id}/apps":
+                    return (200, (Json.ReadFile(Path.Combine(_dataFolder, "apps.json")) as Dictionary<string, object>)?.Where(p => p.Key == id).Select(p => p.Value).FirstOrDefault() ?? new List<object>());
+                case "omt/shop-service/orders":
+                    var orderId = Guid.NewGuid().ToString("N");
+                    lock (_orders) _orders[orderId] = "NEW";
+                    return (200, new Dictionary<string, object> { ["orderId"] = orderId, ["checkoutUrl"] = BaseUrl + "buy/checkout/" + orderId });
+                case "omt/shop-service/orders/{id}":
+                case "omt/shop-service/orders/{id}/scr-ids":
+                    lock (_orders)
+                    {
+                        return _orders.TryGetValue(id, out var state)
+                            ? (200, new Dictionary<string, object> { ["orderId"] = id, ["orderStatus"] = state, ["scrIds"] = new List<object>() })
+                            : NotFound($"order {id}");
+                    }
+                case "geolocation/geolocation":
+                    return (200, new Dictionary<string, object> { ["country"] = "US" });
+                case "omt/app-config":
+                    return (200, Json.ReadFile(Path.Combine(_dataFolder, "app-config.json")) ?? new List<object>());
+            }
+
+            // Sign-in, account and purchase calls: no account is signed in here.
+            if (path[0] == "sso" || route.Contains("customer") || path[0] == "connect" || path[0] == "it")
+            {
+                return (401, new Dictionary<string, object> { ["error"] = "no account is signed in" });
+            }
+
+            return NotFound(method + " /" + string.Join("/", path));
+        }
+
+        /// <summary>
+        /// The software listed for the unit's part number whose version is newer than the one the
+        /// unit runs; none for a unit the data does not list.
+        /// </summary>
+        private object SoftwareUpdates(string unitId, string partNumber, string softwareVersion)
+        {
+            var unit = Unit(unitId);
+            var updates = new List<object>();
+            if (unit != null)
+            {
+                partNumber = partNumber ?? (string)Get(unit, "partNumber");
+                var current = ParseVersion(softwareVersion ?? (string)Get(unit, "softwareVersion"));
+                updates.AddRange(Software()
+                    .Where(s => string.Equals((string)Get(s, "partNumber"), partNumber, StringComparison.OrdinalIgnoreCase) && ParseVersion((string)Get(s, "version")) > current)
+                    .Select(SoftwareUpdate));
+            }
+
+            return new Dictionary<string, object> { ["updates"] = updates };
+        }
+
+        private object SoftwareUpdate(Dictionary<string, object> software)
+        {
+            var file = Path.Combine(_dataFolder, "files", (string)Get(software, "file"));
+            var url = BaseUrl + "files/" + Uri.EscapeDataString(Path.GetFileName(file));
+            return new Dictionary<string, object>
+            {
+                ["partNumber"] = Get(software, "partNumber"),
+                ["version"] = Get(software, "version"),
+                ["semanticVersion"] = Get(software, "version"),
+                ["displayVersion"] = Get(software, "version"),
+                ["productName"] = Get(software, "productName"),
+                ["isPrimaryFirmware"] = Get(software, "isPrimaryFirmware") ?? false,
+                ["severity"] = Get(software, "severity"),
+                ["releaseNotes"] = Get(software, "releaseNotes") ?? new List<object>(),
+                ["installation"] = new Dictionary<string, object> { ["fileName"] = Path.GetFileName(file), ["isRestartRequired"] = false },
+                ["deliverable"] = new Dictionary<string, object>
+                {
+                    ["downloadUrl"] = url,
+                    ["secureDownloadUrl"] = url,
+                    ["sizeInBytes"] = new FileInfo(file).Length,
+                    ["md5"] = Md5(file)
+                }
+            };
+        }
+
+        private Dictionary<string, object> Unit(string unitId) =>
+            ((Json.ReadFile(Path.Combine(_dataFolder, "units.json")) as List<object>) ?? new List<object>())
+            .OfType<Dictionary<string, object>>()
+            .FirstOrDefault(u => Convert.ToString(Get(u, "unitId"), System.Globalization.CultureInfo.InvariantCulture) == unitId);
+
+        private IEnumerable<Dictionary<string, object>> Software() =>
+            ((Json.ReadFile(Path.Combine(_dataFolder, "software.json")) as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>();
+
+        private static object Get(Dictionary<string, object> values, string key) => values.TryGetValue(key, out var value) ? value : null;
+
+        private static bool IsId(string segment) => segment.Length > 0 && (segment.All(char.IsDigit) || Guid.TryParse(segment, out _) || segment.Length == 32 && segment.All(Uri.IsHexDigit));
+
+        private static Version ParseVersion(string text) => Version.TryParse(text, out var version) ? version : new Version(0, 0);
+
+        private static string Md5(string file)
+        {
+            using (var md5 = MD5.Create())
+            using (var stream = File.OpenRead(file))
+            {
+                return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", string.Empty).ToLowerInvariant();
+            }
+        }
+
+        private static (int, object) NotFound(string what) => (404, new Dictionary<string, object> { ["error"] = what + " not found" });
+
+        /// <summary>
+        /// Sends a data file whole, or from the offset a Range header asks for (206).
+        /// </summary>
+        private static void SendFile(HttpListenerContext context, string file)
+        {
+            var response = context.Response;
+            if (!File.Exists(file))
+            {
+                Send(response, 404, Json.Write(new Dictionary<string, object> { ["error"] = Path.GetFileName(file) + " not found" }));
+                return;
+            }
+
+            var bytes = File.ReadAllBytes(file);
+            var offset = 0;
+            var range = context.Request.Headers["Range"];
+            if (range != null && range.StartsWith("bytes=") && int.TryParse(range.Substring(6).TrimEnd('-'), out offset) && offset < bytes.Length)
+            {
+                response.StatusCode = 206;
+                response.AddHeader("Content-Range", $"bytes {offset}-{bytes.Length - 1}/{bytes.Length}");
+            }
+            else
+            {
+                offset = 0;
+            }
+
+            response.ContentType = "application/octet-stream";
+            response.ContentLength64 = bytes.Length - offset;
+            response.OutputStream.Write(bytes, offset, bytes.Length - offset);
+            response.Close();
+        }
+
+        private static void Send(HttpListenerResponse response, int status, string json)
+        {
+            var bytes = Encoding.UTF8.GetBytes(json);
+            response.StatusCode = status;
+            response.ContentType = "application/json";
+            response.ContentLength64 = bytes.Length;
+            response.OutputStream.Write(bytes, 0, bytes.Length);
+            response.Close();
+        }
+    }
+}
