@@ -50,6 +50,9 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common
     [ProtoContract]
     public class FileUnlockInfo
     {
+        [ProtoMember(1)] public string PartNumber { get; set; }
+        [ProtoMember(2)] public string Unlock { get; set; }
+        [ProtoMember(3)] public byte[] Gma { get; set; }
     }
 }
 

@@ -50,9 +50,20 @@ namespace Networking.Omt.Dto.Common
         public string FileName { get; set; }
     }
 
+    public class UnlockSegment
+    {
+        public long Offset { get; set; }
+        public byte[] Data { get; set; }
+    }
+
+    /// <summary>
+    /// An unlock written into a content file while it is copied: each segment's bytes replace the
+    /// file's bytes at the segment's offset.
+    /// </summary>
     public class EmbeddedUnlock
     {
         public string PartNumber { get; set; }
+        public UnlockSegment[] Segments { get; set; }
     }
 }
 

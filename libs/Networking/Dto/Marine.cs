@@ -82,6 +82,48 @@ namespace Networking.Omt.Dto.MarineChartService
         public DateTime? UtcTimeStamp { get; set; }
     }
 
+    public class RedeemChartResponse
+    {
+        public Networking.Omt.Dto.DeviceSoftware.RedemptionStatus StatusCode { get; set; }
+    }
+
+    public class ManifestDownloadHosts
+    {
+        public Uri ForegroundPrimaryHost { get; set; }
+        public Uri BackgroundPrimaryHost { get; set; }
+        public Uri[] FailoverHosts { get; set; }
+    }
+
+    public class ChartContentDeliverable
+    {
+        public Uri DownloadUrl { get; set; }
+        public Uri DownloadManifestUrl { get; set; }
+        public string Md5 { get; set; }
+        public long? SizeInBytes { get; set; }
+    }
+
+    public class ChartAddition
+    {
+        public string PartNumber { get; set; }
+        public ChartContentDeliverable ContentDeliverable { get; set; }
+    }
+
+    public class ChartImage
+    {
+        public string PartNumber { get; set; }
+        public Uri PreviewUrl { get; set; }
+        public ChartContentDeliverable ContentDeliverable { get; set; }
+        public List<ChartAddition> Additions { get; set; }
+    }
+
+    public class ChartManifestResponse
+    {
+        public Uri[] EulaUrls { get; set; }
+        public bool? DoesAccountSupportNMaps { get; set; }
+        public ManifestDownloadHosts DownloadHosts { get; set; }
+        public List<ChartImage> Images { get; set; }
+    }
+
     public class DeviceUnlock
     {
         public long UnitId { get; set; }
@@ -120,6 +162,28 @@ namespace Networking.Omt.Dto.MarineSubscriptionService
     public record ChartSubscriptionDownloadInfo(CompressedFileDownloadInfo[] CompressedFileDownloadInfos, ManifestFileDownloadInfo ManifestFileDownloadInfo)
     {
         public string ScrId { get; init; }
+    }
+
+    public class SubscriptionFileDownloadInfo
+    {
+        public string ScrId { get; set; }
+        public FileDownloadInfo[] FileDownloadInfos { get; set; }
+    }
+
+    public class ChartFileDownloadResponse
+    {
+        public SubscriptionFileDownloadInfo[] SubscriptionDownloadInfos { get; set; }
+    }
+
+    public class GmaInfo
+    {
+        public string ScrId { get; set; }
+        public string Gma { get; set; }
+    }
+
+    public class ChartSubscriptionUnlocksResponse
+    {
+        public GmaInfo[] GmaInfos { get; set; }
     }
 
     public class FileDownloadInfo

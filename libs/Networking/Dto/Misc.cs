@@ -43,6 +43,8 @@ namespace Networking.Omt.Dto.Vouchers
 
     public record VoucherCodeDetailsRequest(string Code);
 
+    public record RedeemVoucherCodeRequest(string Code, uint UnitId, string ProductCode, string CustomerGuid);
+
     public class RedeemableProduct
     {
         public string Thumbnail { get; set; }
@@ -127,5 +129,31 @@ namespace Networking.Ghs.Dto
     public class AccountStatus
     {
         public bool Exists { get; set; }
+    }
+}
+
+namespace Networking.Omt.Dto.UploadConfigService
+{
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
+
+    /// <summary>
+    /// A unit's upload settings, kept as the service sent them; the sync code reads them into its
+    /// own shape.
+    /// </summary>
+    public class UnitUploadSettings
+    {
+        [JsonExtensionData]
+        public IDictionary<string, JToken> Values { get; set; }
+    }
+}
+
+namespace Networking.SyncServices.Dto
+{
+    public class UploadResponse
+    {
+        public System.Net.HttpStatusCode ResponseCode { get; set; }
+        public string ActivityUploadLocation { get; set; }
+        public int? ActivityUploadDelay { get; set; }
     }
 }

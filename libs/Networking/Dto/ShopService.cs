@@ -35,6 +35,35 @@ namespace Networking.Omt.Dto.ShopService
 
     public record ProductPriceRequest(string Locale, Product Product, IEnumerable<string> DiscountCodes);
 
+    public record ShellOrderRequest(string Locale, IEnumerable<Product> Products, IEnumerable<string> PromotionCodes);
+
+    public class ShellOrderResponse
+    {
+        public string OrderId { get; set; }
+        public string CheckoutUrl { get; set; }
+    }
+
+    public class ScrIdsForOrderResponse
+    {
+        public OrderStatus OrderStatus { get; set; }
+        public List<string> ScrIds { get; set; }
+    }
+
+    public class CustomerDisplayInfo
+    {
+        public string PrimaryEmail { get; set; }
+    }
+
+    public class RecommendedProduct
+    {
+        public string PartNumber { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string ImageUrl { get; set; }
+        public string PurchaseUrl { get; set; }
+        public ProductType ProductType { get; set; }
+    }
+
     public class ProductPrice
     {
         public double Price { get; set; }
@@ -127,6 +156,18 @@ namespace Networking.Omt.Dto.DlcService
         public ProductDetails ProductDetails { get; set; }
         public DateTime? ExpirationDateTimeUtc { get; set; }
         public SubscriptionStatus Status { get; set; }
+    }
+
+    public class ProductDownloadDetails
+    {
+        public List<DownloadableContent> DownloadableContents { get; set; }
+        public List<SafetyCameraUpdateDetails> SafetyCameraUpdateDetails { get; set; }
+    }
+
+    public class ActivateHuntViewDlcResponse
+    {
+        public List<Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common.FileUnlockInfo> UnlockInfos { get; set; }
+        public List<Networking.Omt.Dto.Common.EmbeddedUnlock> EmbeddedUnlockInfos { get; set; }
     }
 
     public class DlcProductsStatusResponse

@@ -124,9 +124,12 @@ namespace Networking.Omt.Dto.SdCardUpdateService
         public Release Release { get; set; }
     }
 
-    public class SdCardMap
+    public class Map
     {
+        public string Identifier { get; set; }
         public string DisplayName { get; set; }
+        public DownloadHosts DownloadHosts { get; set; }
+        public FileToRemove[] FilesToRemove { get; set; }
         public Release Release { get; set; }
         public File[] Files { get; set; }
         public PurchasableUpdate PurchasableUpdate { get; set; }
@@ -134,7 +137,19 @@ namespace Networking.Omt.Dto.SdCardUpdateService
 
     public class SdCardUpdateResponse
     {
-        public SdCardMap[] Maps { get; set; }
+        public Map[] Maps { get; set; }
+    }
+
+    public class FileUnlock
+    {
+        public string FileName { get; set; }
+        public byte[] Data { get; set; }
+    }
+
+    public class SdCardActivationResponse
+    {
+        public FileUnlock[] Unlocks { get; set; }
+        public EmbeddedUnlock[] EmbeddedUnlocks { get; set; }
     }
 
     public class DisplayInfoResponse
