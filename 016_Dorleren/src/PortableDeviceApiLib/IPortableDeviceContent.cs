@@ -17,6 +17,7 @@ namespace PortableDeviceApiLib
         /// </summary>
         void EnumObjects([In] uint dwFlags, [In, MarshalAs(UnmanagedType.LPWStr)] string pszParentObjectID, [In, MarshalAs(UnmanagedType.Interface)] IPortableDeviceValues pFilter, [MarshalAs(UnmanagedType.Interface)] out IEnumPortableDeviceObjectIDs ppenum);
         void Properties([MarshalAs(UnmanagedType.Interface)] out IPortableDeviceProperties ppProperties);
+        void Transfer([MarshalAs(UnmanagedType.Interface)] out IPortableDeviceResources ppResources);
         void CreateObjectWithPropertiesOnly([In, MarshalAs(UnmanagedType.Interface)] IPortableDeviceValues pValues, [In, Out, MarshalAs(UnmanagedType.LPWStr)] ref string ppszObjectID);
         void CreateObjectWithPropertiesAndData([In, MarshalAs(UnmanagedType.Interface)] IPortableDeviceValues pValues, [MarshalAs(UnmanagedType.Interface)] out IStream ppData, [In, Out] ref uint pdwOptimalWriteBufferSize, [In, Out, MarshalAs(UnmanagedType.LPWStr)] ref string ppszCookie);
         void Delete([In] uint dwOptions, [In, MarshalAs(UnmanagedType.Interface)] IPortableDevicePropVariantCollection pObjectIDs, [In, Out, MarshalAs(UnmanagedType.Interface)] ref IPortableDevicePropVariantCollection ppResults);

@@ -13,6 +13,9 @@ namespace PortableDeviceApiLib
         /// <summary>
         /// The key is passed by reference to match the native pointer parameter.
         /// </summary>
+        void GetCount([In] ref uint pcElems);
+        void GetAt([In] uint dwIndex, [In] ref _tagpropertykey pKey);
         void Add([In] ref _tagpropertykey key);
+        void Clear();
     }
 }

@@ -16,5 +16,8 @@ namespace PortableDeviceApiLib
         void GetCount([In] ref uint pcElems);
         void GetAt([In] uint dwIndex, [In] ref tag_inner_PROPVARIANT pValue);
         void Add([In] ref tag_inner_PROPVARIANT pValue);
+        void GetType(out ushort pvt);
+        void ChangeType([In] ushort vt);
+        void Clear();
     }
 }

@@ -21,6 +21,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
         private readonly string m_id;
         private readonly IPortableDeviceContent m_content;
         private readonly Guid m_contentType;
+        private readonly ulong m_size;
 
         #endregion
 
@@ -80,6 +81,8 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
             get { return m_contentType; }
         }
 
+        public ulong Size { get { return m_size; } }
+
         private bool IsTraversed { get; set; }
 
         #endregion
@@ -97,6 +100,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
             // Passed by ref, so the call may replace m_content after the null check above.
             var properties = objectID.PropertiesFromContent(ref m_content);
             m_contentType = properties.ContentType;
+            m_size = properties.Size;
         }
 
         #region Methods
