@@ -29,29 +29,29 @@ namespace Networking
 
         protected async Task<T> GetAsync<T>(string resource, params (string Name, object Value)[] query)
         {
-            var response = await SendAsync(Method.GET, resource, null, query).ConfigureAwait(false);
+            var response = await SendAsync(Method.Get, resource, null, query).ConfigureAwait(false);
             return Read<T>(response);
         }
 
         protected async Task<T> PostAsync<T>(string resource, object body, params (string Name, object Value)[] query)
         {
-            var response = await SendAsync(Method.POST, resource, body, query).ConfigureAwait(false);
+            var response = await SendAsync(Method.Post, resource, body, query).ConfigureAwait(false);
             return Read<T>(response);
         }
 
         protected Task PutAsync(string resource, object body, params (string Name, object Value)[] query) =>
-            SendAsync(Method.PUT, resource, body, query);
+            SendAsync(Method.Put, resource, body, query);
 
         protected Task DeleteAsync(string resource, params (string Name, object Value)[] query) =>
-            SendAsync(Method.DELETE, resource, null, query);
+            SendAsync(Method.Delete, resource, null, query);
 
         protected async Task<RestResponse> SendAsync(Method method, string resource, object body, (string Name, object Value)[] query, CancellationToken token = default)
         {
-            var client = new RestClient(_baseUrl);
+            var options = new RestClientOptions(_baseUrl);
             var request = new RestRequest(resource, method);
             if (_clientInfo != null)
             {
-                request.AddHeader("User-Agent", $"{_clientInfo.ApplicationName}/{_clientInfo.Version} ({_clientInfo.Platform})");
+                options.UserAgent = $"{_clientInfo.ApplicationName}/{_clientInfo.Version} ({_clientInfo.Platform})";
                 request.AddHeader("X-Client-Name", _clientInfo.ClientName ?? string.Empty);
                 request.AddHeader("X-Installation-Id", _clientInfo.InstallationGuid.ToString());
                 request.AddHeader("X-Session-Id", _clientInfo.SessionId.ToString());
@@ -77,10 +77,15 @@ namespace Networking
 
             if (body != null)
             {
-                request.AddParameter("application/json", JsonConvert.SerializeObject(body), ParameterType.RequestBody);
+                request.AddStringBody(JsonConvert.SerializeObject(body), DataFormat.Json);
             }
 
-            var response = (RestResponse)await client.ExecuteAsync(request, token).ConfigureAwait(false);
+            RestResponse response;
+            using (var client = new RestClient(options))
+            {
+                response = await client.ExecuteAsync(request, token).ConfigureAwait(false);
+            }
+
             if (response.ResponseStatus != ResponseStatus.Completed || (int)response.StatusCode >= 400)
             {
                 throw new RestRequestException(response);

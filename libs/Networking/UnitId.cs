@@ -10,17 +10,17 @@ namespace Networking
     {
         public UnitId(uint value)
         {
-            Value = value;
+            Id = value;
         }
 
-        public uint Value { get; }
+        public uint Id { get; }
 
-        public bool Equals(UnitId other) => other != null && other.Value == Value;
+        public bool Equals(UnitId other) => other != null && other.Id == Id;
 
         public override bool Equals(object obj) => Equals(obj as UnitId);
 
-        public override int GetHashCode() => Value.GetHashCode();
+        public override int GetHashCode() => Id.GetHashCode();
 
-        public override string ToString() => Value.ToString();
+        public override string ToString() => Id.ToString();
     }
 }

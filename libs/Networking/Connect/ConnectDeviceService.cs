@@ -1,0 +1,57 @@
+using System.Threading.Tasks;
+using Networking.Connect.Dto.DeviceService;
+
+namespace Networking.Connect
+{
+    /// <summary>
+    /// A unit's registration with its Connect account, and the queue of files Connect has for it.
+    /// </summary>
+    public interface IDeviceService
+    {
+        Task<RegisterDeviceResponse> RegisterDeviceWithConnectAsync(RegistrationOverride registrationOverride);
+
+        Task SetDeviceToActiveAsync();
+
+        Task SetPrimaryActivityTrackerAsync();
+
+        Task<PrimaryTrainingDeviceResponse> GetPrimaryTrainingAndRegisteredDevicesAsync(long userId);
+
+        Task SendDeviceXmlToConnectAsync();
+
+        Task SetWifiSetupFlagAsync();
+
+        Task<bool> GetDeviceTrueUpStatusAsync();
+
+        Task AckDownloadAsync(string messageId);
+
+        Task RemoveAppFromConnectQueue(string messageId);
+    }
+
+    public class ConnectDeviceService : ConnectClient, IDeviceService
+    {
+        public ConnectDeviceService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+            : base(unitId, clientInfo, authDataProvider)
+        {
+        }
+
+        public Task<RegisterDeviceResponse> RegisterDeviceWithConnectAsync(RegistrationOverride registrationOverride) =>
+            PostAsync<RegisterDeviceResponse>($"device-service/devices/{UnitId}/registration", new { registrationOverride = registrationOverride.ToString() });
+
+        public Task SetDeviceToActiveAsync() => PutAsync($"device-service/devices/{UnitId}/active", new { });
+
+        public Task SetPrimaryActivityTrackerAsync() => PutAsync($"device-service/devices/{UnitId}/primary-activity-tracker", new { });
+
+        public Task<PrimaryTrainingDeviceResponse> GetPrimaryTrainingAndRegisteredDevicesAsync(long userId) =>
+            GetAsync<PrimaryTrainingDeviceResponse>($"device-service/users/{userId}/primary-training-device");
+
+        public Task SendDeviceXmlToConnectAsync() => PutAsync($"device-service/devices/{UnitId}/device-xml", new { });
+
+        public Task SetWifiSetupFlagAsync() => PutAsync($"device-service/devices/{UnitId}/wifi-setup", new { });
+
+        public Task<bool> GetDeviceTrueUpStatusAsync() => GetAsync<bool>($"device-service/devices/{UnitId}/true-up");
+
+        public Task AckDownloadAsync(string messageId) => DeleteAsync($"device-service/devices/{UnitId}/messages/{messageId}");
+
+        public Task RemoveAppFromConnectQueue(string messageId) => DeleteAsync($"device-service/devices/{UnitId}/app-queue/{messageId}");
+    }
+}

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Networking.Connect.Dto.DeviceBackupService;
+
+namespace Networking.Connect
+{
+    /// <summary>
+    /// The backups of a unit's settings kept by Connect.
+    /// </summary>
+    public interface IDeviceBackupService
+    {
+        Task<bool> GetBackupSummaryAsync();
+
+        Task<List<DeviceBackup>> GetCompatibleBackupsAsync();
+
+        Task RestoreBackupAsync(DeviceBackup backup);
+
+        Task DeleteBackupAsync(DeviceBackup backup);
+    }
+
+    public class DeviceBackupService : ConnectClient, IDeviceBackupService
+    {
+        public DeviceBackupService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+            : base(unitId, clientInfo, authDataProvider)
+        {
+        }
+
+        public Task<bool> GetBackupSummaryAsync() => GetAsync<bool>($"device-backup-service/devices/{UnitId}/summary");
+
+        public async Task<List<DeviceBackup>> GetCompatibleBackupsAsync() =>
+            await GetAsync<List<DeviceBackup>>($"device-backup-service/devices/{UnitId}/backups").ConfigureAwait(false) ?? new List<DeviceBackup>();
+
+        public Task RestoreBackupAsync(DeviceBackup backup) => PostAsync<object>($"device-backup-service/devices/{UnitId}/restores", backup);
+
+        public Task DeleteBackupAsync(DeviceBackup backup) => DeleteAsync($"device-backup-service/devices/{UnitId}/backups/{backup.DeviceBackupId}");
+    }
+}

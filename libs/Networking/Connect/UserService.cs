@@ -1,0 +1,22 @@
+using System.Threading.Tasks;
+
+namespace Networking.Connect
+{
+    /// <summary>
+    /// Settings of the signed-in Connect user.
+    /// </summary>
+    public interface IUserService
+    {
+        Task SendTimezoneToConnectAsync(string timeZone);
+    }
+
+    public class UserService : ConnectClient, IUserService
+    {
+        public UserService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+            : base(unitId, clientInfo, authDataProvider)
+        {
+        }
+
+        public Task SendTimezoneToConnectAsync(string timeZone) => PutAsync("userprofile-service/userprofile/timezone", new { timeZone });
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using Autofac;
+using Networking;
+using Networking.DownloadManager;
+using Networking.Omt;
+using Xunit;
+
+namespace Tests.Networking
+{
+    public class NetworkingModuleTests : IClassFixture<StandInServerFixture>
+    {
+        private const uint ListedUnit = 3987654321;
+        private readonly StandInServerFixture _fixture;
+
+        public NetworkingModuleTests(StandInServerFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        [Fact]
+        public async Task SoftwareUpdatesAreTheNewerOnesListedForTheUnitAndNoneForAnUnknownUnit()
+        {
+            var deviceSoftware = _fixture.Container.Resolve<IDeviceSoftware>();
+
+            var listed = await deviceSoftware.GetDeviceSoftwareUpdatesAsync(new UnitId(ListedUnit), "006-B3113-00", "2.50");
+            var unknown = await deviceSoftware.GetDeviceSoftwareUpdatesAsync(new UnitId(1), "006-B3113-00", "2.50");
+
+            var update = Assert.Single(listed.Updates);
+            Assert.Equal("2.70", update.DisplayVersion);
+            Assert.True(update.IsPrimaryFirmware);
+            Assert.Empty(unknown.Updates);
+        }
+
+        [Fact]
+        public async Task DownloadOfAListedFileArrivesWhole()
+        {
+            var update = (await _fixture.Container.Resolve<IDeviceSoftware>().GetDeviceSoftwareUpdatesAsync(new UnitId(ListedUnit), "006-B3113-00", "2.50")).Updates.Single();
+            var target = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), update.Installation.FileName);
+
+            await _fixture.Container.Resolve<IDownloadManager>().DownloadFileAsync(
+                new Downloadable(new Uri(update.Deliverable.DownloadUrl), update.Deliverable.SizeInBytes, update.Deliverable.Md5, target),
+                CancellationToken.None);
+
+            Assert.Equal(File.ReadAllBytes(Path.Combine(_fixture.DataFolder, "files", "GUPDATE.GCD")), File.ReadAllBytes(target));
+            Directory.Delete(Path.GetDirectoryName(target), true);
+        }
+
+        [Fact]
+        public async Task AnErrorStatusSurfacesAsRestRequestExceptionWithTheStatus()
+        {
+            var unitService = _fixture.Container.Resolve<Func<UnitId, IUnitService>>()(new UnitId(1));
+
+            var error = await Assert.ThrowsAsync<RestRequestException>(() => unitService.GetUnitDisplayInfoAsync("006-B3113-00"));
+
+            Assert.Equal(HttpStatusCode.NotFound, error.StatusCode);
+            Assert.Contains("not found", error.Response.Content);
+        }
+    }
+}
