@@ -27,7 +27,7 @@ namespace Operations
         private static T DeserializeProto<T>(byte[] bytes)
         {
             using var memStream = new MemoryStream(bytes);
-            return Serializer.Deserialize<T>(memStream);
+            return ProtoBuf.Serializer.Deserialize<T>(memStream);
         }
 
         private IRestClient GetRestClient(RawResourceRequest request)

@@ -35,7 +35,7 @@ namespace Operations
             var xmlDevice = await _deviceService.GetXmlDeviceAsync(_device);
             if (xmlDevice == default) return false;
 
-            var deviceInputPath = GetDataTypePath(xmlDevice, _update, TransferDirection.Write);
+            var deviceInputPath = GetDataTypePath(xmlDevice, _update, TransferDirection.OutputFromUnit);
             if (string.IsNullOrWhiteSpace(deviceInputPath)) return false;
 
             var deviceManager = _deviceService.GetManager(_device);
@@ -52,7 +52,7 @@ namespace Operations
             var xmlDevice = await _deviceService.GetXmlDeviceAsync(_device);
             if (xmlDevice == default) throw new OperationException($"Failed to retrieve XmlDevice for {_device}");
 
-            var deviceOutputPath = GetDataTypePath(xmlDevice, _update, TransferDirection.Write);
+            var deviceOutputPath = GetDataTypePath(xmlDevice, _update, TransferDirection.OutputFromUnit);
             if (deviceOutputPath == null) throw new OperationException("Unable to determine DeviceHttpRequest output path");
 
             if (!await deviceManager.FileExistsAsync(deviceOutputPath)) throw new OperationException("Device DeviceHttpRequest file does not exist");
@@ -97,13 +97,13 @@ namespace Operations
                 }
             }
 
-            var deviceInputPath = GetDataTypePath(xmlDevice, _update, TransferDirection.Read);
+            var deviceInputPath = GetDataTypePath(xmlDevice, _update, TransferDirection.InputToUnit);
 
             if (deviceInputPath != null && deviceResponseProto.RawResourceResponses.Count > 0)
             {
                 using (var memStream = new MemoryStream())
                 {
-                    Serializer.Serialize(memStream, deviceResponseProto);
+                    ProtoBuf.Serializer.Serialize(memStream, deviceResponseProto);
                     memStream.Seek(0, SeekOrigin.Begin);
                     var deviceResponseBytesEncrypted = TEA.Encrypt(memStream.ToArray(), xmlDevice.Id);
                     await deviceManager.WriteBytes(deviceInputPath, deviceResponseBytesEncrypted);

@@ -52,7 +52,7 @@ namespace Operations
             protected set
             {
                 // Cannot change status if already completed
-                if (!(_status == OperationStatus.Pending || _status == OperationStatus.InProgress)) return;
+                if (!(_status == OperationStatus.Created || _status == OperationStatus.Started)) return;
 
                 _status = value;
                 Analytics.TrackEvent($"Operation{value}", new OperationContext(Id, Name));
@@ -104,14 +104,14 @@ namespace Operations
         {
             try
             {
-                Status = OperationStatus.InProgress;
+                Status = OperationStatus.Started;
                 await ExecuteAsync();
-                Status = OperationStatus.Success;
+                Status = OperationStatus.Succeeded;
             }
             catch (Exception e)
             {
                 Exception = e;
-                Status = OperationStatus.Failure;
+                Status = OperationStatus.Failed;
             }
             finally
             {
@@ -151,14 +151,14 @@ namespace Operations
         {
             try
             {
-                Status = OperationStatus.InProgress;
+                Status = OperationStatus.Started;
                 _result = await ExecuteAsync();
-                Status = OperationStatus.Success;
+                Status = OperationStatus.Succeeded;
             }
             catch (Exception e)
             {
                 Exception = e;
-                Status = OperationStatus.Failure;
+                Status = OperationStatus.Failed;
             }
             finally
             {

@@ -44,14 +44,14 @@ namespace Operations.ConnectIq
 
             // The installed-apps file read from the device is required. The pending-changes file
             // read below is optional.
-            byte[]? dataTypeFile = await ReadDataTypeFile(xmlDevice, deviceManager, TransferDirection.FromDevice);
+            byte[]? dataTypeFile = await ReadDataTypeFile(xmlDevice, deviceManager, TransferDirection.OutputFromUnit);
             if (dataTypeFile == null)
                 throw new OperationException();
 
             using MemoryStream outMemStream = new MemoryStream(dataTypeFile);
             List<GetInstalledAppsResponse.InstalledApp> installedApps = 
-                Serializer.Deserialize<Smart>(outMemStream)
-                    .ConnectIqInstalledAppsService
+                ProtoBuf.Serializer.Deserialize<Smart>(outMemStream)
+                    .connect_iq_installed_apps_service
                     .GetInstalledAppsResponse
                     .InstalledApps;
 
@@ -66,15 +66,15 @@ namespace Operations.ConnectIq
                 });
             
             byte[]? lastKnownUpdatesBytesOutFile = await ReadDataTypeFile(xmlDevice, deviceManager, 
-                    TransferDirection.ToDevice);
+                    TransferDirection.InputToUnit);
             
             // A pending file replaces the defaults completely rather than being merged per app.
             // Apps missing from it therefore drop out of the join below.
             if (lastKnownUpdatesBytesOutFile != null)
             {
                 using MemoryStream downloadMemStream = new MemoryStream(lastKnownUpdatesBytesOutFile);
-                appUpdates = Serializer.Deserialize<Smart>(downloadMemStream)
-                    .ConnectIqInstalledAppsService.UpdateInstalledAppRequest.InstalledApps;
+                appUpdates = ProtoBuf.Serializer.Deserialize<Smart>(downloadMemStream)
+                    .connect_iq_installed_apps_service.UpdateInstalledAppRequest.InstalledApps;
             }
             
             // This is an inner join on the app GUID, so apps present in only one list are dropped,
@@ -89,7 +89,7 @@ namespace Operations.ConnectIq
                         // ReSharper disable once InconsistentNaming
                         Guid appIdGuid = GetAppIdGuid(i.StoreAppId);
                         return IsPreloaded(appIdGuid) 
-                            ? new PreloadedIqApp(appIdGuid, o.AppId, (AppType)o.AppType, i.Name, i.Filename, o.Disabled,
+                            ? (IqApp)new PreloadedIqApp(appIdGuid, o.AppId, (AppType)o.AppType, i.Name, i.Filename, o.Disabled,
                                 o.Favorite, i.NativeAppId)
                             : new StoreIqApp(appIdGuid, o.AppId, (AppType)o.AppType, i.Name, i.Filename, o.Disabled,
                                 o.Favorite, i.Version, i.Filesize);
@@ -124,9 +124,9 @@ namespace Operations.ConnectIq
             // Returns null when the device has no path or no file for this direction, and each
             // caller decides whether that is fatal.
             string? path = device.GetDataTypePath("IQAppsConfiguration", transferDirection);
-            if (path != null && await deviceManager.FileExistsAsync(path, StorageLocation.InternalStorage))
+            if (path != null && await deviceManager.FileExistsAsync(path, StorageLocation.Internal))
             {
-                return await deviceManager.ReadBytes(path, StorageLocation.InternalStorage);
+                return await deviceManager.ReadBytes(path, StorageLocation.Internal);
             }
 
             return null;

@@ -46,7 +46,7 @@ namespace Operations.ConnectIq
 
             // Writing needs a path, whereas reading tolerates a missing pending file.
             string? dataTypePath = xmlDevice.GetDataTypePath("IQAppsConfiguration",
-                TransferDirection.ToDevice);
+                TransferDirection.InputToUnit);
             if (dataTypePath == null)
                 throw new OperationException();
 
@@ -65,25 +65,25 @@ namespace Operations.ConnectIq
             // as the full list, so any app left out of _apps disappears from later reads.
             Smart smart = new Smart
             {
-                ConnectIqInstalledAppsService = new ConnectIQInstalledAppsService
+                connect_iq_installed_apps_service = new ConnectIQInstalledAppsService
                 {
                     UpdateInstalledAppRequest = new UpdateInstalledAppsRequest(),
                 },
             };
-            smart.ConnectIqInstalledAppsService.UpdateInstalledAppRequest
+            smart.connect_iq_installed_apps_service.UpdateInstalledAppRequest
                 .InstalledApps.AddRange(updatedApps);
             
             Stream memStream = new MemoryStream();
             using (memStream)
             {
-                Serializer.Serialize(memStream, smart);
+                ProtoBuf.Serializer.Serialize(memStream, smart);
                 // Rewind after serializing, or CopyToAsync would start at the end and copy
                 // nothing.
                 memStream.Seek(0, SeekOrigin.Begin);
                 // The byte count is announced before the write, so it must be the serialized
                 // length.
                 Stream s = await deviceManager.OpenWriteAsync(dataTypePath, (ulong)memStream.Length, 
-                        StorageLocation.InternalStorage);
+                        StorageLocation.Internal);
                 using (s)
                     await memStream.CopyToAsync(s);
             }

@@ -21,7 +21,7 @@ namespace Operations.Diagnostics
             s_internalRoot = $"{StorageLocation.Internal:D}{Path.VolumeSeparatorChar}{Path.DirectorySeparatorChar}";
 
         private static readonly string
-            s_sdRoot = $"{StorageLocation.MassStorage:D}{Path.VolumeSeparatorChar}{Path.DirectorySeparatorChar}";
+            s_sdRoot = $"{StorageLocation.Media:D}{Path.VolumeSeparatorChar}{Path.DirectorySeparatorChar}";
 
         private static readonly long s_maxDeviceFileSize = 1024 * 1024 * 2;
 
@@ -186,7 +186,7 @@ namespace Operations.Diagnostics
                 try
                 {
                     // Only MTP devices are written; a null XML device is skipped without logging.
-                    if(device.DeviceType != DeviceType.Mtp
+                    if(device.DeviceType != DeviceType.MTP
                     || await _deviceService.GetXmlDeviceAsync(device) is not { } xmlDevice)
                     {
                         continue;
@@ -247,20 +247,20 @@ namespace Operations.Diagnostics
 
                     // Mass storage is read only when present and adds to the manifest only; none
                     // of its files are copied.
-                    if(await deviceManager.StorageLocationExistsAsync(StorageLocation.MassStorage))
+                    if(await deviceManager.StorageLocationExistsAsync(StorageLocation.Media))
                     {
-                        capacity[StorageLocation.MassStorage] =
-                            await deviceManager.GetCapacityAsync(StorageLocation.MassStorage);
+                        capacity[StorageLocation.Media] =
+                            await deviceManager.GetCapacityAsync(StorageLocation.Media);
                         await foreach(var deviceFilePath in EnumerateDeviceFiles(deviceManager,
-                                                          StorageLocation.MassStorage,
+                                                          StorageLocation.Media,
                                                           mediaPaths))
                         {
-                            // Example: with StorageLocation.MassStorage formatting as "2" and
+                            // Example: with StorageLocation.Media formatting as "2" and
                             // Windows separators, the file "logs\a.txt" gets the key
                             // "2:\logs\a.txt".
                             manifest[Path.Combine(s_sdRoot, deviceFilePath)] =
                                 (long)await deviceManager.GetFileSizeAsync(deviceFilePath,
-                                    StorageLocation.MassStorage);
+                                    StorageLocation.Media);
                         }
                     }
 
@@ -305,13 +305,13 @@ namespace Operations.Diagnostics
             HashSet<string> pathsToSkip,
             string path = "")
         {
-            var files = await deviceManager.EnumerateFilesAsync(path, storageLocation: storageLocation);
+            var files = await deviceManager.EnumerateFilesAsync(path, false, storageLocation);
             foreach(var filePath in files)
             {
                 yield return filePath;
             }
 
-            var directories = await deviceManager.EnumerateDirectoriesAsync(path, storageLocation: storageLocation);
+            var directories = await deviceManager.EnumerateDirectoriesAsync(path, false, storageLocation);
             foreach(var directoryPath in directories)
             {
                 // Directories are compared after NormalizePath, so a media folder is skipped

@@ -77,7 +77,7 @@ namespace Operations.Ephemeris
             // Single throws unless exactly one file of the chosen data type can be written to the
             // device.
             var ephemerisFileMetadata = ephemerisDataType.Files.Single(i =>
-                i.TransferDirection.HasFlag(TransferDirection.ToDevice));
+                i.TransferDirection.HasFlag(TransferDirection.InputToUnit));
             // Path.ChangeExtension replaces any extension already on the base name with the listed
             // one.
             var ephemerisName = Path.ChangeExtension(ephemerisFileMetadata.Location.BaseName,

@@ -15,7 +15,7 @@ namespace Operations.Map
         private static readonly StorageLocation[] s_storageLocations = new StorageLocation[]
             {
                 StorageLocation.Internal,
-                StorageLocation.Removable,
+                StorageLocation.Sd,
             };
 
         public static async Task<UniversalMapProjection> CreateAsync(IDeviceManager deviceManager, UniversalMap map, MapInstallOption option, MapAction action)
@@ -77,10 +77,10 @@ namespace Operations.Map
                         }
                         else
                         {
-                            projectedFiles[new FileKey(StorageLocation.Removable, file.ExternalFileName)] = (long)deliverable.SizeInBytes;
-                            if (await deviceManager.FileExistsAsync(file.ExternalFileName, StorageLocation.Removable))
+                            projectedFiles[new FileKey(StorageLocation.Sd, file.ExternalFileName)] = (long)deliverable.SizeInBytes;
+                            if (await deviceManager.FileExistsAsync(file.ExternalFileName, StorageLocation.Sd))
                             {
-                                projectedFiles[new FileKey(StorageLocation.Removable, file.ExternalFileName)] -= (long)await deviceManager.GetFileSizeAsync(file.ExternalFileName, StorageLocation.Removable);
+                                projectedFiles[new FileKey(StorageLocation.Sd, file.ExternalFileName)] -= (long)await deviceManager.GetFileSizeAsync(file.ExternalFileName, StorageLocation.Sd);
                             }
                         }
                     }

@@ -141,7 +141,7 @@ namespace Operations.Map
                 .Sum(i => i.Value);
 
             var sdBytesNeeded = deviceProjection
-                .Where(i => i.Key.StorageLocation == StorageLocation.Removable)
+                .Where(i => i.Key.StorageLocation == StorageLocation.Sd)
                 .Sum(i => i.Value);
 
             // SD free space stays 0 when no removable storage is present, so any SD requirement
@@ -149,9 +149,9 @@ namespace Operations.Map
             var internalBytesFree = (long)await _deviceManager.GetFreeSpaceAsync(StorageLocation.Internal);
 
             long sdBytesFree = 0;
-            if (await _deviceManager.StorageLocationExistsAsync(StorageLocation.Removable))
+            if (await _deviceManager.StorageLocationExistsAsync(StorageLocation.Sd))
             {
-                sdBytesFree = (long)await _deviceManager.GetFreeSpaceAsync(StorageLocation.Removable);
+                sdBytesFree = (long)await _deviceManager.GetFreeSpaceAsync(StorageLocation.Sd);
             }
 
             return spaceReqs with
@@ -234,7 +234,7 @@ namespace Operations.Map
 
                 foreach (var map in _maps.Where(i => i.MapAction == MapAction.UninstallRemovable))
                 {
-                    await UninstallMapFilesAsync(map, StorageLocation.Removable);
+                    await UninstallMapFilesAsync(map, StorageLocation.Sd);
                     TheResult.WithSuccess(new MapSuccess(map));
                 }
 
@@ -356,7 +356,7 @@ namespace Operations.Map
                     // has an external name and the action targets the card.
                     if (!string.IsNullOrWhiteSpace(content.ExternalFileName) && map.MapAction is MapAction.InstallRemovable or MapAction.UpdateRemovable or MapAction.MoveToRemovable)
                     {
-                        deviceStorageLocation = StorageLocation.Removable;
+                        deviceStorageLocation = StorageLocation.Sd;
                         devicePath = content.ExternalFileName;
                     }
 
@@ -428,7 +428,7 @@ namespace Operations.Map
                 // travels with the file into the collection and the transfer side disposes it
                 // after copying, so the cache pruning cannot delete the file in between. On any
                 // failure it is released here in the catch.
-                var fileLock = await mapFile.DownloadPath.WriterLockAsync();
+                var fileLock = await FileLocker.WriterLockAsync(mapFile.DownloadPath);
                 try
                 {
                     if (!await FreeSpaceForDownloadAsync(mapFile, updatesAndReinstalls, mapCts.Token))
@@ -514,7 +514,7 @@ namespace Operations.Map
                         // success or a step error, so a map shared by several files is cleaned
                         // only once.
                         await UninstallMapFilesAsync(map, StorageLocation.Internal);
-                        await UninstallMapFilesAsync(map, StorageLocation.Removable);
+                        await UninstallMapFilesAsync(map, StorageLocation.Sd);
                     }
 
                     if (TheResult.HasError<MapStepError>(i => impactedMaps.Contains(i.Map)) ||  mapCts.IsCancellationRequested)
@@ -533,7 +533,7 @@ namespace Operations.Map
                             foreach (var map in _maps.Where(i => i.MapAction != MapAction.None))
                             {
                                await UninstallMapFilesAsync(map, StorageLocation.Internal);
-                               await UninstallMapFilesAsync(map, StorageLocation.Removable);
+                               await UninstallMapFilesAsync(map, StorageLocation.Sd);
                             }
                         }
 
@@ -656,7 +656,7 @@ namespace Operations.Map
                     try
                     {
                         Log.Information($"FreeSpaceForDownloadAsync: Deleting {fileInfo.FullName}");
-                        await fileInfo.FullName.WriterLockAsync(token);
+                        await FileLocker.WriterLockAsync(fileInfo.FullName, token);
                         fileInfo.Delete();
                     }
                     catch (Exception ex)

@@ -24,7 +24,7 @@ namespace Operations.SdCard
 		private readonly IDownloadManager _downloadManager;
 		private readonly ISdCardUpdateService _sdCardUpdateService;
 		private readonly IDevice _device;
-		private readonly Map _sdMap;
+		private readonly Networking.Omt.Dto.SdCardUpdateService.Map _sdMap;
 		private ProgressReporterGroup _downloadProgress;
 		private ProgressReporterGroup _transferProgress;
 
