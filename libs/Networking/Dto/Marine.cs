@@ -72,6 +72,7 @@ namespace Networking.Omt.Dto.MarineChartService
         public string DownloadPartNumber { get; set; }
         public string ProductName { get; set; }
         public string ShortDescription { get; set; }
+        public bool IsCompatibleToAnyDeviceOnAccount { get; set; }
         public ChartUpdate Update { get; set; }
     }
 
@@ -157,7 +158,7 @@ namespace Networking.Omt.Dto.MarineSubscriptionService
 
     public record ManifestFileDownloadInfo(long FileSize, byte[] Md5, string Url);
 
-    public record CompressedFileDownloadInfo(long FileSize, byte[] Md5, string Url, long TotalUncompressedFileSize);
+    public record CompressedFileDownloadInfo(long CompressedFileSize, byte[] Md5, string Url, long TotalUncompressedFileSize);
 
     public record ChartSubscriptionDownloadInfo(CompressedFileDownloadInfo[] CompressedFileDownloadInfos, ManifestFileDownloadInfo ManifestFileDownloadInfo)
     {

@@ -69,6 +69,7 @@ namespace Networking.Omt.Dto.UniversalMaps
         public string DisplayName { get; init; }
         public bool IsPreferred { get; init; }
         public string PreviewUrl { get; init; }
+        public long SizeInBytes { get; init; }
         public MapContent[] Files { get; init; }
     }
 
