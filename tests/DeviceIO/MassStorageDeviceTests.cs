@@ -4,11 +4,16 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.FitSettings;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.Detection.DotNet;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Device.IO.DotNet;
+using Dynastream.Fit;
 using Xunit;
+using FitConst = Dynastream.Fit.Fit;
+using StorageLocation = Dorleren.Omt.Device.DataTypes.StorageLocation;
+using File = System.IO.File;
 
 namespace Tests.DeviceIO
 {
@@ -25,7 +30,7 @@ namespace Tests.DeviceIO
             Directory.Delete(m_root, true);
         }
 
-        private string WriteDevice(string folder, string unitId)
+        private string WriteDevice(string folder, string unitId, params XElement[] dataTypes)
         {
             string drive = Path.Combine(m_root, folder);
             Directory.CreateDirectory(Path.Combine(drive, "Dorleren", "Activity"));
@@ -43,7 +48,8 @@ namespace Tests.DeviceIO
                             new XElement(ns + "Location",
                                 new XElement(ns + "Path", "Dorleren/Activity"),
                                 new XElement(ns + "FileExtension", "FIT")),
-                            new XElement(ns + "TransferDirection", "OutputFromUnit")))))
+                            new XElement(ns + "TransferDirection", "OutputFromUnit"))),
+                    dataTypes.Select(x => { x.Name = ns + x.Name.LocalName; foreach (var e in x.Descendants()) e.Name = ns + e.Name.LocalName; return x; })))
                 .Save(Path.Combine(drive, "Dorleren", "DorlerenDevice.xml"));
             return drive;
         }
@@ -81,6 +87,44 @@ namespace Tests.DeviceIO
             Assert.True(io.FileExistsInternal(device.MountPoint, "Dorleren/NewFiles/course.fit"));
             Assert.Equal(6, io.FileSizeInternal(device.MountPoint, "Dorleren/NewFiles/course.fit"));
             Assert.False(io.FileExistsSD(device.MountPoint, "Dorleren/NewFiles/course.fit"));
+        }
+
+        [Fact]
+        public void DeviceFitFileNamedByTheXmlGivesTypeCapabilitiesAndSettingsMenu()
+        {
+            string drive = WriteDevice("J", "7", new XElement("DataType", new XElement("Name", "FITBinary"),
+                new XElement("File", new XElement("Location", new XElement("Path", "Dorleren"), new XElement("BaseName", "Device"), new XElement("FileExtension", "FIT")))));
+            var fileId = new FileIdMesg();
+            fileId.SetManufacturer(1);
+            fileId.SetProduct(2700);
+            var capabilities = new CapabilitiesMesg { LocalNum = 1 };
+            capabilities.SetFieldValue(23, 0, (uint)(1 << 25), FitConst.SubfieldIndexMainField);
+            var group = new MenuGroupMesg { LocalNum = 2 };
+            group.SetFieldValue(254, 0, (ushort)5, FitConst.SubfieldIndexMainField);
+            var item = new MenuItemMesg { LocalNum = 3 };
+            item.SetFieldValue(0, 0, (ushort)179, FitConst.SubfieldIndexMainField);
+            item.SetFieldValue(1, 0, (byte)0, FitConst.SubfieldIndexMainField);
+            item.SetFieldValue(2, 0, (ushort)5, FitConst.SubfieldIndexMainField);
+            item.SetFieldValue(3, 0, (byte)FitSettingApplicability.Config, FitConst.SubfieldIndexMainField);
+            using (var stream = File.Create(Path.Combine(drive, "Dorleren", "Device.FIT")))
+            {
+                var encode = new Encode(stream, ProtocolVersion.V10);
+                foreach (Mesg mesg in new Mesg[] { fileId, capabilities, group, item })
+                {
+                    encode.Write(new MesgDefinition(mesg));
+                    encode.Write(mesg);
+                }
+                encode.Close();
+            }
+
+            DorlerenDevice device = Detect(drive);
+
+            Assert.Equal(2700, device.DeviceType);
+            Assert.Equal(1, device.ManufacturerID);
+            Assert.True(device.CanVerifyWifi);
+            FitMenuGroup liveTracking = device.SettingsMenu.ChildGroups.Single();
+            Assert.Equal(5, liveTracking.Index);
+            Assert.Equal(FitSettingType.LiveTracking, liveTracking.ChildFields.Single().Type);
         }
 
         [Fact]
