@@ -30,6 +30,14 @@ namespace Tests.DeviceXmlUtil
         <TransferDirection>InputOutput</TransferDirection>
       </File>
     </DataType>
+    <DataType>
+      <Name>MEDIA_TRACK</Name>
+      <File>
+        <Specification><Identifier>MP3</Identifier></Specification>
+        <Location><Path>Music</Path><FileExtension>mp3</FileExtension></Location>
+        <TransferDirection>InputOutput</TransferDirection>
+      </File>
+    </DataType>
     <UpdateFile>
       <PartNumber>006-B1234-00</PartNumber>
       <Version><Major>5</Major><Minor>20</Minor></Version>

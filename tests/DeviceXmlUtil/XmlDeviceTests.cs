@@ -31,7 +31,7 @@ namespace Tests.DeviceXmlUtil
             Assert.Equal("006-B1234-00", device.Model.PartNumber);
             Assert.Equal(3912345678u, device.Id);
             Assert.Equal("520", device.Model.SoftwareVersion);
-            Assert.Equal(new[] { "FITBinary", "Device" }, device.MassStorageMode.DataTypes.Keys);
+            Assert.Equal(new[] { "FITBinary", "Device", "MEDIA_TRACK" }, device.MassStorageMode.DataTypes.Keys);
             Assert.Equal(new Version(5, 20), device.MassStorageMode.UpdateFiles.Single().Version);
             var location = device.Extensions.StorageLocations.Single();
             Assert.Equal(("Map", "External Storage", "SDCARD"), (location.Name, location.MTPId, location.UMSId));
