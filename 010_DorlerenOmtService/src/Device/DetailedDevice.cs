@@ -274,6 +274,10 @@ namespace Dorleren.Omt.Service.Device
       /// <summary>Gets the device file update files that are sent to each location on device</summary>
       public ILookup<string, DeviceUpdateFile> UpdateFiles { get { return m_device.UpdateFiles; } }
 
+      public Networking.Omt.Dto.UnitService.MapUpdateType MapUpdateType => m_deviceDetails.MapUpdateType;
+
+      public Networking.Omt.Dto.UnitService.XmlRepair XmlRepair => m_deviceDetails.XmlRepair;
+
       /// <summary>
       /// Create a DetailedDevice based on an attached device
       /// </summary>

@@ -21,6 +21,7 @@ namespace Dorleren.Omt.Service.Device
     using Services;
     using Utilities;
     using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
+    using AntStickStatus = DeviceManagement.Ant.AntStickStatus;
     using ConnectSupport = Networking.Omt.Dto.UnitService.ConnectSupport;
     using MapUpdateType = Networking.Omt.Dto.UnitService.MapUpdateType;
 

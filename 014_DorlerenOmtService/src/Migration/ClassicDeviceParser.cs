@@ -198,6 +198,21 @@ namespace Dorleren.Omt.Service.Migration
             return m_deviceReader.GetMaxIqApps();
         }
 
+        public bool GetSupportsCellularData()
+        {
+            return m_deviceReader.GetSupportsCellularData();
+        }
+
+        public string GetIMEI()
+        {
+            return m_deviceReader.GetIMEI();
+        }
+
+        public bool GetEjectAfterFirmwareTransfer()
+        {
+            return m_deviceReader.GetEjectAfterFirmwareTransfer();
+        }
+
         public ReadOnlyDictionary<Guid, long> GetInstalledMediaIqAppCacheSizes()
         {
             // The remaining collections are new empty instances on each call, never null, so

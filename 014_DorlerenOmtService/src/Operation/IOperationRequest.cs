@@ -1,6 +1,6 @@
 namespace Dorleren.Omt.Service.Operation
 {
-	using Device;
+	using Dorleren.Omt.Service.Device;
 
 	/// <summary>
 	/// Exposes only the target device; any further request data lives in the implementing types.

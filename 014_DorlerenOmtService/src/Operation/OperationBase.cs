@@ -44,6 +44,9 @@ namespace Dorleren.Omt.Service.Operation
 
         protected OperationCore<TResult> Core => m_core;
 
+        /// <summary>The token that the operation was started with.</summary>
+        protected CancellationToken CancelToken => m_cancelToken;
+
         public async Task<TResult> StartAsync(CancellationToken token)
         {
             m_core.SetStarted();
@@ -132,19 +135,19 @@ namespace Dorleren.Omt.Service.Operation
             Core.SetContinuationStarted();
             try
             {
-                var result = await ContinueAsync(continueInfo);
+                var result = await ContinueAsync(continueInfo, CancelToken);
                 Core.SetContinuation(result);
                 Core.TrackPass();
                 return result;
             }
             catch (Exception e)
             {
-                Core.TrackFail(e, CancellationToken.None);
-                Core.SetException(e, CancellationToken.None);
+                Core.TrackFail(e, CancelToken);
+                Core.SetException(e, CancelToken);
                 throw;
             }
         }
 
-        protected abstract Task<TResult> ContinueAsync(TContinue continueInfo);
+        protected abstract Task<TResult> ContinueAsync(TContinue continueInfo, CancellationToken cancelToken);
     }
 }

@@ -13,6 +13,8 @@ using Dorleren.Omt.Service.Device.Settings;
 using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.Progress;
 using NLog;
+using FitSetting = DeviceManagement.Fit.FitSetting;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 using Phase = Dorleren.Omt.Service.Operation.Progress.Phase;
 
 namespace Dorleren.Omt.Service.Operation.FitSettings

@@ -4,6 +4,7 @@ using System.Linq;
 using DeviceManagement.Fit;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation.Progress;
+using FitSetting = DeviceManagement.Fit.FitSetting;
 
 namespace Dorleren.Omt.Service.Operation.FitSettings
 {

@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 using DeviceManagement.Fit;
 using Dorleren.Omt.Service.Device;
+using FitSetting = DeviceManagement.Fit.FitSetting;
 
 namespace Dorleren.Omt.Service.Operation.FitSettings
 {

@@ -6,6 +6,7 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.ITRE;
 using Dorleren.Omt.Service.Operation.Dlc;
 using Dorleren.Omt.Service.Operation.Map.Rules;
+using Module = Autofac.Module;
 
 namespace Dorleren.Omt.Service.Operation.Map
 {

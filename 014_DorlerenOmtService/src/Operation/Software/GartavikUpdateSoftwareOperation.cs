@@ -24,6 +24,8 @@ using Networking;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 
 namespace Dorleren.Omt.Service.Operation.Software
 {

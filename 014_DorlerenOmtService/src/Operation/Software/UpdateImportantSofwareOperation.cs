@@ -25,6 +25,8 @@ using Dorleren.Omt.Util;
 using Dorleren.Omt.Util.IO;
 using Dorleren.Omt.Util.Progress;
 using NLog;
+using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 
 namespace Dorleren.Omt.Service.Operation.Software
 {

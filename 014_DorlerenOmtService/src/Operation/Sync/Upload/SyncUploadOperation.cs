@@ -28,6 +28,9 @@ using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Util.IO;
 using Newtonsoft.Json;
 using RestSharp;
+using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
+using StorageLocation = Dorleren.Omt.Device.DataTypes.StorageLocation;
 using OperationState = Dorleren.Omt.Service.Shared.Analytics.OperationState;
 using Version = System.Version;
 

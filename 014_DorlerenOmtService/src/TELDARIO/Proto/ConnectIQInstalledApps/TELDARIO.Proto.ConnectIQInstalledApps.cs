@@ -262,6 +262,9 @@
         { return ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }
   
+    private ProtoBuf.IExtension extensionObject;
+    ProtoBuf.IExtension ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+      { return ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
   }
   
   [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"DeleteAppRequest")]
