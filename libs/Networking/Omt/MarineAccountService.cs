@@ -10,7 +10,7 @@ namespace Networking.Omt
     {
         Task<CardRegistration[]> RegisterCardsToCustomerAsync(string[] gmas);
 
-        Task<DeviceRegistration[]> RegisterDevicesToCustomerAsync(uint[] unitIds);
+        Task<DeviceRegistration[]> RegisterDevicesToCustomerAsync(long[] unitIds);
 
         Task<RegisteredDeviceCategory[]> GetRegisteredDevicesForCustomerAsync(string locale);
     }
@@ -25,7 +25,7 @@ namespace Networking.Omt
         public Task<CardRegistration[]> RegisterCardsToCustomerAsync(string[] gmas) =>
             PostAsync<CardRegistration[]>("marine-account-service/customer/cards", gmas);
 
-        public Task<DeviceRegistration[]> RegisterDevicesToCustomerAsync(uint[] unitIds) =>
+        public Task<DeviceRegistration[]> RegisterDevicesToCustomerAsync(long[] unitIds) =>
             PostAsync<DeviceRegistration[]>("marine-account-service/customer/devices", unitIds);
 
         public Task<RegisteredDeviceCategory[]> GetRegisteredDevicesForCustomerAsync(string locale) =>

@@ -23,7 +23,7 @@ namespace Networking.Omt
 
         Task<ActivateHuntViewDlcResponse> ActivateHuntViewDlcAsync(string huntViewPartNumber, IEnumerable<string> contentPartNumbers, string locale);
 
-        Task<FileUnlockInfo> ActivateSafetyCamerasAsync(string downloadPartNumber, string regionId, string locale);
+        Task<FileUnlockInfo> ActivateSafetyCamerasAsync(string downloadPartNumber, int regionId, string locale);
     }
 
     public class OmtDlcService : OmtClient, IDlcService
@@ -51,7 +51,7 @@ namespace Networking.Omt
         public Task<ActivateHuntViewDlcResponse> ActivateHuntViewDlcAsync(string huntViewPartNumber, IEnumerable<string> contentPartNumbers, string locale) =>
             PostAsync<ActivateHuntViewDlcResponse>($"dlc-service/units/{UnitId}/activations/huntview", new { huntViewPartNumber, contentPartNumbers, locale });
 
-        public Task<FileUnlockInfo> ActivateSafetyCamerasAsync(string downloadPartNumber, string regionId, string locale) =>
+        public Task<FileUnlockInfo> ActivateSafetyCamerasAsync(string downloadPartNumber, int regionId, string locale) =>
             PostAsync<FileUnlockInfo>($"dlc-service/units/{UnitId}/activations/safety-cameras", new { downloadPartNumber, regionId, locale });
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Networking.Omt.Dto.SdCardUpdateService;
 
@@ -15,7 +16,7 @@ namespace Networking.Omt
 
         Task<SdCardUpdateResponse> GetReinstallAsync(byte[] cardFile, bool useCache);
 
-        Task RegisterSdCardAsync(string cardId);
+        Task RegisterSdCardAsync(Guid cardId);
 
         Task<SdCardActivationResponse> ActivateAsync(byte[] signedCardFile, string identifier);
     }
@@ -36,7 +37,7 @@ namespace Networking.Omt
         public Task<SdCardUpdateResponse> GetReinstallAsync(byte[] cardFile, bool useCache) =>
             PostAsync<SdCardUpdateResponse>("sd-card-update-service/reinstalls", cardFile, ("useCache", useCache));
 
-        public Task RegisterSdCardAsync(string cardId) =>
+        public Task RegisterSdCardAsync(Guid cardId) =>
             PostAsync<object>($"sd-card-update-service/cards/{cardId}/registration", new { });
 
         public Task<SdCardActivationResponse> ActivateAsync(byte[] signedCardFile, string identifier) =>
