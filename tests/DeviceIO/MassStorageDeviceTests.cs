@@ -10,6 +10,7 @@ using Dorleren.Omt.Device.Detection.DotNet;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Device.IO.DotNet;
 using Dynastream.Fit;
+using TELDARIO.Proto.ConnectIQInstalledApps;
 using Xunit;
 using FitConst = Dynastream.Fit.Fit;
 using StorageLocation = Dorleren.Omt.Device.DataTypes.StorageLocation;
@@ -125,6 +126,27 @@ namespace Tests.DeviceIO
             FitMenuGroup liveTracking = device.SettingsMenu.ChildGroups.Single();
             Assert.Equal(5, liveTracking.Index);
             Assert.Equal(FitSettingType.LiveTracking, liveTracking.ChildFields.Single().Type);
+        }
+
+        [Fact]
+        public void InstalledAppsFileNamedByTheXmlGivesTheAppsWithSixteenByteIds()
+        {
+            string drive = WriteDevice("K", "8", new XElement("DataType", new XElement("Name", "IQAppsConfiguration"),
+                new XElement("File", new XElement("Location", new XElement("Path", "Dorleren/Apps"), new XElement("BaseName", "Installed"), new XElement("FileExtension", "PRG")),
+                    new XElement("TransferDirection", "OutputFromUnit"))));
+            var response = new GetInstalledAppsResponse();
+            response.InstalledApps.Add(new GetInstalledAppsResponse.InstalledApp { StoreAppId = Enumerable.Range(1, 16).Select(x => (byte)x).ToArray(), Name = "Weather", Version = 12 });
+            response.InstalledApps.Add(new GetInstalledAppsResponse.InstalledApp { StoreAppId = new byte[15], Name = "Short id" });
+            Directory.CreateDirectory(Path.Combine(drive, "Dorleren", "Apps"));
+            using (var stream = File.Create(Path.Combine(drive, "Dorleren", "Apps", "Installed.PRG")))
+            {
+                ProtoBuf.Serializer.Serialize(stream, new TELDARIO.Proto.Smart.Smart { connect_iq_installed_apps_service = new ConnectIQInstalledAppsService { GetInstalledAppsResponse = response } });
+            }
+
+            InstalledIqApp app = Detect(drive).InstalledIqApps.Single();
+
+            Assert.Equal(new Guid("01020304-0506-0708-090a-0b0c0d0e0f10"), app.AppId);
+            Assert.Equal(12, app.Version);
         }
 
         [Fact]
