@@ -31,11 +31,12 @@ namespace ANT_Managed_Library
     {
         public enum serialErrorCode : byte
         {
-            SerialWriteError,
-            SerialReadError,
-            SerialReadOverflow,
-            DeviceConnectionLost
+            SERIAL_FAIL
         }
+
+        public delegate void dSerialErrorHandler(ANT_Device sender, serialErrorCode error, bool isCritical);
+
+        public event dSerialErrorHandler serialError;
 
         public ANT_Device() => throw new ANT_Exception("No ANT USB device found.");
 
@@ -79,6 +80,27 @@ namespace ANT_Managed_Library.ANTFS
         public bool IsPairingEnabled() => (StatusByte1 & PairingBit) != 0;
 
         public bool IsDataAvailable() => (StatusByte1 & DataAvailableBit) != 0;
+    }
+
+    public struct ANTFS_ConfigParameters
+    {
+        public uint CfgAuthTimeout;
+    }
+
+    /// <summary>
+    /// How far a transfer has come.
+    /// </summary>
+    public class TransferStatus
+    {
+        public uint ByteProgress;
+        public uint TotalLength;
+    }
+
+    public static class Print
+    {
+        public static string AsEnum(this ANTFS_HostChannel.Response response) => response.ToString();
+
+        public static string AsEnum(this ANTFS_HostChannel.State state) => state.ToString();
     }
 
     public class ANTFS_SearchResults
@@ -143,6 +165,13 @@ namespace ANT_Managed_Library.ANTFS
         public static bool IsFileReadable(Entry entry) => (entry.GeneralFlags & 0x80) != 0;
 
         public static bool IsFileArchived(Entry entry) => (entry.GeneralFlags & 0x10) != 0;
+
+        /// <summary>
+        /// The general flags as letters: Read, Write, Erase, Archive, append (P) and Crypto, or a
+        /// dash for each one not set.
+        /// </summary>
+        public static string ParseFlags(byte generalFlags) =>
+            new string("RWEAPC".Select((letter, i) => (generalFlags & (0x80 >> i)) != 0 ? letter : '-').ToArray());
     }
 
     /// <summary>
@@ -187,7 +216,58 @@ namespace ANT_Managed_Library.ANTFS
             EraseFail,
             ManualTransferPass,
             ManualTransferTransmitFail,
-            ManualTransferResponseFail
+            ManualTransferResponseFail,
+
+            // The names of the library's earlier releases.
+            RESPONSE_INIT_PASS,
+            RESPONSE_SERIAL_FAIL,
+            RESPONSE_CANCELED_BY_USB_CHANNEL,
+            RESPONSE_SEARCH_STOPPED_NEW_DEVICE,
+            RESPONSE_DISCONNECT,
+            RESPONSE_AUTH_SUCCESS,
+            RESPONSE_AUTH_REJECT,
+            RESPONSE_AUTH_FAIL,
+            RESPONSE_DOWNLOAD_PASS,
+            RESPONSE_UPLOAD_PASS,
+            RESPONSE_ERASE_PASS,
+            RESPONSE_TRANSFER_DATA,
+            RESPONSE_TRANSFER_COMPLETE,
+            RESPONSE_TRANSFER_ERASE_COMPLETE,
+            RESPONSE_TRANSFER_USB_TX_DWN,
+            RESPONSE_TRANSFER_USB_RX_UP,
+            RESPONSE_TRANSFER_ERROR_NO_DATA,
+            RESPONSE_TRANSFER_ERROR_HOST_REQUEST_BUSY,
+            RESPONSE_TRANSFER_ERROR_NOT_DOWNLOADABLE,
+            RESPONSE_TRANSFER_ERROR_NOT_UPLOADABLE,
+            RESPONSE_TRANSFER_ERROR_DOWNLOAD_REQUEST_INVALID,
+            RESPONSE_TRANSFER_ERROR_DOWNLOAD_NO_MATCHING_DATA_TYPE,
+            RESPONSE_TRANSFER_ERROR_DOWNLOAD_INDEX_INVALID,
+            RESPONSE_TRANSFER_ERROR_DOWNLOAD_DATA_TYPE_INVALID,
+            RESPONSE_TRANSFER_ERROR_ERASE_INDEX_NOT_ERASABLE,
+            RESPONSE_TRANSFER_ERROR_UPLOAD_DATA,
+            RESPONSE_TRANSFER_ERROR_UPLOAD_CRC_MISMATCH,
+            RESPONSE_TRANSFER_ERROR_UPLOAD_LENGTH_ZERO,
+            RESPONSE_TRANSFER_ERROR_UPLOAD_LENGTH_NOT_MOD4,
+            RESPONSE_TRANSFER_ERROR_UPLOAD_TO_NON_UPLOADABLE_OFFSET
+        }
+
+        /// <summary>
+        /// The session's layer, in order: a connection holds LINK, then AUTHENTICATION, then
+        /// TRANSPORT.
+        /// </summary>
+        public enum State : byte
+        {
+            OFF,
+            IDLE,
+            SEARCHING,
+            LINK,
+            AUTHENTICATION,
+            TRANSPORT
+        }
+
+        public enum BeaconAntFsState : byte
+        {
+            ANTFS_BEACON_AUTHENTICATION_BUSY
         }
 
         public delegate void ResponseHandler(Response response);
@@ -202,7 +282,27 @@ namespace ANT_Managed_Library.ANTFS
 
         public void ClearSearchDeviceList() { }
 
-        public void AddSearchDevice(ANTFS_DeviceParameters deviceParameters, ANTFS_DeviceParameters deviceMask) { }
+        public void AddSearchDevice(ref ANTFS_DeviceParameters deviceMask, ref ANTFS_DeviceParameters deviceParameters) { }
+
+        public void ClearBlackoutList() { }
+
+        public void Blackout(uint deviceId, ushort manufacturerId, ushort deviceType, ushort duration) { }
+
+        public void SetProximitySearch(byte searchThreshold) { }
+
+        public void GetCurrentConfig(ref ANTFS_ConfigParameters configParameters) { }
+
+        public bool SetCurrentConfig(ref ANTFS_ConfigParameters configParameters) => false;
+
+        public void EnablePing(bool enable) { }
+
+        public State GetStatus() => State.OFF;
+
+        public BeaconAntFsState GetConnectedDeviceBeaconAntfsState() => BeaconAntFsState.ANTFS_BEACON_AUTHENTICATION_BUSY;
+
+        public TransferStatus GetDownloadStatus() => null;
+
+        public TransferStatus GetUploadStatus() => null;
 
         public void SearchForDevice() { }
 

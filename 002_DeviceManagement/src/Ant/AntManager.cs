@@ -62,7 +62,7 @@ internal class AntManager
             var searchDevices = whitelist?.Select(i => new AntSearchDevice(i.UnitID, i.MfgId, i.DeviceType)).ToArray();
             foreach (var device in searchDevices is { Length: > 0 } ? searchDevices : new[] { new AntSearchDevice(0, 0, 0) })
             {
-                channel.Channel.AddSearchDevice(device.DeviceParams, device.DeviceMask);
+                AddSearchDevice(channel, device);
             }
 
             if (channel.SearchForDevice(SearchTimeout, token).Code != ANTFS_HostChannel.Response.ConnectPass)
@@ -311,8 +311,7 @@ internal class AntManager
                 {
                     Disconnect();
                     channel.Channel.ClearSearchDeviceList();
-                    var device = new AntSearchDevice(unitId, 0, 0);
-                    channel.Channel.AddSearchDevice(device.DeviceParams, device.DeviceMask);
+                    AddSearchDevice(channel, new AntSearchDevice(unitId, 0, 0));
                     if (channel.SearchForDevice(SearchTimeout, CancellationToken.None).Code != ANTFS_HostChannel.Response.ConnectPass)
                     {
                         throw new AntConnectionFailedException($"ANT device {unitId} did not answer.");
@@ -331,6 +330,13 @@ internal class AntManager
                 }
             }
         }
+    }
+
+    private static void AddSearchDevice(AntHostChannel channel, AntSearchDevice device)
+    {
+        var mask = device.DeviceMask;
+        var parameters = device.DeviceParams;
+        channel.Channel.AddSearchDevice(ref mask, ref parameters);
     }
 
     private AntHostChannel OpenChannel()
