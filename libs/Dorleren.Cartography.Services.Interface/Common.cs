@@ -195,6 +195,14 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.MapUpdate
     }
 
     [ProtoContract]
+    public class ActivateMapUpdateResponse
+    {
+        [ProtoMember(1)] public string PrimaryUnlock { get; set; }
+        [ProtoMember(2)] public byte[] PrimaryGma { get; set; }
+        [ProtoMember(3)] public List<FileUnlockInfo> FileUnlocks { get; set; }
+    }
+
+    [ProtoContract]
     public class DownloadDetailsResponse
     {
         [ProtoMember(1)] public List<DeliverableContent> AvailableContents { get; set; }

@@ -41,6 +41,7 @@ namespace Networking.Omt.Dto.Common
 
     public class Release
     {
+        public string ProductGroupName { get; set; }
         public int MajorVersion { get; set; }
         public int MinorVersion { get; set; }
     }

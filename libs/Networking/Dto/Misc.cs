@@ -21,14 +21,32 @@ namespace Networking.Omt.Dto.Gemini
         public List<ContentsUnlock> ContentsUnlocks { get; set; }
     }
 
+    public class GeminiContentUrl
+    {
+        public string Url { get; set; }
+        public UrlType Type { get; set; }
+        public string Md5 { get; set; }
+        public long SizeInBytes { get; set; }
+    }
+
     public class GeminiMapSection
     {
         public string PartNumber { get; set; }
         public GeminiMapSectionIdentifier Identifier { get; set; }
         public Release Release { get; set; }
         public bool IsReinstall { get; set; }
-        public List<UrlDto> Deliverables { get; set; }
+        public List<GeminiContentUrl> Deliverables { get; set; }
         public List<GeminiMapSection> AdditionalContents { get; set; }
+    }
+
+    public class GeminiFileToRemove
+    {
+        public string PartNumber { get; set; }
+        public long SizeInBytes { get; set; }
+    }
+
+    public class GetUpdatesResponse
+    {
     }
 }
 

@@ -94,9 +94,15 @@ namespace Networking.Omt.Dto.UniversalMaps
         public MapRestriction Restriction { get; init; }
     }
 
+    /// <summary>
+    /// A map that is installed on the computer rather than on the device.
+    /// </summary>
+    public record BundledMap : UniversalMap;
+
     public class GetUpdatesResponse
     {
         public UniversalMap[] Maps { get; set; }
+        public BundledMap[] BundledMaps { get; set; }
     }
 
     public class MapUnlock
