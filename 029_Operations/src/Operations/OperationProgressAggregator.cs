@@ -18,7 +18,7 @@ namespace Operations
         private readonly Timer _timer;
         private readonly FixedSizeQueue<long> _downloadRateQueue;
         private readonly FixedSizeQueue<long> _transferRateQueue;
-        private readonly HashSet<DownloadManager.DownloadProgress> _downloadProgress = new HashSet<DownloadManager.DownloadProgress>();
+        private readonly HashSet<Networking.DownloadManager.DownloadProgress> _downloadProgress = new HashSet<Networking.DownloadManager.DownloadProgress>();
         private readonly HashSet<TransferProgress> _transferProgress = new HashSet<TransferProgress>();
 
         private bool _started;
@@ -45,9 +45,9 @@ namespace Operations
             }
         }
 
-        public DownloadManager.DownloadProgress GetDownloadReporter(long totalBytes)
+        public Networking.DownloadManager.DownloadProgress GetDownloadReporter(long totalBytes)
         {
-            var downloadProgress = new DownloadManager.DownloadProgress(totalBytes);
+            var downloadProgress = new Networking.DownloadManager.DownloadProgress(totalBytes);
             _downloadProgress.Add(downloadProgress);
             return downloadProgress;
         }
