@@ -154,7 +154,7 @@ namespace Networking.Omt.Dto.MarineSubscriptionService
         public List<Chart> Charts { get; set; }
     }
 
-    public record ManifestFileInfo(string MapId, string FileName, string ProductIdentifier);
+    public record ManifestFileInfo(long MapId, string FileName, long ProductIdentifier);
 
     public record ManifestFileDownloadInfo(long FileSize, byte[] Md5, string Url);
 
@@ -189,10 +189,10 @@ namespace Networking.Omt.Dto.MarineSubscriptionService
 
     public class FileDownloadInfo
     {
-        public string MapId { get; set; }
+        public long MapId { get; set; }
         public string FileName { get; set; }
         public string DownloadFilePath { get; set; }
-        public string ProductIdentifier { get; set; }
+        public long ProductIdentifier { get; set; }
         public string Url { get; set; }
         public string Md5 { get; set; }
         public long FileSize { get; set; }

@@ -174,6 +174,6 @@ namespace Networking.Omt.Dto.DlcService
     {
         public List<ProductDetails> DownloadableContents { get; set; }
         public List<SafetyCameraSubscriptionDetails> SafetyCamerasSubscriptions { get; set; }
-        public List<SafetyCameraSubscriptionDetails> TrafficSubscriptions { get; set; }
+        public List<ProductDetails> TrafficSubscriptions { get; set; }
     }
 }

@@ -161,7 +161,7 @@ namespace Networking.Omt.Dto.SdCardUpdateService
 
     public class DisplayInfoResponse
     {
-        public string UniqueCardId { get; set; }
+        public Guid UniqueCardId { get; set; }
         public string DisplayName { get; set; }
     }
 }
