@@ -1,5 +1,6 @@
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common;
 using Dorleren.Omt.Service.Device;
+using BasicUnitInfo = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common.BasicUnitInfo;
 
 namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 {
