@@ -99,6 +99,26 @@ namespace Tests.DeviceManagement
             Assert.False(await manager.FileExistsAsync(Path.Combine("Dorleren", "missing.fit"), StorageLocation.Internal));
         }
 
+        [Fact]
+        public async Task VirtualDevice_MarkedDisconnected_LeavesTheService()
+        {
+            WriteVirtualDevice("trail", DeviceXmlSample.Xml, 3912345678);
+            var subscriptions = new SubscriptionService();
+            var disconnected = new List<DeviceDisconnectedMessage>();
+            subscriptions.Subscribe<DeviceDisconnectedMessage>(disconnected.Add);
+            using var service = CreateService(subscriptions);
+            var device = await StartAndFindAsync(service, 3912345678);
+
+            File.WriteAllText(Path.Combine(VirtualDevicesPath, "trail.vgd"), "{\"Connected\": false}");
+            for (int i = 0; i < 100 && service.GetDevice(3912345678) != null; i++)
+            {
+                await Task.Delay(50);
+            }
+
+            Assert.Null(service.GetDevice(3912345678));
+            Assert.Equal(device, disconnected.Single().Device);
+        }
+
         private sealed class NoAnalytics : AnalyticsApi.IAnalyticsProvider
         {
             public void TrackEvent(string name, IDictionary<string, string> properties = null) { }
