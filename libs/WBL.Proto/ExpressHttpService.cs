@@ -37,20 +37,6 @@ namespace WBL.Proto.ExpressHttpService
             [ProtoEnum(Name = @"HEAD")] Head = 5
         }
 
-        [ProtoContract]
-        public class HTTPHeader : IExtensible
-        {
-            private IExtension _extensionData;
-
-            [ProtoMember(1, Name = @"key")]
-            public string Key { get; set; }
-
-            [ProtoMember(2, Name = @"value")]
-            public string Value { get; set; }
-
-            IExtension IExtensible.GetExtensionObject(bool createIfMissing) => Extensible.GetExtensionObject(ref _extensionData, createIfMissing);
-        }
-
         [ProtoMember(1, Name = @"base_url")]
         public BaseUrl base_url { get; set; }
 
@@ -61,7 +47,7 @@ namespace WBL.Proto.ExpressHttpService
         public HTTPMethod Method { get; set; }
 
         [ProtoMember(4, Name = @"headers")]
-        public List<HTTPHeader> Headers { get; } = new List<HTTPHeader>();
+        public List<RawResourceResponse.HTTPHeader> Headers { get; } = new List<RawResourceResponse.HTTPHeader>();
 
         [ProtoMember(5, Name = @"raw_body")]
         public byte[] RawBody { get; set; }
