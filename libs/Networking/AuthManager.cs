@@ -73,13 +73,13 @@ namespace Networking
         public Task<bool> ValidateITAuth(CustomerGuid customerGuid) =>
             Task.FromResult(GetITAuth(customerGuid)?.ExpiresAt > DateTime.UtcNow);
 
-        public bool HasConnectAuth(UnitId unitId) => _connectAuths.ContainsKey(unitId);
+        public bool HasConnectAuth(UnitId unitId) => unitId != null && _connectAuths.ContainsKey(unitId);
 
-        public ConnectAuth GetConnectAuth(UnitId unitId) => _connectAuths.TryGetValue(unitId, out var entry) ? entry.Auth : null;
+        public ConnectAuth GetConnectAuth(UnitId unitId) => unitId != null && _connectAuths.TryGetValue(unitId, out var entry) ? entry.Auth : null;
 
-        public ConnectAccount GetConnectAccount(UnitId unitId) => _connectAuths.TryGetValue(unitId, out var entry) ? entry.Account : null;
+        public ConnectAccount GetConnectAccount(UnitId unitId) => unitId != null && _connectAuths.TryGetValue(unitId, out var entry) ? entry.Account : null;
 
-        public DIAuth GetDIAuth(UnitId unitId) => _diAuths.TryGetValue(unitId, out var auth) ? auth : null;
+        public DIAuth GetDIAuth(UnitId unitId) => unitId != null && _diAuths.TryGetValue(unitId, out var auth) ? auth : null;
 
         public ITAuth GetITAuth(CustomerGuid customerGuid) => customerGuid != null && _itAuths.TryGetValue(customerGuid.Guid, out var auth) ? auth : null;
     }

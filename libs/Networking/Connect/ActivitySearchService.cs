@@ -14,8 +14,8 @@ namespace Networking.Connect
 
     public class ActivitySearchService : ConnectClient, IActivitySearchService
     {
-        public ActivitySearchService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
-            : base(unitId, clientInfo, authDataProvider)
+        public ActivitySearchService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
+            : base(clientInfo, authDataProvider, unitId)
         {
         }
 

@@ -2,14 +2,15 @@ namespace Networking.Connect
 {
     /// <summary>
     /// Base of the clients of the maker's Connect services (LegacyOverrides.ConnectBaseUrl); each
-    /// acts for one unit and sends that unit's Connect sign-in.
+    /// acts for one unit (given through Func&lt;UnitId, T&gt; or registered in the scope) and sends
+    /// that unit's Connect sign-in, none when no unit is given.
     /// </summary>
     public abstract class ConnectClient : ServiceClient
     {
         private readonly IAuthDataProvider _authDataProvider;
 
-        protected ConnectClient(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider, string baseUrl = null)
-            : base(baseUrl ?? LegacyOverrides.ConnectBaseUrl, clientInfo)
+        protected ConnectClient(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId)
+            : base(LegacyOverrides.ConnectBaseUrl, clientInfo)
         {
             UnitId = unitId;
             _authDataProvider = authDataProvider;
@@ -17,6 +18,6 @@ namespace Networking.Connect
 
         protected UnitId UnitId { get; }
 
-        protected override string AccessToken => _authDataProvider.GetConnectAuth(UnitId)?.AccessToken;
+        protected override string AccessToken => UnitId == null ? null : _authDataProvider.GetConnectAuth(UnitId)?.AccessToken;
     }
 }

@@ -22,15 +22,15 @@ namespace Networking.Connect
 
         Task<bool> GetDeviceTrueUpStatusAsync();
 
-        Task AckDownloadAsync(string messageId);
+        Task AckDownloadAsync(long messageId);
 
-        Task RemoveAppFromConnectQueue(string messageId);
+        Task RemoveAppFromConnectQueue(long messageId);
     }
 
     public class ConnectDeviceService : ConnectClient, IDeviceService
     {
-        public ConnectDeviceService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
-            : base(unitId, clientInfo, authDataProvider)
+        public ConnectDeviceService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
+            : base(clientInfo, authDataProvider, unitId)
         {
         }
 
@@ -50,8 +50,8 @@ namespace Networking.Connect
 
         public Task<bool> GetDeviceTrueUpStatusAsync() => GetAsync<bool>($"device-service/devices/{UnitId}/true-up");
 
-        public Task AckDownloadAsync(string messageId) => DeleteAsync($"device-service/devices/{UnitId}/messages/{messageId}");
+        public Task AckDownloadAsync(long messageId) => DeleteAsync($"device-service/devices/{UnitId}/messages/{messageId}");
 
-        public Task RemoveAppFromConnectQueue(string messageId) => DeleteAsync($"device-service/devices/{UnitId}/app-queue/{messageId}");
+        public Task RemoveAppFromConnectQueue(long messageId) => DeleteAsync($"device-service/devices/{UnitId}/app-queue/{messageId}");
     }
 }

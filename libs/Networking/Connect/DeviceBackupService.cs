@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Networking.Connect.Dto.DeviceBackupService;
 
@@ -11,7 +10,7 @@ namespace Networking.Connect
     {
         Task<bool> GetBackupSummaryAsync();
 
-        Task<List<DeviceBackup>> GetCompatibleBackupsAsync();
+        Task<DeviceBackup[]> GetCompatibleBackupsAsync();
 
         Task RestoreBackupAsync(DeviceBackup backup);
 
@@ -20,15 +19,15 @@ namespace Networking.Connect
 
     public class DeviceBackupService : ConnectClient, IDeviceBackupService
     {
-        public DeviceBackupService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
-            : base(unitId, clientInfo, authDataProvider)
+        public DeviceBackupService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
+            : base(clientInfo, authDataProvider, unitId)
         {
         }
 
         public Task<bool> GetBackupSummaryAsync() => GetAsync<bool>($"device-backup-service/devices/{UnitId}/summary");
 
-        public async Task<List<DeviceBackup>> GetCompatibleBackupsAsync() =>
-            await GetAsync<List<DeviceBackup>>($"device-backup-service/devices/{UnitId}/backups").ConfigureAwait(false) ?? new List<DeviceBackup>();
+        public async Task<DeviceBackup[]> GetCompatibleBackupsAsync() =>
+            await GetAsync<DeviceBackup[]>($"device-backup-service/devices/{UnitId}/backups").ConfigureAwait(false) ?? new DeviceBackup[0];
 
         public Task RestoreBackupAsync(DeviceBackup backup) => PostAsync<object>($"device-backup-service/devices/{UnitId}/restores", backup);
 

@@ -13,7 +13,7 @@ namespace Networking.Connect
 
         Task<ConnectSocialProfile> GetConnectSocialProfileAsync();
 
-        Task<ConnectUserSettings> GetConnectUserSettingsAsync();
+        Task<ConnectUserData> GetConnectUserSettingsAsync();
 
         Task<UserLocation> GetUserLocationAsync();
 
@@ -24,8 +24,8 @@ namespace Networking.Connect
 
     public class UserProfileService : ConnectClient, IUserProfileService
     {
-        public UserProfileService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
-            : base(unitId, clientInfo, authDataProvider)
+        public UserProfileService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
+            : base(clientInfo, authDataProvider, unitId)
         {
         }
 
@@ -33,7 +33,7 @@ namespace Networking.Connect
 
         public Task<ConnectSocialProfile> GetConnectSocialProfileAsync() => GetAsync<ConnectSocialProfile>("userprofile-service/socialProfile");
 
-        public Task<ConnectUserSettings> GetConnectUserSettingsAsync() => GetAsync<ConnectUserSettings>("userprofile-service/userprofile/user-settings");
+        public Task<ConnectUserData> GetConnectUserSettingsAsync() => GetAsync<ConnectUserData>("userprofile-service/userprofile/user-settings");
 
         public Task<UserLocation> GetUserLocationAsync() => GetAsync<UserLocation>("userprofile-service/userprofile/location");
 

@@ -12,8 +12,8 @@ namespace Networking.Connect
 
     public class UserService : ConnectClient, IUserService
     {
-        public UserService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
-            : base(unitId, clientInfo, authDataProvider)
+        public UserService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
+            : base(clientInfo, authDataProvider, unitId)
         {
         }
 

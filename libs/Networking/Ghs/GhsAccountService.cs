@@ -13,8 +13,8 @@ namespace Networking.Ghs
 
     public class GhsAccountService : Connect.ConnectClient, IAccountService
     {
-        public GhsAccountService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
-            : base(unitId, clientInfo, authDataProvider)
+        public GhsAccountService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
+            : base(clientInfo, authDataProvider, unitId)
         {
         }
 

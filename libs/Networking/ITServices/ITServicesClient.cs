@@ -41,7 +41,7 @@ namespace Networking.ITServices
     {
         private readonly UnitId _unitId;
 
-        public AppServices(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public AppServices(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
             : base(clientInfo, authDataProvider.GetConnectAuth(unitId)?.AccessToken)
         {
             _unitId = unitId;
@@ -70,7 +70,7 @@ namespace Networking.ITServices
 
     public class CustomerBusinessService : ITServicesClient, ICustomerBusinessService
     {
-        public CustomerBusinessService(CustomerGuid customerGuid, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public CustomerBusinessService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, CustomerGuid customerGuid = null)
             : base(clientInfo, authDataProvider.GetITAuth(customerGuid)?.AccessToken)
         {
         }
@@ -88,7 +88,7 @@ namespace Networking.ITServices
 
     public class AccountProcessService : ITServicesClient, IAccountProcessService
     {
-        public AccountProcessService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public AccountProcessService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
             : base(clientInfo, authDataProvider.GetConnectAuth(unitId)?.AccessToken)
         {
         }

@@ -14,7 +14,7 @@ namespace Networking.Omt
 
     public class Gemini : OmtClient, IGemini
     {
-        public Gemini(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public Gemini(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
             : base(clientInfo, authDataProvider, unitId)
         {
         }

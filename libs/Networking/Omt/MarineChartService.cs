@@ -8,7 +8,7 @@ namespace Networking.Omt
     /// </summary>
     public interface IMarineChartService
     {
-        Task<ChartsForCustomerResponse> GetChartsForCustomerAsync(string locale, bool useCache = true);
+        Task<ChartsForCustomerResponse> GetChartsForCustomerAsync(string locale, bool bypassCache = false);
 
         Task<GmaContent> GetGmaContentAsync(string locale, string gma);
 
@@ -29,11 +29,11 @@ namespace Networking.Omt
         }
 
         /// <summary>
-        /// With useCache the answer of an earlier call is given again.
+        /// The answer of an earlier call is given again unless bypassCache asks the service anew.
         /// </summary>
-        public async Task<ChartsForCustomerResponse> GetChartsForCustomerAsync(string locale, bool useCache = true)
+        public async Task<ChartsForCustomerResponse> GetChartsForCustomerAsync(string locale, bool bypassCache = false)
         {
-            if (!useCache || _chartsForCustomer == null)
+            if (bypassCache || _chartsForCustomer == null)
             {
                 _chartsForCustomer = await GetAsync<ChartsForCustomerResponse>("marine-chart-service/customer/charts", ("locale", locale)).ConfigureAwait(false);
             }

@@ -28,7 +28,7 @@ namespace Networking.Omt
 
     public class OmtDlcService : OmtClient, IDlcService
     {
-        public OmtDlcService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public OmtDlcService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
             : base(clientInfo, authDataProvider, unitId)
         {
         }

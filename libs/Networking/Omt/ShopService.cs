@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Networking.ITServices.Dto;
 using Networking.Omt.Dto.ShopService;
 
 namespace Networking.Omt
@@ -30,6 +31,12 @@ namespace Networking.Omt
         Task OptOutOfPartnerAccountAsync();
 
         Task<CustomerDisplayInfo> GetCustomerDisplayInfoAsync();
+
+        Task<PartnerStatus?> GetCustomerPartnerStatusAsync();
+
+        Task<ProductDetails[]> GetCustomerInactiveProductsAsync();
+
+        Task<IReadOnlyCollection<ProductDetails>> GetPurchasedUnassociatedProductDetailsAsync(string locale);
     }
 
     public class ShopService : OmtClient, IShopService
@@ -71,5 +78,14 @@ namespace Networking.Omt
 
         public Task<CustomerDisplayInfo> GetCustomerDisplayInfoAsync() =>
             GetAsync<CustomerDisplayInfo>("shop-service/customer");
+
+        public Task<PartnerStatus?> GetCustomerPartnerStatusAsync() =>
+            GetAsync<PartnerStatus?>("shop-service/customer/partner-status");
+
+        public Task<ProductDetails[]> GetCustomerInactiveProductsAsync() =>
+            GetAsync<ProductDetails[]>("shop-service/customer/inactive-products");
+
+        public async Task<IReadOnlyCollection<ProductDetails>> GetPurchasedUnassociatedProductDetailsAsync(string locale) =>
+            await GetAsync<List<ProductDetails>>("shop-service/customer/unassociated-products", ("locale", locale)).ConfigureAwait(false) ?? new List<ProductDetails>();
     }
 }

@@ -18,7 +18,7 @@ namespace Networking.Omt
 
     public class UnitService : OmtClient, IUnitService
     {
-        public UnitService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public UnitService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
             : base(clientInfo, authDataProvider, unitId)
         {
         }

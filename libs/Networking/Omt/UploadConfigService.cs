@@ -14,7 +14,7 @@ namespace Networking.Omt
 
     public class UploadConfigService : OmtClient, IUploadConfigService
     {
-        public UploadConfigService(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public UploadConfigService(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
             : base(clientInfo, authDataProvider, unitId)
         {
         }

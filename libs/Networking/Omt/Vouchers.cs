@@ -15,7 +15,7 @@ namespace Networking.Omt
 
     public class Vouchers : OmtClient, IVouchers
     {
-        public Vouchers(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public Vouchers(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
             : base(clientInfo, authDataProvider, unitId)
         {
         }

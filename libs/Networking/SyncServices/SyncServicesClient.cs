@@ -33,7 +33,7 @@ namespace Networking.SyncServices
         private readonly ClientInfo _clientInfo;
         private readonly IAuthDataProvider _authDataProvider;
 
-        public SyncServicesClient(UnitId unitId, ClientInfo clientInfo, IAuthDataProvider authDataProvider)
+        public SyncServicesClient(ClientInfo clientInfo, IAuthDataProvider authDataProvider, UnitId unitId = null)
         {
             _unitId = unitId;
             _clientInfo = clientInfo;
