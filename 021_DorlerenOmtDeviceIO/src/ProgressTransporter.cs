@@ -21,6 +21,8 @@ namespace Dorleren.Omt.Device.IO
             Total = total;
         }
 
+        public bool HasDelegate => m_progressDelegate != null;
+
         public double Completed => m_cumulative + m_partial;
 
         public double Total { get; }

@@ -101,7 +101,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             {
                 case StorageLocation.Internal:
                     return EnumerateInternal(path, recursive, progress);
-                case StorageLocation.SDCard:
+                case StorageLocation.Sd:
                     return EnumerateSD(path, recursive);
                 case StorageLocation.Media:
                     return new List<String>();
@@ -287,7 +287,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
                         throw new FileNotFoundException(path);
                     }
                     return dir.GetFileSize(fileIndex);
-                case StorageLocation.SDCard:
+                case StorageLocation.Sd:
                     //no concept of SD card over ANT
                     throw new FileNotFoundException();
                 case StorageLocation.Media:
@@ -449,7 +449,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             // transfer files sequentially
             foreach (var transferObject in transferObjects)
             {
-                if (transferObject.Direction == TransferObject.TransferDirection.WRITE)
+                if (transferObject.Direction == TransferObject.TransferDirection.ToDevice)
                 {
                     WriteFileToDevice(transferObject, transporter);
                 }
@@ -475,11 +475,11 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             // SD card targets are rejected up front because that location has no files over ANT.
             if (transferObject == null) { throw new ArgumentNullException("transferObject"); }
             // general unsupported code cover
-            if (transferObject.Location == StorageLocation.SDCard) { throw new DirectoryNotFoundException(transferObject.DevicePath); }
+            if (transferObject.Location == StorageLocation.Sd) { throw new DirectoryNotFoundException(transferObject.DevicePath); }
 
             var transporter = new ProgressTransporter(progressDelegate, transferObject.GetSourceSize(this));
 
-            return transferObject.Direction == TransferObject.TransferDirection.WRITE ? WriteFileToDevice(transferObject, transporter) : ReadFileFromDevice(transferObject, transporter);
+            return transferObject.Direction == TransferObject.TransferDirection.ToDevice ? WriteFileToDevice(transferObject, transporter) : ReadFileFromDevice(transferObject, transporter);
         }
 
         /// <summary>
@@ -730,7 +730,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             // The entry timestamp is in seconds and is converted to ticks. For example, 3600
             // becomes 3600 × 10,000,000 ticks before the domain time conversion.
             long gtime = entry.TimeStamp * TimeSpan.TicksPerSecond;
-            DateTime modDateTime = new TimeSpan(gtime).FromDorlerenTime();
+            DateTime modDateTime = DateTimeExtensions.FromDorlerenTime(new TimeSpan(gtime));
 
             // 128 is the FIT file data type
             bool isReadable = entry.FileDataType == 128 && ANTFS_Directory.IsFileReadable(entry) && !ANTFS_Directory.IsFileArchived(entry);
@@ -924,7 +924,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
         private static byte[] GetByteArray(TransferObject transfer)
         {
             // In-memory sources are returned as is, without a size check.
-            if (transfer.Type == TransferObject.SourceType.ByteArray)
+            if (transfer.Type == TransferObject.SourceType.Data)
             {
                 return transfer.SourceData;
             }

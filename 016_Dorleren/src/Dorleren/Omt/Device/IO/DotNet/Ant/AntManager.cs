@@ -383,14 +383,14 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             {
                 // Presence of a stick only moves the status up from not-detected or not-connected.
                 // Connected and InUse are left unchanged.
-                if (AntStickStatus == AntStickStatus.NotDetected || AntStickStatus == AntStickStatus.NotConnected)
+                if (AntStickStatus == AntStickStatus.Disconnected || AntStickStatus == AntStickStatus.Unknown)
                 {
-                    this.AntStickStatus = AntStickStatus.ReadyToConnect;
+                    this.AntStickStatus = AntStickStatus.ConnectedUnknown;
                 }
             }
             else
             {
-                this.AntStickStatus = AntStickStatus.NotDetected;
+                this.AntStickStatus = AntStickStatus.Disconnected;
             }
         }
 
@@ -830,12 +830,12 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
                 Logger.Error($"Manual Transfer failed for device {deviceID}", e);
                 // Bridge code 6 means a connection failure, and code 9 (below) means
                 // authentication was rejected. Callers depend on these exact values.
-                throw new RenbeDex.AntBridgeException(6, e.Message, e);
+                throw new global::RenbeDex.AntBridgeException(6, e.Message, e);
             }
             catch (AuthIOException e)
             {
                 Logger.Error($"Manual Transfer failed for device {deviceID}", e);
-                throw new RenbeDex.AntBridgeException(9, e.Message, e);
+                throw new global::RenbeDex.AntBridgeException(9, e.Message, e);
             }
             catch (ANT_Exception e)
             {
@@ -1290,13 +1290,13 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             {
                 // Status reflects the outcome: Connected on success, InUse when a stick exists but
                 // could not be opened, and NotDetected otherwise.
-                if (this.m_antHost != null && this.m_hostChannel != null && AntStickStatus != AntStickStatus.NotDetected)
+                if (this.m_antHost != null && this.m_hostChannel != null && AntStickStatus != AntStickStatus.Disconnected)
                 {
-                    this.AntStickStatus = AntStickStatus.Connected;
+                    this.AntStickStatus = AntStickStatus.ConnectedAvailable;
                 }
                 else
                 {
-                    this.AntStickStatus = ANT_Common.getNumDetectedUSBDevices() > 0 ? AntStickStatus.InUse : AntStickStatus.NotDetected;
+                    this.AntStickStatus = ANT_Common.getNumDetectedUSBDevices() > 0 ? AntStickStatus.ConnectedUnavailable : AntStickStatus.Disconnected;
                 }
             }
         }
