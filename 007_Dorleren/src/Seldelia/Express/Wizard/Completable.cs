@@ -41,7 +41,7 @@ namespace Dorleren.Omt.Express.Wizard
         /// <value>
         ///   <c>true</c> if this object is completed; otherwise, <c>false</c>.
         /// </value>
-        public bool IsCompleted => Status != CompletionStatus.None;
+        public bool IsCompleted => Status != CompletionStatus.Incomplete;
 
         /// <summary>
         /// A task that may be awaited until the completion has occurred.
@@ -122,7 +122,7 @@ namespace Dorleren.Omt.Express.Wizard
                 m_waitingForDeviceToken = operationStatus.Token;
 
                 // If we don't already have one, create a modal message 
-                if (Status == CompletionStatus.None && m_notConnectedViewModel == null)
+                if (Status == CompletionStatus.Incomplete && m_notConnectedViewModel == null)
                 {
                     // The dialog is queued on the current thread's dispatcher instead of shown
                     // inline, so this status handler returns before the modal runs.
