@@ -5,8 +5,10 @@
 //
 // Data folder: units.json (the units it knows: unitId, partNumber, softwareVersion, deviceModel,
 // serialNumber, manuals with urls relative to the server), software.json (the software it offers: partNumber, version,
-// productName, isPrimaryFirmware, severity, releaseNotes, file, marine), apps.json (the Connect IQ
-// apps queued per unitId), files/ (the files it serves under /files/).
+// productName, isPrimaryFirmware, severity, releaseNotes, file, marine), maps.json (the maps it
+// offers: partNumber, displayName, mapType, majorVersion, minorVersion, file), charts.json (the
+// chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId),
+// files/ (the files it serves under /files/).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +25,7 @@ namespace Stubs.WebServer
         private readonly string _dataFolder;
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, string> _orders = new Dictionary<string, string>();
+        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users" };
 
         public StandInServer(string dataFolder, int port)
         {
@@ -71,7 +74,13 @@ namespace Stubs.WebServer
                     return;
                 }
 
-                var (status, body) = Route(context.Request.HttpMethod, path, context.Request.QueryString);
+                string requestBody;
+                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                {
+                    requestBody = reader.ReadToEnd();
+                }
+
+                var (status, body) = Route(context.Request.HttpMethod, path, context.Request.QueryString, requestBody);
                 Send(response, status, Json.Write(body));
             }
             catch (Exception ex)
@@ -80,10 +89,12 @@ namespace Stubs.WebServer
             }
         }
 
-        private (int Status, object Body) Route(string method, string[] path, System.Collections.Specialized.NameValueCollection query)
+        private (int Status, object Body) Route(string method, string[] path, System.Collections.Specialized.NameValueCollection query, string body)
         {
-            var route = string.Join("/", path.Skip(1).Select((segment, i) => IsId(segment) ? "{id}" : segment));
-            var id = path.Skip(1).FirstOrDefault(IsId);
+            // The segment after a collection's name is an id: units/3987654321, gmas/ABC, orders/12.
+            var isId = path.Select((segment, i) => i > 1 && IdCollections.Contains(path[i - 1])).ToArray();
+            var route = string.Join("/", path.Skip(1).Select((segment, i) => isId[i + 1] ? "{id}" : segment));
+            var id = path.Where((segment, i) => isId[i]).FirstOrDefault();
             switch (path[0] + "/" + route)
             {
                 case "omt/device-software/units/{id}/updates":
@@ -110,6 +121,11 @@ namespace Stubs.WebServer
                             ? (200, new Dictionary<string, object> { ["orderId"] = id, ["orderStatus"] = state, ["scrIds"] = new List<object>() })
                             : NotFound($"order {id}");
                     }
+                case "omt/universal-maps/updates":
+                    return (200, MapUpdates(body));
+                case "omt/marine-chart-service/gmas/{id}":
+                    var chart = Data("charts.json").FirstOrDefault(c => (string)Get(c, "gma") == id);
+                    return chart == null ? NotFound($"card {id}") : (200, chart);
                 case "geolocation/geolocation":
                     return (200, new Dictionary<string, object> { ["country"] = "US" });
                 case "omt/app-config":
@@ -170,17 +186,50 @@ namespace Stubs.WebServer
             };
         }
 
-        private Dictionary<string, object> Unit(string unitId) =>
-            ((Json.ReadFile(Path.Combine(_dataFolder, "units.json")) as List<object>) ?? new List<object>())
-            .OfType<Dictionary<string, object>>()
-            .FirstOrDefault(u => Convert.ToString(Get(u, "unitId"), System.Globalization.CultureInfo.InvariantCulture) == unitId);
+        /// <summary>
+        /// The maps listed for the part number in the device description (GDXML) that the request
+        /// sends, each with its file to download from here.
+        /// </summary>
+        private object MapUpdates(string body)
+        {
+            var deviceXml = (string)Get((Json.Parse(body) as Dictionary<string, object>) ?? new Dictionary<string, object>(), "deviceXml") ?? string.Empty;
+            var partNumber = System.Text.RegularExpressions.Regex.Match(deviceXml, "<PartNumber>([^<]*)</PartNumber>").Groups[1].Value;
+            var maps = Data("maps.json").Where(m => string.Equals((string)Get(m, "partNumber"), partNumber, StringComparison.OrdinalIgnoreCase)).Select(m =>
+            {
+                var file = Path.Combine(_dataFolder, "files", (string)Get(m, "file"));
+                var deliverable = new Dictionary<string, object> { ["url"] = "files/" + Uri.EscapeDataString(Path.GetFileName(file)), ["type"] = "File", ["md5"] = Md5(file), ["sizeInBytes"] = new FileInfo(file).Length };
+                return new Dictionary<string, object>
+                {
+                    ["displayName"] = Get(m, "displayName"),
+                    ["mapType"] = Get(m, "mapType"),
+                    ["release"] = new Dictionary<string, object> { ["productGroupName"] = Get(m, "displayName"), ["majorVersion"] = Get(m, "majorVersion"), ["minorVersion"] = Get(m, "minorVersion") },
+                    ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() },
+                    ["installOptions"] = new List<object>
+                    {
+                        new Dictionary<string, object>
+                        {
+                            ["identifier"] = new Dictionary<string, object> { ["value"] = Get(m, "file") },
+                            ["displayName"] = Get(m, "displayName"),
+                            ["isPreferred"] = true,
+                            ["sizeInBytes"] = new FileInfo(file).Length,
+                            ["files"] = new List<object> { new Dictionary<string, object> { ["fileName"] = Path.GetFileName(file), ["deliverableOptions"] = new List<object> { deliverable } } }
+                        }
+                    }
+                };
+            }).ToList();
+            return new Dictionary<string, object> { ["maps"] = maps, ["bundledMaps"] = new List<object>() };
+        }
 
-        private IEnumerable<Dictionary<string, object>> Software() =>
-            ((Json.ReadFile(Path.Combine(_dataFolder, "software.json")) as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>();
+        private IEnumerable<Dictionary<string, object>> Data(string file) =>
+            ((Json.ReadFile(Path.Combine(_dataFolder, file)) as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>();
+
+        private Dictionary<string, object> Unit(string unitId) =>
+            Data("units.json").FirstOrDefault(u => Convert.ToString(Get(u, "unitId"), System.Globalization.CultureInfo.InvariantCulture) == unitId);
+
+        private IEnumerable<Dictionary<string, object>> Software() => Data("software.json");
 
         private static object Get(Dictionary<string, object> values, string key) => values.TryGetValue(key, out var value) ? value : null;
 
-        private static bool IsId(string segment) => segment.Length > 0 && (segment.All(char.IsDigit) || Guid.TryParse(segment, out _) || segment.Length == 32 && segment.All(Uri.IsHexDigit));
 
         private static Version ParseVersion(string text) => Version.TryParse(text, out var version) ? version : new Version(0, 0);
 

@@ -8,6 +8,7 @@ using Autofac;
 using Networking;
 using Networking.DownloadManager;
 using Networking.Omt;
+using Networking.Omt.Dto.UniversalMaps;
 using Xunit;
 
 namespace Tests.Networking
@@ -34,6 +35,21 @@ namespace Tests.Networking
             Assert.Equal("2.70", update.DisplayVersion);
             Assert.True(update.IsPrimaryFirmware);
             Assert.Empty(unknown.Updates);
+        }
+
+        [Fact]
+        public async Task MapUpdatesAreTheMapsListedForThePartNumberInTheDeviceDescription()
+        {
+            var universalMaps = _fixture.Container.Resolve<IUniversalMaps>();
+            var options = new UpdateOptions(MapGroupingMode.Product, MapExtractionOption.Files);
+
+            var listed = await universalMaps.GetUpdatesAsync(new GetUpdatesRequest("<Device><Model><PartNumber>006-B3113-00</PartNumber></Model></Device>", options));
+            var unknown = await universalMaps.GetUpdatesAsync(new GetUpdatesRequest("<Device><Model><PartNumber>006-B0000-00</PartNumber></Model></Device>", options));
+
+            var map = Assert.Single(listed.Maps);
+            Assert.Equal(2025, map.Release.MajorVersion);
+            Assert.Equal("gmap3d.img", map.InstallOptions.Single().Identifier.Value);
+            Assert.Empty(unknown.Maps);
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace Tests.Networking
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
 
-            var exe = Path.Combine(folder, "stubs", "WebServer", "bin", "Debug", "WebServer.exe");
+            var exe = Directory.GetFiles(Path.Combine(folder, "stubs", "WebServer", "bin"), "WebServer.exe", SearchOption.AllDirectories)[0];
             var onMono = Type.GetType("Mono.Runtime") != null;
             _server = Process.Start(new ProcessStartInfo(onMono ? "mono" : exe, $"{(onMono ? $"\"{exe}\" " : "")}\"{DataFolder}\" {port}")
             {
