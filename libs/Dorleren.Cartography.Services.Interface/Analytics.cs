@@ -80,7 +80,8 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Applicatio
         None = 0,
         Success = 1,
         Failure = 2,
-        Cancelled = 3
+        Cancelled = 3,
+        Failed = 4
     }
 
     [ProtoContract]
@@ -180,6 +181,10 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Applicatio
     [ProtoContract]
     public class ExpressSoftwareUpdateInfo
     {
+        [ProtoMember(1)] public string PartNumber { get; set; }
+        [ProtoMember(2)] public string DisplayName { get; set; }
+        [ProtoMember(3)] public string OldVersion { get; set; }
+        [ProtoMember(4)] public string NewVersion { get; set; }
     }
 
     [ProtoContract]

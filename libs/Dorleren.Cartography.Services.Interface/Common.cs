@@ -62,6 +62,9 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Unit
     public class FileToRemove
     {
         [ProtoMember(1)] public string FileName { get; set; }
+        [ProtoMember(2)] public string Identifier { get; set; }
+        [ProtoMember(3)] public bool IsFileName { get; set; }
+        [ProtoMember(4)] public long SizeInBytes { get; set; }
     }
 
     [ProtoContract]
@@ -114,7 +117,7 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Dlc
     }
 
     [ProtoContract]
-    public class SafetyCameraProductDetails
+    public class SafetyCameraProductDetails : Shop.ProductDetails
     {
         [ProtoMember(1)] public string ProductId { get; set; }
         [ProtoMember(2)] public int DurationInDays { get; set; }
@@ -266,13 +269,14 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Shop
     }
 
     [ProtoContract]
+    [ProtoInclude(100, typeof(Dlc.SafetyCameraProductDetails))]
     public class ProductDetails
     {
         [ProtoMember(1)] public string PartNumber { get; set; }
         [ProtoMember(2)] public string Name { get; set; }
         [ProtoMember(3)] public string Description { get; set; }
         [ProtoMember(4)] public string ImageUrl { get; set; }
-        [ProtoMember(5)] public ProductType ProductType { get; set; }
+        [ProtoMember(5)] public Networking.Omt.Dto.ShopService.ProductType ProductType { get; set; }
     }
 
     [ProtoContract]
@@ -280,5 +284,29 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Shop
     {
         [ProtoMember(1)] public string Locale { get; set; }
         [ProtoMember(2)] public string Name { get; set; }
+        [ProtoMember(3)] public string StoreUrl { get; set; }
+    }
+}
+
+namespace Networking.Omt.Dto.ShopService
+{
+    /// <summary>
+    /// The kind of a shop product. It is declared here, beside the shop DTOs that carry it, and
+    /// keeps the shop service's namespace, where the Networking clients and the UI read it.
+    /// </summary>
+    public enum ProductType
+    {
+        Invalid,
+        MapUpdate,
+        WorldBasemap,
+        ChartUpdate,
+        BirdsEyeImagery,
+        Lifetime,
+        Subscription,
+        TrafficSubscription,
+        FutureTrafficSubscription,
+        Safetycam,
+        OSM_MOUNT,
+        NotActivatable
     }
 }

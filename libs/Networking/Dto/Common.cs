@@ -12,7 +12,9 @@ namespace Networking.Omt.Dto.Common
         File,
         HTTP,
         Offline,
-        http
+        http,
+        Primary,
+        PreviewImage
     }
 
     public class UrlDto
@@ -41,6 +43,7 @@ namespace Networking.Omt.Dto.Common
 
     public class Release
     {
+        public string ProductGroupCode { get; set; }
         public string ProductGroupName { get; set; }
         public int MajorVersion { get; set; }
         public int MinorVersion { get; set; }
@@ -48,7 +51,9 @@ namespace Networking.Omt.Dto.Common
 
     public class FileToRemove
     {
+        public string PartNumber { get; set; }
         public string FileName { get; set; }
+        public long SizeInBytes { get; set; }
     }
 
     public class UnlockSegment

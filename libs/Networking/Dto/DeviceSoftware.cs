@@ -21,6 +21,9 @@ namespace Networking.Omt.Dto.DeviceSoftware
     public class DeviceSoftwareInstallation
     {
         public string FileName { get; set; }
+        public string Path { get; set; }
+        public int Order { get; set; }
+        public bool IsReinstall { get; set; }
         public bool IsRestartRequired { get; set; }
     }
 

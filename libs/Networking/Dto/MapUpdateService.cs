@@ -42,6 +42,7 @@ namespace Networking.Omt.Dto.MapUpdateService
     {
         public string Identifier { get; set; }
         public bool IsFileName { get; set; }
+        public long SizeInBytes { get; set; }
     }
 
     public class DownloadedDetailsResponse

@@ -65,6 +65,9 @@ namespace Networking.Omt.Dto.Vouchers
 
     public class RedeemableProduct
     {
+        public string PartNumber { get; set; }
+        public string Name { get; set; }
+        public string ShortDescription { get; set; }
         public string Thumbnail { get; set; }
         public string CoverageImage { get; set; }
     }
@@ -168,10 +171,26 @@ namespace Networking.Omt.Dto.UploadConfigService
 
 namespace Networking.SyncServices.Dto
 {
+    /// <summary>
+    /// One message of a failed import: its text and its code.
+    /// </summary>
+    public record ImportMessage(string Content, int Code);
+
+    public class ImportFailure
+    {
+        public List<ImportMessage> Messages { get; set; }
+    }
+
+    public class DetailedImportResult
+    {
+        public List<ImportFailure> Failures { get; set; }
+    }
+
     public class UploadResponse
     {
         public System.Net.HttpStatusCode ResponseCode { get; set; }
         public string ActivityUploadLocation { get; set; }
         public int? ActivityUploadDelay { get; set; }
+        public DetailedImportResult DetailedImportResult { get; set; }
     }
 }

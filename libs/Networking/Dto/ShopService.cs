@@ -3,22 +3,6 @@ using System.Collections.Generic;
 
 namespace Networking.Omt.Dto.ShopService
 {
-    public enum ProductType
-    {
-        Invalid,
-        MapUpdate,
-        WorldBasemap,
-        ChartUpdate,
-        BirdsEyeImagery,
-        Lifetime,
-        Subscription,
-        TrafficSubscription,
-        FutureTrafficSubscription,
-        Safetycam,
-        OSM_MOUNT,
-        NotActivatable
-    }
-
     public enum OrderStatus
     {
         NEW,

@@ -47,6 +47,7 @@ namespace Networking.Omt.Dto.UnitService
     public enum ExpansionType
     {
         None,
+        NotSupported,
         MicroSd,
         microSD
     }
@@ -80,9 +81,13 @@ namespace Networking.Omt.Dto.UnitService
 
     public class UnitDisplayInfo
     {
+        public long UnitId { get; set; }
         public string DeviceModel { get; set; }
         public string SerialNumber { get; set; }
         public Uri GraphicUrl { get; set; }
+        public Uri SupportPageUrl { get; set; }
+        public bool NeedsUpdateTxt { get; set; }
+        public MapStorageLocation MapStorageLocation { get; set; }
         public MarketSegment SegmentType { get; set; }
         public ExpansionType ExpansionType { get; set; }
         public MapUpdateType MapUpdateType { get; set; }

@@ -58,6 +58,7 @@ namespace Networking.Omt.Dto.UniversalMaps
 
     public record MapContent
     {
+        public string PartNumber { get; init; }
         public string FileName { get; init; }
         public string ExternalFileName { get; init; }
         public DeliverableOption[] DeliverableOptions { get; init; }
@@ -108,6 +109,7 @@ namespace Networking.Omt.Dto.UniversalMaps
     public class MapUnlock
     {
         public string FileName { get; set; }
+        public List<string> Codes { get; set; }
         public byte[] Gma { get; set; }
     }
 
@@ -128,6 +130,8 @@ namespace Networking.Omt.Dto.SdCardUpdateService
 
     public class PurchasableUpdate
     {
+        public string PartNumber { get; set; }
+        public long SizeInBytes { get; set; }
         public Release Release { get; set; }
     }
 
@@ -136,6 +140,7 @@ namespace Networking.Omt.Dto.SdCardUpdateService
         public string Identifier { get; set; }
         public string DisplayName { get; set; }
         public DownloadHosts DownloadHosts { get; set; }
+        public string[] EulaUrls { get; set; }
         public FileToRemove[] FilesToRemove { get; set; }
         public Release Release { get; set; }
         public File[] Files { get; set; }
@@ -155,6 +160,7 @@ namespace Networking.Omt.Dto.SdCardUpdateService
 
     public class SdCardActivationResponse
     {
+        public byte[] SignedSdCardBytes { get; set; }
         public FileUnlock[] Unlocks { get; set; }
         public EmbeddedUnlock[] EmbeddedUnlocks { get; set; }
     }
