@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Autofac;
 using Networking;
 using Networking.DownloadManager;
+using Networking.OAuth;
 using Networking.Omt;
 using Networking.Omt.Dto.UniversalMaps;
 using Xunit;
@@ -64,6 +65,52 @@ namespace Tests.Networking
 
             Assert.Equal(File.ReadAllBytes(Path.Combine(_fixture.DataFolder, "files", "GUPDATE.GCD")), File.ReadAllBytes(target));
             Directory.Delete(Path.GetDirectoryName(target), true);
+        }
+
+        [Fact]
+        public async Task DownloadResumesAPartLeftByAnEarlierTryAndRefusesBytesThatDoNotMatch()
+        {
+            var source = File.ReadAllBytes(Path.Combine(_fixture.DataFolder, "files", "GUPDATE.GCD"));
+            var url = new Uri(Environment.GetEnvironmentVariable(LegacyOverrides.ServicesBaseUrlVariable) + "files/GUPDATE.GCD");
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var resumed = Path.Combine(folder, "resumed.gcd");
+            File.WriteAllBytes(resumed + ".part", source.Take(1000).ToArray());
+            var downloadManager = _fixture.Container.Resolve<IDownloadManager>();
+
+            await downloadManager.DownloadFileAsync(new Downloadable(url, source.Length, null, resumed), CancellationToken.None);
+            var refused = Path.Combine(folder, "refused.gcd");
+            await Assert.ThrowsAsync<InvalidDataException>(() => downloadManager.DownloadFileAsync(new Downloadable(url, source.Length, "00000000000000000000000000000000", refused), CancellationToken.None));
+
+            Assert.Equal(source, File.ReadAllBytes(resumed));
+            Assert.False(File.Exists(refused) || File.Exists(refused + ".part"));
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public async Task WithNoCustomerSignedInAPageOpensAsItIs()
+        {
+            var ssoRequests = _fixture.Container.Resolve<ISsoRequests>();
+
+            var url = await ssoRequests.GetAutoLoginUrlAsync("https://shop.example/orders");
+
+            Assert.Equal(new Uri("https://shop.example/orders"), url);
+        }
+
+        [Fact]
+        public void AServiceOwnSettingWinsOverTheServicesRoot()
+        {
+            Environment.SetEnvironmentVariable(nameof(LegacyOverrides.SsoBaseUrl), "http://127.0.0.1:1/own/");
+            try
+            {
+                Assert.Equal("http://127.0.0.1:1/own/", LegacyOverrides.SsoBaseUrl);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(nameof(LegacyOverrides.SsoBaseUrl), null);
+            }
+
+            Assert.Equal(Environment.GetEnvironmentVariable(LegacyOverrides.ServicesBaseUrlVariable) + "sso/", LegacyOverrides.SsoBaseUrl);
         }
 
         [Fact]
