@@ -32,6 +32,7 @@ using DeviceManagement.Messages;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Service.Utility;
 using Networking;
+using DorlerenEnvironment = Networking.DorlerenEnvironment;
 using Operations;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
