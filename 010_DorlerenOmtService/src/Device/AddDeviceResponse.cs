@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Serv.DataTypes;
 
 namespace Dorleren.Omt.Service.Device
 {

@@ -1,5 +1,4 @@
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common;
-using Dorleren.Omt.Serv.DataTypes;
 
 namespace Dorleren.Omt.Service.Device
 {

@@ -1,6 +1,4 @@
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Serv.DataTypes;
-using Dorleren.Omt.Services.Garage.GarageApi.Dto.Tunneling;
 using System;
 
 namespace Dorleren.Omt.Service.Device

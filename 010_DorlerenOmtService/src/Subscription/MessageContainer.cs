@@ -8,7 +8,6 @@ using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Util;
 using Dorleren.Omt.Util.Progress;
-using ErrorType = Dorleren.Omt.Service.Account.ErrorType;
 using IAccount = Dorleren.Omt.Service.Account.IAccount;
 using NLog;
 using Dorleren.Omt.Service.Operation.Progress;

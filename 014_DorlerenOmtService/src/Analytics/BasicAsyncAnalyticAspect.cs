@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Application = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Application;
-using Analytics = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Application.Analytics;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.IO;
 using NLog;
@@ -15,6 +14,7 @@ using Util = Dorleren.Omt.Service.Shared.Aspects.AnalyticUtil;
 
 namespace Dorleren.Omt.Service.Analytics
 {
+    using Analytics = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Application.Analytics;
     [Serializable]
     public class BasicAsyncAnalyticAspect : AsyncDeviceAnalyticAspect
     {

@@ -2,7 +2,6 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Sync;
 using Dorleren.Omt.Service.Util;
 using Autofac;
-using Dorleren.Omt.Service.Device.Interface;
 using System;
 
 namespace Dorleren.Omt.Service.Consent

@@ -19,7 +19,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Threading.Tasks.Dataflow;
 using Utilities;
-using Utilities.Progress;
 
 namespace Dorleren.Omt.Service.Download
 {

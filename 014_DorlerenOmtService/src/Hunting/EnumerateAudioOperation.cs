@@ -7,7 +7,6 @@ using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Service.Device;
-using Dorleren.Omt.Service.FileSystem.DataTypes;
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.Progress;

@@ -12,7 +12,6 @@ using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Service.Configuration;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Download;
-using Dorleren.Omt.Service.Serialization;
 using Dorleren.Omt.Service.Shared;
 using Dorleren.Omt.Service.Shared.Encryption;
 using Dorleren.Omt.Service.Sync;

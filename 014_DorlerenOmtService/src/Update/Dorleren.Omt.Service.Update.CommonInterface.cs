@@ -11,6 +11,7 @@ using Dorleren.Omt.Service.Update.Application;
 using Dorleren.Omt.Service.Update.Language;
 using Networking.Omt;
 using DeviceManagement;
+using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
 
 
 namespace Dorleren.Omt.Service.Update

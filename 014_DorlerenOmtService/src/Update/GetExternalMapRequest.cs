@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common;
-using Dorleren.Omt.Service.Net.Map;
 
 namespace Dorleren.Omt.Service.Update
 {

@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
-using Dorleren.Omt.Common.ExtensionMethods;
 using Dorleren.Omt.Service.Shared;
 using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Util.IO;

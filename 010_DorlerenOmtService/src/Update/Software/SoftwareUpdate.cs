@@ -4,7 +4,6 @@ using System.Linq;
 using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.SoftwareUpdate;
-using static Dorleren.Omt.Service.Utility.UriExtensions;
 using NLog;
 using OptionChangeSeverity = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.SoftwareUpdate.ChangeSeverity;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dorleren.Omt.Service.ConnectIq;
 using TELDARIO.Proto.ConnectIQInstalledApps;
+using AppType = TELDARIO.Proto.ConnectIQInstalledApps.AppType;
 
 namespace Dorleren.Omt.Service.Operation.ConnectIq
 {

@@ -6,7 +6,6 @@ using System.Net.Http.Formatting;
 using System.Threading.Tasks;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common;
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Service.Dlc.General;
 using Dorleren.Omt.Service.Util;
 using Newtonsoft.Json.Linq;
 using NLog;

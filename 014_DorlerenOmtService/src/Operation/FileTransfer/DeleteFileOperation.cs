@@ -15,12 +15,12 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
     public class DeleteFileOperation : OperationBase<bool>
     {
         private readonly IDeviceIO m_io;
-        private readonly Device.IDeviceService m_deviceService;
+        private readonly Dorleren.Omt.Service.Device.IDeviceService m_deviceService;
         private readonly string m_path;
 
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
-        public DeleteFileOperation(IDevice device, IDeviceIO io, Device.IDeviceService deviceService, string path) 
+        public DeleteFileOperation(IDevice device, IDeviceIO io, Dorleren.Omt.Service.Device.IDeviceService deviceService, string path) 
             : base(device, deviceService, OperationType.FileDelete, null)
         {
             if (io == null)

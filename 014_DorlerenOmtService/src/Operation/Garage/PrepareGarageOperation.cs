@@ -9,7 +9,6 @@ using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Service.Operation.Progress;
-using Dorleren.Omt.Service.Security;
 using Dorleren.Omt.Service.Shared.Analytics;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Garage;

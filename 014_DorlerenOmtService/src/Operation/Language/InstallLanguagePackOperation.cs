@@ -9,7 +9,6 @@ using Dorleren.Omt.Service.Operation.Software;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Language;
 using Dorleren.Omt.Service.Util;
-using Dorleren.Omt.Service.Util.Download;
 using Dorleren.Omt.Util.IO;
 using Dorleren.Omt.Util.Progress;
 using NLog;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Networking.Omt.Dto.Gemini;
-using Dorleren.Omt.Service.Net.Map;
 
 namespace Dorleren.Omt.Service.Operation.Map
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Autofac;
 using Dorleren.Omt.Service.Device;
-using Dorleren.Omt.Service.ITRE;
 using Dorleren.Omt.Service.Operation.Dlc;
 using Dorleren.Omt.Service.Operation.Map.Rules;
 using Module = Autofac.Module;

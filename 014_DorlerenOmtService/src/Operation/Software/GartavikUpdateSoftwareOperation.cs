@@ -11,8 +11,6 @@ using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
-using Dorleren.Omt.Service.Update.Software.Unlock;
-using Dorleren.Omt.Service.Update.Software.Unlock.File;
 using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Service.Utility;
 using Dorleren.Omt.Util.Progress;

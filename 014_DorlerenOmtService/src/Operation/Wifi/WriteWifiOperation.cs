@@ -3,7 +3,6 @@ using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.DataTypesDevice;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation.Progress;
-using Dorleren.Omt.Service.Operation.Transfer;
 
 using System;
 using System.IO;

@@ -1,6 +1,6 @@
 namespace Dorleren.Omt.Service.Shared.IO
 {
-    using Util.Progress;
+    using Dorleren.Omt.Util.Progress;
 
     /// <summary>
     /// Used by IFileUtil.CopyFile and MoveFile to report transfer progress.

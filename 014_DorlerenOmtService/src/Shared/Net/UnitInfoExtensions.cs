@@ -2,7 +2,6 @@ using System.Linq;
 
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Service.Device;
-using Dorleren.Omt.Service.Net.Map;
 
 namespace Dorleren.Omt.Service.Shared.Net
 {

@@ -3,7 +3,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Build
 	using System;
 	using System.Collections.Generic;
 	using Shared.Analytics;
-	using Util.Progress;
+	using Dorleren.Omt.Util.Progress;
 
 	public interface IImageBuilder
 	{

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Service.Device;
-using Dorleren.Omt.Service.Operation.Map.Rules.Dependencies;
 using Dorleren.Omt.Service.Shared.Map;
 using Dorleren.Omt.Service.Update.Map;
 using Networking.Omt;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.IO;
-using Dorleren.Omt.Service.Operation.Map.Storage;
 using Dorleren.Omt.Service.Shared.Analytics;
 
 using NLog;

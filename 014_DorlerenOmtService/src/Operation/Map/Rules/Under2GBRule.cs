@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Device.UnitKit;
-using Dorleren.Omt.Service.Operation.Map.Rules.Dependencies;
 using Dorleren.Omt.Service.Shared.Map;
 using NLog;
 

@@ -31,6 +31,7 @@ using Networking.Connect;
 using Networking.ITServices;
 using Networking.ITServices.Dto.ConnectIq;
 using Networking.SyncServices;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 
 namespace Dorleren.Omt.Service.Operation.Sync.Download
 {
