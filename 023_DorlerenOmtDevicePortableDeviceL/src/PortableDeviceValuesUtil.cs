@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using PortableDeviceApiLib;
 using PortableDeviceTypesLib;
+using Dorleren.Omt.Device.IO.DotNet.Tree;
 
 namespace Dorleren.Omt.Device.PortableDeviceLib
 {

@@ -52,7 +52,7 @@ namespace PortableDeviceApiLib
         void SetGuidValue([In] ref _tagpropertykey key, [In] ref Guid Value);
         void GetGuidValue([In] ref _tagpropertykey key, out Guid pValue);
         void SetBufferValue([In] ref _tagpropertykey key, [In] ref byte pValue, [In] uint cbValue);
-        void GetBufferValue([In] ref _tagpropertykey key, [Out] IntPtr ppValue, out uint pcbValue);
+        void GetBufferValue([In] ref _tagpropertykey key, out IntPtr ppValue, out uint pcbValue);
         void SetIPortableDeviceValuesValue([In] ref _tagpropertykey key, [In, MarshalAs(UnmanagedType.Interface)] IPortableDeviceValues pValue);
         void GetIPortableDeviceValuesValue([In] ref _tagpropertykey key, [MarshalAs(UnmanagedType.Interface)] out IPortableDeviceValues ppValue);
         void SetIPortableDevicePropVariantCollectionValue([In] ref _tagpropertykey key, [In, MarshalAs(UnmanagedType.Interface)] IPortableDevicePropVariantCollection pValue);

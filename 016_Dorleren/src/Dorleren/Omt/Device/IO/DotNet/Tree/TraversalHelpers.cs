@@ -12,11 +12,13 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
         public string Name { get; set; }
 
         public Guid ContentType { get; set; }
+
+        public ulong Size { get; set; }
     }
 
     static class TraversalHelpers
     {
-        internal static INodeContent GetNodeForPath<T>(IRoot<T> root, string path) where T : class, INodeContent
+        internal static INodeContent GetNodeForPath<T>(this IRoot<T> root, string path) where T : class, INodeContent
         {
             if (root == null)
             {
@@ -52,7 +54,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
             return null;
         }
 
-        internal static IEnumerable<NormalNodeContent> GetChildEnumerator<T>(T parent) where T : INodeContent
+        internal static IEnumerable<NormalNodeContent> GetChildEnumerator<T>(this T parent) where T : INodeContent
         {
             if (IsContainer(parent.ContentType))
             {
@@ -72,6 +74,21 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
                         yield return content;
                     }
                     ppEnum.Next(1, out objectId, ref fetched);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The children of a node of internal memory, each able to list the protected objects below it.
+        /// </summary>
+        internal static IEnumerable<INodeContent> GetChildEnumerator<T>(this T parent, IPortableDevice device, string storageId) where T : INodeContent
+        {
+            foreach (var child in parent.GetChildEnumerator())
+            {
+                var content = ProtectedNodeContent.CreateNodeContent(Convert.ToUInt32(child.ID.Substring(1), 16), device, parent, storageId);
+                if (content != null)
+                {
+                    yield return content;
                 }
             }
         }
@@ -97,7 +114,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
         /// Reads every supported property of the object and keeps only the name and content type;
         /// properties not found leave Name null and ContentType Guid.Empty.
         /// </summary>
-        internal static PropertyFromContent PropertiesFromContent(string objectID, ref IPortableDeviceContent pContent)
+        internal static PropertyFromContent PropertiesFromContent(this string objectID, ref IPortableDeviceContent pContent)
         {
             IPortableDeviceProperties pProperties;
             pContent.Properties(out pProperties);
@@ -144,6 +161,13 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
                 {
                     pObjectPropertyValues.GetStringValue(ref PortableDevicePKeys.WPD_OBJECT_NAME, out val);
                     result.Name = val;
+                }
+
+                if (PortableDevicePKeys.WPD_OBJECT_SIZE.fmtid == key.fmtid &&
+                    PortableDevicePKeys.WPD_OBJECT_SIZE.pid == key.pid)
+                {
+                    pObjectPropertyValues.GetUnsignedLargeIntegerValue(ref PortableDevicePKeys.WPD_OBJECT_SIZE, out ulong size);
+                    result.Size = size;
                 }
 
                 if (PortableDevicePKeys.WPD_OBJECT_CONTENT_TYPE.fmtid == key.fmtid &&
@@ -197,6 +221,11 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
         {
             return contentType == PortableDeviceGuids.WPD_CONTENT_TYPE_FOLDER ||
                     contentType == PortableDeviceGuids.WPD_CONTENT_TYPE_FUNCTIONAL_OBJECT;
+        }
+
+        internal static bool IsContainer(this INodeContent node)
+        {
+            return IsContainer(node.ContentType);
         }
 
         internal static Queue<string> SplitPath(string path)
@@ -278,5 +307,25 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
         public byte byteValue;
         [System.Runtime.InteropServices.FieldOffset(8)]
         public long longValue;
+
+        /// <summary>
+        /// Reads a PROPVARIANT as <typeparamref name="T" />: a wide string, a date (VT_DATE) or a duration
+        /// in milliseconds (VT_UI8); any other pairing throws <see cref="InvalidCastException" />.
+        /// </summary>
+        public static T GetValue<T>(tag_inner_PROPVARIANT value)
+        {
+            var union = value.__MIDL____MIDL_itf_PortableDeviceApi_0001_00000001;
+            switch ((System.Runtime.InteropServices.VarEnum)value.vt)
+            {
+                case System.Runtime.InteropServices.VarEnum.VT_LPWSTR when typeof(T) == typeof(string):
+                    return (T)(object)System.Runtime.InteropServices.Marshal.PtrToStringUni(union.pointerValue);
+                case System.Runtime.InteropServices.VarEnum.VT_DATE when typeof(T) == typeof(DateTime):
+                    return (T)(object)DateTime.FromOADate(BitConverter.Int64BitsToDouble(union.longValue));
+                case System.Runtime.InteropServices.VarEnum.VT_UI8 when typeof(T) == typeof(TimeSpan):
+                    return (T)(object)TimeSpan.FromMilliseconds(union.longValue);
+                default:
+                    throw new InvalidCastException();
+            }
+        }
     }
 }

@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using DeviceManagement.Mtp;
+using PortableDeviceApiLib;
+
+namespace Dorleren.Omt.Device.PortableDeviceLib
+{
+    /// <summary>
+    /// MTP operations sent to a portable device through the Windows Portable Devices vendor command
+    /// set, and the object handles the device lists for a folder, protected objects included.
+    /// </summary>
+    public static class MtpDataCommand
+    {
+        /// <summary>
+        /// Runs an MTP operation with a data phase: starts it, reads all of its data and ends the transfer.
+        /// <paramref name="data" /> points at the bytes read; no data leaves it zero.
+        /// </summary>
+        public static void DataCommand(IPortableDevice device, OpCode opCode, out IntPtr data, out uint bytesRead,
+            IPortableDevicePropVariantCollection parameters)
+        {
+            IPortableDeviceValues command = NewCommand(PortableDevicePKeys.WPD_COMMAND_EXECUTE_COMMAND_WITH_DATA_TO_READ);
+            command.SetUnsignedIntegerValue(ref PortableDevicePKeys.WPD_PROPERTY_OPERATION_CODE, (uint)opCode);
+            command.SetIPortableDevicePropVariantCollectionValue(ref PortableDevicePKeys.WPD_PROPERTY_OPERATION_PARAMS, parameters);
+            IPortableDeviceValues started = Send(device, command);
+            started.GetStringValue(ref PortableDevicePKeys.WPD_PROPERTY_TRANSFER_CONTEXT, out string context);
+            started.GetUnsignedIntegerValue(ref PortableDevicePKeys.WPD_PROPERTY_TRANSFER_TOTAL_DATA_SIZE, out uint size);
+
+            data = IntPtr.Zero;
+            bytesRead = 0;
+
+            try
+            {
+                if (size == 0)
+                    return;
+
+                IPortableDeviceValues read = NewCommand(PortableDevicePKeys.WPD_COMMAND_READ_DATA);
+                read.SetStringValue(ref PortableDevicePKeys.WPD_PROPERTY_TRANSFER_CONTEXT, context);
+                var buffer = new byte[size];
+                read.SetBufferValue(ref PortableDevicePKeys.WPD_PROPERTY_TRANSFER_DATA, ref buffer[0], size);
+                read.SetUnsignedIntegerValue(ref PortableDevicePKeys.WPD_PROPERTY_TRANSFER_NUM_BYTES_TO_READ, size);
+                Send(device, read).GetBufferValue(ref PortableDevicePKeys.WPD_PROPERTY_TRANSFER_DATA, out data, out bytesRead);
+            }
+            finally
+            {
+                IPortableDeviceValues end = NewCommand(PortableDevicePKeys.WPD_COMMAND_END_DATA_TRANSFER);
+                end.SetStringValue(ref PortableDevicePKeys.WPD_PROPERTY_TRANSFER_CONTEXT, context);
+                Send(device, end).GetUnsignedIntegerValue(ref PortableDevicePKeys.WPD_PROPERTY_RESPONSE_CODE, out uint response);
+
+                if ((ResponseCode)response != ResponseCode.Ok)
+                    throw new MTPException($"MTP operation {opCode} failed with response code {response:X4}.");
+            }
+        }
+
+        /// <summary>
+        /// Lists the object handles under <paramref name="parentId" /> in the storage <paramref name="storageId" />
+        /// (a storage object id such as "s10001"); 0xFFFFFFFF stands for the top level of the storage.
+        /// </summary>
+        public static IEnumerable<uint> GetProtectedObjects(this IPortableDevice device, uint parentId, string storageId)
+        {
+            var parameters = (IPortableDevicePropVariantCollection)new PortableDeviceTypesLib.PortableDevicePropVariantCollection();
+            foreach (uint value in new[] { Convert.ToUInt32(storageId.Substring(1), 16), parentId })
+            {
+                var variant = new tag_inner_PROPVARIANT { vt = (ushort)VarEnum.VT_UI4 };
+                variant.__MIDL____MIDL_itf_PortableDeviceApi_0001_00000001.longValue = value;
+                parameters.Add(ref variant);
+            }
+
+            DataCommand(device, OpCode.GetObjectIds, out IntPtr data, out uint bytesRead, parameters);
+
+            // A leading 4-byte count, then one 4-byte handle per object.
+            if (bytesRead < 4)
+                return new uint[0];
+
+            var handles = new uint[bytesRead / 4 - 1];
+            var bytes = new byte[bytesRead];
+            Marshal.Copy(data, bytes, 0, bytes.Length);
+            Buffer.BlockCopy(bytes, 4, handles, 0, handles.Length * 4);
+            return handles;
+        }
+
+        /// <summary>
+        /// The object id of an MTP object handle: "o" and the handle in upper-case hex.
+        /// </summary>
+        public static string ToStringID(this uint id)
+        {
+            return "o" + id.ToString("X");
+        }
+
+        private static IPortableDeviceValues NewCommand(_tagpropertykey command)
+        {
+            var values = (IPortableDeviceValues)new PortableDeviceTypesLib.PortableDeviceValues();
+            values.SetGuidValue(ref PortableDevicePKeys.WPD_PROPERTY_COMMON_COMMAND_CATEGORY, ref command.fmtid);
+            values.SetUnsignedIntegerValue(ref PortableDevicePKeys.WPD_PROPERTY_COMMON_COMMAND_ID, command.pid);
+            return values;
+        }
+
+        /// <summary>
+        /// The call can succeed while the driver reports a failure in its HRESULT value.
+        /// </summary>
+        private static IPortableDeviceValues Send(IPortableDevice device, IPortableDeviceValues command)
+        {
+            device.SendCommand(0, command, out IPortableDeviceValues results);
+            results.GetErrorValue(ref PortableDevicePKeys.WPD_PROPERTY_COMMON_HRESULT, out int hresult);
+
+            if (hresult != 0)
+                throw new MTPException($"MTP command failed with HRESULT 0x{hresult:X8}.");
+
+            return results;
+        }
+    }
+
+    /// <summary>
+    /// A failed MTP command or device traversal.
+    /// </summary>
+    public class MTPException : Exception
+    {
+        public MTPException(string message) : base(message)
+        {
+        }
+
+        public MTPException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}
