@@ -9,7 +9,6 @@ using GalaSoft.MvvmLight.Threading;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Repositories;
-using Dorleren.Omt.Express.Service;
 using Dorleren.Omt.Express.Sync;
 using Dorleren.Omt.Express.UI;
 using Dorleren.Omt.Express.UI.Navigation;

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Express.Models.Garage;
 using Dorleren.Omt.Express.UI.Updates.Map;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation;

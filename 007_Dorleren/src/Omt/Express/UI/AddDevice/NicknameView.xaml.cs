@@ -1,7 +1,5 @@
 using CefSharp;
 using CefSharp.Wpf;
-using Dorleren.Omt.Express.Utils;
-using Dorleren.Omt.Express.ViewModel;
 using DorlerenCore;
 using DorlerenCore.Services.Filesystem;
 using DorlerenCore.Services.Todo;

@@ -1,8 +1,6 @@
 using Dorleren.Omt.Express.Models;
-using Dorleren.Omt.Express.Models.Banner;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.AppSetting;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.UI.Util;

@@ -9,7 +9,6 @@ using Dorleren.Omt.Express.UI.AddDevice;
 using Dorleren.Omt.Express.UI.AddDevice.DeviceDetection;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
-using Dorleren.Omt.Express.Utils;
 using Dorleren.Omt.Service.Account;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Shared.Locale;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Dorleren.Omt.Device.Data;
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Express.Log;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Adapters;

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Windows.Input;
 using DeviceManagement.Ant;
 using DeviceManagement.Messages;
-using Dorleren.Omt.Express.Services;
 
 namespace Dorleren.Omt.Express.UI.Navigation
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Dorleren.Omt.Express.Properties;
-using Dorleren.Omt.Express.UI.DialogUtil;
 
 namespace Dorleren.Omt.Express.UI.Operation
 {

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Dorleren.Omt.Express.UI.DeviceDashboard.UniversalMaps;
 using Networking.Omt.Dto.UniversalMaps;
 using Operations.Map;
 

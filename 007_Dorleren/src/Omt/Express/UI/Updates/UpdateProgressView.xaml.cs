@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using Dorleren.Omt.Express.Common.Localization;
-using Dorleren.Omt.Express.Common.StringFormatters;
 
 namespace Dorleren.Omt.Express.UI.Updates
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Dorleren.Omt.Express.Models;
-using Dorleren.Omt.Express.Models.Garage;
 using Dorleren.Omt.Express.UI.Updates.Map;
 using Networking.Omt.Dto.UniversalMaps;
 using Dorleren.Omt.Service.Download;

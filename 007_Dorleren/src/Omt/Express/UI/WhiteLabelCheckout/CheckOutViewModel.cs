@@ -8,7 +8,6 @@ using Dorleren.Omt.Networking.OAuth;
 using GalaSoft.MvvmLight.Command;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Navigation;
-using Dorleren.Omt.Express.UI.ViewModel;
 using Dorleren.Omt.Express.UI.Sso;
 using NLog;
 

@@ -10,7 +10,6 @@ using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.UI.Updates;
 using Dorleren.Omt.Express.UI.Util;
-using Dorleren.Omt.Express.UI.Wizard;
 using Dorleren.Omt.Express.Wizard;
 using Dorleren.Omt.Service.Account;
 using Dorleren.Omt.Service.Shared;

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.Custom;
 
 namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 {

@@ -3,7 +3,6 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
     using System;
     using GalaSoft.MvvmLight.Command;
     using Dorleren.Omt.Express.UI.Navigation;
-    using Dorleren.Omt.Express.UI.UpgradeDevice;
     using Dorleren.Omt.Express.UI.Util;
     using Dorleren.Omt.Express.Wizard;
     using Marine;

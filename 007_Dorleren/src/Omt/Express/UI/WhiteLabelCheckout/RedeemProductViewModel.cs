@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Dorleren.Omt.Express.Models;
-using Dorleren.Omt.Express.Net.OAuth;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.Repositories;
 using Dorleren.Omt.Express.UI.Adapters;

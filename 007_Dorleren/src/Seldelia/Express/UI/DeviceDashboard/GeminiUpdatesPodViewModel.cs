@@ -13,8 +13,6 @@ using Dorleren.Omt.Express.Repositories;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Converters;
 using Dorleren.Omt.Express.UI.DeviceDashboard.MarineManagement;
-using Dorleren.Omt.Express.UI.DeviceDashboard.MarineManagement.MapManagement;
-using Dorleren.Omt.Express.UI.General;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.UI.Updates;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dorleren.Omt.Express.UI.DeviceOperations.DeviceNavigation;
 using Dorleren.Omt.Express.UI.Navigation;
 using GalaSoft.MvvmLight.Command;
 using NLog;

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Sync;
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.DeviceOperations.DeviceNavigation;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Util;
 using GalaSoft.MvvmLight.Command;

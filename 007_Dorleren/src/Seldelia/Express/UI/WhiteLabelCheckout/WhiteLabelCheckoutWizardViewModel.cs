@@ -2,7 +2,6 @@ using Autofac.Features.Indexed;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
-using Dorleren.Omt.Express.Utilities;
 using Dorleren.Omt.Express.Wizard;
 using Dorleren.Omt.Service.Account;
 using GalaSoft.MvvmLight.Command;

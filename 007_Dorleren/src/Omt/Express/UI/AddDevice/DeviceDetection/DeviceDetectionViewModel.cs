@@ -23,7 +23,6 @@ using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.UI.Sso;
 using Dorleren.Omt.Express.UI.Updates;
-using Dorleren.Omt.Express.UI.Updates.Dlc;
 using Dorleren.Omt.Express.UI.Updates.Map;
 using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Account;

@@ -9,7 +9,6 @@ using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Navigation;
-using Dorleren.Omt.Express.UI.ProgressDialog;
 using Dorleren.Omt.Express.UI.Util;
 
 namespace Dorleren.Omt.Express.UI.OptionalMaps.Installation

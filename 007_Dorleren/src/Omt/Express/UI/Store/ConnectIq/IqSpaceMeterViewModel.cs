@@ -2,7 +2,6 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
 {
    using GalaSoft.MvvmLight;
    using Dorleren.Omt.Express.Models;
-   using Dorleren.Omt.Express.Networking.ITServices.Dto.ConnectIq;
    using Dorleren.Omt.Express.Properties;
    using Dorleren.Omt.Express.UI.Converters;
    using NLog;

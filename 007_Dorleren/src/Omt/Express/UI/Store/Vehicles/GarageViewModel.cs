@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.Common;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Operation.Garage;

@@ -20,7 +20,6 @@ using Dorleren.Omt.Utilities;
 using Dorleren.Omt.Wizard;
 using NLog;
 using Dorleren.Omt.Express.Properties;
-using Dorleren.Omt.Express.UI.Dorleren;
 using Networking.Omt.Dto.StreamingMessaging;
 
 namespace Dorleren.Omt.Express.UI.Updates.Marine

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.Common;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Operation;
 using Dorleren.Omt.Express.UI.Util;

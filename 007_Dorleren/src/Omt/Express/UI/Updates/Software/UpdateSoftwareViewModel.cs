@@ -11,7 +11,6 @@ using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Express.Util;
 using Dorleren.Omt.Express.Wizard;
-using Dorleren.Omt.Express.Wizard.Extensions;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Operation.Progress;

@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Command;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.Ioc;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.UI.Util;

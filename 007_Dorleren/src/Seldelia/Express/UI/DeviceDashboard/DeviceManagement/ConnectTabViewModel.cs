@@ -14,7 +14,6 @@ using Dorleren.Omt.Express.Repositories;
 using Dorleren.Omt.Express.Sync;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.AddDevice;
-using Dorleren.Omt.Express.UI.DeviceDashboard.ViewModels;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Sso;
 using Dorleren.Omt.Express.UI.Util;

@@ -8,7 +8,6 @@ using GalaSoft.MvvmLight;
 
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.DeviceDashboard.Devices;
 using Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection;
 using Dorleren.Omt.Express.UI.Sso;
 using Dorleren.Omt.Express.Models;

@@ -2,7 +2,6 @@ using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.Abstraction;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
-using Dorleren.Omt.Express.UI.Extensions;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.UI.Store.ConnectIq.Settings;

@@ -1,5 +1,4 @@
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.Models;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Service.ConnectIq;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Ioc;
-using Dorleren.Omt.Express.Data.Log;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Progress;
 using Dorleren.Omt.Express.Properties;

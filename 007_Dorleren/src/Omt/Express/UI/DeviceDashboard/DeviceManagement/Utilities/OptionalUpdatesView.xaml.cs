@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows.Markup;
 using Dorleren.Omt.Express.Models;
-using Dorleren.Omt.Express.Models.UpdateChecking;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Navigation;

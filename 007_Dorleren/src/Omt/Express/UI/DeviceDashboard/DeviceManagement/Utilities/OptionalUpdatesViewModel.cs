@@ -24,7 +24,6 @@ using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
 using Dorleren.Omt.Service.Utility;
 using GalaSoft.MvvmLight;
-using Dorleren.Omt.Express.Data.Log;
 using Dorleren.Omt.Service.Shared.Locale;
 using NLog;
 

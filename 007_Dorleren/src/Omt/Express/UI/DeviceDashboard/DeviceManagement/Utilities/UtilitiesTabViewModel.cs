@@ -11,7 +11,6 @@ using Dorleren.Omt.Device.IO.DotNet;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Repositories;
 using Dorleren.Omt.Express.UI.Adapters;
-using Dorleren.Omt.Express.UI.Adapters.Wrappers;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Express.UI.Wifi;

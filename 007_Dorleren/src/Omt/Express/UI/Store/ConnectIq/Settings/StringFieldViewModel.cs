@@ -4,7 +4,6 @@ using System.ComponentModel;
 using GalaSoft.MvvmLight;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Util;
-using Dorleren.Omt.Express.UI.Util.FocusableItemsControl;
 
 namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {

@@ -1,6 +1,5 @@
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
-using Dorleren.Omt.Express.Resources;
 using Dorleren.Omt.Express.Sync;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Navigation;

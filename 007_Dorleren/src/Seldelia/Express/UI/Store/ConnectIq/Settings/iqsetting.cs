@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Dorleren.Omt.Express.Translation;
 
 namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Dorleren.Omt.Express.UI.Analytics;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
 {
