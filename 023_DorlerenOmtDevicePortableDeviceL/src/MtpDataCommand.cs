@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
+using System.Text;
 using DeviceManagement.Mtp;
 using PortableDeviceApiLib;
 
@@ -12,6 +14,34 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
     /// </summary>
     public static class MtpDataCommand
     {
+        /// <summary>
+        /// The version of the maker's MTP extension, which the device gives as an MTP string; 0 when it gives none.
+        /// </summary>
+        public static double GetDorlerenExtensionVersion(IPortableDevice device)
+        {
+            DataCommand(device, OpCode.GetDorlerenExtensionVersion, out IntPtr data, out uint bytesRead, ToParameters());
+
+            if (bytesRead < 3)
+                return 0;
+
+            byte[] bytes = MtpUtil.GetData(data, bytesRead);
+
+            // A length byte, then UTF-16LE characters ending in a null character.
+            return double.Parse(Encoding.Unicode.GetString(bytes, 1, bytes.Length - 3), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Runs an MTP operation with no data phase and gives the device's response code.
+        /// </summary>
+        public static ResponseCode? SendOpCode(IPortableDevice device, OpCode opCode, params uint[] parameters)
+        {
+            IPortableDeviceValues command = NewCommand(PortableDevicePKeys.WPD_COMMAND_EXECUTE_COMMAND_WITHOUT_DATA_PHASE);
+            command.SetUnsignedIntegerValue(ref PortableDevicePKeys.WPD_PROPERTY_OPERATION_CODE, (uint)opCode);
+            command.SetIPortableDevicePropVariantCollectionValue(ref PortableDevicePKeys.WPD_PROPERTY_OPERATION_PARAMS, ToParameters(parameters));
+            Send(device, command).GetUnsignedIntegerValue(ref PortableDevicePKeys.WPD_PROPERTY_RESPONSE_CODE, out uint response);
+            return (ResponseCode)response;
+        }
+
         /// <summary>
         /// Runs an MTP operation with a data phase: starts it, reads all of its data and ends the transfer.
         /// <paramref name="data" /> points at the bytes read; no data leaves it zero.
@@ -58,25 +88,11 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
         /// </summary>
         public static IEnumerable<uint> GetProtectedObjects(this IPortableDevice device, uint parentId, string storageId)
         {
-            var parameters = (IPortableDevicePropVariantCollection)new PortableDeviceTypesLib.PortableDevicePropVariantCollection();
-            foreach (uint value in new[] { Convert.ToUInt32(storageId.Substring(1), 16), parentId })
-            {
-                var variant = new tag_inner_PROPVARIANT { vt = (ushort)VarEnum.VT_UI4 };
-                variant.__MIDL____MIDL_itf_PortableDeviceApi_0001_00000001.longValue = value;
-                parameters.Add(ref variant);
-            }
-
-            DataCommand(device, OpCode.GetObjectIds, out IntPtr data, out uint bytesRead, parameters);
+            DataCommand(device, OpCode.GetObjectIds, out IntPtr data, out uint bytesRead,
+                ToParameters(MtpUtil.ToIntegerId(storageId), parentId));
 
             // A leading 4-byte count, then one 4-byte handle per object.
-            if (bytesRead < 4)
-                return new uint[0];
-
-            var handles = new uint[bytesRead / 4 - 1];
-            var bytes = new byte[bytesRead];
-            Marshal.Copy(data, bytes, 0, bytes.Length);
-            Buffer.BlockCopy(bytes, 4, handles, 0, handles.Length * 4);
-            return handles;
+            return bytesRead < 4 ? new uint[0] : MtpUtil.GetUnsignedIntegers(MtpUtil.GetData(data, bytesRead));
         }
 
         /// <summary>
@@ -84,7 +100,20 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
         /// </summary>
         public static string ToStringID(this uint id)
         {
-            return "o" + id.ToString("X");
+            return MtpUtil.ToStringId(id);
+        }
+
+        private static IPortableDevicePropVariantCollection ToParameters(params uint[] values)
+        {
+            var parameters = (IPortableDevicePropVariantCollection)new PortableDeviceTypesLib.PortableDevicePropVariantCollection();
+            foreach (uint value in values)
+            {
+                var variant = new tag_inner_PROPVARIANT { vt = (ushort)VarEnum.VT_UI4 };
+                variant.__MIDL____MIDL_itf_PortableDeviceApi_0001_00000001.longValue = value;
+                parameters.Add(ref variant);
+            }
+
+            return parameters;
         }
 
         private static IPortableDeviceValues NewCommand(_tagpropertykey command)

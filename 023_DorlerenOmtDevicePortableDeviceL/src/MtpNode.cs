@@ -1,9 +1,11 @@
 namespace Dorleren.Omt.Device.PortableDeviceLib
 {
     using System;
+    using System.Collections.Generic;
 
     /// <summary>
-    /// An object on an MTP device, by its object id, name and path.
+    /// An object on an MTP device, by its object id, name and path. The id is replaced when the device's
+    /// object list gives the object another one.
     /// </summary>
     internal abstract class MtpNode
     {
@@ -14,11 +16,30 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
             Path = path;
         }
 
-        public string Id { get; }
+        public string Id { get; set; }
 
         public string Name { get; }
 
         public string Path { get; }
+    }
+
+    /// <summary>
+    /// A folder or storage root; its children are keyed by object id, a null child not yet read from the
+    /// device, and Enumerated marks a folder whose children have been listed.
+    /// </summary>
+    internal sealed class MtpFolder : MtpNode
+    {
+        public MtpFolder(string id, string name, string path, uint storageId)
+            : base(id, name, path)
+        {
+            StorageId = storageId;
+        }
+
+        public uint StorageId { get; }
+
+        public Dictionary<string, MtpNode> Children { get; } = new Dictionary<string, MtpNode>();
+
+        public bool Enumerated { get; set; }
     }
 
     /// <summary>
@@ -30,14 +51,28 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
             : base(id, name, path)
         {
             Size = size;
-            Created = created;
-            Modified = modified;
+            DateCreated = created;
+            DateModified = modified;
         }
 
         public ulong? Size { get; }
 
-        public DateTime? Created { get; }
+        public DateTime? DateCreated { get; }
 
-        public DateTime? Modified { get; }
+        public DateTime? DateModified { get; }
+    }
+
+    /// <summary>
+    /// A playlist file, one track path a line.
+    /// </summary>
+    internal sealed class MtpPlaylist : MtpFile
+    {
+        public MtpPlaylist(string id, string name, string path, string title = null, ulong? size = null, DateTime? created = null, DateTime? modified = null)
+            : base(id, name, path, size, created, modified)
+        {
+            Title = title;
+        }
+
+        public string Title { get; }
     }
 }

@@ -1,6 +1,7 @@
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.IO;
+using DeviceManagement.Mtp;
 using Newtonsoft.Json;
 using NLog;
 using PortableDeviceApiLib;
@@ -11,6 +12,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
 using System.Threading;
 using PortableDevicePropVariantCollection = PortableDeviceTypesLib.PortableDevicePropVariantCollection;
 using PortableDeviceValues = PortableDeviceTypesLib.PortableDeviceValues;
@@ -50,7 +52,8 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 		/// </summary>
 		/// <param name="device">A connected portable device to use for this instance of MtpUtil.</param>
 		/// <param name="mountPoint">The mount point of the portable device. Used for defining storage locations.</param>
-		public MtpUtil(IPortableDevice device, PortableDeviceMountPoint mountPoint)
+		/// <param name="dataTypes">The device's data types, which name its media folders and extensions.</param>
+		public MtpUtil(IPortableDevice device, PortableDeviceMountPoint mountPoint, List<DeviceDataType> dataTypes)
 		{
 			m_device = device ?? throw new ArgumentNullException(nameof(device));
 			m_mountPoint = mountPoint ?? throw new ArgumentNullException(nameof(mountPoint));
@@ -70,10 +73,10 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 			m_storageLocations = new Dictionary<StorageLocation, uint>();
 
 			// Only get default locations on initialization.
-			ReloadStorageLocation(StorageLocation.Default, StorageLocation.Media, StorageLocation.Internal);
+			ReloadStorageLocation(StorageLocation.Internal, StorageLocation.Media, StorageLocation.Sd);
 
 			// Get data type paths and extensions to make node type guesses
-			m_mediaDataTypeInfo = GetMediaPathsAndExtensions(mountPoint.DataTypes);
+			m_mediaDataTypeInfo = GetMediaPathsAndExtensions(dataTypes);
 
 			// The on-device object list must be read before the local cache is merged, since
 			// reconciliation assigns handle-based Ids to cached nodes by path.
@@ -104,7 +107,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 					WriteCacheToDisk(storageId);
 
 				// We don't need the list file in mtp_objects anymore, so delete it.
-				Delete("bk_obj.db", StorageLocation.Default);
+				Delete("bk_obj.db", StorageLocation.Internal);
 			}
 		}
 
@@ -733,11 +736,11 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 					bool updatedStorageRoots = false;
 
 					// Internal memory
-					if (locations.Contains(StorageLocation.Default) && storageType == StorageType.FixedRam &&
+					if (locations.Contains(StorageLocation.Internal) && storageType == StorageType.FixedRam &&
 					    GetNode("Dorleren\\DorlerenDevice.xml", node) is MtpFile)
 					{
 						m_storageRoots[node.StorageId] = node;
-						m_storageLocations[StorageLocation.Default] = node.StorageId;
+						m_storageLocations[StorageLocation.Internal] = node.StorageId;
 						updatedStorageRoots = true;
 					}
 
@@ -752,15 +755,15 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 
 					// SD card - capacity, not availability, since we don't know ahead of time when
 					// the user is going to add it.
-					if (locations.Contains(StorageLocation.Internal) && storageType == StorageType.RemovableRam)
+					if (locations.Contains(StorageLocation.Sd) && storageType == StorageType.RemovableRam)
 					{
-						// With no card Id configured, any removable storage becomes the Internal
+						// With no card Id configured, any removable storage becomes the Sd
 						// location, and the last one listed wins.
 						if (string.IsNullOrWhiteSpace(m_mountPoint.MapSdCardId) ||
 						    node.Name == m_mountPoint.MapSdCardId)
 						{
 							m_storageRoots[node.StorageId] = node;
-							m_storageLocations[StorageLocation.Internal] = node.StorageId;
+							m_storageLocations[StorageLocation.Sd] = node.StorageId;
 							updatedStorageRoots = true;
 						}
 					}
@@ -1273,7 +1276,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 			}
 		}
 
-		private static uint[] GetUnsignedIntegers(byte[] bytes)
+		internal static uint[] GetUnsignedIntegers(byte[] bytes)
 		{
 			// The buffer holds a leading 4-byte element count followed by 4-byte handles, so the
 			// count is skipped; a 12-byte buffer yields two handles copied from offset 4.
@@ -1282,7 +1285,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 			return result;
 		}
 
-		private static byte[] GetData(IntPtr data, uint bytesRead)
+		internal static byte[] GetData(IntPtr data, uint bytesRead)
 		{
 			var ret = new byte[(int)bytesRead];
 			Marshal.Copy(data, ret, 0, ret.Length);
@@ -1315,13 +1318,13 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 		{
 			// Returns null when the device keeps no object list, which skips reconciliation in the
 			// constructor.
-			if (!FileExists("bk_obj.db", StorageLocation.Default))
+			if (!FileExists("bk_obj.db", StorageLocation.Internal))
 				return null;
 
 			string tempPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			tempPath = Path.ChangeExtension(tempPath, "db3");
 
-			using (Stream stream = OpenRead("bk_obj.db", StorageLocation.Default))
+			using (Stream stream = OpenRead("bk_obj.db", StorageLocation.Internal))
 			{
 				using (FileStream fileStream = File.OpenWrite(tempPath))
 					stream.CopyTo(fileStream);
@@ -1374,8 +1377,8 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 					}
 					catch (Exception ex)
 					{
-						Logger.ErrorException(
-							$"Failed to deserialize MTP local cache. Deleting file: {localCacheName}", ex);
+						Logger.Error(ex,
+							$"Failed to deserialize MTP local cache. Deleting file: {localCacheName}");
 
 						// A cache file that fails to parse is deleted so the next start does not
 						// hit the same error.
@@ -1419,7 +1422,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 				m_content.Transfer(out IPortableDeviceResources deviceResources);
 
 				uint albumArtSize = 0;
-				deviceResources.GetStream(item.DeviceNodeID, ref PortableDevicePKeys.WPD_RESOURCE_THUMBNAIL, 0,
+				deviceResources.GetStream(ToStringId(item.NodeId), ref PortableDevicePKeys.WPD_RESOURCE_THUMBNAIL, 0,
 					ref albumArtSize, out IStream stream);
 
 				// The resources object is released only on the success path; the stream wrapper is
@@ -1440,7 +1443,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 			}
 			catch (Exception ex)
 			{
-				Logger.Warn("Unable to get album art for media item with id " + item.DeviceNodeID, ex);
+				Logger.Warn("Unable to get album art for media item with id " + ToStringId(item.NodeId), ex);
 			}
 
 			return null;

@@ -90,6 +90,14 @@ namespace PortableDeviceApiLib
         void OnEvent([In, MarshalAs(UnmanagedType.Interface)] IPortableDeviceValues pEventParameters);
     }
 
+    /// <summary>
+    /// The HRESULT a device gives for each object of a delete.
+    /// </summary>
+    public enum WpdErrorCode
+    {
+        S_OK = 0
+    }
+
     [StructLayout(LayoutKind.Sequential, Pack = 4)]
     public struct _tagpropertykey
     {

@@ -85,7 +85,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
         {
             foreach (var child in parent.GetChildEnumerator())
             {
-                var content = ProtectedNodeContent.CreateNodeContent(Convert.ToUInt32(child.ID.Substring(1), 16), device, parent, storageId);
+                var content = ProtectedNodeContent.CreateNodeContent(MtpUtil.ToIntegerId(child.ID), device, parent, storageId);
                 if (content != null)
                 {
                     yield return content;
