@@ -111,8 +111,8 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
         }
 
         /// <summary>
-        /// Reads every supported property of the object and keeps only the name and content type;
-        /// properties not found leave Name null and ContentType Guid.Empty.
+        /// Reads every supported property of the object and keeps only the name, content type and size;
+        /// properties not found leave Name null, ContentType Guid.Empty and Size 0.
         /// </summary>
         internal static PropertyFromContent PropertiesFromContent(this string objectID, ref IPortableDeviceContent pContent)
         {
