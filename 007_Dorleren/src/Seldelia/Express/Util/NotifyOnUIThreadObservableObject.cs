@@ -10,26 +10,16 @@ namespace Dorleren.Omt.Express.Util
     /// </summary>
     public abstract class NotifyOnUIThreadObservableObject : ObservableObject
     {
-        protected override void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
+        public override void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
         {
             // Runs on the UI thread, directly when already there, otherwise queued;
             // DispatcherHelper must be initialized first.
             DispatcherHelper.CheckBeginInvokeOnUI(() => base.RaisePropertyChanged(propertyExpression));
         }
 
-        protected override void RaisePropertyChanged(string propertyName)
+        public override void RaisePropertyChanged(string propertyName)
         {
             DispatcherHelper.CheckBeginInvokeOnUI(() => base.RaisePropertyChanged(propertyName));
-        }
-
-        protected override void RaisePropertyChanging<T>(Expression<Func<T>> propertyExpression)
-        {
-            DispatcherHelper.CheckBeginInvokeOnUI(() => base.RaisePropertyChanging(propertyExpression));
-        }
-
-        protected override void RaisePropertyChanging(string propertyName)
-        {
-            DispatcherHelper.CheckBeginInvokeOnUI(() => base.RaisePropertyChanging(propertyName));
         }
     }
 }

@@ -1,9 +1,5 @@
 using CefSharp;
 using CefSharp.Wpf;
-using DorlerenCore;
-using DorlerenCore.Services.Filesystem;
-using DorlerenCore.Services.Todo;
-using DorlerenCore.Util;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -5,6 +5,7 @@ using Connect.IQ.Serialization;
 using GalaSoft.MvvmLight;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Util;
+using static Dorleren.Omt.Express.UI.Util.FocusableItemsControl;
 
 namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 {
