@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using Dorleren.Omt.Express.UI.Navigation;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Threading;
@@ -112,7 +111,10 @@ namespace Dorleren.Omt.Express.Wizard
 
             while (m_steps.Value != step.Key && m_steps.NextValue != null)
             {
-                m_steps.MoveNextRow();
+                if (!m_steps.MoveNextRow())
+                {
+                    m_steps.MoveNextColumn();
+                }
             }
 
             CurrentKeyedStep = step;
@@ -161,56 +163,6 @@ namespace Dorleren.Omt.Express.Wizard
                         break;
                 }
             });
-        }
-    }
-
-    /// <summary>
-    /// A wizard shown as a page of the main window: it starts when the page is first shown, and its
-    /// current step decides whether the user can leave it.
-    /// </summary>
-    public abstract class PageWizardViewModelBase<T> : WizardViewModelBase<T>, INavigateAware, INavigationListener where T : class, ICompletable
-    {
-        protected PageWizardViewModelBase(INavigationService navigationService, UI.Notification.INotificationManager notificationManager)
-        {
-            NavigationService = navigationService;
-            NotificationManager = notificationManager;
-        }
-
-        public event EventHandler<NavigationConfigurationEventArgs> NavigationConfigurationChanged;
-
-        protected INavigationService NavigationService { get; }
-
-        protected UI.Notification.INotificationManager NotificationManager { get; }
-
-        public virtual bool CanGoBack => !(CurrentStep is INavigateAware step) || step.CanGoBack;
-
-        public virtual bool CanGoBackToRoot => !(CurrentStep is INavigateAware step) || step.CanGoBackToRoot;
-
-        public virtual bool OnNavigateAway(NavigationDirection direction, NavigationArgs args) => true;
-
-        public Task OnNavigatedToAsync(NavigationDirection direction)
-        {
-            if (CurrentKeyedStep == null)
-            {
-                StartWizard();
-            }
-
-            return Task.CompletedTask;
-        }
-
-        /// <summary>Starts the wizard at its first step.</summary>
-        protected void StartWizard()
-        {
-            try
-            {
-                MoveNextWizardStep();
-            }
-            catch (Exception e)
-            {
-                OnFailed(e);
-            }
-
-            NavigationConfigurationChanged?.Invoke(this, new NavigationConfigurationEventArgs(CanGoBack, CanGoBackToRoot));
         }
     }
 }
