@@ -26,6 +26,7 @@ internal class AntManager
     private AntDeviceId[] _whitelist = Array.Empty<AntDeviceId>();
     private AntHostChannel? _channel;
     private uint? _connectedUnitId;
+    private bool _authenticated;
     private DateTime _keepAliveUntil;
     private CancellationTokenSource? _backgroundSearch;
 
@@ -130,9 +131,20 @@ internal class AntManager
     /// Uses the stored pass key, or asks the device to pair under clientName and stores the key it
     /// gives.
     /// </summary>
-    public bool AuthenticateDevice(uint unitId, string clientName) => Run(unitId, channel =>
+    public bool AuthenticateDevice(uint unitId, string clientName) =>
+        Run(unitId, channel => Authenticate(channel, unitId, clientName), authenticate: false);
+
+    /// <summary>
+    /// With no client name to pair under, only a stored pass key is tried.
+    /// </summary>
+    private bool Authenticate(AntHostChannel channel, uint unitId, string? clientName)
     {
         var passKey = _passKeys.GetPassKey(unitId);
+        if (passKey is null && clientName is null)
+        {
+            return false;
+        }
+
         var response = passKey is null
             ? channel.Authenticate(AuthenticationType.PAIRING_ONLY, clientName)
             : channel.Authenticate(AuthenticationType.PASSKEY_ONLY, passKey);
@@ -146,8 +158,8 @@ internal class AntManager
             _passKeys.SetPassKey(unitId, response.AuthData);
         }
 
-        return true;
-    });
+        return _authenticated = true;
+    }
 
     public AntResponse DownloadDirectory(uint unitId) => Download(unitId, FileIndex.AntfsDirectory);
 
@@ -296,10 +308,11 @@ internal class AntManager
     });
 
     /// <summary>
-    /// Connects to the device if it is not the one connected, runs the operation, and disconnects
-    /// afterwards unless KeepAlive holds the connection.
+    /// Connects to the device if it is not the one connected, authenticates with its stored pass
+    /// key unless told not to, runs the operation, and disconnects afterwards unless KeepAlive
+    /// holds the connection.
     /// </summary>
-    private T Run<T>(uint unitId, Func<AntHostChannel, T> operation)
+    private T Run<T>(uint unitId, Func<AntHostChannel, T> operation, bool authenticate = true)
     {
         lock (_lock)
         {
@@ -318,6 +331,11 @@ internal class AntManager
                     }
 
                     _connectedUnitId = unitId;
+                }
+
+                if (authenticate && !_authenticated && !Authenticate(channel, unitId, null))
+                {
+                    throw new AntConnectionFailedException($"ANT device {unitId} refused authentication.");
                 }
 
                 return operation(channel);
@@ -356,6 +374,7 @@ internal class AntManager
         if (_connectedUnitId is not null)
         {
             _connectedUnitId = null;
+            _authenticated = false;
             _channel?.Disconnect();
         }
     }
