@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Linq;
@@ -105,6 +106,18 @@ public class Extensions
                 .ToArray();
         }
 
+        if (element.Element(Namespaces.Default + "ExpressCapabilitiesExtension") is XElement expressCapabilities)
+        {
+            // Capabilities this program does not know are skipped, as are values that do not
+            // parse.
+            ExpressCapabilities = expressCapabilities.Elements(Namespaces.Default + "Capability")
+                .Select(i => (Known: Enum.TryParse(i.Attribute("Name")?.Value, out ExpressCapability capability), capability,
+                    Parsed: bool.TryParse(i.Attribute("Supported")?.Value, out bool supported), supported))
+                .Where(i => i.Known && i.Parsed)
+                .GroupBy(i => i.capability)
+                .ToDictionary(i => i.Key, i => i.Last().supported);
+        }
+
         if (element.Element(Namespaces.Language + "LanguageExtension") is XElement language)
         {
             // A LanguageExtension without a Language child leaves ActiveLanguage null.
@@ -129,4 +142,8 @@ public class Extensions
     public SupportedTool[] SupportedTools { get; } = Array.Empty<SupportedTool>();
     public string[] SupportedLanguages { get; } = null;
     public string ActiveLanguage { get; }
+    /// <summary>
+    /// Empty when the device names no capabilities.
+    /// </summary>
+    public IReadOnlyDictionary<ExpressCapability, bool> ExpressCapabilities { get; } = new Dictionary<ExpressCapability, bool>();
 }
