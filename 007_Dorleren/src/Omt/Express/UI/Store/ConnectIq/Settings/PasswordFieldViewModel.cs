@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
-using Connect.IQ.Serialization;
 using GalaSoft.MvvmLight;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Util;
