@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Networking.Omt.Dto.MarineChartService;
 
 namespace Dorleren.Omt.Service.Marine
 {

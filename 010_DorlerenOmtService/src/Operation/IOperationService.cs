@@ -25,6 +25,7 @@ namespace Dorleren.Omt.Service.Operation
     using Update;
     using Update.Garage;
     using Update.Software;
+    using Dorleren.Omt.Service.ConnectIq;
 
     /// <summary>
     /// Dorleren Operation Service Contract.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Service.Operation.Map;
+using Networking.Omt.Dto.Gemini;
 
 namespace Dorleren.Omt.Service.Update
 {

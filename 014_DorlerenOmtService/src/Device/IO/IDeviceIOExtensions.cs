@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using DeviceXmlUtil.DataType;
+using static DeviceXmlUtil.DataType;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.IO;
 using NLog;

@@ -58,7 +58,7 @@ namespace Dorleren.Omt.Service.Operation.Dlc
             _dlcService = dlcService;
         }
 
-        public async Task<(List<Unlock> firstPartyUnlocks, List<EmbeddedUnlock> thirdPartyEmbeddedUnlocks)> ActivateAsync()
+        public async Task<(List<Unlock>, List<EmbeddedUnlock>)> ActivateAsync()
         {
             // Blank part numbers are not sent to the server.
             var ids = m_content?.Select(x => x.PartNumber).Where(x => !string.IsNullOrWhiteSpace(x)).ToArray() ?? Array.Empty<string>();

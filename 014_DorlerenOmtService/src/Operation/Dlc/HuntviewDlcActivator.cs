@@ -38,7 +38,7 @@ namespace Dorleren.Omt.Service.Operation.Dlc
             _unitId = new UnitId(m_request.UnitId);
         }
 
-        public async Task<(List<Unlock> firstPartyUnlocks, List<EmbeddedUnlock> thirdPartyEmbeddedUnlocks)> ActivateAsync()
+        public async Task<(List<Unlock>, List<EmbeddedUnlock>)> ActivateAsync()
         {
             var unlocks = new List<Unlock>();
             var embeddedUnlocks = new List<EmbeddedUnlock>();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Networking.Omt.Dto.Gemini;
+using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common;
 
 namespace Dorleren.Omt.Service.Operation.Map
 {

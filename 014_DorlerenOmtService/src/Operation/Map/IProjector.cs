@@ -2,7 +2,7 @@ namespace Dorleren.Omt.Service.Operation.Map
 {
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Device;
+    using Dorleren.Omt.Service.Device;
     using Dorleren.Omt.Device.IO;
     using Update.Map;
     using Update.Software;

@@ -80,7 +80,7 @@ namespace Dorleren.Omt.Service.Operation.Map
             m_request = request;
         }
 
-        public async Task<(List<Unlock> unlocks, List<EmbeddedUnlock> embeddedUnlocks)> ActivateAsync()
+        public async Task<(List<Unlock>, List<EmbeddedUnlock>)> ActivateAsync()
         {
             // The map part number is always appended last, after any additions, so the request
             // never goes out without it.

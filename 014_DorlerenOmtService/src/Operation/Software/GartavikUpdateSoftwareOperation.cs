@@ -1,5 +1,4 @@
 using Autofac.Features.OwnedInstances;
-using DeviceDataTypes;
 using DeviceManagement;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.IO;

@@ -2,6 +2,8 @@ using System.Linq;
 
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Service.Device;
+using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common;
+using BasicUnitInfo = Dorleren.Omt.Service.Device.BasicUnitInfo;
 
 namespace Dorleren.Omt.Service.Shared.Net
 {

@@ -1,0 +1,9 @@
+using Dorleren.Omt.Service.Shared;
+
+namespace Dorleren.Omt.Service.Net
+{
+    public abstract class OmtRequestBase<T> : RequestBase<T> where T : class, new()
+    {
+        protected override string BaseUrl => Overrides.OmtBaseUrl;
+    }
+}
