@@ -55,7 +55,6 @@ using Dorleren.Omt.Service.Account;
 using Dorleren.Omt.Service.Configuration;
 using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Event;
-using Dorleren.Omt.Service.Locale;
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Settings;
 using Dorleren.Omt.Service.Shared;

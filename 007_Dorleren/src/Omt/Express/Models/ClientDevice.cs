@@ -6,7 +6,6 @@ using Networking.Omt.Dto.UnitService;
 using System;
 using System.Globalization;
 using System.Linq;
-using Dorleren.Omt.Service.Update.Core;
 
 namespace Dorleren.Omt.Express.Models
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using fitness;
-using Dorleren.OMT.Device.Wifi.Errors.UpdateErrors;
-using Dorleren.OMT.Device.Wifi.Status;
 using Dorleren.Omt.Service.Dlc;
 using Dorleren.Omt.Service.Dlc.SafetyCamera;
 using Dorleren.Omt.Service.Update.Connect;

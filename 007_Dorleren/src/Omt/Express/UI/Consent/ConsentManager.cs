@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Dorleren.Omt.Express.UI.Consent.Revoke;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Sso;
-using Dorleren.Omt.Service.Connect;
 using Dorleren.Omt.Service.Consent;
 using Dorleren.Omt.Service.Device;
 using NLog;

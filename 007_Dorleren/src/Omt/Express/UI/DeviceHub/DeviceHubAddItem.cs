@@ -1,5 +1,3 @@
-using Dorleren.Omt.Device.DataTypes.Tauto.Generated;
-using Dorleren.Omt.Device.DataTypes.Utilities;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Service.Device;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Dorleren.Omt.Device.Data;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;

@@ -18,7 +18,6 @@ using Dorleren.Omt.Util.IO;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using System.Windows.Forms;
-using Dorleren.Omt.Service.Shared.Extensions;
 
 namespace Dorleren.Omt.Express.UI.OptionalMaps
 {

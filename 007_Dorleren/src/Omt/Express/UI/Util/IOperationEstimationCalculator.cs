@@ -6,7 +6,6 @@ using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.UI.Updates.Map;
 using Networking.Omt.Dto.UniversalMaps;
 using Dorleren.Omt.Service.Download;
-using Dorleren.Omt.Service.Operation.Transfer;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;

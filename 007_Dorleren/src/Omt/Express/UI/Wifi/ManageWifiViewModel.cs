@@ -12,7 +12,6 @@ namespace Dorleren.Omt.Express.UI.Wifi
     using DeviceManagement.Ant;
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Command;
-    using Dorleren.Omt.Device.IO.Abstractions;
     using Dorleren.Omt.Express.Models;
     using Dorleren.Omt.Express.Repositories;
     using Dorleren.Omt.Express.UI.Adapters;

@@ -20,7 +20,6 @@ using Dorleren.Omt.Express.Util;
 using Dorleren.Omt.Express.Wizard;
 using Dorleren.Omt.Device;
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Device.IO.DotNet.Service.DataTypes;
 using Dorleren.Omt.Express.Progress;
 using Dorleren.Omt.Service;
 using Dorleren.Omt.Service.Device;

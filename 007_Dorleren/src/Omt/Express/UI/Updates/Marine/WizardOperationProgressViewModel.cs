@@ -1,13 +1,11 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Dorleren.Omt.Deviceaccess;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Operation;
 using Dorleren.Omt.Express.Wizard;
 using Dorleren.Omt.Operations;
 using Dorleren.Omt.Service.Marine;
-using Dorleren.Omt.Wizard;
 using Networking.Omt.Dto.DeviceSoftware;
 using IDeviceDataAccess = Dorleren.Omt.Deviceaccess.IDeviceDataAccess;
 

@@ -1,5 +1,4 @@
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Device.DataTypes.Abstraction;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Navigation;

@@ -8,9 +8,7 @@ using Dorleren.Omt.Express.Progress;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Util;
-using Dorleren.Omt.Service.Operation.Packages;
 using Dorleren.Omt.Service.Operation.Progress;
-using Dorleren.Omt.Service.Operation.Watchdog;
 using Dorleren.Omt.Service.Subscription;
 using NLog;
 
