@@ -37,6 +37,33 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common
         [ProtoMember(4)] public string SoftwareVersion { get; set; }
         [ProtoMember(5)] public List<string> CurrentPartNumbers { get; set; }
         [ProtoMember(6)] public List<string> SupportedContentTypes { get; set; }
+        [ProtoMember(7)] public List<UpdateFile> UpdateFiles { get; set; }
+        [ProtoMember(8)] public List<DataType> DataTypes { get; set; }
+    }
+
+    [ProtoContract]
+    public class UpdateFile
+    {
+        [ProtoMember(1)] public string PartNumber { get; set; }
+        [ProtoMember(2)] public string FileName { get; set; }
+        [ProtoMember(3)] public string Path { get; set; }
+        [ProtoMember(4)] public int MajorVersion { get; set; }
+        [ProtoMember(5)] public int MinorVersion { get; set; }
+    }
+
+    [ProtoContract]
+    public class DataType
+    {
+        [ProtoMember(1)] public string Name { get; set; }
+        [ProtoMember(2)] public List<Location> Locations { get; set; }
+    }
+
+    [ProtoContract]
+    public class Location
+    {
+        [ProtoMember(1)] public string Path { get; set; }
+        [ProtoMember(2)] public string BaseName { get; set; }
+        [ProtoMember(3)] public string Extension { get; set; }
     }
 
     [ProtoContract]

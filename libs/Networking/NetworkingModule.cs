@@ -55,6 +55,7 @@ namespace Networking
             builder.RegisterType<Vouchers>().As<IVouchers>();
             builder.RegisterType<MarineAccountService>().As<IMarineAccountService>();
             builder.RegisterType<UniversalMaps>().As<IUniversalMaps>();
+            builder.RegisterType<MapUpdateService>().As<IMapUpdateService>();
             builder.RegisterType<MarineSubscriptionService>().As<IMarineSubscriptionService>();
             builder.RegisterType<SdCardUpdateService>().As<ISdCardUpdateService>();
             builder.RegisterType<Gemini>().As<IGemini>();

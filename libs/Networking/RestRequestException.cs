@@ -21,3 +21,17 @@ namespace Networking
         public HttpStatusCode StatusCode => Response.StatusCode;
     }
 }
+
+namespace Networking.Connect
+{
+    /// <summary>
+    /// An error status from a Connect service.
+    /// </summary>
+    public class HttpRequestManagerException : RestRequestException
+    {
+        public HttpRequestManagerException(RestResponse response)
+            : base(response)
+        {
+        }
+    }
+}

@@ -88,11 +88,16 @@ namespace Networking
 
             if (response.ResponseStatus != ResponseStatus.Completed || (int)response.StatusCode >= 400)
             {
-                throw new RestRequestException(response);
+                throw Error(response);
             }
 
             return response;
         }
+
+        /// <summary>
+        /// The exception that an error status from this client's service is thrown as.
+        /// </summary>
+        protected virtual RestRequestException Error(RestResponse response) => new RestRequestException(response);
 
         private static T Read<T>(RestResponse response) =>
             string.IsNullOrWhiteSpace(response.Content) ? default : JsonConvert.DeserializeObject<T>(response.Content);

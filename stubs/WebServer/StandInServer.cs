@@ -8,7 +8,8 @@
 // productName, isPrimaryFirmware, severity, releaseNotes, file, marine), maps.json (the maps it
 // offers: partNumber, displayName, mapType, majorVersion, minorVersion, file), charts.json (the
 // chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId),
-// files/ (the files it serves under /files/).
+// files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
+// sent twice is reported a duplicate; map activations unlock nothing (nothing is paid).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +26,7 @@ namespace Stubs.WebServer
         private readonly string _dataFolder;
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, string> _orders = new Dictionary<string, string>();
+        private readonly HashSet<string> _uploads = new HashSet<string>();
         private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users" };
 
         public StandInServer(string dataFolder, int port)
@@ -128,6 +130,11 @@ namespace Stubs.WebServer
                     return chart == null ? NotFound($"card {id}") : (200, chart);
                 case "geolocation/geolocation":
                     return (200, new Dictionary<string, object> { ["country"] = "US" });
+                case "omt/map-update-service/units/{id}/activations":
+                    // Nothing is paid here, so an activation unlocks nothing.
+                    return (200, new Dictionary<string, object>());
+                case "sync/upload-service/upload":
+                    return Upload(body);
                 case "omt/app-config":
                     return (200, Json.ReadFile(Path.Combine(_dataFolder, "app-config.json")) ?? new List<object>());
             }
@@ -218,6 +225,29 @@ namespace Stubs.WebServer
                 };
             }).ToList();
             return new Dictionary<string, object> { ["maps"] = maps, ["bundledMaps"] = new List<object>() };
+        }
+
+        /// <summary>
+        /// Takes the file of a multipart upload; a file whose content came before is imported no
+        /// more and reported as a duplicate (202).
+        /// </summary>
+        private (int, object) Upload(string body)
+        {
+            var boundary = body.Substring(0, Math.Max(0, body.IndexOf("\r\n", StringComparison.Ordinal)));
+            var part = body.Split(new[] { boundary }, StringSplitOptions.None).Skip(1).FirstOrDefault() ?? string.Empty;
+            string hash;
+            using (var md5 = MD5.Create())
+            {
+                hash = BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(part.Substring(part.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 4))));
+            }
+
+            bool isNew;
+            lock (_uploads) isNew = _uploads.Add(hash);
+            var failures = isNew ? new List<object>() : new List<object>
+            {
+                new Dictionary<string, object> { ["messages"] = new List<object> { new Dictionary<string, object> { ["content"] = "Duplicate Activity.", ["code"] = 202 } } }
+            };
+            return (isNew ? 201 : 202, new Dictionary<string, object> { ["detailedImportResult"] = new Dictionary<string, object> { ["failures"] = failures } });
         }
 
         private IEnumerable<Dictionary<string, object>> Data(string file) =>

@@ -10,6 +10,7 @@ using Networking.DownloadManager;
 using Networking.OAuth;
 using Networking.Omt;
 using Networking.Omt.Dto.UniversalMaps;
+using Networking.SyncServices;
 using Xunit;
 
 namespace Tests.Networking
@@ -122,6 +123,20 @@ namespace Tests.Networking
 
             Assert.Equal(HttpStatusCode.NotFound, error.StatusCode);
             Assert.Contains("not found", error.Response.Content);
+        }
+
+        [Fact]
+        public async Task AnUploadTellsItsImportResultAndAFileSentTwiceIsADuplicate()
+        {
+            var upload = _fixture.Container.Resolve<ISyncUploadService>();
+            var uri = new Uri(LegacyOverrides.SyncBaseUrl + "upload-service/upload");
+            var data = Guid.NewGuid().ToByteArray();
+
+            var first = await upload.UploadItemAsync(AuthType.NoToken, UploadType.Normal, uri, data, true);
+            var second = await upload.UploadItemAsync(AuthType.NoToken, UploadType.Normal, uri, data, true);
+
+            Assert.Empty(first.DetailedImportResult.Failures);
+            Assert.Equal(202, second.DetailedImportResult.Failures.Single().Messages.Single().Code);
         }
     }
 }

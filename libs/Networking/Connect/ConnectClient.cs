@@ -19,5 +19,7 @@ namespace Networking.Connect
         protected UnitId UnitId { get; }
 
         protected override string AccessToken => UnitId == null ? null : _authDataProvider.GetConnectAuth(UnitId)?.AccessToken;
+
+        protected override RestRequestException Error(RestSharp.RestResponse response) => new HttpRequestManagerException(response);
     }
 }

@@ -25,6 +25,10 @@ namespace Networking.Connect
         Task AckDownloadAsync(long messageId);
 
         Task RemoveAppFromConnectQueue(long messageId);
+
+        Task<string> GetConnectNicknameAsync();
+
+        Task SetConnectNicknameAsync(string nickname);
     }
 
     public class ConnectDeviceService : ConnectClient, IDeviceService
@@ -53,5 +57,9 @@ namespace Networking.Connect
         public Task AckDownloadAsync(long messageId) => DeleteAsync($"device-service/devices/{UnitId}/messages/{messageId}");
 
         public Task RemoveAppFromConnectQueue(long messageId) => DeleteAsync($"device-service/devices/{UnitId}/app-queue/{messageId}");
+
+        public Task<string> GetConnectNicknameAsync() => GetAsync<string>($"device-service/devices/{UnitId}/nickname");
+
+        public Task SetConnectNicknameAsync(string nickname) => PutAsync($"device-service/devices/{UnitId}/nickname", new { nickname });
     }
 }

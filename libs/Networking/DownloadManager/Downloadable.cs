@@ -9,7 +9,7 @@ namespace Networking.DownloadManager
     /// </summary>
     public class Downloadable
     {
-        public Downloadable(Uri url, long size, string md5, string localPath, ProgressReporter progress = null)
+        public Downloadable(Uri url, long? size, string md5, string localPath, ProgressReporter progress = null)
         {
             Url = url;
             Size = size;
@@ -20,7 +20,7 @@ namespace Networking.DownloadManager
 
         public Uri Url { get; }
 
-        public long Size { get; }
+        public long? Size { get; }
 
         public string Md5 { get; }
 

@@ -9,12 +9,6 @@ namespace Networking.Connect.Dto.UserProfileService
         CHINA_REGIONAL_USER
     }
 
-    public enum ExpressCapability
-    {
-        FactoryReset,
-        PairingMode
-    }
-
     public class ConnectAccount
     {
         public long UserId { get; set; }

@@ -14,6 +14,24 @@ namespace Networking.Omt.Dto.MapUpdateService
         NuMapsGuarantee
     }
 
+    /// <summary>
+    /// The map update that an activation is asked for.
+    /// </summary>
+    public class MapUpdateInfo
+    {
+        public string PartNumber { get; set; }
+        public string DisplayName { get; set; }
+        public string ProductGroup { get; set; }
+        public string ProductKey { get; set; }
+        public int MajorVersion { get; set; }
+        public int MinorVersion { get; set; }
+        public MapUpdateType UpdateType { get; set; }
+        public bool IsReinstall { get; set; }
+        public bool CanAutoStartDownload { get; set; }
+        public string EulaUrl { get; set; }
+        public string ReleaseNotes { get; set; }
+    }
+
     public class DeliverableContent
     {
         public string PartNumber { get; set; }

@@ -29,14 +29,23 @@ namespace Networking.Omt.Dto.Gemini
         public long SizeInBytes { get; set; }
     }
 
+    public class GeminiContentToReplace
+    {
+        public string PartNumber { get; set; }
+        public long SizeInBytes { get; set; }
+    }
+
     public class GeminiMapSection
     {
         public string PartNumber { get; set; }
         public GeminiMapSectionIdentifier Identifier { get; set; }
+        public string ContentType { get; set; }
         public Release Release { get; set; }
         public bool IsReinstall { get; set; }
         public List<GeminiContentUrl> Deliverables { get; set; }
         public List<GeminiMapSection> AdditionalContents { get; set; }
+        public List<GeminiContentToReplace> ContentsToReplace { get; set; }
+        public List<string> EulaUrls { get; set; }
     }
 
     public class GeminiFileToRemove

@@ -5,6 +5,12 @@ namespace Networking.Omt.Dto.ShopService
     /// </summary>
     public class Country
     {
+        public Country(string name, string locale)
+        {
+            Name = name;
+            Locale = locale;
+        }
+
         public string Name { get; set; }
 
         public string Locale { get; set; }

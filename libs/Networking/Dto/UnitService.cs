@@ -92,6 +92,7 @@ namespace Networking.Omt.Dto.UnitService
         public ExpansionType ExpansionType { get; set; }
         public MapUpdateType MapUpdateType { get; set; }
         public ConnectSupport ConnectSupport { get; set; }
+        public XmlRepair XmlRepair { get; set; }
         public Dictionary<string, string> ApplicationBehaviors { get; set; }
     }
 

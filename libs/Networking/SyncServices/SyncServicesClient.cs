@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Networking.SyncServices.Dto;
+using Newtonsoft.Json;
 using RestSharp;
 
 namespace Networking.SyncServices
@@ -72,11 +73,14 @@ namespace Networking.SyncServices
 
             var location = response.Headers?.FirstOrDefault(h => string.Equals(h.Name, "Location", StringComparison.OrdinalIgnoreCase))?.Value?.ToString();
             var delay = response.Headers?.FirstOrDefault(h => string.Equals(h.Name, "Retry-After", StringComparison.OrdinalIgnoreCase))?.Value?.ToString();
+            // A JSON answer tells, file by file, what the import made of the upload.
+            var body = response.Content?.TrimStart().StartsWith("{") == true ? JsonConvert.DeserializeObject<UploadResponse>(response.Content) : null;
             return new UploadResponse
             {
                 ResponseCode = response.StatusCode,
                 ActivityUploadLocation = location,
-                ActivityUploadDelay = int.TryParse(delay, out var seconds) ? seconds * 1000 : (int?)null
+                ActivityUploadDelay = int.TryParse(delay, out var seconds) ? seconds * 1000 : (int?)null,
+                DetailedImportResult = body?.DetailedImportResult
             };
         }
 
