@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dorleren.Omt.Device.Detection.Detail;
 using Dorleren.Omt.Service.Utility;
 
 namespace Dorleren.Omt.Service.Device

@@ -86,7 +86,7 @@ namespace Dorleren.Omt.Service.Operation
         protected async Task<IDevice> GetDeviceAsync(CancellationToken cancelToken)
         {
             cancelToken.ThrowIfCancellationRequested();
-            return await m_deviceService.GetAttachedDeviceAsync(new GetAttachedDeviceRequest { UnitId = Device.UnitID });
+            return await m_deviceService.GetAttachedDeviceAsync(Device.UnitID);
         }
 
         /// <summary>Waits until the device with this unit id is attached again and returns it.</summary>
@@ -95,7 +95,7 @@ namespace Dorleren.Omt.Service.Operation
             while (true)
             {
                 cancelToken.ThrowIfCancellationRequested();
-                var device = await m_deviceService.GetAttachedDeviceAsync(new GetAttachedDeviceRequest { UnitId = unitId });
+                var device = await m_deviceService.GetAttachedDeviceAsync(unitId);
                 if (device != null)
                 {
                     return device;
