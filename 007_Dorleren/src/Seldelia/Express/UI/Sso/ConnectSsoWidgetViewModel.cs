@@ -2,8 +2,8 @@ using System.Threading.Tasks;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Wifi;
-using Dorleren.Omt.Networking.Connect.Dto;
-using Dorleren.Omt.Networking.OAuth;
+using Networking.Connect.Dto;
+using Networking.OAuth;
 using System;
 using System.Collections.Generic;
 

@@ -1,8 +1,8 @@
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.UI.Navigation;
-using Dorleren.Omt.Networking;
-using Dorleren.Omt.Networking.Auth;
-using Dorleren.Omt.Networking.OAuth;
+using Networking;
+using Networking.Auth;
+using Networking.OAuth;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -2,8 +2,8 @@ using System;
 using System.Threading;
 using GalaSoft.MvvmLight.Command;
 using Dorleren.Omt.Express.UI.Operation;
-using Dorleren.Omt.Operations;
-using Dorleren.Omt.Operations.Marine;
+using Operations;
+using Operations.Marine;
 using Dorleren.Omt.Service.Marine;
 
 namespace Dorleren.Omt.Express.UI.Updates.Marine

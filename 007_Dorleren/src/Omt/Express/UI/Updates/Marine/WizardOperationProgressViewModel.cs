@@ -4,7 +4,7 @@ using System.Windows.Input;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Operation;
 using Dorleren.Omt.Express.Wizard;
-using Dorleren.Omt.Operations;
+using Operations;
 using Dorleren.Omt.Service.Marine;
 using Networking.Omt.Dto.DeviceSoftware;
 using IDeviceDataAccess = Dorleren.Omt.Deviceaccess.IDeviceDataAccess;
