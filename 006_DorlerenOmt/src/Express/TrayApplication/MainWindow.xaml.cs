@@ -13,6 +13,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
+using Dorleren.Omt.Express.Handlers;
 using Dorleren.Omt.Express.TrayApi;
 using Dorleren.Omt.Service.Configuration;
 using Dorleren.Omt.Service.Device;

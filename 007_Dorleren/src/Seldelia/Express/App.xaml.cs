@@ -20,6 +20,7 @@ using CefSharp;
 using CefSharp.Wpf;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto;
 using Dorleren.Omt.Device.IO;
+using Dorleren.Omt.Express.Handlers;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Net;
 using Dorleren.Omt.Express.Properties;
@@ -295,6 +296,7 @@ namespace Dorleren.Omt.Express
          builder.RegisterType<WavHelper>().SingleInstance();
 
          builder.RegisterType<TrayManager>().AsImplementedInterfaces().SingleInstance();
+         builder.RegisterType<SubscriptionHandler>().AsImplementedInterfaces().SingleInstance();
 
          builder.RegisterType<MainWindow>()
             .OnActivated(MainWindowOnActivated);
