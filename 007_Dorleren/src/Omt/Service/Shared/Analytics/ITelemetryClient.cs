@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Operation;
 
 namespace Dorleren.Omt.Service.Shared.Analytics
 {
@@ -21,6 +22,9 @@ namespace Dorleren.Omt.Service.Shared.Analytics
         void TrackBool(string eventName, bool value, IDetailedDevice device = null, IDictionary<string, string> properties = null);
         void TrackEvent(string eventName, IDevice device = null, IDictionary<string, string> properties = null, IDictionary<string, double> metrics = null);
         void TrackEvent(string eventName, IDetailedDevice device = null, IDictionary<string, string> properties = null, IDictionary<string, double> metrics = null);
+        void TrackOperation(OperationToken opToken, OperationState state, IDevice device = null, Dictionary<string, string> additionalProps = null);
+        void TrackHandledException(Exception exception, OperationToken? opToken = null, IDevice device = null);
+        void TrackUnhandledException(Exception exception);
         void Flush();
     }
 }

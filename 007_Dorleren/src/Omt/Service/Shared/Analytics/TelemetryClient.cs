@@ -5,6 +5,7 @@ using System.Threading;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Shared.Aspects;
 using Dorleren.Omt.Util;
 using Microsoft.ApplicationInsights.Channel;
@@ -223,6 +224,28 @@ namespace Dorleren.Omt.Service.Shared.Analytics
             telemetry.Properties.AddRange(properties);
             telemetry.Metrics.AddRange(metrics);
             m_client.TrackEvent(telemetry);
+        }
+
+        /// <summary>
+        /// An operation's step as an event named after its type and state, keyed by its id.
+        /// </summary>
+        public void TrackOperation(OperationToken opToken, OperationState state, IDevice device = null, Dictionary<string, string> additionalProps = null)
+        {
+            var telemetry = new EventTelemetry($"Operation.{opToken.Type}.{state}");
+            telemetry.AddDevice(device);
+            telemetry.Properties.Add("Operation.Id", opToken.Id.ToString());
+            telemetry.Properties.AddRange(additionalProps);
+            m_client.TrackEvent(telemetry);
+        }
+
+        public void TrackHandledException(Exception exception, OperationToken? opToken = null, IDevice device = null)
+        {
+            TrackHandledException(exception, TelemetrySeverity.Error, opToken?.Type.ToString(), device);
+        }
+
+        public void TrackUnhandledException(Exception exception)
+        {
+            TrackCrash(exception);
         }
 
         public void Flush()
