@@ -5,8 +5,6 @@ using Dorleren.Omt.Express.UI.Updates.Map;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Update.Map;
-using Dorleren.Omt.Utilities;
-using Dorleren.Omt.Utilities.Enums;
 
 using ApiCapabilities = Dorleren.Omt.Service.Device.ICapabilities;
 

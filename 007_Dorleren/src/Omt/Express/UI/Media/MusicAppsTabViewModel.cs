@@ -20,7 +20,6 @@ using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Operation.ConnnectIq;
 using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Subscription;
-using Dorleren.Omt.Utilities;
 using GalaSoft.MvvmLight.Command;
 using Networking.ITServices;
 using Networking.ITServices.Dto.ConnectIq;

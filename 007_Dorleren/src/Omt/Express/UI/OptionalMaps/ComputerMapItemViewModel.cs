@@ -10,7 +10,6 @@ using Dorleren.Omt.Express.UI.OptionalMaps.MapActions;
 using Networking.Omt.Dto.UniversalMaps;
 using Operations.Map;
 using Dorleren.Omt.Service.Shared.Locale;
-using Dorleren.Omt.Util.IO;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 

@@ -9,7 +9,6 @@ using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
-using Dorleren.Omt.Utilities.Enums;
 
 using DeviceCategory = Dorleren.Omt.Express.Sync.DeviceCategory;
 

@@ -29,7 +29,6 @@ using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Subscription;
 using Dorleren.Omt.Service.Update;
-using Dorleren.Omt.Util.IO;
 using Microsoft.Win32;
 using NLog;
 using IDevice = Dorleren.Omt.Device.IO.DotNet.Service.DataTypes.IDevice;

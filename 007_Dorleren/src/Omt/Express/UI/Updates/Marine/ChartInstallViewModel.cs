@@ -15,7 +15,6 @@ using Dorleren.Omt.Service.Marine;
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Subscription;
 using Dorleren.Omt.Express.UI.Operation;
-using Dorleren.Omt.Utilities;
 using NLog;
 using Dorleren.Omt.Express.Properties;
 using Networking.Omt.Dto.StreamingMessaging;

@@ -14,7 +14,6 @@ using Dorleren.Omt.Service.Account;
 using Dorleren.Omt.Service.Faults;
 using Dorleren.Omt.Service.Marine;
 using Dorleren.Omt.Service.Operation;
-using Dorleren.Omt.Utilities;
 using GongSolutions.Wpf.DragDrop;
 using Networking.Omt.Dto.DeviceSoftware;
 using Networking.Omt.Dto.MarineSubscriptionService;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Autofac.Features.OwnedInstances;
 using GalaSoft.MvvmLight.Command;
-using Dorleren.Cartography.DeviceManagement.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Dorleren.Cartography.DeviceManagement.DataTypes;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Service.Dlc;
 using Dorleren.Omt.Express.Wizard;

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using NLog;
-using Dorleren.Cartography.DeviceManagement;
-using Dorleren.Cartography.DeviceManagement.DataTypes;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Service.Dlc;
 using Dorleren.Omt.Express.Wizard;

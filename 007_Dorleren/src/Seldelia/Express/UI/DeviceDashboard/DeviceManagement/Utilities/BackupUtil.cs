@@ -1,6 +1,5 @@
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.Models;
-using Dorleren.Omt.Util.IO;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
