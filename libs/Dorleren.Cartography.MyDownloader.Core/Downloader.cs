@@ -98,6 +98,8 @@ namespace Dorleren.Cartography.MyDownloader.Core
 
         public bool IsWorking() => State == DownloaderState.Working;
 
+        public bool IsComplete() => State == DownloaderState.Completed;
+
         public void Start()
         {
             if (IsWorking())

@@ -74,6 +74,7 @@ namespace Networking
             builder.RegisterType<CustomerBusinessService>().As<ICustomerBusinessService>();
             builder.RegisterType<AccountProcessService>().As<IAccountProcessService>();
             builder.RegisterType<GeolocationRequests>().As<IGeolocationRequests>();
+            builder.RegisterType<WebtoolsService>().As<IWebtoolsService>();
             builder.RegisterType<Ephemeris>().As<IEphemeris>();
             builder.RegisterType<AppSettingsService>().As<IAppSettingsService>();
         }

@@ -22,6 +22,20 @@ namespace Networking
     }
 }
 
+namespace Networking
+{
+    /// <summary>
+    /// A customer's request that the service refused because no customer is signed in.
+    /// </summary>
+    public class ITAuthorizationException : RestRequestException
+    {
+        public ITAuthorizationException(RestResponse response)
+            : base(response)
+        {
+        }
+    }
+}
+
 namespace Networking.Connect
 {
     /// <summary>
@@ -33,5 +47,31 @@ namespace Networking.Connect
             : base(response)
         {
         }
+    }
+}
+
+namespace Networking.Connect
+{
+    /// <summary>
+    /// Why Connect refused to register a device.
+    /// </summary>
+    public enum DeviceRegistrationError
+    {
+        ActiveSubscriptionError,
+        ActiveSubscriptionErrorUnidentified
+    }
+
+    /// <summary>
+    /// Connect refused to register the device for the reason in Error.
+    /// </summary>
+    public class DeviceRegistrationException : HttpRequestManagerException
+    {
+        public DeviceRegistrationException(RestResponse response, DeviceRegistrationError error)
+            : base(response)
+        {
+            Error = error;
+        }
+
+        public DeviceRegistrationError Error { get; }
     }
 }

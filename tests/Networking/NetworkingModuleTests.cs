@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
 using Networking;
+using Networking.Connect;
 using Networking.DownloadManager;
 using Networking.OAuth;
 using Networking.Omt;
@@ -137,6 +138,18 @@ namespace Tests.Networking
 
             Assert.Empty(first.DetailedImportResult.Failures);
             Assert.Equal(202, second.DetailedImportResult.Failures.Single().Messages.Single().Code);
+        }
+
+        [Fact]
+        public async Task ARefusalSurfacesAsTheExceptionThatItsServiceCallersCatch()
+        {
+            var connectDevice = _fixture.Container.Resolve<Func<UnitId, IDeviceService>>()(new UnitId(ListedUnit));
+            var charts = _fixture.Container.Resolve<Func<CustomerGuid, IMarineChartService>>()(new CustomerGuid(Guid.NewGuid()));
+
+            var connect = await Assert.ThrowsAsync<HttpRequestManagerException>(() => connectDevice.GetConnectNicknameAsync());
+            await Assert.ThrowsAsync<ITAuthorizationException>(() => charts.GetChartsForCustomerAsync("en-US"));
+
+            Assert.Equal(HttpStatusCode.Unauthorized, connect.StatusCode);
         }
     }
 }

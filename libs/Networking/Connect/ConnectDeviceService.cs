@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Networking.Connect.Dto.DeviceService;
 
@@ -38,8 +39,24 @@ namespace Networking.Connect
         {
         }
 
-        public Task<RegisterDeviceResponse> RegisterDeviceWithConnectAsync(RegistrationOverride registrationOverride) =>
-            PostAsync<RegisterDeviceResponse>($"device-service/devices/{UnitId}/registration", new { registrationOverride = registrationOverride.ToString() });
+        /// <summary>
+        /// A refused registration whose answer names its reason ({"error": "..."}) throws
+        /// DeviceRegistrationException.
+        /// </summary>
+        public async Task<RegisterDeviceResponse> RegisterDeviceWithConnectAsync(RegistrationOverride registrationOverride)
+        {
+            try
+            {
+                return await PostAsync<RegisterDeviceResponse>($"device-service/devices/{UnitId}/registration", new { registrationOverride = registrationOverride.ToString() }).ConfigureAwait(false);
+            }
+            catch (HttpRequestManagerException ex) when (Enum.TryParse(ReadError(ex.Response.Content), out DeviceRegistrationError error))
+            {
+                throw new DeviceRegistrationException(ex.Response, error);
+            }
+        }
+
+        private static string ReadError(string content) =>
+            content?.TrimStart().StartsWith("{") == true ? Newtonsoft.Json.Linq.JObject.Parse(content)["error"]?.ToString() : null;
 
         public Task SetDeviceToActiveAsync() => PutAsync($"device-service/devices/{UnitId}/active", new { });
 

@@ -106,10 +106,15 @@ namespace Networking.Omt.Dto.UniversalMaps
         public BundledMap[] BundledMaps { get; set; }
     }
 
+    public class UnlockCode
+    {
+        public string Code { get; set; }
+    }
+
     public class MapUnlock
     {
         public string FileName { get; set; }
-        public List<string> Codes { get; set; }
+        public List<UnlockCode> Codes { get; set; }
         public byte[] Gma { get; set; }
     }
 

@@ -24,5 +24,14 @@ namespace Networking.Omt
             _customerGuid != null ? _authDataProvider?.GetITAuth(_customerGuid)?.AccessToken
             : _unitId != null ? _authDataProvider?.GetConnectAuth(_unitId)?.AccessToken
             : null;
+
+        /// <summary>
+        /// A customer's call that the service refuses for want of a sign-in throws
+        /// ITAuthorizationException.
+        /// </summary>
+        protected override RestRequestException Error(RestSharp.RestResponse response) =>
+            _customerGuid != null && response.StatusCode == System.Net.HttpStatusCode.Unauthorized
+                ? new ITAuthorizationException(response)
+                : base.Error(response);
     }
 }
