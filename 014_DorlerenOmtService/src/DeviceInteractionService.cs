@@ -1,13 +1,20 @@
 using System;
+using System.Reflection;
 using System.ServiceProcess;
 using Autofac;
+using Dorleren.Omt.Service.Settings;
 using Dorleren.Omt.Service.Shared;
+using Dorleren.Omt.Service.Subscription;
+using Microsoft.Extensions.Logging;
+using Networking;
+using NLog.Extensions.Logging;
 
 namespace Dorleren.Omt.Service
 {
     /// <summary>
     /// The Windows service that Program runs: it builds the service container as the program does
-    /// and opens the WCF hosts of ServiceHostManager, whose endpoints come from App.config.
+    /// (ServiceMain's registrations, the networking module, the subscription service) and opens
+    /// the WCF hosts of ServiceHostManager, whose endpoints come from App.config.
     /// </summary>
     public class DeviceInteractionService : ServiceBase
     {
@@ -23,7 +30,13 @@ namespace Dorleren.Omt.Service
 
         protected override void OnStart(string[] args)
         {
-            var builder = ServiceMain.GetServiceContainer(Guid.NewGuid(), m_clientId);
+            var sessionId = Guid.NewGuid();
+            var builder = ServiceMain.GetServiceContainer(sessionId, m_clientId);
+            var loggerFactory = LoggerFactory.Create(i => i.AddNLog());
+            var appSetting = SettingsManager.GetAsync<ApplicationSettings>().Result;
+            builder.RegisterModule(NetworkingModule.GetInstance(appSetting.InstallationGuid, sessionId, m_clientId, Assembly.GetExecutingAssembly().GetName().Version,
+                "DORLEREN_EXPRESS", "EXPRESS_PC", loggerFactory, Overrides.DataCenterCountryCode).Result);
+            builder.RegisterType<SubscriptionService>().As<ISubscriptionService>().SingleInstance();
             builder.RegisterType<ServiceHostManager>().SingleInstance();
             m_container = builder.Build();
             m_hosts = m_container.Resolve<ServiceHostManager>();

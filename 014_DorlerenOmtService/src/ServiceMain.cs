@@ -71,12 +71,12 @@ namespace Dorleren.Omt.Service
             // DeviceService and AccountService take the same program data path as their string
             // constructor parameter; any other string parameter on these constructors would also
             // receive it.
-            builder.RegisterType<DeviceService>().AsImplementedInterfaces().AsSelf().WithParameter(typeof(string), path).SingleInstance();
+            builder.RegisterType<DeviceService>().AsImplementedInterfaces().AsSelf().WithParameter(new TypedParameter(typeof(string), path)).SingleInstance();
             builder.RegisterType<Cache>().AsImplementedInterfaces();
             var dataPath = NonVol.GetProgramDataPath();
             builder.RegisterType<AccountService>().AsImplementedInterfaces()
                 .AsSelf()
-                .WithParameter(typeof(string), dataPath)
+                .WithParameter(new TypedParameter(typeof(string), dataPath))
                 .SingleInstance();
             builder.RegisterType<UpdateService>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<OperationQueue>().AsImplementedInterfaces();
