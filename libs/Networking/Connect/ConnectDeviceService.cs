@@ -73,10 +73,14 @@ namespace Networking.Connect
 
         public Task AckDownloadAsync(long messageId) => DeleteAsync($"device-service/devices/{UnitId}/messages/{messageId}");
 
-        public Task RemoveAppFromConnectQueue(long messageId) => DeleteAsync($"device-service/devices/{UnitId}/app-queue/{messageId}");
+        public Task RemoveAppFromConnectQueue(long messageId) => DeleteAsync($"device-service/devicemessage/message/{messageId}");
 
-        public Task<string> GetConnectNicknameAsync() => GetAsync<string>($"device-service/devices/{UnitId}/nickname");
+        /// <summary>
+        /// The unit's name in Connect, answered as plain text.
+        /// </summary>
+        public async Task<string> GetConnectNicknameAsync() =>
+            (await SendAsync(RestSharp.Method.Get, $"device-service/deviceregistration/device/name/{UnitId}", null, null).ConfigureAwait(false)).Content;
 
-        public Task SetConnectNicknameAsync(string nickname) => PutAsync($"device-service/devices/{UnitId}/nickname", new { nickname });
+        public Task SetConnectNicknameAsync(string nickname) => PutAsync($"device-service/deviceregistration/device/{UnitId}", new { displayName = nickname });
     }
 }
