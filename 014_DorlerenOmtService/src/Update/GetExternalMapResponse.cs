@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Networking.Omt.Dto.MapUpdateService;
-using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.MapUpdate;
 
 namespace Dorleren.Omt.Service.Update
 {

@@ -6,7 +6,6 @@ using Dorleren.Omt.Service.Update.Map;
 using JetBrains.Annotations;
 
 using Networking.Omt.Dto.MapUpdateService;
-using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.MapUpdate;
 
 using MapUpdateType = Dorleren.Omt.Service.Update.Map.MapUpdateType;
 
