@@ -10,10 +10,10 @@ using PostSharp.Extensibility;
 using PostSharp.Serialization;
 using Dorleren.Omt.Service.Operation.Software;
 using Dorleren.Omt.Service.Settings;
-using Util = Dorleren.Omt.Service.Shared.Aspects.AnalyticUtil;
 
 namespace Dorleren.Omt.Service.Analytics
 {
+    using Util = Dorleren.Omt.Service.Shared.Aspects.AnalyticUtil;
     using Analytics = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Application.Analytics;
     [Serializable]
     public class BasicAsyncAnalyticAspect : AsyncDeviceAnalyticAspect

@@ -8,10 +8,10 @@ using System.Net.Http.Formatting;
 using System.Threading.Tasks;
 using Application = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Application;
 using ProtoDownloadAnalytics = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Application.Analytics;
-using Util = Dorleren.Omt.Service.Shared.Aspects.AnalyticUtil;
 
 namespace Dorleren.Omt.Service.Analytics
 {
+    using Util = Dorleren.Omt.Service.Shared.Aspects.AnalyticUtil;
     /// <summary>
     /// Reports download and install analytics.
     /// </summary>

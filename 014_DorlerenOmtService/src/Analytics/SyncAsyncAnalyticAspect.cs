@@ -7,11 +7,11 @@ using PostSharp.Aspects;
 using PostSharp.Extensibility;
 using PostSharp.Serialization;
 using Application = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Application;
-using Util = Dorleren.Omt.Service.Shared.Aspects.AnalyticUtil;
 using Dorleren.Omt.Service.Settings;
 
 namespace Dorleren.Omt.Service.Analytics
 {
+    using Util = Dorleren.Omt.Service.Shared.Aspects.AnalyticUtil;
     [Serializable]
     public class SyncAsyncAnalyticAspect : AsyncDeviceAnalyticAspect
     {

@@ -158,7 +158,7 @@ namespace Dorleren.Omt.Service.Shared.Aspects
         /// Walks up the type hierarchy and returns the non-public instance fields of the first type
         /// that has any field assignable from T; returns empty when no type in the chain has one.
         /// </summary>
-        public static IEnumerable<FieldInfo> GetFieldInfos<T>(Type type)
+        public static IEnumerable<FieldInfo> GetFieldInfos<T>(this Type type)
         {
             if (type == null)
             {
