@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text;
 using DeviceManagement.Mtp;
+using DeviceManagement.WinMtp.Util;
 using PortableDeviceApiLib;
 
 namespace Dorleren.Omt.Device.PortableDeviceLib
@@ -78,7 +79,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
                 Send(device, end).GetUnsignedIntegerValue(ref PortableDevicePKeys.WPD_PROPERTY_RESPONSE_CODE, out uint response);
 
                 if ((ResponseCode)response != ResponseCode.Ok)
-                    throw new MTPException($"MTP operation {opCode} failed with response code {response:X4}.");
+                    throw new MtpException($"MTP operation {opCode} failed with response code {response:X4}.");
             }
         }
 
@@ -133,23 +134,9 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
             results.GetErrorValue(ref PortableDevicePKeys.WPD_PROPERTY_COMMON_HRESULT, out int hresult);
 
             if (hresult != 0)
-                throw new MTPException($"MTP command failed with HRESULT 0x{hresult:X8}.");
+                throw new MtpException(hresult);
 
             return results;
-        }
-    }
-
-    /// <summary>
-    /// A failed MTP command or device traversal.
-    /// </summary>
-    public class MTPException : Exception
-    {
-        public MTPException(string message) : base(message)
-        {
-        }
-
-        public MTPException(string message, Exception innerException) : base(message, innerException)
-        {
         }
     }
 }

@@ -2,6 +2,7 @@ using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.IO;
 using DeviceManagement.Mtp;
+using DeviceManagement.WinMtp.Util;
 using Newtonsoft.Json;
 using NLog;
 using PortableDeviceApiLib;

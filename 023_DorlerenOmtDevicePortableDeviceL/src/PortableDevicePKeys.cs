@@ -65,17 +65,4 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
             return new _tagpropertykey { fmtid = fmtid, pid = pid };
         }
     }
-
-    /// <summary>
-    /// Windows Portable Devices content types and events.
-    /// </summary>
-    public static class PortableDeviceGuids
-    {
-        public static Guid WPD_CONTENT_TYPE_FUNCTIONAL_OBJECT = new Guid("99ED0160-17FF-4C44-9D98-1D7A6F941921");
-        public static Guid WPD_CONTENT_TYPE_FOLDER = new Guid("27E2E392-A111-48E0-AB0C-E17705A05F85");
-        public static Guid WPD_CONTENT_TYPE_AUDIO = new Guid("4AD2C85E-5E2D-45E5-8864-4F229E3C6CF0");
-        public static Guid WPD_CONTENT_TYPE_PLAYLIST = new Guid("1A33F7E4-AF13-48F5-994E-77369DFE04A3");
-        public static Guid WPD_EVENT_OBJECT_ADDED = new Guid("A726DA95-E207-4B02-8D44-BEF2E86CBFFC");
-        public static Guid WPD_EVENT_OBJECT_REMOVED = new Guid("BE82AB88-A52C-4823-96E5-D0272671FC38");
-    }
 }

@@ -42,6 +42,17 @@ namespace ANT_Managed_Library
 
         public ANT_Channel getChannel(int num) => throw new ANT_Exception("No ANT USB device found.");
 
+        /// <summary>A device paired with the stick at the factory.</summary>
+        public struct FactoryPairing
+        {
+            public uint DeviceId;
+        }
+
+        /// <summary>
+        /// The pairings the stick keeps from the factory; with no stick there are none.
+        /// </summary>
+        public IEnumerable<FactoryPairing> getFactorySavedPairingInfo() => new FactoryPairing[0];
+
         public static void shutdownDeviceInstance(ref ANT_Device deviceToShutdown) => deviceToShutdown = null;
 
         public void Dispose() { }
@@ -155,6 +166,11 @@ namespace ANT_Managed_Library.ANTFS
         }
 
         public IEnumerable<ushort> GetAllIndexes() => dirFiles.Keys.ToArray();
+
+        /// <summary>
+        /// The indexes of the files whose entries match.
+        /// </summary>
+        public IEnumerable<ushort> GetIndexes(Func<Entry, bool> match) => dirFiles.Values.Where(match).Select(x => x.FileIndex).ToList();
 
         public Entry GetEntry(ushort index) => dirFiles[index];
 

@@ -7,7 +7,7 @@ namespace DeviceManagement.Ant
 	/// <summary>
 	/// Stores pass keys on the file system
 	/// </summary>
-	internal class AntPassKeys
+	public class AntPassKeys
 	{
 		private static readonly ILogger _logger = Log.CreateLogger<AntPassKeys>();
 
@@ -22,6 +22,14 @@ namespace DeviceManagement.Ant
 			var localApplicationData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 			// Keys live under LocalApplicationData, so they are per user and per machine.
 			_localAppPath = Path.Combine(localApplicationData, "Dorleren", executeable);
+		}
+
+		/// <summary>
+		/// Keeps the pass keys under the given folder instead.
+		/// </summary>
+		public AntPassKeys(string path)
+		{
+			_localAppPath = path;
 		}
 
 		/// <summary>

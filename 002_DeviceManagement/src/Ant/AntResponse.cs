@@ -2,7 +2,7 @@ using ANT_Managed_Library.ANTFS;
 
 namespace DeviceManagement.Ant
 {
-    internal struct AntResponse
+    public struct AntResponse
     {
         /// <summary>
         /// Holds the raw buffers that a single ANT-FS exchange returns.

@@ -28,6 +28,14 @@ namespace DeviceManagement.Ant
         }
         
         /// <summary>
+        /// The message as the caller has already written it.
+        /// </summary>
+        public AntResponseException(string message, ANTFS_HostChannel.Response code) : base(message)
+        {
+            Code = code;
+        }
+
+        /// <summary>
         /// Fields are space-separated with a trailing space; a null command id prints as empty.
         /// </summary>
         private static string BuildMessage(string message, uint deviceId, CommandPipeMsg? commandId, ANTFS_HostChannel.Response code)

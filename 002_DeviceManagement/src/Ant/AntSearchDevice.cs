@@ -7,7 +7,7 @@ namespace DeviceManagement.Ant
     /// <summary>
     /// Class for specifying device profile matching using the AntFS protocol
     /// </summary>
-    internal class AntSearchDevice
+    public class AntSearchDevice
     {
         /// <summary>
         /// Class for specifying device profile matching using the AntFS protocol

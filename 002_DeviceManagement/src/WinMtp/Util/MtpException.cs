@@ -5,9 +5,13 @@ namespace DeviceManagement.WinMtp.Util
     /// <summary>
     /// A failed MTP command: its message, or the HRESULT the device gave.
     /// </summary>
-    internal class MtpException : Exception
+    public class MtpException : Exception
     {
         public MtpException(string message) : base(message)
+        {
+        }
+
+        public MtpException(string message, Exception innerException) : base(message, innerException)
         {
         }
 

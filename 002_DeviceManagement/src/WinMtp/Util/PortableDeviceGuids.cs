@@ -4,16 +4,17 @@ namespace DeviceManagement.WinMtp.Util
 {
     /// <summary>
     /// Windows Portable Devices content types, events and object formats. An object format's GUID
-    /// holds its MTP format code in its first four hex digits.
+    /// holds its MTP format code in its first four hex digits. The content types and events are
+    /// fields, not read-only, because the COM calls take them by reference.
     /// </summary>
-    internal static class PortableDeviceGuids
+    public static class PortableDeviceGuids
     {
-        public static readonly Guid WPD_CONTENT_TYPE_FUNCTIONAL_OBJECT = new("99ED0160-17FF-4C44-9D98-1D7A6F941921");
-        public static readonly Guid WPD_CONTENT_TYPE_FOLDER = new("27E2E392-A111-48E0-AB0C-E17705A05F85");
-        public static readonly Guid WPD_CONTENT_TYPE_AUDIO = new("4AD2C85E-5E2D-45E5-8864-4F229E3C6CF0");
-        public static readonly Guid WPD_CONTENT_TYPE_PLAYLIST = new("1A33F7E4-AF13-48F5-994E-77369DFE04A3");
-        public static readonly Guid WPD_EVENT_OBJECT_ADDED = new("A726DA95-E207-4B02-8D44-BEF2E86CBFFC");
-        public static readonly Guid WPD_EVENT_OBJECT_REMOVED = new("BE82AB88-A52C-4823-96E5-D0272671FC38");
+        public static Guid WPD_CONTENT_TYPE_FUNCTIONAL_OBJECT = new("99ED0160-17FF-4C44-9D98-1D7A6F941921");
+        public static Guid WPD_CONTENT_TYPE_FOLDER = new("27E2E392-A111-48E0-AB0C-E17705A05F85");
+        public static Guid WPD_CONTENT_TYPE_AUDIO = new("4AD2C85E-5E2D-45E5-8864-4F229E3C6CF0");
+        public static Guid WPD_CONTENT_TYPE_PLAYLIST = new("1A33F7E4-AF13-48F5-994E-77369DFE04A3");
+        public static Guid WPD_EVENT_OBJECT_ADDED = new("A726DA95-E207-4B02-8D44-BEF2E86CBFFC");
+        public static Guid WPD_EVENT_OBJECT_REMOVED = new("BE82AB88-A52C-4823-96E5-D0272671FC38");
         public static readonly Guid WPD_OBJECT_FORMAT_AIFF = Format(0x3007);
         public static readonly Guid WPD_OBJECT_FORMAT_WAVE = Format(0x3008);
         public static readonly Guid WPD_OBJECT_FORMAT_MP3 = Format(0x3009);

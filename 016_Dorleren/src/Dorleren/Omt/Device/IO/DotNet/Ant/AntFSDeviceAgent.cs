@@ -12,6 +12,7 @@ using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Util;
 using NLog;
 using TransferStatus = ANT_Managed_Library.ANTFS.TransferStatus;
+using AntResponse = DeviceManagement.Ant.AntResponse;
 
 namespace Dorleren.Omt.Device.IO.DotNet.Ant
 {

@@ -8,6 +8,7 @@ using ANT_Managed_Library;
 using ANT_Managed_Library.ANTFS;
 using NLog;
 using Print = ANT_Managed_Library.ANTFS.Print;
+using AntResponse = DeviceManagement.Ant.AntResponse;
 
 namespace Dorleren.Omt.Device.IO.DotNet.Ant
 {

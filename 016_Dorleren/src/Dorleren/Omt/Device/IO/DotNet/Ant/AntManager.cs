@@ -16,6 +16,10 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
     using NLog;
     using Omt.Util;
     using FitDataTypeEntry = DataTypes.FitDataTypeEntry;
+    using AntPassKeys = global::DeviceManagement.Ant.AntPassKeys;
+    using AntResponse = global::DeviceManagement.Ant.AntResponse;
+    using AntResponseException = global::DeviceManagement.Ant.AntResponseException;
+    using SearchDevice = global::DeviceManagement.Ant.AntSearchDevice;
 
     public class AntManager : IAntManager
     {
@@ -1081,7 +1085,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             {
                 // The devices are copied to a list while the lock is held, so later changes to the
                 // whitelist cannot affect a search that is already running.
-                searchDevices = this.m_whitelist.Select(x => new SearchDevice(x.UnitID, x.ManufacturerID, x.DeviceType, searchForNewData: true)).ToList();
+                searchDevices = this.m_whitelist.Select(x => new SearchDevice(x.UnitID, x.ManufacturerID, x.DeviceType, newDataBit: true)).ToList();
             }
 
             while (!cts.Token.IsCancellationRequested)
@@ -1387,7 +1391,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
         private void IdleToConnect(uint deviceID)
         {
             Logger.Debug("Attempting to open host channel to device {0}.", deviceID);
-            var whitelist = new List<SearchDevice> { new SearchDevice(deviceID) };
+            var whitelist = new List<SearchDevice> { new SearchDevice(deviceID, 0, 0) };
             var results = this.IdleToConnectSearch(whitelist, null, SearchTimeout);
             if (results == null)
             {
@@ -1484,7 +1488,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
                     {
                         // When pairing, the device will return a 8-byte auth response that contains the pass key
                         var data = (byte[])response.AuthData.Clone();
-                        this.m_passKeys.SetPassKey(deviceID, ref data);
+                        this.m_passKeys.SetPassKey(deviceID, data);
                     }
 
                     // The time is set after every successful authentication. SetTime returns

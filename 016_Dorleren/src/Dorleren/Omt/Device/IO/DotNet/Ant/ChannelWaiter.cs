@@ -1,32 +1,9 @@
 namespace Dorleren.Omt.Device.IO.DotNet.Ant
 {
     using System.Collections.Generic;
-    using System.IO;
     using System.Threading;
     using global::ANT_Managed_Library.ANTFS;
-
-    /// <summary>
-    /// The buffers that one ANT-FS exchange returns with its response code.
-    /// </summary>
-    internal struct AntResponse
-    {
-        public ANTFS_HostChannel.Response Code;
-        public byte[] TransferData;
-        public byte[] AuthData;
-    }
-
-    /// <summary>
-    /// An ANT-FS exchange that ended with an unexpected response code.
-    /// </summary>
-    internal class AntResponseException : IOException
-    {
-        public AntResponseException(string message, ANTFS_HostChannel.Response code) : base(message)
-        {
-            Code = code;
-        }
-
-        public ANTFS_HostChannel.Response Code { get; }
-    }
+    using AntResponse = global::DeviceManagement.Ant.AntResponse;
 
     /// <summary>
     /// Waits for the host channel's answer to one command. Created before the command is sent, so

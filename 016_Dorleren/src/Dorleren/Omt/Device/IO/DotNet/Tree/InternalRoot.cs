@@ -1,6 +1,7 @@
 using PortableDeviceApiLib;
 using Dorleren.Omt.Device.PortableDeviceLib;
 using System;
+using MTPException = DeviceManagement.WinMtp.Util.MtpException;
 
 namespace Dorleren.Omt.Device.IO.DotNet.Tree
 {

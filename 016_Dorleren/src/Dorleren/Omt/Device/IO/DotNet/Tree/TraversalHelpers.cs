@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DeviceManagement.WinMtp.Util;
 using Dorleren.Omt.Device.PortableDeviceLib;
 using PortableDeviceApiLib;
 using System.IO;

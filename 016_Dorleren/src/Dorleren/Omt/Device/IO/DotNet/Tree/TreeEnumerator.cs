@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Dorleren.Omt.Device.PortableDeviceLib;
 using NLog;
+using MTPException = DeviceManagement.WinMtp.Util.MtpException;
 
 namespace Dorleren.Omt.Device.IO.DotNet.Tree
 {

@@ -2,6 +2,7 @@ using ANT_Managed_Library;
 using ANT_Managed_Library.ANTFS;
 using Dorleren.Omt.Util.Logging;
 using RenbeDex;
+using AntResponseException = DeviceManagement.Ant.AntResponseException;
 
 namespace Dorleren.Omt.Device.IO.DotNet.Ant
 {
