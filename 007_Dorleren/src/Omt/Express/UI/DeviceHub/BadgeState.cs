@@ -6,6 +6,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         Success,
         Error,
         Locked,
-        Syncing
+        Syncing,
+        Idle,
+        InProgress,
+        Warning,
+        ActionsAvailable
     }
 }
