@@ -22,6 +22,7 @@ namespace Dorleren.Omt.Service.Device
     using Utilities;
     using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
     using AntStickStatus = DeviceManagement.Ant.AntStickStatus;
+    using StorageLocation = Dorleren.Omt.Device.DataTypes.StorageLocation;
     using ConnectSupport = Networking.Omt.Dto.UnitService.ConnectSupport;
     using MapUpdateType = Networking.Omt.Dto.UnitService.MapUpdateType;
 
