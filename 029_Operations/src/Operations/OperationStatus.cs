@@ -21,6 +21,11 @@ namespace Operations
         Succeeded,
 
         /// <summary>
+        /// The name under which the views read a successful end
+        /// </summary>
+        Completed = Succeeded,
+
+        /// <summary>
         /// Cancellation was requested
         /// </summary>
         Canceled,
