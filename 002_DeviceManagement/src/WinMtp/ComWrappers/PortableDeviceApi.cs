@@ -8,7 +8,7 @@ using Windows.Win32.System.Com;
 namespace DeviceManagement.WinMtp.ComWrappers
 {
     [StructLayout(LayoutKind.Sequential)]
-    internal struct PropertyKey
+    public struct PropertyKey
     {
         public Guid fmtid;
         public uint pid;
@@ -70,6 +70,11 @@ namespace DeviceManagement.WinMtp.ComWrappers
         public static readonly PropertyKey WPD_RESOURCE_THUMBNAIL = new(new Guid("C7C407BA-98FA-46B5-9960-23FEC124CFDE"), 8);
         public static readonly PropertyKey WPD_RESOURCE_ATTRIBUTE_TOTAL_SIZE = new(ResourceAttributes, 2);
         public static readonly PropertyKey WPD_EVENT_PARAMETER_EVENT_ID = new(EventParameters, 3);
+        public static readonly PropertyKey WPD_EVENT_PARAMETER_OBJECT_CREATION_COOKIE = new(EventParameters, 7);
+        public static readonly PropertyKey WPD_PROPERTY_NULL = new(Guid.Empty, 0);
+        public static readonly PropertyKey WPD_OBJECT_DATE_CREATED = new(ObjectProperties, 18);
+        public static readonly PropertyKey WPD_OBJECT_DATE_MODIFIED = new(ObjectProperties, 19);
+        public static readonly PropertyKey WPD_MEDIA_TITLE = new(MediaProperties, 18);
     }
 
     /// <summary>
