@@ -95,7 +95,7 @@ namespace Dorleren.Omt.Service.Media
 			// Whatever the local extension, the device copy is always written with the device
 			// playlist extension.
 			string fileName = Path.ChangeExtension(FileName, DevicePlaylistExtension);
-			return Path.Combine(basePath, fileName);
+			return System.IO.Path.Combine(basePath, fileName);
 		}
 
 		public override bool Equals(object obj)

@@ -55,13 +55,13 @@ namespace Dorleren.Omt.Service.Media
 
 			// Every invalid file name character becomes an underscore, so "A/B" becomes "A_B" and
 			// the path never gains extra folders.
-			album = String.Join("_", album.Split(Path.GetInvalidFileNameChars()));
-			name = String.Join("_", name.Split(Path.GetInvalidFileNameChars()));
-            string trackFileName = String.Join("_", FileName.Split(Path.GetInvalidFileNameChars()));
+			album = String.Join("_", album.Split(System.IO.Path.GetInvalidFileNameChars()));
+			name = String.Join("_", name.Split(System.IO.Path.GetInvalidFileNameChars()));
+            string trackFileName = String.Join("_", FileName.Split(System.IO.Path.GetInvalidFileNameChars()));
 
 			// The layout is base/album/podcast name/file, grouped by album before name, unlike
 			// tracks.
-			return Path.Combine(basePath, album, name, trackFileName);
+			return System.IO.Path.Combine(basePath, album, name, trackFileName);
 		}
 	}
 }

@@ -69,12 +69,12 @@ namespace Dorleren.Omt.Service.Media
 				artist = VariousArtists;
 			}
 
-			artist = String.Join("_", artist.Split(Path.GetInvalidFileNameChars()));
-			album = String.Join("_", album.Split(Path.GetInvalidFileNameChars()));
-			string trackFileName = String.Join("_", FileName.Split(Path.GetInvalidFileNameChars()));
+			artist = String.Join("_", artist.Split(System.IO.Path.GetInvalidFileNameChars()));
+			album = String.Join("_", album.Split(System.IO.Path.GetInvalidFileNameChars()));
+			string trackFileName = String.Join("_", FileName.Split(System.IO.Path.GetInvalidFileNameChars()));
 
 			// The layout is base/artist/album/file.
-			return Path.Combine(basePath, artist, album, trackFileName);
+			return System.IO.Path.Combine(basePath, artist, album, trackFileName);
 		}
 
 		string ITrack.Album
