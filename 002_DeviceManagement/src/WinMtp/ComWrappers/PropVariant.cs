@@ -9,7 +9,7 @@ namespace DeviceManagement.WinMtp.ComWrappers;
 /// integer and pointer fields overlap.
 /// </summary>
 [StructLayout(LayoutKind.Explicit, Size = 16)]
-internal struct PropVariant
+public struct PropVariant
 {
     [FieldOffset(0)]
     public ushort _varType;
@@ -19,6 +19,9 @@ internal struct PropVariant
 
     [FieldOffset(8)]
     public IntPtr _ptrVal;
+
+    [FieldOffset(8)]
+    public long _longVal;
 
     public PropVariant(object value)
     {
@@ -68,6 +71,13 @@ internal struct PropVariant
                 break;
             case VarEnum.VT_UI4 when typeof(T) == typeof(uint):
                 result = this._uintVal;
+                break;
+            case VarEnum.VT_DATE when typeof(T) == typeof(DateTime):
+                result = DateTime.FromOADate(BitConverter.Int64BitsToDouble(this._longVal));
+                break;
+            // A duration in milliseconds.
+            case VarEnum.VT_UI8 when typeof(T) == typeof(TimeSpan):
+                result = TimeSpan.FromMilliseconds(this._longVal);
                 break;
             default:
                 // A tag that does not match the requested T throws here instead of reading the

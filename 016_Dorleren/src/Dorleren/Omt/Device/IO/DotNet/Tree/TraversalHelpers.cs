@@ -310,23 +310,13 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
         public long longValue;
 
         /// <summary>
-        /// Reads a PROPVARIANT as <typeparamref name="T" />: a wide string, a date (VT_DATE) or a duration
-        /// in milliseconds (VT_UI8); any other pairing throws <see cref="InvalidCastException" />.
+        /// Reads a PROPVARIANT as <typeparamref name="T" /> by its type tag, as 002's PropVariant reads one; a
+        /// pairing it does not read throws <see cref="InvalidCastException" />.
         /// </summary>
         public static T GetValue<T>(tag_inner_PROPVARIANT value)
         {
             var union = value.__MIDL____MIDL_itf_PortableDeviceApi_0001_00000001;
-            switch ((System.Runtime.InteropServices.VarEnum)value.vt)
-            {
-                case System.Runtime.InteropServices.VarEnum.VT_LPWSTR when typeof(T) == typeof(string):
-                    return (T)(object)System.Runtime.InteropServices.Marshal.PtrToStringUni(union.pointerValue);
-                case System.Runtime.InteropServices.VarEnum.VT_DATE when typeof(T) == typeof(DateTime):
-                    return (T)(object)DateTime.FromOADate(BitConverter.Int64BitsToDouble(union.longValue));
-                case System.Runtime.InteropServices.VarEnum.VT_UI8 when typeof(T) == typeof(TimeSpan):
-                    return (T)(object)TimeSpan.FromMilliseconds(union.longValue);
-                default:
-                    throw new InvalidCastException();
-            }
+            return new DeviceManagement.WinMtp.ComWrappers.PropVariant { _varType = value.vt, _longVal = union.longValue }.As<T>();
         }
     }
 }
