@@ -4,8 +4,6 @@ using System.Linq;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Unit;
 using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Operation.Map;
-using Networking.Omt.Dto.Gemini;
-using GeminiFileToRemove = Dorleren.Omt.Service.Operation.Map.GeminiFileToRemove;
 
 namespace Dorleren.Omt.Service.Update.Map.Gemini
 {
