@@ -24,6 +24,7 @@ using Networking.OAuth;
 using Networking.Omt;
 using Networking.Omt.Dto.Common;
 using Networking.Omt.Dto.SdCardUpdateService;
+using ITicketExchanger = Networking.OAuth.ITicketExchanger;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard
 {

@@ -32,6 +32,7 @@ using Networking.Omt.Dto.Gemini;
 using Newtonsoft.Json;
 using NLog;
 using DeviceManagement;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard
 {

@@ -25,6 +25,7 @@ namespace Dorleren.Omt.Express.UI.Hunting
     using Dorleren.Omt.Service.Update.Software;
     using Properties;
     using Models;
+    using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 
     /// <summary>
     /// This view model provides the logic for handling the user interactions with the Sounds Config.

@@ -8,6 +8,7 @@ using NLog;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ITicketExchanger = Networking.OAuth.ITicketExchanger;
 
 namespace Dorleren.Omt.Express.UI.Marine
 {

@@ -12,6 +12,7 @@ using Dorleren.Omt.Express.UI.AddVessel;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Service.Device;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 
 namespace Dorleren.Omt.Express.UI.AddDevice.Help
 {

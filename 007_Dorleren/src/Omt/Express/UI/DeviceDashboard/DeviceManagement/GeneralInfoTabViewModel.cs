@@ -27,6 +27,7 @@ using Networking.Connect.Dto.UserProfileService;
 using Networking.OAuth;
 using NLog;
 using RestSharp;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
 {

@@ -26,6 +26,7 @@ using GalaSoft.MvvmLight;
 using Networking.Omt.Dto.DlcService;
 using Networking.Omt.Dto.ShopService;
 using NLog;
+using ICountry = Dorleren.Omt.Express.UI.WhiteLabelCheckout.ICountry;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
 {

@@ -10,6 +10,7 @@ using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.WhiteLabelCheckout;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.WhiteLabelCheckout;
+using ICountry = Dorleren.Omt.Express.UI.WhiteLabelCheckout.ICountry;
 
 namespace Dorleren.Omt.Express.UI.Store.Categories
 {

@@ -29,6 +29,8 @@ using NLog;
 using Chart = Networking.Omt.Dto.MarineSubscriptionService.Chart;
 using ChartImage = Dorleren.Omt.Service.Marine.ChartImage;
 using ChartAddition = Dorleren.Omt.Service.Marine.ChartAddition;
+using CustomerAccountStatus = Networking.Omt.Dto.MarineChartService.CustomerAccountStatus;
+using IChartInfo = Networking.Omt.Dto.MarineChartService.IChartInfo;
 
 namespace Dorleren.Omt.Express.UI.Updates.Marine
 {

@@ -18,6 +18,7 @@ using GongSolutions.Wpf.DragDrop;
 using Networking.Omt.Dto.DeviceSoftware;
 using Networking.Omt.Dto.MarineSubscriptionService;
 using NLog;
+using Chart = Networking.Omt.Dto.MarineSubscriptionService.Chart;
 
 namespace Dorleren.Omt.Express.UI.Updates.Marine
 {

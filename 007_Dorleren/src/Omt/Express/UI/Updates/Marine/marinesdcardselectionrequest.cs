@@ -2,6 +2,8 @@ using Dorleren.Omt.Service.Account;
 using Dorleren.Omt.Service.Marine;
 using Networking.Omt.Dto.MarineChartService;
 using System.Collections.Generic;
+using IChartInfo = Networking.Omt.Dto.MarineChartService.IChartInfo;
+using ChartImage = Dorleren.Omt.Service.Marine.ChartImage;
 
 namespace Dorleren.Omt.Express.UI.Updates.Marine
 {

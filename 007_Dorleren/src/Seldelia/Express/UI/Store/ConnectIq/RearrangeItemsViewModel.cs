@@ -16,6 +16,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Models = Dorleren.Omt.Express.Models;
+using AppType = Networking.ITServices.Dto.ConnectIq.AppType;
 
 namespace Dorleren.Omt.Express.UI.Store.ConnectIq
 {

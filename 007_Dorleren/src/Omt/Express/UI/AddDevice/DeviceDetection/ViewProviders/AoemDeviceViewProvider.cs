@@ -10,6 +10,7 @@ using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Subscription;
 using Dorleren.Omt.Service.Utility;
 using Dorleren.Omt.Device.DataTypes;
+using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 
 namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
 {

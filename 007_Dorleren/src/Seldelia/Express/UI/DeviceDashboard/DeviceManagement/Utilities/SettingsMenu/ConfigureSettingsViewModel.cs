@@ -16,6 +16,7 @@ using Dorleren.Omt.Express.Models;
 using System.Threading;
 using Dorleren.Omt.Express.Properties;
 using NLog;
+using FitSetting = DeviceManagement.Fit.FitSetting;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.SettingsMenu
 {
