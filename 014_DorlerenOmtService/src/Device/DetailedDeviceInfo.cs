@@ -87,6 +87,8 @@ namespace Dorleren.Omt.Service.Device
         /// <inheritdoc />
         public XmlRepair XmlRepair => m_deviceDetails.XmlRepair;
 
+        public System.Collections.Generic.IReadOnlyCollection<Dorleren.Omt.Service.Utility.IHyperlink> Manuals => m_deviceDetails.Manuals;
+
         /// <summary>
         /// Both the basic info and the service details are required; no device XML is parsed for
         /// this lighter form.

@@ -42,5 +42,7 @@ namespace Dorleren.Omt.Service.Device
 
         /// <inheritdoc />
         public XmlRepair XmlRepair { get; init; }
+
+        public System.Collections.Generic.IReadOnlyCollection<Dorleren.Omt.Service.Utility.IHyperlink> Manuals { get; init; } = new System.Collections.Generic.List<Dorleren.Omt.Service.Utility.IHyperlink>();
     }
 }

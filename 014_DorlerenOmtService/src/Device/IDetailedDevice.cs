@@ -27,5 +27,6 @@ namespace Dorleren.Omt.Service.Device
         bool NeedsUpdateTxt { get; }
         MapUpdateType MapUpdateType { get; }
         XmlRepair XmlRepair { get; }
+        System.Collections.Generic.IReadOnlyCollection<Dorleren.Omt.Service.Utility.IHyperlink> Manuals { get; }
     }
 }

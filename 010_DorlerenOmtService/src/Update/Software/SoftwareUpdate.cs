@@ -98,7 +98,7 @@ namespace Dorleren.Omt.Service.Update.Software
             var versionString = string.Format("{0}.{1}", option.PartNumber, option.SoftwareVersion);
             // Key id is part number and version, typed as primary firmware or software by the
             // option flag.
-            m_updateKey = new UpdateKey(option.IsPrimaryFirmware ? UpdateType.PrimaryFirmware : UpdateType.Software, versionString);
+            m_updateKey = new UpdateKey(option.IsPrimaryFirmware ? UpdateType.PrimaryFirmware : UpdateType.Firmware, versionString);
 
             // A null change list becomes empty so ChangeList never returns null.
             m_changeList = option.Changes ?? new List<string>();
@@ -168,7 +168,7 @@ namespace Dorleren.Omt.Service.Update.Software
         private SoftwareUpdate(ISoftwareUpdate other, bool? reinstallOverride = null, bool? restartOverride = null)
         {
             var versionString = string.Format("{0}.{1}", other.PartNumber, other.Version);
-            m_updateKey = new UpdateKey(other.IsPrimaryFirmware ? UpdateType.PrimaryFirmware : UpdateType.Software, versionString);
+            m_updateKey = new UpdateKey(other.IsPrimaryFirmware ? UpdateType.PrimaryFirmware : UpdateType.Firmware, versionString);
 
             m_changeList = other.ChangeList.ToList();
             m_changeSeverity = other.ChangeSeverity;
