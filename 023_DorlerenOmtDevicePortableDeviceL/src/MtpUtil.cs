@@ -2,6 +2,7 @@ using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.IO;
 using DeviceManagement.Mtp;
+using DeviceManagement.WinMtp.ComWrappers;
 using DeviceManagement.WinMtp.Util;
 using Newtonsoft.Json;
 using NLog;
@@ -609,7 +610,9 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 
 					Logger.Info($"Reading {path} from device {m_mountPoint.UnitId}.");
 
-					return new ComStreamWrapper(stream, false, () => m_streamSemaphore.Release());
+					var reader = new MtpStream(stream, FileAccess.Read, (long?)file.Size);
+					reader.Disposed += () => m_streamSemaphore.Release();
+					return reader;
 				}
 				catch (Exception ex)
 				{
@@ -685,7 +688,8 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 					// Set up the semaphore to wait for acknowledgement of the file creation event.
 					m_objectCreationCookies[cookie] = new SemaphoreSlim(0, 1);
 
-					return new ComStreamWrapper(stream, true, () =>
+					var writer = new MtpStream(stream, FileAccess.Write, null);
+					writer.Disposed += () =>
 					{
 						// Wait for file creation acknowledgment. Defined by WPDv2 and higher.
 						if (!m_objectCreationCookies[cookie]
@@ -699,7 +703,8 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 						// entry stays and the stream permit is not returned.
 						m_objectCreationCookies.Remove(cookie);
 						m_streamSemaphore.Release();
-					});
+					};
+					return writer;
 				}
 				catch (Exception ex)
 				{
@@ -1432,7 +1437,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 
 				byte[] albumArt;
 
-				using (var wrapper = new ComStreamWrapper(stream, false, null))
+				using (var wrapper = new MtpStream(stream, FileAccess.Read, null))
 				using (var memoryStream = new MemoryStream())
 				{
 					wrapper.CopyTo(memoryStream);

@@ -8,18 +8,26 @@ namespace DeviceManagement.WinMtp.ComWrappers
     /// A read-only or write-only Stream over a device object's COM stream. A write is committed on
     /// dispose, after which ObjectId holds the new object's id; Disposed is raised last.
     /// </summary>
-    internal sealed unsafe class MtpStream : Stream
+    public sealed unsafe class MtpStream : Stream
     {
         private IStream _stream;
         private readonly FileAccess _access;
         private readonly long? _length;
         private long _position;
 
-        public MtpStream(IStream stream, FileAccess access, long? length)
+        internal MtpStream(IStream stream, FileAccess access, long? length)
         {
             _stream = stream;
             _access = access;
             _length = length;
+        }
+
+        /// <summary>
+        /// Over the same COM stream as the type library's interop hands it out.
+        /// </summary>
+        public MtpStream(System.Runtime.InteropServices.ComTypes.IStream stream, FileAccess access, long? length)
+            : this((IStream)stream, access, length)
+        {
         }
 
         public event Action Disposed;
