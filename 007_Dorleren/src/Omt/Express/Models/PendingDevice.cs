@@ -9,6 +9,7 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Utility;
 using NLog;
+using Networking.Connect.Dto.UserProfileService;
 
 namespace Dorleren.Omt.Express.Models
 {

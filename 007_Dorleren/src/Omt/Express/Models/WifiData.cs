@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using fitness;
 using Networking;
+using Dorleren.Omt.Express.UI.Wifi;
 
 namespace Dorleren.Omt.Express.Models
 {

@@ -20,6 +20,7 @@ using Dorleren.Omt.Service.Shared.Net;
 using Dorleren.Omt.Util;
 using Dorleren.Omt.Util.Net.OAuth;
 using Newtonsoft.Json;
+using Networking.Connect.Dto.UserProfileService;
 
 namespace Dorleren.Omt.Express.UI.AddDevice
 {

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Windows.Data;
+using System;
 
 namespace Dorleren.Omt.Express.UI.Navigation;
 

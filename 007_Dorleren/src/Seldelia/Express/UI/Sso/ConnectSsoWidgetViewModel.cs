@@ -6,6 +6,7 @@ using Networking.Connect.Dto;
 using Networking.OAuth;
 using System;
 using System.Collections.Generic;
+using UserProfileService = Networking.Connect.Dto.UserProfileService;
 
 namespace Dorleren.Omt.Express.UI.Sso
 {

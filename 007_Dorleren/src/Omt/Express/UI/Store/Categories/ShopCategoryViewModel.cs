@@ -14,6 +14,7 @@ using Dorleren.Omt.Express.Util;
 using Networking.Omt;
 using Networking.Omt.Dto.ShopService;
 using NLog;
+using Dorleren.Omt.Express.UI.WhiteLabelCheckout;
 
 namespace Dorleren.Omt.Express.UI.Store.Categories
 {

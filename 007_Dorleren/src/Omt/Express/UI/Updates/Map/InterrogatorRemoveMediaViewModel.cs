@@ -12,7 +12,6 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation.Map;
 using GalaSoft.MvvmLight.Command;
 using IClientDevice = Dorleren.Omt.Express.Models.IClientDevice;
-using Length = Dorleren.Omt.Express.UI.Models.Length;
 using Resources = Dorleren.Omt.Express.Properties.Resources;
 
 namespace Dorleren.Omt.Express.UI.Updates.Map;

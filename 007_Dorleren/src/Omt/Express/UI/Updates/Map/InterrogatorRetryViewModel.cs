@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.Wizard;
-using Length = Dorleren.Omt.Express.UI.Models.Length;
 
 namespace Dorleren.Omt.Express.UI.Updates.Map
 {

@@ -30,6 +30,7 @@ using HttpClient = System.Net.Http.HttpClient;
 using HttpHandler = Dorleren.Omt.Util.Net.OAuth.OAuthHandler;
 using HttpRequest = System.Net.Http.HttpRequestMessage;
 using Uri = System.Uri;
+using Networking.Connect.Dto.UserProfileService;
 
 #endregion
 
