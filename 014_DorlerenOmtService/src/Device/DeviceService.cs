@@ -423,7 +423,7 @@ namespace Dorleren.Omt.Service.Device
             {
                 case DeviceManagement.DeviceType.ANT:
                 case DeviceManagement.DeviceType.CONNECTIQ_ONLY:
-                    var antMountPoint = new DeviceManagementMountPoint(xmlDevice.Id, MountType.Ant, true);
+                    var antMountPoint = new DeviceManagementMountPoint(xmlDevice.Id, MountType.AntFS, true);
                     // When the FIT info is missing, the manufacturer and device type fall back to
                     // 0, which the matcher treats as a wildcard.
                     deviceInfo = new DeviceInfo(xmlDevice, antMountPoint, PairingStatus.DEVICE_PAIRING_DUAL, dfi?.MfgId ?? 0, dfi?.DeviceType ?? 0);

@@ -102,7 +102,7 @@ namespace Dorleren.Omt.Service.Operation.Device
         return new RemountDeviceResponse(isAttached: false, supportsRemount: false, isSuccessful: false);
       }
 
-      if (!m_deviceIo.SupportsRemount(attachedDevice.MountPoint, MountType.MTP))
+      if (!m_deviceIo.SupportsRemount(attachedDevice.MountPoint, MountType.PortableDevice))
       {
         Logger.Info($"Device {m_device.UnitID} is attached but does not support remount.");
         return new RemountDeviceResponse(isAttached: true, supportsRemount: false, isSuccessful: false);
@@ -112,7 +112,7 @@ namespace Dorleren.Omt.Service.Operation.Device
 
       // RemountDevice is synchronous and runs on the thread pool; the token only stops it from
       // starting, so cancellation is checked again afterwards.
-      await Task.Run(() => m_deviceIo.RemountDevice(attachedDevice.MountPoint, MountType.MTP), cancelToken);
+      await Task.Run(() => m_deviceIo.RemountDevice(attachedDevice.MountPoint, MountType.PortableDevice), cancelToken);
       cancelToken.ThrowIfCancellationRequested();
 
       m_status.SetPhase(Phase.WaitingForDeviceConnection).ReportTo(m_progress);
@@ -133,7 +133,7 @@ namespace Dorleren.Omt.Service.Operation.Device
       }
 
       // A device that reappears but not in MTP mode also counts as a failed remount.
-      if (remountedDevice == null || remountedDevice.MountPoint.MountType != MountType.MTP)
+      if (remountedDevice == null || remountedDevice.MountPoint.MountType != MountType.PortableDevice)
       {
         throw new IOException($"Device {m_device.UnitID} failed to remount successfully.");
       }

@@ -281,7 +281,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
 
             // Only ANT MTP devices are checked for files outside the known data types. Those files
             // are collected in _otherAntFiles and copied, but never uploaded.
-            if (device.MountPoint.MountType == MountType.AntMtp)
+            if (device.MountPoint.MountType == MountType.AntFS)
             {
                 // From the device, files may be captured that are not in the fit data dictionary.
                 await CheckForOtherNewFiles(fullDeviceFileList?.InternalFileList ?? new List<string>(), uploadFiles, device);
@@ -396,7 +396,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                     continue;
                 }
 
-                if (device.MountPoint.MountType == MountType.AntMtp)
+                if (device.MountPoint.MountType == MountType.AntFS)
                 {
                     // On ANT MTP the file is matched by its ANT sub type, written as "FIT_TYPE_"
                     // followed by SubType and compared ignoring case. Other mounts match on the
@@ -417,7 +417,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                 // On ANT MTP a file is skipped when the upload type has no FIT entry, or when it
                 // is not a singleton type and the device no longer marks it as new. Singleton
                 // files are kept even when not new.
-                if (device.MountPoint.MountType == MountType.AntMtp &&
+                if (device.MountPoint.MountType == MountType.AntFS &&
                     (entry == null || !entry.FitType.IsSingletonFile() && (fileAttributes as AntDeviceFileInfo)?.IsNew == false))
                 {
                     continue;
@@ -1414,7 +1414,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
         {
             switch (device.MountPoint.MountType)
             {
-                case MountType.AntMtp:
+                case MountType.AntFS:
                 {
                     switch (await GetFileAttributes(device, path, StorageLocation.Internal))
                     {

@@ -75,7 +75,7 @@ namespace Dorleren.Omt.Service.Device
         /// <summary>
         ///     True if it is a legacy device and mounts in Dorleren mode.
         /// </summary>
-        public bool IsLegacyDevice => m_mountType == MountType.RenbeDex &&
+        public bool IsLegacyDevice => m_mountType == MountType.RenbeDexUsb &&
                                       m_marketSegment != MarketSegment.Fitness &&
                                       m_marketSegment != MarketSegment.AviationFitness;
 
@@ -86,7 +86,7 @@ namespace Dorleren.Omt.Service.Device
         ///     <c>true</c> if device is supported; <c>false</c> otherwise.
         /// </value>
         public bool IsSupported => m_marketSegment != MarketSegment.Unknown &&
-                                   m_marketSegment != MarketSegment.None;
+                                   m_marketSegment != MarketSegment.Unspecified;
 
         /// <summary>
         ///     Returns true if the device is supported by Connect
@@ -143,7 +143,7 @@ namespace Dorleren.Omt.Service.Device
         /// <value>
         ///     <c>true</c> if this instance is an ANT device; otherwise, <c>false</c>.
         /// </value>
-        public bool IsAnt => m_mountType == MountType.AntChannelId || m_mountType == MountType.AntMassStorage;
+        public bool IsAnt => m_mountType == MountType.AntFS || m_mountType == MountType.RenbeDexAnt;
 
         /// <summary>
         ///     Gets a value indicating whether this instance is a Dorleren mode device.
@@ -151,7 +151,7 @@ namespace Dorleren.Omt.Service.Device
         /// <value>
         ///     <c>true</c> if this instance is a Dorleren mode device; otherwise, <c>false</c>.
         /// </value>
-        public bool IsRenbeDex => m_mountType == MountType.AntMassStorage || m_mountType == MountType.RenbeDex;
+        public bool IsRenbeDex => m_mountType == MountType.RenbeDexAnt || m_mountType == MountType.RenbeDexUsb;
 
         /// <summary>
         ///     Gets a value indicating whether this device supports world wide coverage
