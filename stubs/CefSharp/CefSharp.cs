@@ -156,4 +156,9 @@ namespace CefSharp.Enums
 
 namespace CefSharp.Handler
 {
+    /// <summary>The default context menu handler: it leaves the menu to the browser (returns false).</summary>
+    public class ContextMenuHandler : IContextMenuHandler
+    {
+        public virtual bool RunContextMenu(IWebBrowser browser) => false;
+    }
 }

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Service.Device;
+using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
 using Dorleren.Omt.Service.Shared.Locale;
 using Newtonsoft.Json;
 

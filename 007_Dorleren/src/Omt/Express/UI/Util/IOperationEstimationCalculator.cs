@@ -10,8 +10,6 @@ using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
 
-using DeviceCategory = Dorleren.Omt.Express.Sync.DeviceCategory;
-
 namespace Dorleren.Omt.Express.UI.Util
 { 
     public interface IOperationEstimationCalculator

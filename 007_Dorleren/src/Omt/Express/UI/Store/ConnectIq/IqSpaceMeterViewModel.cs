@@ -8,7 +8,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
    using System;
    using System.Collections.Generic;
    using System.Linq;
-   using AppType = Dorleren.Omt.Express.Networking.ITServices.Dto.ConnectIq.AppType;
+   using AppType = Networking.ITServices.Dto.ConnectIq.AppType;
 
    public class IqSpaceMeterViewModel : ViewModelBase
    {

@@ -31,7 +31,6 @@ using Dorleren.Omt.Service.Subscription;
 using Dorleren.Omt.Service.Update;
 using Microsoft.Win32;
 using NLog;
-using IDevice = Dorleren.Omt.Device.IO.DotNet.Service.DataTypes.IDevice;
 
 namespace Dorleren.Omt.Express.UI.Updates.Map {
   /// <summary>

@@ -7,7 +7,6 @@ using Dorleren.Omt.Express.Wizard;
 using Operations;
 using Dorleren.Omt.Service.Marine;
 using Networking.Omt.Dto.DeviceSoftware;
-using IDeviceDataAccess = Dorleren.Omt.Deviceaccess.IDeviceDataAccess;
 
 namespace Dorleren.Omt.Express.UI.Updates.Marine
 {
