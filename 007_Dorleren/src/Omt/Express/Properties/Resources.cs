@@ -56,6 +56,54 @@ namespace Dorleren.Omt.Express.Properties
             }
         }
 
+        public static string MusicPodTitle
+        {
+            get
+            {
+                return ResourceManager.GetString("MusicPodTitle", resourceCulture);
+            }
+        }
+
+        public static string MusicPodDescription
+        {
+            get
+            {
+                return ResourceManager.GetString("MusicPodDescription", resourceCulture);
+            }
+        }
+
+        public static string SoundPodTitle
+        {
+            get
+            {
+                return ResourceManager.GetString("SoundPodTitle", resourceCulture);
+            }
+        }
+
+        public static string SoundPodDescription
+        {
+            get
+            {
+                return ResourceManager.GetString("SoundPodDescription", resourceCulture);
+            }
+        }
+
+        public static string VirbEditPodTitle
+        {
+            get
+            {
+                return ResourceManager.GetString("VirbEditPodTitle", resourceCulture);
+            }
+        }
+
+        public static string VirbEditPodDescription
+        {
+            get
+            {
+                return ResourceManager.GetString("VirbEditPodDescription", resourceCulture);
+            }
+        }
+
         public static string About
         {
             get
