@@ -93,8 +93,8 @@ namespace Dorleren.Omt.Service.Device
         /// Matches either the FIT name or the TCX name registered for the Fit data type.
         /// </summary>
         public bool SupportsActivityTracking => m_device.DataTypes.Any(
-                x => x.Key == Constants.FitDataTypes[FitDataType.Fit].FitName ||
-                     x.Key == Constants.FitDataTypes[FitDataType.Fit].TcxName);
+                x => x.Key == Constants.FitDataTypes[FitDataType.Activities].FitName ||
+                     x.Key == Constants.FitDataTypes[FitDataType.Activities].TcxName);
 
         /// <summary>
         /// Same segments as IsAoem, minus AOEMCTP and AOEMRHB.
