@@ -65,6 +65,16 @@ namespace Awesomium.Core
         public Uri Url { get; }
     }
 
+    public class UrlEventArgs : EventArgs
+    {
+        public UrlEventArgs(Uri url)
+        {
+            Url = url;
+        }
+
+        public Uri Url { get; }
+    }
+
     public class LoadingFrameEventArgs : FrameEventArgs
     {
         public LoadingFrameEventArgs(Uri url) : base(url)
