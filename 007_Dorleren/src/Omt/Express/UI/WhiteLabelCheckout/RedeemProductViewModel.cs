@@ -11,6 +11,8 @@ using Dorleren.Omt.Express.UI.Sso;
 using Dorleren.Omt.Service.Net;
 using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Service.Utility;
+using RedeemableProduct = Networking.Omt.Dto.Vouchers.RedeemableProduct;
+using VoucherCodeDetailsResponse = Networking.Omt.Dto.Vouchers.VoucherCodeDetailsResponse;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using NLog;
