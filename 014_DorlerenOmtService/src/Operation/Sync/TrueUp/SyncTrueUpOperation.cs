@@ -12,7 +12,6 @@ using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Connect;
 using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Util.IO;
-using Dorleren.Omt.Util.IO.Request;
 using NLog;
 using RestSharp;
 using System;
