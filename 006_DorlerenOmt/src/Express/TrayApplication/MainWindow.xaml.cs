@@ -30,6 +30,7 @@ using Dorleren.Omt.Service.Update.Software;
 using Dorleren.Omt.Service.Utility;
 using Microsoft.Win32;
 using NLog;
+using Dorleren.Omt.Util.IO;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Express.UI.Navigation;
 using WinForms = System.Windows.Forms;

@@ -3,6 +3,7 @@ using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Update.Map;
+using Dorleren.Omt.Util.IO;
 using NLog;
 using System;
 using System.Net;

@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight.Command;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Shared;
+using Dorleren.Omt.Util.IO;
 
 namespace Dorleren.Omt.Express.UI.AddDevice
 {

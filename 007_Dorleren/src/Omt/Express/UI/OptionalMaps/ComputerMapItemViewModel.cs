@@ -10,6 +10,7 @@ using Dorleren.Omt.Express.UI.OptionalMaps.MapActions;
 using Networking.Omt.Dto.UniversalMaps;
 using Operations.Map;
 using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Util.IO;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 

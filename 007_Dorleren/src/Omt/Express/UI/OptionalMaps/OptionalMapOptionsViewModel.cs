@@ -14,6 +14,7 @@ using Dorleren.Omt.Express.UI.Util;
 using Networking.Omt.Dto.UniversalMaps;
 using Operations.Map;
 using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Util.IO;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using System.Windows.Forms;

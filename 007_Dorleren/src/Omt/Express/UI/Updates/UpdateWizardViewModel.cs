@@ -25,6 +25,7 @@ using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.ConnectIq;
 using Dorleren.Omt.Service.Update.Map;
+using Dorleren.Omt.Util.IO;
 using Newtonsoft.Json.Linq;
 using NLog;
 using System;

@@ -7,6 +7,7 @@ using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.Software;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
+using Dorleren.Omt.Util.IO;
 using Networking.Omt.Dto.UnitService;
 using System.Collections.ObjectModel;
 

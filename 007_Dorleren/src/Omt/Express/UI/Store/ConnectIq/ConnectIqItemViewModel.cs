@@ -19,6 +19,7 @@ using Dorleren.Omt.Service.Operation.ConnnectIq;
 using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Subscription;
+using Dorleren.Omt.Util.IO;
 using GalaSoft.MvvmLight;
 using Networking;
 using Networking.ITServices;

@@ -29,6 +29,7 @@ using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Subscription;
 using Dorleren.Omt.Service.Update;
+using Dorleren.Omt.Util.IO;
 using Microsoft.Win32;
 using NLog;
 

@@ -1,5 +1,6 @@
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.Models;
+using Dorleren.Omt.Util.IO;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -7,6 +8,8 @@ using System.Linq;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
 {
+    using Settings = Dorleren.Omt.Express.Properties.Settings;
+
     /// <summary>
     /// Builds the local backup folder paths.
     /// </summary>
