@@ -104,6 +104,38 @@ namespace Dorleren.Omt.Express.Properties
             }
         }
 
+        public static string ConnectIqPodTitle
+        {
+            get
+            {
+                return ResourceManager.GetString("ConnectIqPodTitle", resourceCulture);
+            }
+        }
+
+        public static string ConnectIqPodDescription
+        {
+            get
+            {
+                return ResourceManager.GetString("ConnectIqPodDescription", resourceCulture);
+            }
+        }
+
+        public static string ConnectPodTitle
+        {
+            get
+            {
+                return ResourceManager.GetString("ConnectPodTitle", resourceCulture);
+            }
+        }
+
+        public static string ConnectPodDescription
+        {
+            get
+            {
+                return ResourceManager.GetString("ConnectPodDescription", resourceCulture);
+            }
+        }
+
         public static string About
         {
             get
