@@ -9,6 +9,7 @@ using System.Reflection;
 using System.IO;
 using System.Net;
 using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Util;
 using GalaSoft.MvvmLight.Threading;
 using Utilities;
 

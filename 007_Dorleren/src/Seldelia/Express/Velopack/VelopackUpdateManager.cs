@@ -84,7 +84,7 @@ namespace Dorleren.Omt.Express.Velopack
                     Logger.Info($"Starting Download of Version: {updateInfo.TargetFullRelease.Version}");
                     // The cancellation token is passed here only; the check above does not take
                     // it.
-                    await mgr.DownloadUpdatesAsync(updateInfo, null, false, token);
+                    await mgr.DownloadUpdatesAsync(updateInfo, null, token);
                     Logger.Info($"Successfully Updated Express to {updateInfo.TargetFullRelease.Version}");
                     return true;
                 }
