@@ -93,6 +93,14 @@ namespace Dorleren.Omt.Device.IO
         }
 
         /// <summary>
+        /// Creates a tranfer object that copies a computer file to the device's internal storage.
+        /// </summary>
+        public static TransferObject CreateFileTransferObject(string computerPath, string devicePath)
+        {
+            return CreateFileTransferObject(computerPath, devicePath, StorageLocation.Internal);
+        }
+
+        /// <summary>
         /// Creates a tranfer object to copy data to a device.
         /// </summary>
         /// <param name="data">String containing the data.</param>

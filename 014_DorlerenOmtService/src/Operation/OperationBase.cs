@@ -28,6 +28,11 @@ namespace Dorleren.Omt.Service.Operation
         {
         }
 
+        protected OperationBase(IDevice device, IDeviceService deviceService, OperationType type)
+            : this(device, deviceService, type, null)
+        {
+        }
+
         protected OperationBase(IDevice device, IDeviceService deviceService, OperationType type, ITelemetryClient telemetry, bool trackTelemetry = true)
         {
             Device = device ?? throw new ArgumentNullException(nameof(device));

@@ -12,6 +12,7 @@ using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Connect;
 using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Util.IO;
+using Dorleren.Omt.Util.Progress;
 using NLog;
 using RestSharp;
 using System;
@@ -188,7 +189,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.TrueUp
 			catch (Exception e)
 			{
 				Logger.Error(e, "Error writing adjustment file to device");
-				var errorType = adjMessageType == CheckBackFileType ? TrueUpErrorType.CheckBackFailure : TrueUpErrorType.TrueUpFailure;
+				var errorType = adjMessageType == CheckBackFileType ? TrueUpErrorType.CheckBack : TrueUpErrorType.TrueUp;
 				throw new SyncTrueUpException(errorType);
 			}
 			finally
@@ -325,7 +326,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.TrueUp
 				Logger.Warn(
 					e, $"Error pulling {adjMessageType} file from queue for device: {m_device.UnitID}");
 				var error = adjMessageType == CheckBackFileType
-					? TrueUpErrorType.CheckBackFailure : TrueUpErrorType.TrueUpFailure;
+					? TrueUpErrorType.CheckBack : TrueUpErrorType.TrueUp;
 
 				throw new SyncTrueUpException(error);
 			}
@@ -345,7 +346,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.TrueUp
 
 			// find message type
 			var adjQueueItem = inputAdjFile.QueueResponse.Queue.FirstOrDefault(
-				q => q.DeviceDataType == Constants.FitDataTypes[FitDataType.TrueUpChecks39].FitName && q.MessageType == adjFileType);
+				q => q.DeviceDataType == Constants.FitDataTypes[FitDataType.Adjustment].FitName && q.MessageType == adjFileType);
 			if (adjQueueItem != null)
 				inputAdjFile.QueueResponse = null;
 
@@ -396,7 +397,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.TrueUp
 			var deviceType = device.DataTypes.FirstOrDefault(
 				x => x.Key.Equals(syncAdjFile.DataTypeName, StringComparison.InvariantCultureIgnoreCase));
 			if (deviceType != null)
-				dataType = deviceType.FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.Download) && x.FilePath != null);
+				dataType = deviceType.FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.InputToUnit) && x.FilePath != null);
 
 			if (dataType == null)
 			{

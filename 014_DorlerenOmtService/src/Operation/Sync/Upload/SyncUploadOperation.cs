@@ -234,10 +234,10 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
             foreach (var uploadType in uploadSettings.DataTypes)
             {
                 var dataTypes = new List<DeviceDataType>();
-                // The device's own DeviceToComputer data type is used when it declares one.
+                // The device's own OutputFromUnit data type is used when it declares one.
                 // Otherwise every expected source from the upload settings is tried instead.
                 var dataType = device.DataTypes[uploadType.DataTypeName]
-                    .FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.DeviceToComputer));
+                    .FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.OutputFromUnit));
 
                 if (dataType == null)
                 {
@@ -493,7 +493,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                     if (dataType != null)
                     {
                         var deviceDataType = device.DataTypes[uploadType.DataTypeName].FirstOrDefault(x =>
-                            x.TransferDirection.HasFlag(TransferDirectionType.DeviceToComputer));
+                            x.TransferDirection.HasFlag(TransferDirectionType.OutputFromUnit));
                         if (deviceDataType == null)
                         {
                             deviceDataType

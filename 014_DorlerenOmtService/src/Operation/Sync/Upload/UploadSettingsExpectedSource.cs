@@ -18,7 +18,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
 
         public DeviceDataType ConvertToDeviceDataType()
         {
-            return new DeviceDataType(DataTypeName, Path, null, FileExtension, null, TransferDirectionType.DeviceToComputer, null, null, false);
+            return new DeviceDataType(DataTypeName, Path, null, FileExtension, null, TransferDirectionType.OutputFromUnit, null, null, false);
         }
     }
 }
