@@ -155,6 +155,8 @@ namespace Dorleren.Omt.Service.Device
          get { return m_device.SupportedDeviceLanguages; }
       }
 
+      public DeviceXmlUtil.XmlDevice XmlDevice => m_device.XmlDevice;
+
       /// <summary>Gets whether or not the device can delete it's Device.xml</summary>
       public bool CanDeleteDeviceXml
       {

@@ -1,8 +1,6 @@
-using Dorleren.Omt.Device.Core.Update;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Update;
-using Dorleren.Omt.Util.Attributes;
 using Dorleren.Omt.Util.IO;
 using System;
 using System.Collections.Generic;

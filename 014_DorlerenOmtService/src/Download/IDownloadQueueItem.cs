@@ -1,5 +1,4 @@
 using Dorleren.Omt.Service.Download.Util;
-using Dorleren.Omt.Util.Files;
 using System.Threading.Tasks;
 
 namespace Dorleren.Omt.Service.Download

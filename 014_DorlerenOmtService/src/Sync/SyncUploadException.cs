@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using Dorleren.Omt.Device.Uploads;
 
 namespace Dorleren.Omt.Service.Sync
 {

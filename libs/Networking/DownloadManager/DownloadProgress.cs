@@ -16,6 +16,6 @@ namespace Networking.DownloadManager
 
         public long CurrentBytes { get; private set; }
 
-        public void Report(long value) => CurrentBytes = value;
+        public virtual void Report(long value) => CurrentBytes = value;
     }
 }

@@ -89,7 +89,7 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
             #region Read the out file
             // The Archive path is the device's own report, while the Upload path read in
             // TryReadIqInputFile is the pending update.
-            var xmlPath = device.XmlDevice.GetDataTypePath("IQAppsConfiguration", TransferDirection.Archive);
+            var xmlPath = device.XmlDevice.GetDataTypePath("IQAppsConfiguration", TransferDirection.OutputFromUnit);
 
             if (xmlPath == null) throw new InvalidOperationException("The device does not contain a Connect IQ Configuration Out Data Type.");
 
@@ -125,7 +125,7 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
         /// </summary>
         private bool TryReadIqInputFile(IDevice device, out GetInstalledIqItemsResponse itemsResponse)
         {
-            var xmlPath = device.XmlDevice.GetDataTypePath("IQAppsConfiguration", TransferDirection.Upload);
+            var xmlPath = device.XmlDevice.GetDataTypePath("IQAppsConfiguration", TransferDirection.InputToUnit);
             if (m_io.FileExistsInternal(device.MountPoint, xmlPath))
             {
                 Smart smart;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Runtime.Serialization;
 
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Device.DataTypes.DataTypesDevice;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Service.ConnectIq;
 using Dorleren.Omt.Service.Device;
@@ -57,7 +56,7 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
             }
 
             // Get target source for device write
-            var target = device.XmlDevice.GetDataTypePath("IQAppsConfiguration", TransferDirection.Dut);
+            var target = device.XmlDevice.GetDataTypePath("IQAppsConfiguration", TransferDirection.InputToUnit);
             // A device with no IQAppsConfiguration path for the Dut direction cannot take this
             // file, so the operation stops before any bytes are built.
             if (target == null)

@@ -1,7 +1,6 @@
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.IO;
-using Dorleren.Omt.Device.Log;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Util.IO;

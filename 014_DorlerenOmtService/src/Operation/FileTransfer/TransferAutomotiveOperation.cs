@@ -1,6 +1,5 @@
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.IO;
-using Dorleren.Omt.Device.IO.Mapping;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Util.IO;

@@ -184,7 +184,7 @@ namespace Dorleren.Omt.Service.Operation.Language
 					Logger.Warn("Unable to find addition file for download key " + addition.DownloadKey + ". Continuing language pack isntall.");
 					continue;
 				}
-				DeviceXmlUtil.DataType.File dataType = device.XmlDevice.GetDataType(addition.ContentType, DeviceXmlUtil.TransferDirection.SourceToDestination);
+				DeviceXmlUtil.DataType.File dataType = device.XmlDevice.GetDataType(addition.ContentType, DeviceXmlUtil.TransferDirection.InputToUnit);
 				if (dataType == null)
 				{
 					Logger.Warn("Unable to find data type for " + addition.ContentType + ". Continuing language pack install.");

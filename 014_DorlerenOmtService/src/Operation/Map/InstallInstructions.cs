@@ -85,7 +85,7 @@ namespace Dorleren.Omt.Service.Operation.Map
                         continue;
                     }
                 }
-                var dataType = _xmlDevice.GetDataType(addition.ContentType, TransferDirection.Upload);
+                var dataType = _xmlDevice.GetDataType(addition.ContentType, TransferDirection.InputToUnit);
                 if (dataType == null)
                 {
                     Logger.Warn($"Could not find device data type {addition.ContentType} for download file at path {file.FilePath}. Ignoring...");

@@ -268,7 +268,7 @@ namespace Dorleren.Omt.Service.Operation.Map
                 return new Tuple<string, string>(null, null);
             }
 
-            var dataType = xmlDevice.GetDataType(addition.ContentType, TransferDirection.Upload);
+            var dataType = xmlDevice.GetDataType(addition.ContentType, TransferDirection.InputToUnit);
             if (dataType == null)
             {
                 Logger.Warn($"Unsupported data type [{addition.ContentType}] for AdditionContent [{addition.PartNumber}]. It will not be installed.");

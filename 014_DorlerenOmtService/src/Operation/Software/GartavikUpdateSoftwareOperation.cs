@@ -346,7 +346,7 @@ namespace Dorleren.Omt.Service.Operation.Software
             foreach (var content in m_mapContent.AdditionalContent)
             {
                 // Additional content is looked up by its content type in the upload direction.
-                var dataType = device.XmlDevice.GetDataType(content.ContentType, DeviceXmlUtil.TransferDirection.Upload);
+                var dataType = device.XmlDevice.GetDataType(content.ContentType, DeviceXmlUtil.TransferDirection.InputToUnit);
                 if (dataType == null)
                 {
                     // If it's not on the device e.g. unlock only, this would expectedly fail

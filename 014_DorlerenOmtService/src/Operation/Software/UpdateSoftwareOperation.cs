@@ -70,7 +70,7 @@ namespace Dorleren.Omt.Service.Operation.Software
             var devicePath = update.FilePathOnUnit;
             if (string.IsNullOrEmpty(devicePath))
             {
-                var dataType = device.XmlDevice.GetDataType(update.DataType, DeviceXmlUtil.TransferDirection.SourceToDestination);
+                var dataType = device.XmlDevice.GetDataType(update.DataType, DeviceXmlUtil.TransferDirection.InputToUnit);
                 devicePath = Path.Combine(dataType.Location.Path, Path.GetFileName(filePath));
             }
 

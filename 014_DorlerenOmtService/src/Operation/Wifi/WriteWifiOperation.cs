@@ -1,6 +1,5 @@
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Device.DataTypes;
-using Dorleren.Omt.Device.DataTypes.DataTypesDevice;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation.Progress;
 

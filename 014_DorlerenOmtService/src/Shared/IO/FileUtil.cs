@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 
-using Dorleren.Omt.Device.Shared;
 using Dorleren.Omt.Util.Progress;
 
 namespace Dorleren.Omt.Service.Shared.IO

@@ -171,6 +171,8 @@ namespace Dorleren.Omt.Device.DataTypes
         /// Get the DorlerenDevice DeviceXml
         /// </summary>
         public string DeviceXml { get { return m_deviceXml; } }
+
+        public DeviceXmlUtil.XmlDevice XmlDevice => DeviceXmlUtil.Serializer.Deserialize(m_deviceXml);
         /// <summary>
         /// Get the active language setting of this device.
         /// </summary>

@@ -58,6 +58,11 @@ namespace Dorleren.Omt.Device.DataTypes
         string DeviceXml { get; }
 
         /// <summary>
+        /// The device XML, parsed.
+        /// </summary>
+        DeviceXmlUtil.XmlDevice XmlDevice { get; }
+
+        /// <summary>
         /// First fix indicating if the device has ever downloaded data.
         /// </summary>
         long FirstFix { get; }

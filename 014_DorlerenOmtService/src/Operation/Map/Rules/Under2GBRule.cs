@@ -2,7 +2,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Dorleren.Omt.Device.IO;
-using Dorleren.Omt.Device.UnitKit;
 using Dorleren.Omt.Service.Shared.Map;
 using NLog;
 

@@ -18,7 +18,6 @@ using Dorleren.Omt.Util.Progress;
 using NLog;
 using RestSharp;
 using DeviceXmlUtil;
-using Dorleren.Omt.Device.Constants;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Service.ConnectIq;
