@@ -7,7 +7,7 @@ namespace Dorleren.Omt.Service.Download
     /// Passes every reported byte count straight to the handler; setting ExistingBytes reports
     /// through the same path.
     /// </summary>
-    public class ExpressDownloadProgress : DownloadProgress
+    public class ExpressDownloadProgress : Networking.DownloadManager.DownloadProgress
     {
         private readonly Action<Int64> m_handler;
 
