@@ -187,7 +187,7 @@ namespace Dorleren.Omt.Service.Dlc
 
             // Off internal memory the card path is preferred, falling back to the normal file
             // path. Internal memory always uses the normal file path.
-            string destination = (volume != StorageLocation.InternalMemory)
+            string destination = (volume != StorageLocation.Internal)
                 ? dataType.DtlxFilePath ?? dataType.FilePath
                 : dataType.FilePath;
 

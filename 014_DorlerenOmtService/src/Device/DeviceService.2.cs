@@ -601,7 +601,7 @@ namespace Dorleren.Omt.Service.Device
             // once a second.
             do
             {
-                if (await m_io.DirectoryExistsAsync(StorageLocation.SD, mp, string.Empty))
+                if (await m_io.DirectoryExistsAsync(StorageLocation.Sd, mp, string.Empty))
                 {
                     WhenSdAttachedResponse result;
                     try

@@ -157,7 +157,7 @@ namespace Dorleren.Omt.Service.Dlc.SafetyCamera
         public string GetDestinationPath(IDevice device, DeviceDataType dataType, StorageLocation volume)
         {
             // Unlike the third party version, a null device or data type is not checked for here.
-            var destination = (volume != StorageLocation.InternalMemory)
+            var destination = (volume != StorageLocation.Internal)
                 ? dataType.DtlxFilePath ?? dataType.FilePath
                 : dataType.FilePath;
 

@@ -110,7 +110,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
 
                 // An empty relative path checks for the SD card root itself. Free space, capacity
                 // and lock state are read only if that directory exists.
-                if (await m_io.DirectoryExistsAsync(StorageLocation.SDCARD, device.MountPoint, string.Empty))
+                if (await m_io.DirectoryExistsAsync(StorageLocation.Sd, device.MountPoint, string.Empty))
                 {
                     sdFreeSpace = m_io.FreeSDSpace(device.MountPoint);
                     sdCapacity = m_io.TotalSDCapacity(device.MountPoint);

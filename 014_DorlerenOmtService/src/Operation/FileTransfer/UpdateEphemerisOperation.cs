@@ -115,7 +115,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
             // extension "BIN" give "EPH.BIN".
             var path = Path.Combine(ephemerisDataType.FilePath,
                 string.Format("{0}.{1}", ephemerisDataType.FileBase, ephemerisDataType.FileExtension));
-            TransferObject to = TransferObject.CreateDataTransferObject(ephemeris, path, StorageLocation.Device);
+            TransferObject to = TransferObject.CreateDataTransferObject(ephemeris, path, StorageLocation.Internal);
             m_status.SetPhase(Phase.Copying).ReportTo(m_progress);
             ProgressDelegate progress = new ProgressDelegate(x =>
             {

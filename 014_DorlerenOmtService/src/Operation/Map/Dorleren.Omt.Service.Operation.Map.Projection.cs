@@ -98,7 +98,7 @@ public class Projection : IProjection
 	/// </summary>
 	public static async Task<Projection> Create(IDetailedDevice device, IMapContent content, IDeviceIO deviceIO, Dictionary<string, long> internalFilesToRemove, Dictionary<string, long> sdFilesToRemove, string existingPromPath, IEnumerable<ISoftwareUpdate> existingSoftwareUpdates)
 	{
-		bool isSdPresent = await deviceIO.DirectoryExistsAsync(StorageLocation.SD, device.MountPoint, string.Empty);
+		bool isSdPresent = await deviceIO.DirectoryExistsAsync(StorageLocation.Sd, device.MountPoint, string.Empty);
 		return new Projection(device, content, deviceIO, internalFilesToRemove, sdFilesToRemove, existingPromPath, existingSoftwareUpdates, isSdPresent);
 	}
 

@@ -78,7 +78,7 @@ namespace Dorleren.Omt.Service.Operation.Map
                 if (addition == null)
                 {
                     addition = SdContent.FirstOrDefault(x => x.DownloadKey == file.DownloadableKey);
-                    vol = StorageLocation.SecureDigital;
+                    vol = StorageLocation.Sd;
                     if (addition == null)
                     {
                         Logger.Warn($"Could not find addition for download file at path {file.FilePath}. Ignoring...");
@@ -103,10 +103,10 @@ namespace Dorleren.Omt.Service.Operation.Map
 
                 // Card content falls back to the internal-style path with its card volume kept
                 // when the data type has no external path.
-                if (vol == StorageLocation.SecureDigital && !string.IsNullOrWhiteSpace(dataType.Location.ExternalPath))
+                if (vol == StorageLocation.Sd && !string.IsNullOrWhiteSpace(dataType.Location.ExternalPath))
                 {
                     var path = System.IO.Path.Combine(dataType.Location.ExternalPath, destinationFileName);
-                    r.Add(new InstallableItem(file.FilePath, path, StorageLocation.SecureDigital, addition.PartNumber, file.Md5));
+                    r.Add(new InstallableItem(file.FilePath, path, StorageLocation.Sd, addition.PartNumber, file.Md5));
                 }
                 else if (!string.IsNullOrWhiteSpace(dataType.Location.Path))
                 {

@@ -96,7 +96,7 @@ namespace Dorleren.Omt.Service.Operation.Map
             // Log out files to remove from SD
             var sdFilesSize = new Dictionary<string, long>();
             // With no card present the card size map stays empty rather than holding zero entries.
-            if (await deviceIO.DirectoryExistsAsync(StorageLocation.SecureDigital, device.MountPoint, string.Empty))
+            if (await deviceIO.DirectoryExistsAsync(StorageLocation.Sd, device.MountPoint, string.Empty))
             {
                 foreach (var file in sdFilesToRemove.Where(x => deviceIO.FileExistsSD(device.MountPoint, x)))
                 {
@@ -150,7 +150,7 @@ namespace Dorleren.Omt.Service.Operation.Map
                     dirsInternal.Add(dir);
                     RecurseDirectories(mp, deviceIO, dir, dirsInternal, isSD: false);
                 }
-                if (await deviceIO.DirectoryExistsAsync(StorageLocation.SecureDigital, mp, dir))
+                if (await deviceIO.DirectoryExistsAsync(StorageLocation.Sd, mp, dir))
                 {
                     dirsSD.Add(dir);
                     RecurseDirectories(mp, deviceIO, dir, dirsSD, isSD: true);

@@ -103,14 +103,14 @@ namespace Dorleren.Omt.Service.Operation.Map
             if (!string.IsNullOrWhiteSpace(deviceDataType.FilePath))
                 fileName = PathUtil.SafeCombine(deviceDataType.FilePath, fileName);
 
-            transfers.Add(TransferObject.CreateDataTransferObject(updateTxt, fileName, StorageLocation.Device));
+            transfers.Add(TransferObject.CreateDataTransferObject(updateTxt, fileName, StorageLocation.Internal));
 
             // The checksum shares the script's name with a .chk extension, for example update.txt
             // becomes update.chk.
             string checkSumFile = Path.ChangeExtension(fileName, "chk");
             var updateChecksum = fileUtil.ComputeMd5(Encoding.UTF8.GetBytes(updateTxt));
             // The hex MD5 string is stored as raw bytes, so 32 hex characters become 16 bytes.
-            transfers.Add(TransferObject.CreateDataTransferObject(StringToByteArray(updateChecksum), checkSumFile, StorageLocation.Device));
+            transfers.Add(TransferObject.CreateDataTransferObject(StringToByteArray(updateChecksum), checkSumFile, StorageLocation.Internal));
         }
 
         /// <summary>

@@ -436,14 +436,14 @@ namespace Dorleren.Omt.Service.Operation.Map
                     continue;
                 }
 
-                transfers.Add(TransferObject.CreateFileTransferObject(deliverable.FilePath, mapFile.DestinationPath, StorageLocation.Device, TransferObject.TransferDirection.Put));
+                transfers.Add(TransferObject.CreateFileTransferObject(deliverable.FilePath, mapFile.DestinationPath, StorageLocation.Internal, TransferObject.TransferDirection.Put));
 
                 if (includeCheckFile)
                 {
                     // The checksum file shares the map file's destination path with the extension
                     // replaced by "chk". It holds the raw MD5 bytes, not the hex text.
                     var chkDestination = Path.ChangeExtension(mapFile.DestinationPath, "chk");
-                    transfers.Add(TransferObject.CreateDataTransferObject(StringToByteArray(mapFile.ContentUrl.Md5), chkDestination, StorageLocation.Device));
+                    transfers.Add(TransferObject.CreateDataTransferObject(StringToByteArray(mapFile.ContentUrl.Md5), chkDestination, StorageLocation.Internal));
                 }
 
                 var unlock = unlocks.FirstOrDefault(u => u.Key == mapFile.PartNumber);
@@ -452,7 +452,7 @@ namespace Dorleren.Omt.Service.Operation.Map
                 if (unlock != null && !addedGmaFiles.Contains(unlock.Gma))
                 {
                     addedGmaFiles.Add(unlock.Gma);
-                    transfers.AddRange(unlock.GetUnlockTransferables(mapFile.DestinationPath, StorageLocation.Device));
+                    transfers.AddRange(unlock.GetUnlockTransferables(mapFile.DestinationPath, StorageLocation.Internal));
                 }
             }
 

@@ -128,7 +128,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
 
 			Logger.Info("AutomotiveOEM rule applies. Map will fit on the transport SD card.");
 			var fullPath = System.IO.Path.Combine(projection.InternalMapDataType.FilePath, projection.InternalMapFileName);
-			return CapacityRuleEvaluation.CreateSuccess(new InstallInstructions(request.Device.XmlDevice, fullPath, Dorleren.Omt.Device.DataTypes.StorageLocation.InternalMemory, projection.MapContent.AdditionalContent, null, projection.RemovableInternalFiles, projection.RemovableSdFiles));
+			return CapacityRuleEvaluation.CreateSuccess(new InstallInstructions(request.Device.XmlDevice, fullPath, Dorleren.Omt.Device.DataTypes.StorageLocation.Internal, projection.MapContent.AdditionalContent, null, projection.RemovableInternalFiles, projection.RemovableSdFiles));
 		}
 
 		/// <summary>

@@ -78,7 +78,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
                 var filtered = new List<IAdditionalContent>();
 
                 // The SD card is checked once per content item and governs the SD lookups below.
-                var hasSdCard = await deviceIO.DirectoryExistsAsync(StorageLocation.SD, device.MountPoint, string.Empty);
+                var hasSdCard = await deviceIO.DirectoryExistsAsync(StorageLocation.Sd, device.MountPoint, string.Empty);
 
                 foreach (var additional in content.AdditionalContent)
                 {

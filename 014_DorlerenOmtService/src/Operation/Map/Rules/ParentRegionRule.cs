@@ -70,7 +70,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
             var mp = request.Device.MountPoint;
             // A missing card directory stops the rule, and this also covers devices mounted
             // internally.
-            var exists = await io.DirectoryExistsAsync(StorageLocation.External, mp, string.Empty);
+            var exists = await io.DirectoryExistsAsync(StorageLocation.Sd, mp, string.Empty);
             if (!exists)
             {
                 Logger.Info("ParentRegion rule does not apply. SD card is not present.");

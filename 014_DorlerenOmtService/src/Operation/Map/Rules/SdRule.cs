@@ -68,7 +68,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
 
             // An internal map adds nothing to the card, so only the card-bound additions count
             // toward the card's size.
-            long mapImageSize = dest.MapLocation == StorageLocation.External ? projection.SizeOfMapImage : 0;
+            long mapImageSize = dest.MapLocation == StorageLocation.Sd ? projection.SizeOfMapImage : 0;
             long sdAddSize = dest.SdAdditions?.Sum(x => x.Size ?? 0) ?? 0;
             // Card files that can be removed count as free space. For example, a 3000 image plus
             // 500 of additions, minus 1000 removable, needs 2500 free on the card.
@@ -233,7 +233,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
             // Try to put base map on SD, but try to keep as much internal as possible
             if (projection.TotalSizeOfMapContent - projection.SizeOfMapImage <= availableSpace)
             {
-                return new DestinationVolumes(StorageLocation.External, projection.MapContent.AdditionalContent, null);
+                return new DestinationVolumes(StorageLocation.Sd, projection.MapContent.AdditionalContent, null);
             }
 
             // See if base map + sd additions will fit internally
@@ -242,7 +242,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
             remainingTotalSize = internalAdd.Sum(x => x.Size ?? 0);
             if (projection.TotalSizeOfMapContent - projection.SizeOfMapImage - remainingTotalSize <= availableSpace)
             {
-                return new DestinationVolumes(StorageLocation.External, projection.MapContent.AdditionalContent.Except(internalAdd), internalAdd);
+                return new DestinationVolumes(StorageLocation.Sd, projection.MapContent.AdditionalContent.Except(internalAdd), internalAdd);
             }
             return null;
         }

@@ -107,7 +107,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
 
 			Logger.Info("SuppMaps1 rule applies!");
 
-			return CapacityRuleEvaluation.CreateSuccess(new InstallInstructions(request.Device.XmlDevice, mapPath, Dorleren.Omt.Device.DataTypes.StorageLocation.SdCard, projection.MapContent.AdditionalContent, null, projection.RemovableInternalFiles, projection.RemovableSdFiles));
+			return CapacityRuleEvaluation.CreateSuccess(new InstallInstructions(request.Device.XmlDevice, mapPath, Dorleren.Omt.Device.DataTypes.StorageLocation.Sd, projection.MapContent.AdditionalContent, null, projection.RemovableInternalFiles, projection.RemovableSdFiles));
 		}
 
 		/// <summary>

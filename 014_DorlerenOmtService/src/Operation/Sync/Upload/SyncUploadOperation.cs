@@ -271,7 +271,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                     {
                         uploadFiles.AddRange(
                             await GetSyncUploadFiles(deviceFileList.SdCardFileList,
-                                StorageLocation.SdCard,
+                                StorageLocation.Sd,
                                 type,
                                 uploadType,
                                 device));
@@ -1320,10 +1320,10 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                 result.InternalFileList =
                     (await _deviceIo.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint,
                         path, true)).ToList();
-                if (await _deviceIo.DirectoryExistsAsync(StorageLocation.SdCard, device.MountPoint))
+                if (await _deviceIo.DirectoryExistsAsync(StorageLocation.Sd, device.MountPoint))
                 {
                     result.SdCardFileList =
-                        (await _deviceIo.EnumerateFilesAsync(StorageLocation.SdCard, device.MountPoint,
+                        (await _deviceIo.EnumerateFilesAsync(StorageLocation.Sd, device.MountPoint,
                             path, true)).ToList();
                 }
             }
