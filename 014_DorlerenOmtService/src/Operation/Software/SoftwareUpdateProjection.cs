@@ -101,16 +101,16 @@ namespace Dorleren.Omt.Service.Operation.Software
                         toRemoveSize += sizeOfTempFiles;
                     }
 
-                    if (await deviceIO.DirectoryExistsAsync(StorageLocation.Dorleren, device.MountPoint, "Demo"))
+                    if (await deviceIO.DirectoryExistsAsync(StorageLocation.Internal, device.MountPoint, "Demo"))
                     {
                         // Demo and Tutorials files are listed for removal but their sizes are not
                         // added to toRemoveSize, so they free no space in the fit check.
-                        additionalFilesToRemove.AddRange(await deviceIO.EnumerateFilesAsync(StorageLocation.Dorleren, device.MountPoint, "Demo", true));
+                        additionalFilesToRemove.AddRange(await deviceIO.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint, "Demo", true));
                     }
 
-                    if (await deviceIO.DirectoryExistsAsync(StorageLocation.Dorleren, device.MountPoint, "Tutorials"))
+                    if (await deviceIO.DirectoryExistsAsync(StorageLocation.Internal, device.MountPoint, "Tutorials"))
                     {
-                        additionalFilesToRemove.AddRange(await deviceIO.EnumerateFilesAsync(StorageLocation.Dorleren, device.MountPoint, "Tutorials", true));
+                        additionalFilesToRemove.AddRange(await deviceIO.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint, "Tutorials", true));
                     }
 
                     var filesEligibleForDeletion = new List<BasicFileInfo>();
@@ -191,7 +191,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                 {
                     // Non-recursive, and only names that are exactly GUPDATE.TMP (ignoring case)
                     // count.
-                    foreach (var file in (await deviceIO.EnumerateFilesAsync(StorageLocation.Dorleren, device.MountPoint, folder, false)).Where(x => Path.GetFileName(x).Equals("GUPDATE.TMP", StringComparison.OrdinalIgnoreCase)))
+                    foreach (var file in (await deviceIO.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint, folder, false)).Where(x => Path.GetFileName(x).Equals("GUPDATE.TMP", StringComparison.OrdinalIgnoreCase)))
                     {
                         tempFiles.Add(file);
                         sizeOfTempFiles += deviceIO.FileSizeInternal(device.MountPoint, file);
@@ -218,11 +218,11 @@ namespace Dorleren.Omt.Service.Operation.Software
                 // folder is scanned, without recursion.
                 if (string.IsNullOrWhiteSpace(dataType.FilePath))
                 {
-                    filesOnDevice = await deviceIO.EnumerateFilesAsync(StorageLocation.Dorleren, device.MountPoint, null, true);
+                    filesOnDevice = await deviceIO.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint, null, true);
                 }
                 else
                 {
-                    filesOnDevice = await deviceIO.EnumerateFilesAsync(StorageLocation.Dorleren, device.MountPoint, dataType.FilePath, false);
+                    filesOnDevice = await deviceIO.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint, dataType.FilePath, false);
                 }
             }
             catch (IOException ex)

@@ -665,7 +665,7 @@ namespace Dorleren.Omt.Service.Operation.Software
 
                     var backup = TransferObject.CreateFileTransferObject(Path.Combine(backupPath, info.Path),
                         info.Path,
-                        StorageLocation.MSD,
+                        StorageLocation.Internal,
                         TransferObject.TransferDirection.Device);
                     backupTransfers.Add(backup);
                 }
@@ -745,7 +745,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                     var fromBackup =
                         TransferObject.CreateFileTransferObject(Path.Combine(m_backupRoot, info.Path),
                             info.Path,
-                            StorageLocation.MSD,
+                            StorageLocation.Internal,
                             TransferObject.TransferDirection.Host);
                     restore.Add(fromBackup);
                 }
@@ -887,7 +887,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                     continue;
                 }
 
-                var fileList = await m_deviceIO.EnumerateFilesAsync(StorageLocation.MSD, device.MountPoint, dir,
+                var fileList = await m_deviceIO.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint, dir,
                     false);
                 foreach (var file in fileList)
                 {
@@ -905,7 +905,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                     }
 
                     var size = m_deviceIO.FileSizeInternal(device.MountPoint, file);
-                    var att = await m_deviceIO.GetFileAttributes(StorageLocation.MSD, device.MountPoint, file);
+                    var att = await m_deviceIO.GetFileAttributes(StorageLocation.Internal, device.MountPoint, file);
                     files.Add(new BasicFileInfo(file, size, att.CreationDate));
                 }
             }
@@ -1027,7 +1027,7 @@ namespace Dorleren.Omt.Service.Operation.Software
             if (m_deviceIO.FileExistsInternal(device.MountPoint, relPath))
             {
                 var size = m_deviceIO.FileSizeInternal(device.MountPoint, relPath);
-                var createTime = (await m_deviceIO.GetFileAttributes(StorageLocation.MSD, device.MountPoint, relPath))
+                var createTime = (await m_deviceIO.GetFileAttributes(StorageLocation.Internal, device.MountPoint, relPath))
                     .CreationDate;
                 return new BasicFileInfo(relPath, size, createTime);
             }
@@ -1219,7 +1219,7 @@ namespace Dorleren.Omt.Service.Operation.Software
             {
                 if (dataType is not null)
                 {
-                    var fileList = await m_deviceIO.EnumerateFilesAsync(StorageLocation.MSD, device.MountPoint,
+                    var fileList = await m_deviceIO.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint,
                         dataType.FilePath, false);
                     foreach (var file in fileList)
                     {
@@ -1227,7 +1227,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                         {
                             var size = m_deviceIO.FileSizeInternal(device.MountPoint,
                                 file);
-                            var time = (await m_deviceIO.GetFileAttributes(StorageLocation.MSD, device.MountPoint,
+                            var time = (await m_deviceIO.GetFileAttributes(StorageLocation.Internal, device.MountPoint,
                                 file)).CreationDate;
                             files.Add(new BasicFileInfo(file, size, time));
                         }
