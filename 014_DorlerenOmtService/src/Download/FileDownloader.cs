@@ -19,6 +19,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Threading.Tasks.Dataflow;
 using Utilities;
+using Utilities.Progress;
 
 namespace Dorleren.Omt.Service.Download
 {
@@ -102,9 +103,9 @@ namespace Dorleren.Omt.Service.Download
 
     private readonly System.Func<long, IProgress<ITransferProgress>, CancellationToken, MutableProgressProvider> m_providerFactory;
     private readonly System.Net.Http.HttpClient m_httpClient;
-    private readonly IDownloadManager m_downloadManager;
+    private readonly Networking.DownloadManager.IDownloadManager m_downloadManager;
 
-    public FileDownloader(System.Net.Http.HttpClient httpClient, IDownloadManager downloadManager, System.Func<long, IProgress<ITransferProgress>, CancellationToken, MutableProgressProvider> providerFactory)
+    public FileDownloader(System.Net.Http.HttpClient httpClient, Networking.DownloadManager.IDownloadManager downloadManager, System.Func<long, IProgress<ITransferProgress>, CancellationToken, MutableProgressProvider> providerFactory)
     {
       m_httpClient = httpClient ?? throw new System.ArgumentNullException(nameof(httpClient));
       m_providerFactory = providerFactory ?? throw new System.ArgumentNullException(nameof(providerFactory));

@@ -14,6 +14,7 @@ using System.Collections;
 using Dorleren.Omt.Service.Net;
 using Dorleren.Omt.Service.Operation.Dlc;
 using DeviceXmlUtil;
+using Serializer = DeviceXmlUtil.Serializer;
 using NLog;
 using Networking.Omt;
 using Networking.Omt.Dto.MapUpdateService;

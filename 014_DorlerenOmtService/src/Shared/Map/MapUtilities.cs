@@ -70,7 +70,7 @@ namespace Dorleren.Omt.Service.Shared.Map
                 case MapUpdateType.Purchasable:
                     info.UpdateType = Networking.Omt.Dto.MapUpdateService.MapUpdateType.Purchased;
                     break;
-                case MapUpdateType.Unknown:
+                case MapUpdateType.Unspecified:
                 default:
                     info.UpdateType = Networking.Omt.Dto.MapUpdateService.MapUpdateType.Unknown;
                     break;
