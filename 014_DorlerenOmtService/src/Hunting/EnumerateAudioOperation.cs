@@ -235,7 +235,7 @@ namespace Dorleren.Omt.Service.Hunting
         {
             // Only a hunting-audio type that can be sent to the device counts. Without one, every
             // path lookup throws.
-            DeviceDataType type = m_device.DataTypes["HuntingAudio"].FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.ToDevice));
+            DeviceDataType type = m_device.DataTypes["HuntingAudio"].FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.InputToUnit));
             if (type == null)
             {
                 throw new Exception("device does not support hunting audio");

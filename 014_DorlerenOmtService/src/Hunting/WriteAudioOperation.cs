@@ -235,7 +235,7 @@ namespace Dorleren.Omt.Service.Hunting
           
             // Only the first HuntingAudio type that allows reading is used; none throws.
             var audioDataType = m_device.DataTypes["HuntingAudio"]
-                .FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.Read));
+                .FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.OutputFromUnit));
 
             if (audioDataType == null)
                 throw new Exception("device does not support hunting audio");

@@ -50,7 +50,7 @@ namespace Dorleren.Omt.Service.Device.Settings
                     continue;
                 }
 
-                var dataType = m_device.DataTypes[group.Key].FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.Input));
+                var dataType = m_device.DataTypes[group.Key].FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.InputToUnit));
                 if (dataType == null)
                 {
                     Logger.Warn("No input data type found for key: " + group.Key);

@@ -17,7 +17,7 @@ namespace Dorleren.Omt.Service.Operation.DataTypes
   public class ReadDataTypeFileRequest : IOperationRequest
   {
     public IDetailedDevice Device { get; set; }
-    public TransferDirectionType TransferDirection { get; set; } = TransferDirectionType.FromDevice;
+    public TransferDirectionType TransferDirection { get; set; } = TransferDirectionType.OutputFromUnit;
     public string DataType { get; set; }
   }
 

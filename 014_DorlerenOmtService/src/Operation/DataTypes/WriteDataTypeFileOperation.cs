@@ -55,7 +55,7 @@ namespace Dorleren.Omt.Service.Operation.DataTypes
       {
         // Exact equality, unlike the reader's HasFlag: an entry marked for both directions is not
         // chosen as a destination.
-        if (dataType.TransferDirection == TransferDirectionType.ToDevice)
+        if (dataType.TransferDirection == TransferDirectionType.InputToUnit)
         {
           // find the destination filePath
           filePath = PathUtil.SafeCombine(dataType.FilePath, $"{dataType.FileBase}.{dataType.FileExtension}");

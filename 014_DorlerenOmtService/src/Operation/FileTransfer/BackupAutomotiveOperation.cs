@@ -151,7 +151,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
                 foreach (DeviceDataType dataType in device.DataTypes.SelectMany(i => i))
                 {
                     if(!dataType.SupportsBackup
-                        || dataType.TransferDirection != TransferDirectionType.FromDevice
+                        || dataType.TransferDirection != TransferDirectionType.OutputFromUnit
                         || string.IsNullOrWhiteSpace(dataType.FileBase)
                         || string.IsNullOrWhiteSpace(dataType.FilePath))
                     {

@@ -95,7 +95,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
                     destPath = destPath.Substring(m_backupPath.Length);
                 }
 
-                var tripFileTo = TransferObject.CreateFileTransferObject(tripFilePath, destPath, StorageLocation.Internal, TransferObject.TransferDirection.Computer);
+                var tripFileTo = TransferObject.CreateFileTransferObject(tripFilePath, destPath, StorageLocation.Internal, TransferObject.TransferDirection.ToDevice);
 
                 Logger.Info("Merging file " + tripFilePath + " to " + destPath);
                 transfers.Add(tripFileTo);
@@ -108,7 +108,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
                 // SingleOrDefault throws if more than one GPS data type matches these rules. If
                 // none match, no GPX transfer is added.
                 DeviceDataType gpxDataType = device.DataTypes[GpsDataType].SingleOrDefault(i => 
-                    (i.TransferDirection == TransferDirectionType.Download || i.TransferDirection == TransferDirectionType.ReadUpdate) 
+                    (i.TransferDirection == TransferDirectionType.InputToUnit || i.TransferDirection == TransferDirectionType.ReadUpdate) 
                     && string.Equals(i.FileExtension, "gpx", StringComparison.OrdinalIgnoreCase) 
                     && !string.IsNullOrWhiteSpace(i.FilePath));
 
@@ -116,7 +116,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
                 {
                     const string gpsDataDefaultFileName = "DorlerenExpressImport.gpx";
                     string gpsDataFileDest = Path.Combine(gpxDataType.FilePath, gpsDataDefaultFileName);
-                    var gpsDataTransferObject = TransferObject.CreateFileTransferObject(gpsDataFile, gpsDataFileDest, StorageLocation.Internal, TransferObject.TransferDirection.Computer);
+                    var gpsDataTransferObject = TransferObject.CreateFileTransferObject(gpsDataFile, gpsDataFileDest, StorageLocation.Internal, TransferObject.TransferDirection.ToDevice);
 
                     Logger.Info("Transferring file " + gpsDataTransferObject.ComputerPath + " to " + gpsDataTransferObject.DevicePath);
                     transfers.Add(gpsDataTransferObject);
@@ -137,7 +137,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
 
             foreach (var deviceDataType in device.DataTypes.SelectMany(i => i))
             {
-                if (deviceDataType.SupportsBackup && deviceDataType.TransferDirection == TransferDirectionType.Download)
+                if (deviceDataType.SupportsBackup && deviceDataType.TransferDirection == TransferDirectionType.InputToUnit)
                 {
                     // Entries without a file base or path have no destination and are skipped
                     // silently.
@@ -164,7 +164,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
                     }
 
                     Logger.Info("Copying file " + sourcePath + " to " + destPath);
-                    transfers.Add(TransferObject.CreateFileTransferObject(sourcePath, destPath, StorageLocation.Internal, TransferObject.TransferDirection.Computer));
+                    transfers.Add(TransferObject.CreateFileTransferObject(sourcePath, destPath, StorageLocation.Internal, TransferObject.TransferDirection.ToDevice));
                 }
             }
 

@@ -104,7 +104,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
             // StartsWith.
             var group = device.DataTypes.FirstOrDefault(x => x.Key.StartsWith("Ephemeris", StringComparison.InvariantCultureIgnoreCase));
             // Only an uploadable entry with a file path can be a copy target.
-            if (group != null) ephemerisDataType = group.FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.Upload) && x.FilePath != null);
+            if (group != null) ephemerisDataType = group.FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.InputToUnit) && x.FilePath != null);
 
             if (ephemerisDataType == null)
             {

@@ -65,7 +65,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
             {
                 if (x.SourcePath != null)
                 {
-                    TransferObject tobj = TransferObject.CreateFileTransferObject(x.SourcePath, x.DestinationPath, x.DestinationVolume, TransferObject.TransferDirection.Computer);
+                    TransferObject tobj = TransferObject.CreateFileTransferObject(x.SourcePath, x.DestinationPath, x.DestinationVolume, TransferObject.TransferDirection.ToDevice);
                     Logger.Info("Transferring " + tobj.ComputerPath + " to " + tobj.DevicePath + " on device " + Token.ClientId + ".");
                     return tobj;
                 }
@@ -96,7 +96,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
                 // transfers.
                 transfers.AddRange((downloadedFiles ?? Enumerable.Empty<IDownloadFile>()).Join(m_downloadDestinations, x => x.DownloadableKey, y => y.DownloadKey, (x, y) =>
                     {
-                        TransferObject tobj = TransferObject.CreateFileTransferObject(x.FilePath, y.DestinationPath, y.DestinationVolume, TransferObject.TransferDirection.Computer);
+                        TransferObject tobj = TransferObject.CreateFileTransferObject(x.FilePath, y.DestinationPath, y.DestinationVolume, TransferObject.TransferDirection.ToDevice);
                         Logger.Info("Transferring " + tobj.ComputerPath + " to " + tobj.DevicePath + " on device " + Token.ClientId + ".");
                         return tobj;
                     }));

@@ -137,7 +137,7 @@ namespace Dorleren.Omt.Service.Operation.FitSettings
                 {
                     // A missing Output file is skipped, and its share of progress is still
                     // counted. Any other missing file aborts the whole read.
-                    if (fitType.TransferDirection == TransferDirectionType.Output)
+                    if (fitType.TransferDirection == TransferDirectionType.OutputFromUnit)
                     {
                         Logger.Info("Couldn't find input file for fit type " + fitType.Name + ".");
 
@@ -161,7 +161,7 @@ namespace Dorleren.Omt.Service.Operation.FitSettings
                         var parser = new FitSettingsParser(ms, fitType.Name, supportedSettings, m_readUnsupportedSettings);
 
                         // output files (from the device) take precedence
-                        if (fitType.TransferDirection.HasFlag(TransferDirectionType.Output))
+                        if (fitType.TransferDirection.HasFlag(TransferDirectionType.OutputFromUnit))
                         {
                             settings.RemoveAll(x => parser.Settings.Any(y => x.Type == y.Type));
                         }

@@ -192,7 +192,7 @@ namespace Dorleren.Omt.Service.Operation.Language
 				}
 				string fileName = addition.BuildFileName(device.XmlDevice, isMutableMap: false);
 				string destinationPath = PathUtil.SafeCombine(dataType.Location.Path, fileName);
-				TransferObject item = TransferObject.CreateFileTransferObject(downloadFile.FilePath, destinationPath, StorageLocation.Internal, TransferObject.TransferDirection.Put);
+				TransferObject item = TransferObject.CreateFileTransferObject(downloadFile.FilePath, destinationPath, StorageLocation.Internal, TransferObject.TransferDirection.ToDevice);
 				transfers.Add(item);
 			}
 			if (transfers.Any())

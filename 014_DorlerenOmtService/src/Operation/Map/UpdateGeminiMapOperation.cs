@@ -436,7 +436,7 @@ namespace Dorleren.Omt.Service.Operation.Map
                     continue;
                 }
 
-                transfers.Add(TransferObject.CreateFileTransferObject(deliverable.FilePath, mapFile.DestinationPath, StorageLocation.Internal, TransferObject.TransferDirection.Put));
+                transfers.Add(TransferObject.CreateFileTransferObject(deliverable.FilePath, mapFile.DestinationPath, StorageLocation.Internal, TransferObject.TransferDirection.ToDevice));
 
                 if (includeCheckFile)
                 {

@@ -73,7 +73,7 @@ namespace Dorleren.Omt.Service.Operation.Wifi
                 cancelToken.ThrowIfCancellationRequested();
                 // A type carrying both flags is read only as Dut. If several entries match the
                 // same direction, the last one read wins.
-                if (dataType.TransferDirection.HasFlag(TransferDirectionType.Dut))
+                if (dataType.TransferDirection.HasFlag(TransferDirectionType.InputToUnit))
                 {
                     // Copying is reported once, even when both files are read.
                     if (m_status.Phase != Phase.Copying)

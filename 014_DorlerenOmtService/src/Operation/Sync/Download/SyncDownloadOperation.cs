@@ -594,7 +594,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
                 Logger.Info("File to transfer " + file.LocalPath + " -> " + diskFile + " (dataType " + file.DataTypeName + ")");
 
                 // Create new transfer object.
-                var transferObject = TransferObject.CreateFileTransferObject(file.LocalPath, diskFile, StorageLocation.Internal, TransferObject.TransferDirection.PhoneToDevice);
+                var transferObject = TransferObject.CreateFileTransferObject(file.LocalPath, diskFile, StorageLocation.Internal, TransferObject.TransferDirection.ToDevice);
                 // The calculated size is summed but not used below.
                 calculatedDownloadSize += (transferObject.Type == TransferObject.SourceType.File) ? new FileInfo(transferObject.ComputerPath).Length : transferObject.SourceData.Length;
 

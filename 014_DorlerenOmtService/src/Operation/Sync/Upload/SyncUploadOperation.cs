@@ -557,7 +557,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                     {
                         Directory.CreateDirectory(dir);
                     }
-                    var transferObject = TransferObject.CreateFileTransferObject(uploadFile.ComputerPath, uploadFile.DevicePath, uploadFile.StorageLocation, TransferObject.TransferDirection.DeviceToComputer);
+                    var transferObject = TransferObject.CreateFileTransferObject(uploadFile.ComputerPath, uploadFile.DevicePath, uploadFile.StorageLocation, TransferObject.TransferDirection.FromDevice);
                     _deviceIo.TransferFile(device.MountPoint, transferObject);
                 }
                 catch (IOException ex)
@@ -587,7 +587,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                 var progress = progressAggregator.GetInstance();
                 try
                 {
-                    var transferObject = TransferObject.CreateFileTransferObject(Path.GetTempFileName(), devicePath, StorageLocation.Internal, TransferObject.TransferDirection.DeviceToComputer);
+                    var transferObject = TransferObject.CreateFileTransferObject(Path.GetTempFileName(), devicePath, StorageLocation.Internal, TransferObject.TransferDirection.FromDevice);
                     _deviceIo.TransferFile(device.MountPoint, transferObject);
                 }
                 catch (IOException ex)
