@@ -110,7 +110,7 @@ namespace Dorleren.Omt.Device.IO
         /// <param name="transferObject">A File transfer object.</param>
         /// <param name="progressDelegate">The progress delegate for transfer updates</param>
         /// <exception cref="IOException">Thrown when the transfer failed</exception>
-        string TransferFile(IMountPoint mp, TransferObject transferObject, ProgressDelegate progressDelegate);
+        string TransferFile(IMountPoint mp, TransferObject transferObject, ProgressDelegate progressDelegate = null);
 
         /// <summary>
         /// Batch form of TransferFile for a list of transfer objects sharing one progress delegate.

@@ -9,7 +9,7 @@ namespace Dorleren.Omt.Service.Marine
         /// </summary>
         public CustomerAccountFault(CustomerAccountCode status)
         {
-            if (status == CustomerAccountCode.None)
+            if (status == CustomerAccountCode.Normal)
             {
                 throw new System.ArgumentException(string.Format("{0} must be an error code", status));
             }

@@ -33,6 +33,12 @@ namespace Dorleren.Omt.Service.Operation
         {
         }
 
+        protected OperationBase(IDevice device, IDeviceService deviceService, OperationType type, CancellationToken cancelToken)
+            : this(device, deviceService, type, null)
+        {
+            m_cancelToken = cancelToken;
+        }
+
         protected OperationBase(IDevice device, IDeviceService deviceService, OperationType type, ITelemetryClient telemetry, bool trackTelemetry = true)
         {
             Device = device ?? throw new ArgumentNullException(nameof(device));

@@ -15,6 +15,7 @@ using Dorleren.Omt.Service.Operation.ConnnectIq;
 using Dorleren.Omt.Service.Shared.Analytics;
 using NLog;
 using ProtoBuf;
+using Serializer = ProtoBuf.Serializer;
 
 namespace Dorleren.Omt.Service.Operation.ConnectIq
 {

@@ -61,7 +61,7 @@ namespace Dorleren.Omt.Service.Operation.DataTypes
         throw new IOException($"This device does not support data type {m_dataType}");
       }
 
-      DeviceDataType[] dataTypesOfInterest = clone.DataTypes[m_dataType];
+      DeviceDataType[] dataTypesOfInterest = clone.DataTypes[m_dataType].ToArray();
       // HasFlag lets an entry marked for both directions match; the first matching entry wins.
       DeviceDataType dataType = dataTypesOfInterest.FirstOrDefault(i => i.TransferDirection.HasFlag(m_transferDirection));
 

@@ -6,6 +6,7 @@ using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Util.IO;
 using NLog;
 using ProtoBuf;
+using Serializer = ProtoBuf.Serializer;
 using System;
 using System.IO;
 using System.Threading;

@@ -37,7 +37,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         /// </summary>
         public WriteFileOperation(IDevice device, IDeviceIO io, IDeviceService deviceService,
             CancellationToken cancelToken, IProgress<IOperationStatus> progress, string destinationPath, byte[] data) :
-            base(device, deviceService, OperationType.WriteFile, cancelToken)
+            base(device, deviceService, OperationType.FileWrite, cancelToken)
         {
             if (io == null) throw new ArgumentNullException("io");
             if (deviceService == null) throw new ArgumentNullException("deviceService");
@@ -53,7 +53,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
             m_data = data;
 
             m_logKey = string.Format("WriteFileOperation{0}", device.UnitID);
-            m_status = new OperationStatus(base.Token, OperationType.WriteFile, "Write File", m_logKey, false)
+            m_status = new OperationStatus(base.Token, OperationType.FileWrite, "Write File", m_logKey, false)
             {
                 PreparationComplete = true
             };

@@ -79,7 +79,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
 
             public Units Units
             {
-                get { return Units.Percent; }
+                get { return Units.Percentage; }
             }
 
             public ItemProgress(Int32 totalItems)
