@@ -30,5 +30,11 @@ namespace Dorleren.Omt.Device.IO
             MediaExtensions = mediaExtensions;
             PlaylistExtensions = playlistExtensions;
         }
+
+        public void Deconstruct(out IEnumerable<string> mediaExtensions, out IEnumerable<string> playlistExtensions)
+        {
+            mediaExtensions = MediaExtensions;
+            playlistExtensions = PlaylistExtensions;
+        }
     }
 }

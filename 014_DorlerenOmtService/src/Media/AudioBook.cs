@@ -69,7 +69,7 @@ namespace Dorleren.Omt.Service.Media
         /// </summary>
         protected override string GetDeviceBasePath(XmlDevice xmlDevice)
         {
-            return xmlDevice.GetDataType("MEDIA_AUDIOBOOK", TransferDirection.Receive)?.Location.Path ?? string.Empty;
+            return xmlDevice.GetDataType("MEDIA_AUDIOBOOK", TransferDirection.InputToUnit)?.Location.Path ?? string.Empty;
         }
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace Dorleren.Omt.Service.Media
                     {
                         // Only receivable entries with an extension count; for example extension
                         // "MP3" becomes ".mp3".
-                        supportedTypes.UnionWith(dataType.Files.Where(i => i.TransferDirection.HasFlag(TransferDirection.Receive) && !string.IsNullOrWhiteSpace(i.Location.FileExtension)).Select(i => ("." + i.Location.FileExtension).ToLower()));
+                        supportedTypes.UnionWith(dataType.Files.Where(i => i.TransferDirection.HasFlag(TransferDirection.InputToUnit) && !string.IsNullOrWhiteSpace(i.Location.FileExtension)).Select(i => ("." + i.Location.FileExtension).ToLower()));
                     }
                 }
 
