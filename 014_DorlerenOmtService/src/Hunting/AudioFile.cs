@@ -40,7 +40,7 @@ namespace Dorleren.Omt.Service.Hunting
 
         public string DevicePath { get; }
 
-        public AudioFile(string id, string friendlyName, int slot, bool isEmbedded, string devicePath)
+        public AudioFile(string id, string friendlyName, int slot, bool isEmbedded, string devicePath = null)
         {
             // Whitespace-only identifiers are rejected too, so Identifier is never empty.
             if (string.IsNullOrWhiteSpace(id))

@@ -27,7 +27,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
 
         public IProgress<IOperationStatus> Progress => m_progress;
 
-        public WriteFilesOperationRequest(WriteFilesRequest request, IProgress<IOperationStatus> progress)
+        public WriteFilesOperationRequest(WriteFilesRequest request, IProgress<IOperationStatus> progress = null)
         {
             if (request == null) throw new ArgumentNullException(nameof(request));
             if (request.Device == null) throw new ArgumentException("request.Device can not be null");
