@@ -23,7 +23,7 @@ namespace Dorleren.Omt.Service.Media
 		{
 			get
 			{
-				return Path.GetFileNameWithoutExtension(FileName);
+				return System.IO.Path.GetFileNameWithoutExtension(FileName);
 			}
 		}
 
@@ -87,14 +87,14 @@ namespace Dorleren.Omt.Service.Media
 
 		public override string GetDevicePath(XmlDevice xmlDevice)
 		{
-			string basePath = xmlDevice.GetDataType("MEDIA_PLAYLIST", TransferDirection.DeviceToPC)?.Location.Path;
+			string basePath = xmlDevice.GetDataType("MEDIA_PLAYLIST", TransferDirection.OutputFromUnit)?.Location.Path;
 			if (basePath == null)
 			{
 				basePath = String.Empty;
 			}
 			// Whatever the local extension, the device copy is always written with the device
 			// playlist extension.
-			string fileName = Path.ChangeExtension(FileName, DevicePlaylistExtension);
+			string fileName = System.IO.Path.ChangeExtension(FileName, DevicePlaylistExtension);
 			return System.IO.Path.Combine(basePath, fileName);
 		}
 

@@ -43,7 +43,7 @@ namespace Dorleren.Omt.Service.Media
 		/// </summary>
 		protected override string GetDeviceBasePath(XmlDevice xmlDevice)
 		{
-			return xmlDevice.GetDataType("MEDIA_PODCAST", TransferDirection.DeviceToPC)?.Location.Path ?? String.Empty;
+			return xmlDevice.GetDataType("MEDIA_PODCAST", TransferDirection.OutputFromUnit)?.Location.Path ?? String.Empty;
 		}
 
 		public override string GetDevicePath(XmlDevice xmlDevice)

@@ -50,7 +50,7 @@ namespace Dorleren.Omt.Service.Media
 		/// </summary>
 		protected virtual string GetDeviceBasePath(XmlDevice xmlDevice)
 		{
-			return xmlDevice.GetDataType("MEDIA_TRACK", TransferDirection.DeviceToPC)?.Location.Path ?? String.Empty;
+			return xmlDevice.GetDataType("MEDIA_TRACK", TransferDirection.OutputFromUnit)?.Location.Path ?? String.Empty;
 		}
 
 		public override string GetDevicePath(XmlDevice xmlDevice)

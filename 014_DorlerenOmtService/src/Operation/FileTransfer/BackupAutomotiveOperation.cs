@@ -126,7 +126,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
 
             m_status.SetPhase(Phase.Copying).ReportTo(m_progress);
 
-            ProgressDelegate transferProgress = delegate(Util.Progress.ITransferProgress p)
+            ProgressDelegate transferProgress = delegate(Dorleren.Omt.Util.Progress.ITransferProgress p)
             {
                 m_status.UpdatePhaseProgress(Phase.Copying, p).ReportTo(m_progress);
             };

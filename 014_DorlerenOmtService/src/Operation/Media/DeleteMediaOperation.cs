@@ -103,10 +103,10 @@ namespace Dorleren.Omt.Service.Operation.Media
         /// </summary>
         private void PrepareDeviceContentPaths()
         {
-            string audioBookPath = _xmlDevice.GetDataType("MEDIA_AUDIOBOOK", TransferDirection.Output)?.Location.Path;
-            string podcastPath = _xmlDevice.GetDataType("MEDIA_PODCAST", TransferDirection.Output)?.Location.Path;
-            string trackPath = _xmlDevice.GetDataType("MEDIA_TRACK", TransferDirection.Output)?.Location.Path;
-            string playlistPath = _xmlDevice.GetDataType("MEDIA_PLAYLIST", TransferDirection.Output)?.Location.Path;
+            string audioBookPath = _xmlDevice.GetDataType("MEDIA_AUDIOBOOK", TransferDirection.OutputFromUnit)?.Location.Path;
+            string podcastPath = _xmlDevice.GetDataType("MEDIA_PODCAST", TransferDirection.OutputFromUnit)?.Location.Path;
+            string trackPath = _xmlDevice.GetDataType("MEDIA_TRACK", TransferDirection.OutputFromUnit)?.Location.Path;
+            string playlistPath = _xmlDevice.GetDataType("MEDIA_PLAYLIST", TransferDirection.OutputFromUnit)?.Location.Path;
 
             if (!string.IsNullOrWhiteSpace(audioBookPath))
             {
