@@ -44,14 +44,6 @@ public class XmlDevice
         return location is null ? null : Path.ChangeExtension(Path.Combine(location.Path, location.BaseName), location.FileExtension);
     }
 
-    /// <summary>
-    /// The first file of the data type whose direction includes the one asked for; null when there is none.
-    /// </summary>
-    public DataType.File GetDataType(string dataTypeName, TransferDirection direction) =>
-        MassStorageMode.DataTypes.TryGetValue(dataTypeName, out DataType dataType)
-            ? dataType.Files.FirstOrDefault(i => i.TransferDirection.HasFlag(direction))
-            : null;
-
     public override string ToString() => _element.ToString();
 
     /// <summary>
