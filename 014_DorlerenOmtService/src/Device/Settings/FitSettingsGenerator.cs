@@ -128,8 +128,8 @@ namespace Dorleren.Omt.Service.Device.Settings
 
         private BikelightAutoSettingsMesg CreateBikelightAutoSettingsMessage(IEnumerable<FitSetting> settings)
         {
-            var deceleration = settings.FirstOrDefault(x => x.Type == FitSettingType.Deceleration);
-            var powerConservation = settings.FirstOrDefault(x => x.Type == FitSettingType.PowerConservation);
+            var deceleration = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightAutoDeceleration);
+            var powerConservation = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightAutoPowerConservation);
 
             // Returns null when none of its settings are present so that no empty message is
             // written to the file.
@@ -147,11 +147,11 @@ namespace Dorleren.Omt.Service.Device.Settings
 
         private BikelightButtonSettingsMesg CreateBikelightButtonSettingsMessage(IEnumerable<FitSetting> settings)
         {
-            var overdrive = settings.FirstOrDefault(x => x.Type == FitSettingType.Overdrive);
-            var high = settings.FirstOrDefault(x => x.Type == FitSettingType.High);
-            var medium = settings.FirstOrDefault(x => x.Type == FitSettingType.Medium);
-            var low = settings.FirstOrDefault(x => x.Type == FitSettingType.Low);
-            var flashing = settings.FirstOrDefault(x => x.Type == FitSettingType.Flashing);
+            var overdrive = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightButtonOverdrive);
+            var high = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightButtonHigh);
+            var medium = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightButtonMedium);
+            var low = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightButtonLow);
+            var flashing = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightButtonFlashing);
 
             if (overdrive == null && high == null && medium == null && low == null && flashing == null)
                 return null;
@@ -173,10 +173,10 @@ namespace Dorleren.Omt.Service.Device.Settings
 
         private BikelightControllerAutoSettingsMesg CreateBikelightControllerAutoSettingsMessage(IEnumerable<FitSetting> settings)
         {
-            var onOff = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightControllerOnOff);
-            var lightIntensity = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightControllerLightIntensity);
-            var turnSignalCancellation = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightControllerTurnSignalCancellation);
-            var beamMode = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightControllerBeamMode);
+            var onOff = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightControllerAutoOnOff);
+            var lightIntensity = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightControllerAutoLightIntensity);
+            var turnSignalCancellation = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightControllerAutoTurnSignalCancellation);
+            var beamMode = settings.FirstOrDefault(x => x.Type == FitSettingType.BikelightControllerAutoBeamMode);
 
             if (onOff == null && lightIntensity == null && turnSignalCancellation == null && beamMode == null)
                 return null;

@@ -104,10 +104,10 @@ namespace Dorleren.Omt.Service.Device.Settings
 
             // Getters may return null for fields the file omits; the setting is still added with
             // that null value.
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Deceleration))
-                m_settings.Add(new FitSetting(FitSettingType.Deceleration, bikelightAuto.GetDeceleration()));
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.PowerConservation))
-                m_settings.Add(new FitSetting(FitSettingType.PowerConservation, bikelightAuto.GetPowerConservation()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightAutoDeceleration))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightAutoDeceleration, bikelightAuto.GetDeceleration()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightAutoPowerConservation))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightAutoPowerConservation, bikelightAuto.GetPowerConservation()));
         }
 
         private void OnBikelightButtonSettingsMesg(object sender, MesgEventArgs e)
@@ -115,16 +115,16 @@ namespace Dorleren.Omt.Service.Device.Settings
             var bikelightButton = (BikelightButtonSettingsMesg)e.mesg;
             var supportedSettingTypes = m_supportedSettings.Select(x => x.Type).ToList();
 
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Overdrive))
-                m_settings.Add(new FitSetting(FitSettingType.Overdrive, bikelightButton.GetOverdrive()));
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.High))
-                m_settings.Add(new FitSetting(FitSettingType.High, bikelightButton.GetHigh()));
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Medium))
-                m_settings.Add(new FitSetting(FitSettingType.Medium, bikelightButton.GetMedium()));
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Low))
-                m_settings.Add(new FitSetting(FitSettingType.Low, bikelightButton.GetLow()));
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.Flashing))
-                m_settings.Add(new FitSetting(FitSettingType.Flashing, bikelightButton.GetFlashing()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonOverdrive))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonOverdrive, bikelightButton.GetOverdrive()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonHigh))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonHigh, bikelightButton.GetHigh()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonMedium))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonMedium, bikelightButton.GetMedium()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonLow))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonLow, bikelightButton.GetLow()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonFlashing))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonFlashing, bikelightButton.GetFlashing()));
         }
 
         private void OnBikelightControllerAutoSettingsMesg(object sender, MesgEventArgs e)
@@ -132,14 +132,14 @@ namespace Dorleren.Omt.Service.Device.Settings
             var bikelightControllerAuto = (BikelightControllerAutoSettingsMesg)e.mesg;
             var supportedSettingTypes = m_supportedSettings.Select(x => x.Type).ToList();
 
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerOnOff))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerOnOff, bikelightControllerAuto.GetOnOff()));
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerLightIntensity))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerLightIntensity, bikelightControllerAuto.GetLightIntensity()));
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerTurnSignalCancellation))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerTurnSignalCancellation, bikelightControllerAuto.GetTurnSignalCancellation()));
-            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerBeamMode))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerBeamMode, bikelightControllerAuto.GetBeamMode()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerAutoOnOff))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerAutoOnOff, bikelightControllerAuto.GetOnOff()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerAutoLightIntensity))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerAutoLightIntensity, bikelightControllerAuto.GetLightIntensity()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerAutoTurnSignalCancellation))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerAutoTurnSignalCancellation, bikelightControllerAuto.GetTurnSignalCancellation()));
+            if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerAutoBeamMode))
+                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerAutoBeamMode, bikelightControllerAuto.GetBeamMode()));
         }
     }
 }
