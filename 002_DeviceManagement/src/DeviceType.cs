@@ -37,5 +37,15 @@ namespace DeviceManagement
         /// Indicates that the device is an ANT device in Dorleren Mode
         /// </summary>
         AntRenbeDex,
+        BLUETOOTH,
+        CONNECTIQ,
+        CONNECTIQ_ONLY,
+        LIVE_EVENT,
+        DIRECT_TO_IQ,
+        INSTINCT_TO_IQ,
+        /// <summary>
+        /// An ANT device: the same as <see cref="AntFS"/>
+        /// </summary>
+        ANT = AntFS,
 	}
 }

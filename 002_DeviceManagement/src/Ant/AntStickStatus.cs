@@ -18,6 +18,11 @@ namespace DeviceManagement.Ant
         /// <summary>
         /// The Ant stick is connected but in use by another process and thus not available to DeviceManagement.
         /// </summary>
-        ConnectedUnavailable
+        ConnectedUnavailable,
+
+        /// <summary>
+        /// The Ant stick is connected and available to DeviceManagement: the same as <see cref="Connected"/>.
+        /// </summary>
+        Available = Connected
     }
 }

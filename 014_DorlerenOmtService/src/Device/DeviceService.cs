@@ -31,6 +31,8 @@ namespace Dorleren.Omt.Service.Device
     using Utilities;
     using Services;
     using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
+    using ISubscriptionService = global::Services.ISubscriptionService;
+    using PairingStatus = Dorleren.Omt.Device.DataTypes.PairingStatus;
 
     /// <summary>
     /// Reads the list of supported devices loaded from disk

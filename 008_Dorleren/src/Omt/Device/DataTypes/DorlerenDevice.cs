@@ -18,6 +18,7 @@ namespace Dorleren.Omt.Device.DataTypes
     /// </summary>
     [DataContract]
     [KnownType(typeof(AntFSMountPoint))]
+    [KnownType(typeof(DeviceManagementMountPoint))]
     [KnownType(typeof(AntRenbeDexMountPoint))]
     [KnownType(typeof(MassStorageMountPoint))]
     [KnownType(typeof(PortableDeviceMountPoint))]
@@ -402,6 +403,14 @@ namespace Dorleren.Omt.Device.DataTypes
         /// <param name="device">The IDevice to create the dorleren device from.</param>
         public DorlerenDevice(IDevice device): this(device, device.MountPoint)
         {}
+
+        /// <summary>
+        /// A copy of the device that carries the given (repaired) device XML.
+        /// </summary>
+        public DorlerenDevice(DeviceXmlUtil.XmlDevice xmlDevice, IDevice device) : this(device)
+        {
+            m_deviceXml = xmlDevice.ToString();
+        }
 
         /// <summary>
         /// You should never call this constructor directly. 

@@ -23,6 +23,7 @@ namespace Dorleren.Omt.Device.DataTypes
         /// <summary>
         /// Pairing status unknown.  Device status should be queried when composing the object.
         /// </summary>
-        PairingUnknown = 3
+        PairingUnknown = 3,
+        DEVICE_PAIRING_DUAL = 4
     }
 }

@@ -15,6 +15,7 @@ namespace Dorleren.Omt.Device.Detection
     [KnownType(typeof(MassStorageMountPoint))]
     [KnownType(typeof(PortableDeviceMountPoint))]
     [KnownType(typeof(AntFSMountPoint))]
+    [KnownType(typeof(DeviceManagementMountPoint))]
     [KnownType(typeof(AntRenbeDexMountPoint))]
     [KnownType(typeof(UnreferencedVolumeMountPoint))]
     [KnownType(typeof(UsbRenbeDexMountPoint))]
@@ -107,6 +108,20 @@ namespace Dorleren.Omt.Device.Detection
             // A null model becomes an empty string, so Model is never null for callers.
             m_model = reader.GetModel() ?? string.Empty;
             m_mountPoint = mountPoint;
+            m_pairingStatus = pairingStatus;
+        }
+
+        /// <summary>
+        /// Builds the info from a device's XML, with the manufacturer and device type that its FIT info gives.
+        /// </summary>
+        public DeviceInfo(DeviceXmlUtil.XmlDevice xmlDevice, IMountPoint mountPoint, PairingStatus pairingStatus, ushort manufacturerID, ushort deviceType)
+        {
+            m_unitID = xmlDevice.Id;
+            m_deviceType = deviceType;
+            m_manufacturerID = manufacturerID;
+            m_model = xmlDevice.Model?.Description ?? string.Empty;
+            m_firmwarePartNumber = xmlDevice.Model?.PartNumber;
+            m_mountPoint = mountPoint ?? throw new ArgumentNullException("mountPoint");
             m_pairingStatus = pairingStatus;
         }
 

@@ -12,5 +12,7 @@ namespace Dorleren.Omt.Device.DataTypes.MountPoints
         RenbeDexAnt,
         AntFS,
         UnreferencedVolume,
+        Bluetooth,
+        ConnectIq,
     };
 }
