@@ -6,7 +6,6 @@ using Dorleren.Omt.Express.Wizard;
 using Dorleren.Omt.Service.Account;
 using GalaSoft.MvvmLight.Command;
 using Networking;
-using Networking.Omt.Dto.Activation;
 using Networking.Omt.Dto.ShopService;
 using NLog;
 using System;

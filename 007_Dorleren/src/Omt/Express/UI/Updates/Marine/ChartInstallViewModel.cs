@@ -17,7 +17,6 @@ using Dorleren.Omt.Service.Subscription;
 using Dorleren.Omt.Express.UI.Operation;
 using NLog;
 using Dorleren.Omt.Express.Properties;
-using Networking.Omt.Dto.StreamingMessaging;
 
 namespace Dorleren.Omt.Express.UI.Updates.Marine
 {
