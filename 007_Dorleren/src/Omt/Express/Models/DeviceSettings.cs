@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dorleren.Omt.Util.Net.OAuth;
 
 namespace Dorleren.Omt.Express.Models
 {
@@ -93,6 +94,12 @@ namespace Dorleren.Omt.Express.Models
         #region PendingWlcOrderId
 
         public string PendingWlcOrderId { get; set; }
+
+        #endregion
+
+        #region OAuthData
+
+        public OAuthData OAuthData { get; set; }
 
         #endregion
     }

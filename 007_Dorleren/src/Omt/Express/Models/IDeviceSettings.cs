@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dorleren.Omt.Util.Net.OAuth;
 
 namespace Dorleren.Omt.Express.Models
 {
@@ -36,5 +37,10 @@ namespace Dorleren.Omt.Express.Models
 	    bool HasIgnoredWifiNoConnectAccountPrompt { get; set; }
 
         string PendingWlcOrderId { get; set; }
+
+        /// <summary>
+        /// The account token of the device; null while the device has no online account.
+        /// </summary>
+        OAuthData OAuthData { get; set; }
     }
 }
