@@ -8,6 +8,7 @@ using Dorleren.Omt.Device.DataTypes.FitSettings;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Service.Utility;
 using NLog;
+using Networking.Omt.Dto.UnitService;
 
 namespace Dorleren.Omt.Service.Device
 {

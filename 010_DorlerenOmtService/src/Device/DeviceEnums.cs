@@ -4,36 +4,6 @@ using Dorleren.Omt.Service.Download;
 namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
-    /// Specifies which medias and locations can be enabled for SD expansion
-    /// </summary>
-    public enum ExpansionType
-    {
-        /// <summary>
-        /// Expansion not specified
-        /// </summary>
-        Unspecified = 0,
-        /// <summary>
-        /// No SD card allowed
-        /// </summary>
-        None = 1,
-
-        /// <summary>
-        /// A Full size SD card is allowed 
-        /// </summary>
-        FullSD = 2,
-
-        /// <summary>
-        /// A Micro SD card is allowed 
-        /// </summary>
-        MicroSD = 3,
-
-        /// <summary>
-        /// A Generic USB drives is allowed 
-        /// </summary>
-        UsbDrive = 4,
-    }
-
-    /// <summary>
     /// The types of value that fit fields might have
     /// </summary>
     public enum FitValueType
@@ -48,28 +18,6 @@ namespace Dorleren.Omt.Service.Device
         Bool
     };
 
-    /// <summary>
-    /// Indicates the primary location to which map data should be stored.
-    /// </summary>
-    public enum MapStorageLocation
-    {
-        /// <summary>
-        /// The location is unspecified.
-        /// </summary>
-        Unspecified,
-        /// <summary>
-        /// The location is unknown (used to detect that device configuration trait is unset in order to set a default value).
-        /// </summary>
-        Unknown,
-        /// <summary>
-        /// Map data is stored in the internal storage of the device
-        /// </summary>
-        Internal,
-        /// <summary>
-        /// Map data is stored on the SD card or USB drive
-        /// </summary>
-        RemovableMedia
-    }
 
     /// <summary>
     /// Defines the Market Segment to which the device belongs

@@ -1,4 +1,5 @@
 using System;
+using Networking.Omt.Dto.UnitService;
 
 namespace Dorleren.Omt.Service.Device
 {
