@@ -34,7 +34,7 @@ namespace Dorleren.Omt.Service.Media
 		/// </summary>
 		/// <param name="info">Playlist info</param>
 		/// <param name="tracks">Iter</param>
-		public Playlist(FileInfo info, List<Track> tracks) : base(info.Name, info.Length, info.LastWriteTime, info.FullName)
+		public Playlist(FileInfo info, List<Track> tracks) : base(info.Name, info.Length, info.LastWriteTime, info.FullName, TimeSpan.Zero)
 		{
 			if (tracks == null)
 			{
@@ -57,7 +57,7 @@ namespace Dorleren.Omt.Service.Media
 		/// A playlist built from a name alone gets the device extension on both file name and path,
 		/// a zero size and the current time.
 		/// </summary>
-		public Playlist(string name, List<Track> tracks) : base(name + DevicePlaylistExtension, 0L, DateTime.Now, name + DevicePlaylistExtension)
+		public Playlist(string name, List<Track> tracks) : base(name + DevicePlaylistExtension, 0L, DateTime.Now, name + DevicePlaylistExtension, TimeSpan.Zero)
 		{
 			if (tracks == null)
 			{

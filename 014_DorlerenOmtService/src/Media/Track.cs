@@ -44,6 +44,16 @@ namespace Dorleren.Omt.Service.Media
 			Number = number;
 		}
 
+		public Track(TagLib.File tagFile) : base(System.IO.Path.GetFileName(tagFile.Name), tagFile.Length, File.GetLastWriteTime(tagFile.Name), tagFile.Name, tagFile.Properties.Duration)
+		{
+			// A missing title tag falls back to the file name on disk.
+			Name = tagFile.Tag.Title?.DefaultIfEmpty() ?? System.IO.Path.GetFileName(tagFile.Name);
+			Artist = tagFile.GetArtist()?.DefaultIfEmpty();
+			Album = tagFile.Tag.Album?.DefaultIfEmpty();
+			Genre = tagFile.Tag.FirstGenre?.DefaultIfEmpty();
+			Number = tagFile.Tag.Track;
+		}
+
 		/// <summary>
 		/// Overridden by Podcast to pick a different device folder; returns an empty string when
 		/// the device has no track location.

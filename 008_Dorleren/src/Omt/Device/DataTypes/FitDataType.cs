@@ -71,6 +71,7 @@ namespace Dorleren.Omt.Device.DataTypes
         /// UserProfile is 240, far apart from the rest. The values must stay fixed because they
         /// mirror the device's numbering.
         /// </summary>
-        UserProfile             = 240
+        UserProfile             = 240,
+        TrackDirectory
     }
 }
