@@ -66,8 +66,8 @@ namespace Dorleren.Omt.Service.Dlc
             return string.Empty;
          }
 
-         // on the Prom volume the DTLX entry path is preferred when present.
-         var pSubFolder = volume == StorageLocation.Prom ? (dataType.DtlxFilePath ?? dataType.FilePath) : dataType.FilePath;
+         // on the SD card the DTLX entry path (the data type's external path) is preferred when present.
+         var pSubFolder = volume == StorageLocation.Sd ? (dataType.DtlxFilePath ?? dataType.FilePath) : dataType.FilePath;
          pSubFolder = pSubFolder ?? string.Empty;
 
          // Prom data types and the two supplemental map names always take their name from FileBase
