@@ -9,6 +9,7 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Update.Software;
+using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Util.Progress;
 using NLog;
 
