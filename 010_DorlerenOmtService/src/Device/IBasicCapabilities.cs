@@ -1,3 +1,5 @@
+using Networking.Omt.Dto.UnitService;
+
 namespace Dorleren.Omt.Service.Device
 {
     /// <summary>

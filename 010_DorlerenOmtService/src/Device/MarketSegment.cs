@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Networking.Omt.Dto.UnitService;
 
 namespace Dorleren.Omt.Service.Device
 {
@@ -34,7 +35,7 @@ namespace Dorleren.Omt.Service.Device
          {"vector",             MarketSegment.Vector},
          {"aviationfitness",    MarketSegment.AviationFitness},
          {"smartcollar",        MarketSegment.SmartCollar},
-         {"fusionrv",           MarketSegment.FusionRV},
+         {"fusionrv",           MarketSegment.FusionRv},
          {"vivomove",           MarketSegment.Vivomove},
          {"automotiveworldwide",MarketSegment.AutomotiveWorldWide},
          {"aoem-carmax",        MarketSegment.Carmax},

@@ -23,7 +23,7 @@ namespace Dorleren.Omt.Service.Device
             {
                 // Any segment not listed here returns false, including segments added to the enum
                 // later.
-                case MarketSegment.AUTO:
+                case MarketSegment.Auto:
                 case MarketSegment.AUTO_OEM:
                 case MarketSegment.OEM_AUTOMOTIVE:
                 case MarketSegment.AUTO_PND:
@@ -57,7 +57,7 @@ namespace Dorleren.Omt.Service.Device
             //was SUP_COMMON_MAP_FRMWRE_AUTO_UPDT
             //before 11190, thses where the only two segments that supported automatic ("2.5") software updates ("mapAutoUpdate" element
             //"SUP_COMMON_MAP_FRMWRE_AUTO_UPDT" was requested by unit status/update as a requirement to be able to mount new GCM's.
-            return segment == MarketSegment.AUTOMOTIVE || segment == MarketSegment.AUTO_ONLY;
+            return segment == MarketSegment.Automotive || segment == MarketSegment.AUTO_ONLY;
         }
 
         /// <summary>

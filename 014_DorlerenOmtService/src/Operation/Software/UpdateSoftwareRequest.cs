@@ -1,7 +1,6 @@
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Update.Software;
 using Networking.Omt.Dto.UnitService;
-using MarketSegment = Dorleren.Omt.Service.Device.MarketSegment;
 
 namespace Dorleren.Omt.Service.Operation.Software
 {

@@ -413,6 +413,55 @@ namespace Dorleren.Omt.Device.DataTypes
         }
 
         /// <summary>
+        /// Builds the device from its device XML and the FIT information that DeviceManagement reads
+        /// from it (null when the device gives none), with the manufacturer and device type known for it.
+        /// </summary>
+        public DorlerenDevice(DeviceXmlUtil.XmlDevice xmlDevice, DeviceManagement.Fit.IDeviceFitInfo fitInfo, ushort manufacturerId, ushort deviceType, IMountPoint mountPoint)
+        {
+            if (xmlDevice == null)
+                throw new ArgumentNullException("xmlDevice");
+
+            m_unitId = xmlDevice.Id;
+            m_deviceType = deviceType;
+            m_manufacturerId = manufacturerId;
+            m_model = xmlDevice.Model.Description;
+            m_firmwarePartNumber = xmlDevice.Model.PartNumber;
+            m_firmwareVersion = xmlDevice.Model.SoftwareVersion;
+            m_deviceXml = xmlDevice.ToString();
+            m_mountPoint = mountPoint ?? throw new ArgumentNullException("mountPoint");
+            m_pairingStatus = PairingStatus.PairingUnknown;
+            m_activeVoices = new ReadOnlyCollection<string>(new List<string>());
+            m_unlockCodes = new ReadOnlyCollection<string>(new List<string>());
+            m_oemVolumes = new ReadOnlyCollection<OEMVolume>(new List<OEMVolume>());
+            m_dataTypes = (from dataType in xmlDevice.MassStorageMode.DataTypes.Values
+                           from file in dataType.Files
+                           select new DeviceDataType(dataType.Name, file.Location.Path, file.Location.BaseName, file.Location.FileExtension, file.Location.ExternalPath,
+                               (TransferDirectionType)file.TransferDirection, file.Specification.Identifier, string.Empty, file.Location.SupportsBackup,
+                               dataType.Extensions.Select(e => new DeviceDataType.ExtensionDataType(e.Key, e.Value)))).ToList();
+            m_updateFiles = xmlDevice.MassStorageMode.UpdateFiles
+                .Select(x => new DeviceUpdateFile(x.PartNumber, x.Path, x.FileName, x.Version.Major, x.Version.Minor)).ToList();
+            m_sdCardInfo = new ExternalStorageLocation();
+            if (fitInfo != null)
+            {
+                // DeviceManagement's FIT enums carry the same values as these.
+                m_requiresExplicitFileDelete = fitInfo.RequiresExplicitFileDelete;
+                m_isSetupIncomplete = fitInfo.IsSetupIncomplete;
+                m_canVerifyWifi = fitInfo.IsWifiVerificationSupported;
+                m_batteryStatus = (BatteryStatus)(fitInfo.BatteryStatus ?? 0);
+                m_supportedSettings = fitInfo.SupportedSettings
+                    .Select(x => new DeviceFitSetting((FitSettingType)x.Type, (FitSettingScope)x.Scope, x.FitFileType)).ToList();
+                m_settingsMenu = ToMenuGroup(fitInfo.SettingsMenu);
+            }
+        }
+
+        private static FitMenuGroup ToMenuGroup(DeviceManagement.Fit.FitMenuGroup group)
+        {
+            return group == null ? null : new FitMenuGroup(group.Index,
+                group.ChildGroups.Select(ToMenuGroup).ToList(),
+                group.ChildFields.Select(x => new FitMenuField((FitSettingType)x.Type, (FitSettingApplicability)x.Applicability)).ToList());
+        }
+
+        /// <summary>
         /// You should never call this constructor directly. 
         /// Use the <see cref="ChangeMountPoint"/> method.
         /// </summary>

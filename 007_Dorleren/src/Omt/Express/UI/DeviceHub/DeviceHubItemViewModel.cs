@@ -16,7 +16,6 @@ using Networking.Connect.Dto.UserProfileService;
 using Networking.Omt.Dto.UnitService;
 using NLog;
 using Services;
-using MarketSegment = Dorleren.Omt.Service.Device.MarketSegment;
 
 namespace Dorleren.Omt.Express.UI.DeviceHub
 {

@@ -1,5 +1,6 @@
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Service.Device;
+using Networking.Omt.Dto.UnitService;
 
 namespace Dorleren.Omt.Express.UI.DeviceHub
 {

@@ -8,7 +8,6 @@ using Dorleren.Omt.Service.Device;
 using Networking.Omt.Dto.UnitService;
 
 using GalaSoft.MvvmLight.Command;
-using MarketSegment = Dorleren.Omt.Service.Device.MarketSegment;
 
 namespace Dorleren.Omt.Express.UI.Marine
 {

@@ -14,5 +14,6 @@ namespace Dorleren.Omt.Device.DataTypes.MountPoints
         UnreferencedVolume,
         Bluetooth,
         ConnectIq,
+        NAND_FLASH,
     };
 }

@@ -3,6 +3,7 @@
 using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Networking.Omt.Dto.UnitService;
 
 #endregion
 
@@ -176,7 +177,7 @@ namespace Dorleren.Omt.Service.Device
             MarketSegment == MarketSegment.Zalnodor ||
             MarketSegment == MarketSegment.LornerenBeans ||
             MarketSegment == MarketSegment.Selrozo ||
-            MarketSegment == MarketSegment.FusionRV ||
+            MarketSegment == MarketSegment.FusionRv ||
             MarketSegment == MarketSegment.Belvito ||
             MarketSegment == MarketSegment.LornerenGemini ||
             MarketSegment == MarketSegment.AOEMCTP ||

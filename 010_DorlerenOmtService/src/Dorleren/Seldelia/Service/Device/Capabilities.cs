@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Networking.Omt.Dto.UnitService;
 
 namespace Dorleren.Omt.Service.Device
 {
@@ -102,7 +103,7 @@ namespace Dorleren.Omt.Service.Device
         public bool SupportsAutoOemUpdates => MarketSegment == MarketSegment.Zalnodor ||
                                               MarketSegment == MarketSegment.LornerenBeans ||
                                               MarketSegment == MarketSegment.Selrozo ||
-                                              MarketSegment == MarketSegment.FusionRV ||
+                                              MarketSegment == MarketSegment.FusionRv ||
                                               MarketSegment == MarketSegment.Belvito ||
                                               MarketSegment == MarketSegment.LornerenGemini ||
                                               MarketSegment == MarketSegment.Gartavik;
@@ -176,7 +177,7 @@ namespace Dorleren.Omt.Service.Device
         public bool SupportsOptionalUpdates => SupportsUpdates &&
                                                 MarketSegment != MarketSegment.LornerenBeans &&
                                                 MarketSegment != MarketSegment.Selrozo &&
-                                                MarketSegment != MarketSegment.FusionRV &&
+                                                MarketSegment != MarketSegment.FusionRv &&
                                                 MarketSegment != MarketSegment.Belvito &&
                                                 MarketSegment != MarketSegment.LornerenGemini &&
                                                 MarketSegment != MarketSegment.AOEMCTP &&

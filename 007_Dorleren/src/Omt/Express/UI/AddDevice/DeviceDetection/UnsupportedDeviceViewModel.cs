@@ -10,7 +10,6 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Subscription;
 using Networking.Omt.Dto.UnitService;
 using Networking.Omt;
-using MarketSegment = Dorleren.Omt.Service.Device.MarketSegment;
 
 namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
 {

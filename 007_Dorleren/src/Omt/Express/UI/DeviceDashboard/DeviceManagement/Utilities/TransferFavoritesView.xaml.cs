@@ -22,7 +22,6 @@ using GalaSoft.MvvmLight;
 using NLog;
 using Networking.Omt.Dto.UnitService;
 using Resources = Dorleren.Omt.Express.Properties.Resources;
-using MarketSegment = Dorleren.Omt.Service.Device.MarketSegment;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities {
     /// <summary>

@@ -9,7 +9,6 @@ using Dorleren.Omt.Service.Subscription;
 using Dorleren.Omt.Service.Utility;
 using Networking.Omt.Dto.UnitService;
 using Dorleren.Omt.Service.Shared.Locale;
-using MarketSegment = Dorleren.Omt.Service.Device.MarketSegment;
 
 namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
 {
