@@ -186,7 +186,7 @@ namespace Dorleren.Omt.Express.UI
     private readonly DorlerenEnvironment m_environment;
 
     [NotNull]
-    private readonly ISubscriptionService _subscriptionService;
+    private readonly global::Services.ISubscriptionService _subscriptionService;
 
     [NotNull]
     private readonly DeviceHttpRequestOperation.Factory _httpOperationFactory;
@@ -230,7 +230,7 @@ namespace Dorleren.Omt.Express.UI
                                [NotNull] ISubService subService,
                                [NotNull] IDownloadService downloadService,
                                DorlerenEnvironment environment,
-                               [NotNull] ISubscriptionService subscriptionService,
+                               [NotNull] global::Services.ISubscriptionService subscriptionService,
                                IDeviceService dmDeviceService,
                                DeviceHttpRequestOperation.Factory httpOperationFactory)
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Dorleren.Omt.Service.Dlc;
+using IDlcService = Dorleren.Omt.Service.Dlc.IDlcService;
 using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Connect;

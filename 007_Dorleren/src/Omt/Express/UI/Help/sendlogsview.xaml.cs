@@ -55,7 +55,7 @@ namespace Dorleren.Omt.Express.UI.Help
         static readonly long s_maxUploadSize = 30408704;  // The maximum content length for an uploaded file is 29 MB.
         
         readonly IDeviceService _deviceService;
-        readonly Services.ISubscriptionService _subscriptionService;
+        readonly global::Services.ISubscriptionService _subscriptionService;
         readonly Dorleren.Omt.Express.UI.Util.ILinkProcess _linkProcess;
         readonly Dorleren.Omt.Express.UI.Navigation.INavigationService _navigationService;
         readonly IApplicationService _applicationService;
@@ -71,7 +71,7 @@ namespace Dorleren.Omt.Express.UI.Help
         public ObservableCollection<SendLogsDevice> Devices { get; } = new ObservableCollection<SendLogsDevice>();
 
         public SendLogsViewModel(
-            Services.ISubscriptionService subscriptionService,
+            global::Services.ISubscriptionService subscriptionService,
             IDeviceService deviceService,
             Util.ILinkProcess linkProcess,
             INavigationService navigationService,

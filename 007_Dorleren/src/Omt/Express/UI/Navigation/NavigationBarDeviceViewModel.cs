@@ -3,7 +3,6 @@ using System.Collections.Immutable;
 using DeviceManagement;
 using DeviceManagement.Ant;
 using DeviceManagement.Messages;
-using DeviceManagement.WPD;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
 using GalaSoft.MvvmLight;
@@ -13,7 +12,7 @@ namespace Dorleren.Omt.Express.UI.Navigation
     public class NavigationBarDeviceViewModel : ViewModelBase, IDisposable
     {
         private readonly IDeviceService _deviceService;
-        private readonly Services.ISubscriptionService _subscriptionService;
+        private readonly global::Services.ISubscriptionService _subscriptionService;
         private readonly ActiveItem _activeItem;
         private readonly PendingItem _pendingItem;
         private AntStickStatus _antStickStatus;
@@ -80,7 +79,7 @@ namespace Dorleren.Omt.Express.UI.Navigation
         }
 
         public NavigationBarDeviceViewModel(IDeviceService deviceService,
-            Services.ISubscriptionService subscriptionService,
+            global::Services.ISubscriptionService subscriptionService,
             ActiveItem activeItem,
             PendingItem pendingItem)
         {

@@ -22,7 +22,7 @@ namespace Dorleren.Omt.Express.UI.Navigation
         /// </summary>
         public ReconnectViewModel(IClientDevice device,
             ISubService subService,
-            Services.ISubscriptionService subscriptionService)
+            global::Services.ISubscriptionService subscriptionService)
             : base(device.Device, subService, subscriptionService, true)
         { }  
         
