@@ -1,0 +1,10 @@
+namespace Dorleren.Omt.Express.UI.Updates.Gemini
+{
+    public partial class GeminiUpdateIntroView
+    {
+        public GeminiUpdateIntroView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
+{
+    public partial class TrafficSubscriptionUnlocksView
+    {
+        public TrafficSubscriptionUnlocksView()
+        {
+            InitializeComponent();
+        }
+    }
+}
