@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Autofac;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Operation.ConnnectIq;
+using Dorleren.Omt.Service.Operation.Device;
+using Dorleren.Omt.Service.Operation.FileTransfer;
+using Dorleren.Omt.Service.Operation.FitSettings;
+using Dorleren.Omt.Service.Operation.Garage;
+using Dorleren.Omt.Service.Operation.Language;
+using Dorleren.Omt.Service.Operation.Map;
+using Dorleren.Omt.Service.Operation.Map.Computer;
+using Dorleren.Omt.Service.Operation.Map.Golf;
+using Dorleren.Omt.Service.Operation.Media;
+using Dorleren.Omt.Service.Operation.Progress;
+using Dorleren.Omt.Service.Operation.Software;
+using Dorleren.Omt.Service.Operation.Sync;
+using Dorleren.Omt.Service.Operation.Sync.TrueUp;
+using Dorleren.Omt.Service.Operation.Wifi;
+using Dorleren.Omt.Service.Settings;
+using Dorleren.Omt.Service.Update.Garage;
+
+namespace Dorleren.Omt.Service.Operation
+{
+    /// <summary>
+    /// The operation service: each Start call builds the operation that its request names, queues and starts it through the
+    /// operation manager and hands back its token; the Get...Result calls return the operation's task by that token.
+    /// Status reports of every operation go to the operation manager.
+    /// </summary>
+    public class OperationService : IOperationService
+    {
+        private readonly IOperationManager m_operationManager;
+        private readonly ILifetimeScope m_scope;
+        private readonly IProgress<IOperationStatus> m_progress;
+
+        public OperationService(IOperationManager operationManager, ILifetimeScope scope)
+        {
+            m_operationManager = operationManager ?? throw new ArgumentNullException(nameof(operationManager));
+            m_scope = scope ?? throw new ArgumentNullException(nameof(scope));
+            m_progress = new Progress<IOperationStatus>(m_operationManager.OnOperationStatus);
+        }
+
+        public void CancelOperation(OperationsRequest request) => m_operationManager.CancelOperation(request);
+
+        public void CancelAllOperations() => m_operationManager.CancelAllOperations();
+
+        public void AcknowledgeOperation(AcknowledgeRequest request) => m_operationManager.Acknowledge(request);
+
+        public StartOperationResponse StartSoftwareUpdate(UpdateSoftwareRequest request) =>
+            Start(request?.Device, Create<SoftwareOperationRequest, UpdateSoftwareOperation>(new SoftwareOperationRequest(request, null, m_progress)));
+
+        public StartOperationResponse StartSyncTrueUp(SyncRequest request)
+        {
+            // The true up runs after the device's sync upload, when one is queued.
+            var upload = m_operationManager.GetAggregateTask(request.Device.UnitID, OperationType.SyncUpload);
+            return Start(request.Device, Create<SyncTrueUpOperationRequest, SyncTrueUpOperation>(new SyncTrueUpOperationRequest(request, m_progress, upload)));
+        }
+
+        public StartOperationResponse StartPrepareGarage(PrepareGarageRequest request) =>
+            Start(request?.Device, Create<PrepareGarageRequest, PrepareGarageOperation>(request));
+
+        public Task<PrepareGarageResponse> GetPrepareGarageResultAsync(OperationRequest request) => Result<PrepareGarageResponse>(request);
+
+        public StartOperationResponse StartInstallGarageAsync(InstallGarageRequest request) =>
+            Start(request?.Device, m_scope.Resolve<Func<IGarageUpdate, IDevice, IProgress<IOperationStatus>, InstallGarageOperation>>()(request.Update, request.Device, m_progress));
+
+        public StartOperationResponse StartAutomotiveBackup(BackupRequest request) =>
+            Start(request?.Device, Create<BackupOperationRequest, BackupAutomotiveOperation>(new BackupOperationRequest(request, m_progress)));
+
+        public Task<BackupResponse> GetAutomotiveBackupResultAsync(OperationRequest request) => Result<BackupResponse>(request);
+
+        public StartOperationResponse StartGetDriveInfo(DriveInfoRequest request) =>
+            Start(request?.Device, Create<DriveInfoOperationRequest, GetDriveInfoOperation>(new DriveInfoOperationRequest(request, m_progress)));
+
+        public Task<DriveInfoResponse> GetDriveInfoResultAsync(OperationRequest request) => Result<DriveInfoResponse>(request);
+
+        public StartOperationResponse StartFileWrite(WriteFilesRequest request) =>
+            Start(request?.Device, Create<WriteFilesOperationRequest, WriteFilesOperation>(new WriteFilesOperationRequest(request, m_progress)));
+
+        public StartOperationResponse StartFileRead(ReadFileRequest request) =>
+            Start(request?.Device, Create<ReadFileOperationRequest, ReadFileOperation>(new ReadFileOperationRequest(request.Device, request.SourcePath, m_progress)));
+
+        public Task<ReadFileResponse> GetFileReadResponseAsync(OperationRequest request) => Result<ReadFileResponse>(request);
+
+        public StartOperationResponse StartDeleteFileAsync(DeleteFileRequest request) =>
+            Start(request?.Device, m_scope.Resolve<Func<IDevice, string, DeleteFileOperation>>()(request.Device, request.FilePath));
+
+        public StartOperationResponse StartComputerMapUpdate(UpdateComputerMapRequest request) =>
+            Start(request?.Device, Create<ComputerMapOperationRequest, UpdateComputerMapOperation>(new ComputerMapOperationRequest(request, m_progress)));
+
+        public Task<UpdateComputerMapResponse> GetComputerMapUpdateResultAsync(OperationRequest request) => Result<UpdateComputerMapResponse>(request);
+
+        public StartOperationResponse StartEphemerisAsync(UpdateEphemerisRequest request) =>
+            Start(request?.Device, m_scope.Resolve<Func<IDetailedDevice, IProgress<IOperationStatus>, UpdateEphemerisOperation>>()((IDetailedDevice)request.Device, m_progress));
+
+        public StartOperationResponse StartRemountDeviceOperation(RemountDeviceRequest request) =>
+            Start(request?.Device, m_scope.Resolve<Func<IDevice, IProgress<IOperationStatus>, RemountDeviceOperation>>()(request.Device, m_progress));
+
+        public Task<RemountDeviceResponse> GetRemountDeviceResponseAsync(OperationRequest request) => Result<RemountDeviceResponse>(request);
+
+        public StartOperationResponse StartTransferMediaIndexOperation(MediaUpdateRequest request) =>
+            Start(request?.Device, Create<MediaOperationRequest, TransferMediaIndexOperation>(new MediaOperationRequest(request, m_progress)));
+
+        public Task<MediaOperationResponse> GetTransferMediaIndexResponseAsync(OperationRequest request) => Result<MediaOperationResponse>(request);
+
+        public StartOperationResponse StartMediaVolumeEnumeration(MediaUpdateRequest request) =>
+            Start(request?.Device, Create<MediaOperationRequest, EnumerateMediaVolumeOperation>(new MediaOperationRequest(request, m_progress)));
+
+        public Task<MediaOperationResponse> GetMediaVolumeEnumerationResponseAsync(OperationRequest request) => Result<MediaOperationResponse>(request);
+
+        public StartOperationResponse StartDeleteMediaOperation(MediaUpdateRequest request) =>
+            Start(request?.Device, Create<MediaOperationRequest, DeleteMediaOperation>(new MediaOperationRequest(request, m_progress)));
+
+        public Task<MediaOperationResponse> GetDeleteMediaOperationResponseAsync(OperationRequest request) => Result<MediaOperationResponse>(request);
+
+        public Task<MediaOperationResponse> GetLocalMediaEnumerationResponseAsync(OperationRequest request) => Result<MediaOperationResponse>(request);
+
+        public Task<UpdateMapResponse> GetMapUpdateResultAsync(OperationRequest request) => Result<UpdateMapResponse>(request);
+
+        public Task<UpdateImportantSoftwareResponse> GetImportantSoftwareResultAsync(OperationRequest request) => Result<UpdateImportantSoftwareResponse>(request);
+
+        public Task<GetInstalledIqItemsResponse> GetInstalledIqItemsResultAsync(OperationRequest request) => Result<GetInstalledIqItemsResponse>(request);
+
+        public Task<ReadWifiResponse> GetReadWifiResultAsync(OperationRequest request) => Result<ReadWifiResponse>(request);
+
+        public Task<WriteWifiResponse> GetWriteWifiResultAsync(OperationRequest request) => Result<WriteWifiResponse>(request);
+
+        public Task<GolfPreparationResult> GetGolfPreparationResultAsync(OperationRequest request) => Result<GolfPreparationResult>(request);
+
+        public Task<ReadFitSettingsResponse> GetReadFitSettingsResultAsync(OperationRequest request) => Result<ReadFitSettingsResponse>(request);
+
+        public Task<UpdateGeminiMapResponse> GetGeminiMapUpdateResultAsync(OperationRequest request) => Result<UpdateGeminiMapResponse>(request);
+
+        public void ContinueGolfPrepare(ContinueGolfPreparationRequest request) =>
+            m_operationManager.Continue<ContinueGolfPreparationRequest, GolfPreparationResult>(request.Token, request);
+
+        public void ContinueGeminiMapUpdate(ContinueGeminiUpdateMapRequest request) =>
+            m_operationManager.Continue<ContinueGeminiUpdateMapRequest, UpdateGeminiMapResponse>(request.Token, request);
+
+        public GetOperationStatusesResponse GetOperationStatuses(GetOperationStatusesRequest request) => m_operationManager.GetOperationStatus(request);
+
+        public GetAllOperationStatusesResponse GetAllOperationStatuses() => m_operationManager.GetAllOperationStatuses();
+
+        public GetOperationQueueStatusResponse GetOperationQueueStatus() => m_operationManager.GetOperationQueueStatus();
+
+        public Task WhenCompleteAsync(OperationsRequest request) =>
+            Task.WhenAll((request?.Tokens ?? Enumerable.Empty<OperationToken>()).Select(m_operationManager.GetTask));
+
+        public async Task<GetSyncDetailsResponse> GetSyncDetailsAsync(GetSyncDetailsRequest detailsRequest)
+        {
+            var settings = await SettingsManager.GetAsync<DeviceSettings>(detailsRequest.Device.UnitID);
+            return new GetSyncDetailsResponse(settings?.LastSyncTime ?? DateTime.MinValue);
+        }
+
+        public async Task ClearSyncDetailsAsync(ClearSyncDetailsRequest request)
+        {
+            var settings = await SettingsManager.GetAsync<DeviceSettings>(request.Device.UnitID);
+            if (settings?.LastSyncTime != null)
+            {
+                settings.LastSyncTime = null;
+                await SettingsManager.SetAsync(settings);
+            }
+        }
+
+        // The operations these calls name are still left out of the build (see the project's waiting list), or are not in
+        // this version at all (device map update, asset collection upload, local media enumeration).
+        public StartOperationResponse StartMapUpdate(UpdateMapRequest request) => throw Missing("a device map update operation");
+
+        public void ContinueMapUpdate(ContinueUpdateMapRequest request) => throw Missing("a device map update operation");
+
+        public StartOperationResponse StartGartavikSoftwareUpdate(GartavikUpdateSoftwareRequest request) => throw Missing(nameof(GartavikUpdateSoftwareRequest));
+
+        public StartOperationResponse StartImportantSoftwareUpdate(UpdateImportantSoftwareRequest request) => throw Missing(nameof(UpdateImportantSoftwareRequest));
+
+        public void ContinueImportantSoftwareUpdate(ContinueUpdateImportantSoftwareRequest request) => throw Missing(nameof(UpdateImportantSoftwareRequest));
+
+        public StartOperationResponse StartSyncUpload(SyncRequest request) => throw Missing("SyncUploadOperation");
+
+        public StartOperationResponse StartSyncDownload(SyncRequest request) => throw Missing("SyncDownloadOperation");
+
+        public StartOperationResponse StartAssetCollectionUpload(SyncRequest request) => throw Missing("an asset collection operation");
+
+        public StartOperationResponse StartInstallIqApp(InstallIqItemRequest request) => throw Missing("SyncDownloadOperation");
+
+        public StartOperationResponse StartGetInstalledIqItems(GetInstalledIqItemsRequest request) => throw Missing("GetInstalledIqItemsOperation");
+
+        public StartOperationResponse StartUpdateInstalledIqItems(UpdateInstalledIqItemsRequest request) => throw Missing("UpdateInstalledIqItemsOperation");
+
+        public StartOperationResponse StartInstallLanguagePack(InstallLanguagePackRequest request) => throw Missing("InstallLanguagePackOperation");
+
+        public StartOperationResponse StartAutomotiveTransfer(TransferRequest request) => throw Missing("TransferAutomotiveOperation");
+
+        public StartOperationResponse StartReadWifi(ReadWifiRequest request) => throw Missing("ReadWifiOperation");
+
+        public StartOperationResponse StartWriteWifi(WriteWifiRequest request) => throw Missing("WriteWifiOperation");
+
+        public StartOperationResponse StartGolfPreparation(GolfPreparationRequest request) => throw Missing("PrepareGolfMapsOperation");
+
+        public StartOperationResponse StartReadFitSettings(ReadFitSettingsRequest request) => throw Missing("ReadFitSettingsOperation");
+
+        public StartOperationResponse StartWriteFitSettings(WriteFitSettingsRequest request) => throw Missing("WriteFitSettingsOperation");
+
+        public StartOperationResponse StartGeminiMapUpdate(UpdateGeminiMapRequest request) => throw Missing("UpdateGeminiMapOperation");
+
+        public StartOperationResponse StartLocalMediaEnumeration(MediaUpdateRequest request) => throw Missing("a local media enumeration operation");
+
+        private static NotSupportedException Missing(string operation) => new NotSupportedException($"Not in this build: {operation}.");
+
+        private TOperation Create<TRequest, TOperation>(TRequest request) => m_scope.Resolve<Func<TRequest, TOperation>>()(request);
+
+        private StartOperationResponse Start<TResult>(IDevice device, IOperation<TResult> operation)
+        {
+            m_operationManager.StartOperation(device.UnitID, operation);
+            return new StartOperationResponse(operation.Token);
+        }
+
+        private Task<TResult> Result<TResult>(OperationRequest request) => m_operationManager.GetTask<TResult>(request.Token);
+    }
+}
