@@ -65,6 +65,7 @@ namespace Networking
             builder.RegisterType<UserProfileService>().As<IUserProfileService>();
             builder.RegisterType<ConnectDeviceService>().As<Connect.IDeviceService>();
             builder.RegisterType<UserService>().As<IUserService>();
+            builder.RegisterType<ConsentClient>().As<IConsentClient>();
             builder.RegisterType<ActivitySearchService>().As<IActivitySearchService>();
             builder.RegisterType<DeviceBackupService>().As<IDeviceBackupService>();
             builder.RegisterType<Ghs.GhsAccountService>().As<Ghs.IAccountService>();

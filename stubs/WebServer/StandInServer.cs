@@ -8,7 +8,8 @@
 // productName, isPrimaryFirmware, severity, releaseNotes, file, marine), maps.json (the maps it
 // offers: partNumber, displayName, mapType, majorVersion, minorVersion, file), charts.json (the
 // chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId),
-// files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
+// error-report-codes.json (the reference codes support gave out for a log collection), consents.json
+// (the consent texts by consent type), files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
 // sent twice is reported a duplicate; map activations unlock nothing (nothing is paid).
 using System;
 using System.Collections.Generic;
@@ -27,7 +28,7 @@ namespace Stubs.WebServer
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, string> _orders = new Dictionary<string, string>();
         private readonly HashSet<string> _uploads = new HashSet<string>();
-        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users" };
+        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users", "consents" };
 
         public StandInServer(string dataFolder, int port)
         {
@@ -135,6 +136,12 @@ namespace Stubs.WebServer
                     return (200, new Dictionary<string, object>());
                 case "sync/upload-service/upload":
                     return Upload(body);
+                case "omt/application-service/error-reports":
+                    return ErrorReport(body);
+                case "connect/consent-service/consents/{id}/content":
+                    // The texts of a consent are no one's account data: served from consents.json by type.
+                    var consents = Json.ReadFile(Path.Combine(_dataFolder, "consents.json")) as Dictionary<string, object>;
+                    return consents != null && consents.TryGetValue(id, out var content) ? (200, content) : NotFound($"consent {id}");
                 case "omt/app-config":
                     return (200, Json.ReadFile(Path.Combine(_dataFolder, "app-config.json")) ?? new List<object>());
             }
@@ -248,6 +255,26 @@ namespace Stubs.WebServer
                 new Dictionary<string, object> { ["messages"] = new List<object> { new Dictionary<string, object> { ["content"] = "Duplicate Activity.", ["code"] = 202 } } }
             };
             return (isNew ? 201 : 202, new Dictionary<string, object> { ["detailedImportResult"] = new Dictionary<string, object> { ["failures"] = failures } });
+        }
+
+        /// <summary>
+        /// An error report (a zip) with no product key is an error event and always taken (201); one with a product key
+        /// is a log collection, taken only for a reference code that error-report-codes.json lists (404 otherwise).
+        /// </summary>
+        private (int, object) ErrorReport(string body)
+        {
+            var request = (Json.Parse(body) as Dictionary<string, object>) ?? new Dictionary<string, object>();
+            var productKey = (string)Get(request, "productKey");
+            var size = Convert.FromBase64String((string)Get(request, "report") ?? string.Empty).Length;
+            if (string.IsNullOrEmpty(productKey))
+            {
+                return (201, new Dictionary<string, object> { ["size"] = size });
+            }
+
+            var codes = (Json.ReadFile(Path.Combine(_dataFolder, "error-report-codes.json")) as List<object>) ?? new List<object>();
+            return codes.OfType<string>().Contains(productKey, StringComparer.OrdinalIgnoreCase)
+                ? (200, new Dictionary<string, object> { ["productKey"] = productKey, ["size"] = size })
+                : NotFound($"reference code {productKey}");
         }
 
         private IEnumerable<Dictionary<string, object>> Data(string file) =>
