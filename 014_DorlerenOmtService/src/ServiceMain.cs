@@ -66,6 +66,7 @@ namespace Dorleren.Omt.Service
                 .AsImplementedInterfaces()
                 .SingleInstance();
             builder.RegisterType<MapBuildQueue>().SingleInstance();
+            builder.RegisterType<ImageBuilder>().As<IImageBuilder>().SingleInstance();
             builder.RegisterType<DeviceIO>().AsImplementedInterfaces().SingleInstance();
             var path = NonVol.GetProgramDataPath();
             // DeviceService and AccountService take the same program data path as their string

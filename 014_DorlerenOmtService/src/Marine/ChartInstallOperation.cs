@@ -54,7 +54,7 @@ namespace Dorleren.Omt.Service.Marine
         private readonly MapBuildQueue m_buildQueue;
         private readonly IFileUtil m_fileUtil;
 
-        private readonly IChartInfo m_chartInfo;
+        private readonly Networking.Omt.Dto.MarineChartService.IChartInfo m_chartInfo;
         private readonly string m_productName;
         private readonly bool m_allowOverwrite;
         private readonly ExpressMapUpdateInfo m_expressMapUpdateInfo;
@@ -210,7 +210,7 @@ namespace Dorleren.Omt.Service.Marine
                 throw new OverwriteException(projection.CriticalFilesOverwritten.ToArray());
         }
 
-        private async Task<ChartInstallResponse> InstallChartAsync(IReadOnlyList<ChartImage> chartImages, IChartInfo chartInfo,
+        private async Task<ChartInstallResponse> InstallChartAsync(IReadOnlyList<ChartImage> chartImages, Networking.Omt.Dto.MarineChartService.IChartInfo chartInfo,
             IChartProjection projection, CancellationToken token)
         {
             // Every image and every addition downloads and installs concurrently. WhenAll waits

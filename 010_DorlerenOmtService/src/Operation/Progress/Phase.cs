@@ -51,6 +51,9 @@ namespace Dorleren.Omt.Service.Operation.Progress
     WaitingForRequisiteOperations = Activating + 7,
 
     // Operation is waiting for the device to connect before proceeding
-    WaitingForDeviceConnection = Activating + 8
+    WaitingForDeviceConnection = Activating + 8,
+
+    // Building or installing a marine chart image.
+    MarineChart
   }
 }
