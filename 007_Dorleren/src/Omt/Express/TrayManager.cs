@@ -549,7 +549,7 @@ namespace Dorleren.Omt.Express
 
             var notificationRequest = new NotificationRequest
             {
-                CacheLevel = RequestCacheLevel.Normal,
+                CacheLevel = RequestCacheLevel.AllowCache,
                 Locale = LocaleHelper.GetDorlerenLocale(false),
                 Devices = detailedDevices
             };

@@ -36,7 +36,7 @@ namespace Dorleren.Omt.Express.Repositories
         {
             await m_deviceService.AddDeviceAsync(new AddDeviceRequest { Device = device.Device, DeviceListId = m_deviceListId });
             await SaveSettingsAsync(device);
-            await OnDevicesChangedAsync();
+            DevicesChanged?.Invoke(this, new DevicesChangedEventArgs(new[] { device }));
         }
 
         public async Task<IClientDevice> ReadDeviceAsync(uint unitId) =>
@@ -45,13 +45,13 @@ namespace Dorleren.Omt.Express.Repositories
         public async Task UpdateDeviceAsync(IClientDevice device)
         {
             await SaveSettingsAsync(device);
-            await OnDevicesChangedAsync();
+            DevicesChanged?.Invoke(this, new DevicesChangedEventArgs(new[] { device }));
         }
 
         public async Task RemoveDeviceAsync(IClientDevice device)
         {
             await m_deviceService.RemoveDeviceAsync(new RemoveDeviceRequest { Device = device.Device, DeviceListId = m_deviceListId });
-            await OnDevicesChangedAsync();
+            DevicesChanged?.Invoke(this, new DevicesChangedEventArgs(Enumerable.Empty<IClientDevice>(), new[] { device }));
         }
 
         public async Task<IEnumerable<IClientDevice>> GetAllDevicesAsync()
@@ -90,8 +90,5 @@ namespace Dorleren.Omt.Express.Repositories
             store.AddString(SettingsKey, JsonConvert.SerializeObject(device.Settings));
             return m_deviceService.SetDataStoreAsync(new SetDataStoreRequest { Device = device.Device, DataStoreId = SettingsDataStoreId, DataStore = store });
         }
-
-        private async Task OnDevicesChangedAsync() =>
-            DevicesChanged?.Invoke(this, new DevicesChangedEventArgs(await GetAllDevicesAsync()));
     }
 }

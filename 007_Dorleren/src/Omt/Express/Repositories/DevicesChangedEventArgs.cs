@@ -6,18 +6,22 @@ using Dorleren.Omt.Express.Models;
 namespace Dorleren.Omt.Express.Repositories
 {
     /// <summary>
-    /// The devices of the repository after a change, with fresh instances for those that changed.
+    /// The devices that a change of the repository added or changed, and those it removed.
     /// </summary>
     public class DevicesChangedEventArgs : EventArgs
     {
-        public DevicesChangedEventArgs(IEnumerable<IClientDevice> devices)
+        public DevicesChangedEventArgs(IEnumerable<IClientDevice> newDevices, IEnumerable<IClientDevice> removedDevices = null)
         {
-            Devices = devices.ToList();
+            NewDevices = newDevices.ToList();
+            RemovedDevices = (removedDevices ?? Enumerable.Empty<IClientDevice>()).ToList();
         }
 
-        public IReadOnlyList<IClientDevice> Devices { get; }
+        /// <summary>Devices added or changed.</summary>
+        public IReadOnlyList<IClientDevice> NewDevices { get; }
 
-        /// <summary>The device with this unit id, or null when the repository holds none.</summary>
-        public IClientDevice Find(uint unitId) => Devices.FirstOrDefault(d => d.UnitId == unitId);
+        public IReadOnlyList<IClientDevice> RemovedDevices { get; }
+
+        /// <summary>The added or changed device with this unit id, or null when the change holds none.</summary>
+        public IClientDevice Find(uint unitId) => NewDevices.FirstOrDefault(d => d.UnitId == unitId);
     }
 }

@@ -96,8 +96,8 @@ namespace Dorleren.Omt.Express.UI
             source.AddHook(WndProc);
 
             //if the window location was saved see if it still is on a monitor that is active
-            Top = Settings.Default.Top;
-            Left = Settings.Default.Left;
+            Top = Properties.Settings.Default.Top;
+            Left = Properties.Settings.Default.Left;
 
             //if off the screen move to the center of the primary monitor
             var noTop = SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight <= Top;
@@ -252,9 +252,9 @@ namespace Dorleren.Omt.Express.UI
         private void OnRequestClose(object? sender, RequestCloseEventArgs requestCloseEventArgs)
         {
             // save the location of the window for the next time the window is opened
-            Settings.Default.Top = Top;
-            Settings.Default.Left = Left;
-            Settings.Default.Save();
+            Properties.Settings.Default.Top = Top;
+            Properties.Settings.Default.Left = Left;
+            Properties.Settings.Default.Save();
 
             Close();
         }

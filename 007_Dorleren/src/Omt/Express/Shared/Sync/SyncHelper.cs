@@ -125,7 +125,7 @@ namespace Dorleren.Omt.Express.Shared.Sync
 
             if(supportsInlineFirmwareSync)
             {
-                var request = new SoftwareUpdateRequest { CacheLevel = RequestCacheLevel.None, Device = device, Locale = locale };
+                var request = new SoftwareUpdateRequest { CacheLevel = RequestCacheLevel.NoCache, Device = device, Locale = locale };
                 var softwareResponse = await m_updateService.GetSoftwareUpdatesAsync(request);
                 // Reinstalls are skipped; an update qualifies if it is primary firmware or at
                 // least switchable-device severity.

@@ -1,6 +1,7 @@
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Service.Device;
+using Networking.Omt.Dto.UnitService;
 
 namespace Dorleren.Omt.Express.UI.DeviceHub
 {

@@ -22,7 +22,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             get { return DeviceHubItemType.DeviceItem; }
         }
 
-        public Omt.Service.Device.MarketSegment MarketSegment
+        public Networking.Omt.Dto.UnitService.MarketSegment MarketSegment
         {
             get { return m_device.MarketSegment; }
         }

@@ -13,6 +13,7 @@ using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Account;
+using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Subscription;
 using Autofac;
 using Autofac.Features.OwnedInstances;
@@ -216,7 +217,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         {
             using (await m_lock.LockAsync())
             {
-                if (Settings.Default.WelcomeBannerVisible)
+                if (Properties.Settings.Default.WelcomeBannerVisible)
                 {
                     var link = new NotificationLink(Properties.Resources.WelcomeBannerLink, () =>
                     {
@@ -259,7 +260,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
                 // The privacy notice is shown at most once. The flag is saved even when no item
                 // exists, in which case no banner is shown.
-                if (!Settings.Default.HasSeenPrivacyUpdate)
+                if (!Properties.Settings.Default.HasSeenPrivacyUpdate)
                 {
                     if (HubItems.Count > 0)
                     {
@@ -276,8 +277,8 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
                         m_notificationManager.AddNotification(notification);
                     }
 
-                    Settings.Default.HasSeenPrivacyUpdate = true;
-                    Settings.Default.Save();
+                    Properties.Settings.Default.HasSeenPrivacyUpdate = true;
+                    Properties.Settings.Default.Save();
                 }
 
                 if (adapter.IsFaulted)
@@ -388,10 +389,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         /// </summary>
         private void AddADevice()
         {
-            if (Settings.Default.WelcomeBannerVisible)
+            if (Properties.Settings.Default.WelcomeBannerVisible)
             {
-                Settings.Default.WelcomeBannerVisible = false;
-                Settings.Default.Save();
+                Properties.Settings.Default.WelcomeBannerVisible = false;
+                Properties.Settings.Default.Save();
             }
 
             var detectionVM = m_detectionVMFactory.CreateStandardViewModel();

@@ -437,7 +437,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             try
             {
                 // Cached results are allowed, so this check may not reach the update service.
-                var request = new UpdateCheckRequest(Device, Service.Utility.RequestCacheLevel.AllowCached, true);
+                var request = new UpdateCheckRequest(Device, Service.Utility.RequestCacheLevel.AllowCache, true);
                 // A fresh token that is never cancelled, so the check runs to completion or
                 // failure.
                 var result = await m_updateChecker.CheckForUpdatesAsync(request, new System.Threading.CancellationToken());

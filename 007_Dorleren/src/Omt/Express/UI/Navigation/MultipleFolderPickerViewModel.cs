@@ -11,6 +11,7 @@ using Dorleren.Omt.Express.UI.Media;
 using Dorleren.Omt.Service.Media;
 using GalaSoft.MvvmLight.Command;
 using NLog;
+using Dorleren.Omt.Express.UI.Util;
 
 namespace Dorleren.Omt.Express.UI.Navigation
 {

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Dorleren.Omt.Express.UI.Adapters;
+using Dorleren.Omt.Express.UI.Util;
 
 namespace Dorleren.Omt.Express.UI.Navigation
 {

@@ -241,7 +241,7 @@ namespace Dorleren.Omt.Express.UI.Settings
                 Locale = Service.Shared.Locale.LocaleHelper.GetDorlerenLocale(),
                 ApplicationName = ApplicationId,
                 Version = m_clientVersionInfo.FileVersion,
-                CacheLevel = Service.Utility.RequestCacheLevel.SkipCache
+                CacheLevel = Service.Utility.RequestCacheLevel.NoCache
             };
 
             try

@@ -221,7 +221,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
 
         public void OnAppear()
         {
-            CheckUpdatesCommand.Execute(RequestCacheLevel.Default);
+            CheckUpdatesCommand.Execute(RequestCacheLevel.AllowCache);
         }
 
         /// <summary>

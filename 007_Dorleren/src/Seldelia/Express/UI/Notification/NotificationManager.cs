@@ -98,7 +98,7 @@ namespace Dorleren.Omt.Express.UI.Notification
 
             var notificationRequest = new NotificationRequest
             {
-                CacheLevel = RequestCacheLevel.Prefer,
+                CacheLevel = RequestCacheLevel.AllowCache,
                 Locale = LocaleHelper.GetDorlerenLocale(false),
                 Devices = devices //this may be empty for consumers with no devices
             };

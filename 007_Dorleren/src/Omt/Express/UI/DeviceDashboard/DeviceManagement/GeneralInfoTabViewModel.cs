@@ -292,7 +292,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             {
                 Device = Device.Device,
                 Locale = LocaleHelper.GetDorlerenLocale(false),
-                CacheLevel = RequestCacheLevel.None
+                CacheLevel = RequestCacheLevel.NoCache
             };
 
             SoftwareUpdateResponse updateResponse = null;

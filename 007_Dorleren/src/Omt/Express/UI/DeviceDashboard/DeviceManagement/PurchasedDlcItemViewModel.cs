@@ -286,7 +286,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
                 {
                     Device = _device.Device,
                     Locale = LocaleHelper.GetDorlerenLocale(false),
-                    CacheLevel = RequestCacheLevel.BypassCache,
+                    CacheLevel = RequestCacheLevel.NoCache,
                 });
             }
             catch (Exception e)

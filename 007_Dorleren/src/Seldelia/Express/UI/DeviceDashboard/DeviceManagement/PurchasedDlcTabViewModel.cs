@@ -246,7 +246,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
                 {
                     var request = new SoftwareUpdateRequest
                     {
-                        CacheLevel = RequestCacheLevel.AllowAgeUpTo30Days,
+                        CacheLevel = RequestCacheLevel.AllowCache,
                         Device = _device.Device,
                         Locale = LocaleHelper.GetDorlerenLocale(),
                     };

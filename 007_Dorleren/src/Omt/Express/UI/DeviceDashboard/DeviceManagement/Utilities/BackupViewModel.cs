@@ -45,8 +45,8 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
             get => BackupUtil.GetBaseBackupPath();
             set
             {
-                Settings.Default.BackupPath = value;
-                Settings.Default.Save();
+                Properties.Settings.Default.BackupPath = value;
+                Properties.Settings.Default.Save();
                 RaisePropertyChanged(() => BackupPath);
             }
         }

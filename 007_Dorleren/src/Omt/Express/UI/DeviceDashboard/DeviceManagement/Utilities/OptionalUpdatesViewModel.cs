@@ -174,12 +174,12 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
             {
                 Device = m_device.Device,
                 Locale = LocaleHelper.GetDorlerenLocale(false),
-                CacheLevel = RequestCacheLevel.Default
+                CacheLevel = RequestCacheLevel.AllowCache
             };
 
             var swTask = m_updateService.GetSoftwareUpdatesAsync(swRequest);
 
-            var lpRequest = new LanguagePackRequest(m_device.Device, LocaleHelper.GetDorlerenLocale(false), RequestCacheLevel.Default);
+            var lpRequest = new LanguagePackRequest(m_device.Device, LocaleHelper.GetDorlerenLocale(false), RequestCacheLevel.AllowCache);
             var lpTask = m_updateService.GetLanguagePacksAsync(lpRequest);
 
             // Both requests run at the same time; if either one faults, the await throws before

@@ -95,7 +95,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities {
             m_transferCommand = new AsyncCommand(TransferFavorites);
 
             m_canTransfer = false;
-            Settings.Default.PropertyChanged += OnApplicationSettingsChanged;
+            Properties.Settings.Default.PropertyChanged += OnApplicationSettingsChanged;
 
             TransferDeviceList = new ObservableCollection<IClientDevice>();
             TransferBackupList = new ObservableCollection<DirectoryInfo>();
@@ -106,7 +106,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities {
         }
 
         public void Dispose() {
-            Settings.Default.PropertyChanged -= OnApplicationSettingsChanged;
+            Properties.Settings.Default.PropertyChanged -= OnApplicationSettingsChanged;
         }
 
         private async Task LoadTransferTabAsync() {
