@@ -1,0 +1,96 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Dorleren.Omt.Service.Update.AutoCheck;
+using Dorleren.Omt.Service.Update.Connect;
+using Dorleren.Omt.Service.Update.ConnectIq;
+using Dorleren.Omt.Service.Update.Map;
+using Dorleren.Omt.Service.Update.Software;
+using Dorleren.Omt.Service.Update.Application;
+using Dorleren.Omt.Service.Update.Language;
+using Networking;
+using Networking.Omt;
+using Networking.Omt.Dto.DeviceSoftware;
+using DeviceManagement;
+using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
+using SoftwareUpdateOption = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.SoftwareUpdate.SoftwareUpdateOption;
+using ChangeSeverity = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.SoftwareUpdate.ChangeSeverity;
+using UrlDto = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.MapUpdate.UrlDto;
+
+namespace Dorleren.Omt.Service.Update
+{
+    /// <summary>
+    /// The update service: asks the device software service for the updates of a device's part number and software
+    /// version and hands them on as software updates that the software operations install.
+    /// </summary>
+    public class UpdateService : IUpdateService
+    {
+        private readonly IDeviceSoftware m_deviceSoftware;
+        private bool m_backgroundDownloadAllowed = true;
+
+        public UpdateService(IDeviceSoftware deviceSoftware)
+        {
+            m_deviceSoftware = deviceSoftware ?? throw new ArgumentNullException(nameof(deviceSoftware));
+        }
+
+        public async Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request)
+        {
+            var device = request?.Device ?? throw new ArgumentNullException(nameof(request));
+            var response = await m_deviceSoftware.GetDeviceSoftwareUpdatesAsync(new UnitId(device.UnitID), device.FirmwarePartNumber, device.FirmwareVersion).ConfigureAwait(false);
+            var updates = (response?.Updates ?? Enumerable.Empty<DeviceSoftwareUpdate>()).Select(u => (ISoftwareUpdate)new SoftwareUpdate(ToOption(u)));
+            return new SoftwareUpdateResponse(updates, null, null, DateTime.Now);
+        }
+
+        public void SetBackgroundDownloadPermission(bool shouldDownload) => m_backgroundDownloadAllowed = shouldDownload;
+
+        // The update kinds below have no service client in this build.
+        public Task<MapUpdateResponse> GetMapUpdatesAsync(MapUpdateRequest request) => throw Missing("map updates");
+
+        public Task<ExternalMapUpdateResponse> GetExternalMapUpdatesAsync(ExternalMapUpdateRequest request) => throw Missing("external map updates");
+
+        public Task<GetApplicationUpdateResponse> GetApplicationUpdateAsync(GetApplicationUpdateRequest request) => throw Missing("application updates");
+
+        public Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request) => throw Missing("language packs");
+
+        public Task<ConnectQueueResponse> GetConnectQueueAsync(IDevice device) => throw Missing("the Connect queue");
+
+        public Task<IqItemsResponse> GetConnectIqUpdatesAsync(IDevice device) => throw Missing("Connect IQ updates");
+
+        public Task<SetAutoDownloadResponse> SetAutoDownloadAsync(SetAutoDownloadRequest request) => throw Missing("automatic downloads");
+
+        public Task<CompletedDownloadResponse> GetCompletedDownloadsAsync(CompletedDownloadRequest request) => throw Missing("completed map downloads");
+
+        public Task<GeminiMapUpdateResponse> GetGeminiMapUpdatesAsync(GeminiMapUpdateRequest request, IAppConfig appConfig, IDeviceManager dmDeviceManager) => throw Missing("Gemini map updates");
+
+        public Task SetCompletedGeminiUpdatesAsync(SetCompletedGeminiUpdatesRequest request) => throw Missing("Gemini map updates");
+
+        public Task<bool> HasUnappliedPrimaryFirmwareUpdateAsync(IDevice device) => throw Missing("the applied firmware record");
+
+        private static NotSupportedException Missing(string what) => new NotSupportedException($"Not in this build: {what}.");
+
+        /// <summary>
+        /// The device software service's update in the form the software update reads.
+        /// </summary>
+        private static SoftwareUpdateOption ToOption(DeviceSoftwareUpdate update)
+        {
+            Enum.TryParse(update.Severity, true, out ChangeSeverity severity);
+            return new SoftwareUpdateOption
+            {
+                PartNumber = update.PartNumber,
+                SoftwareVersion = update.Version,
+                DisplayName = update.ProductName,
+                DataType = update.DataType,
+                Locale = update.Locale,
+                FilePathOnUnit = update.Installation?.Path == null ? null : System.IO.Path.Combine(update.Installation.Path, update.Installation.FileName ?? string.Empty),
+                InstallationOrder = update.Installation?.Order.ToString(),
+                IsPrimaryFirmware = update.IsPrimaryFirmware,
+                IsReinstall = update.Installation?.IsReinstall ?? false,
+                IsRestartRequired = update.Installation?.IsRestartRequired ?? false,
+                ChangeSeverity = severity,
+                Changes = update.ReleaseNotes,
+                EulaUrl = update.EulaUrl,
+                Url = new UrlDto { Url = update.Deliverable?.DownloadUrl, Md5 = update.Deliverable?.Md5, Size = update.Deliverable?.SizeInBytes },
+            };
+        }
+    }
+}
