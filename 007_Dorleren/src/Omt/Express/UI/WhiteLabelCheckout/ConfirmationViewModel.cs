@@ -52,7 +52,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
         private bool _wasActivationSuccessful;
         private string? _marineRegionId;
         private bool _isOrderComplete;
-        private UnassociatedPurchaseViewModel? _pendingItem;
+        private DeviceDashboard.DeviceManagement.UnassociatedPurchaseViewModel? _pendingItem;
         private string? _email;
         private string? _phoneNumber;
         private string? _userName;
@@ -341,7 +341,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                 {
                     case OrderStatus.Pending:
                     case OrderStatus.InProcess:
-                        _pendingItem = new UnassociatedPurchaseViewModel(_config.PurchasableItem.PartNumber, orderDetails.CustomerGuid, ProductName, true, _config.ProductType);
+                        _pendingItem = new DeviceDashboard.DeviceManagement.UnassociatedPurchaseViewModel(_config.PurchasableItem.PartNumber, orderDetails.CustomerGuid, ProductName, true, _config.ProductType);
                         // The poll is started without being awaited so the screen can show
                         // "processing" at once. It runs every 5 seconds until the order leaves
                         // Pending/InProcess or the token is cancelled on close. Exceptions are

@@ -1,0 +1,10 @@
+namespace Dorleren.Omt.Express.UI.AddVessel
+{
+    public partial class AddVesselSettingsView
+    {
+        public AddVesselSettingsView()
+        {
+            InitializeComponent();
+        }
+    }
+}
