@@ -147,6 +147,7 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Applicatio
         [ProtoMember(1)] public long ExpectedKb { get; set; }
         [ProtoMember(2)] public long TransferredKb { get; set; }
         [ProtoMember(3)] public ExpressActionResult Result { get; set; }
+        [ProtoMember(4)] public Duration Duration { get; set; }
     }
 
     [ProtoContract]
@@ -158,6 +159,7 @@ namespace Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Applicatio
         [ProtoMember(4)] public bool IsSdInstall { get; set; }
         [ProtoMember(5)] public ExpressActionResult Result { get; set; }
         [ProtoMember(6)] public ErrorInfo Error { get; set; }
+        [ProtoMember(7)] public Duration Duration { get; set; }
     }
 
     [ProtoContract]

@@ -99,7 +99,7 @@ namespace Dorleren.Omt.Service.Analytics
 
             // Up to and including the download phase, each info block copies the result of its own
             // event.
-            if (phase <= Phase.Download)
+            if (phase <= Phase.Downloading)
             {
                 downloadEvent.DownloadInfo.Result = downloadEvent.Result;
                 installEvent.InstallInfo.Result = installEvent.Result;

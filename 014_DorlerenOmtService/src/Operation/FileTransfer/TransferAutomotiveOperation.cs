@@ -108,7 +108,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
                 // SingleOrDefault throws if more than one GPS data type matches these rules. If
                 // none match, no GPX transfer is added.
                 DeviceDataType gpxDataType = device.DataTypes[GpsDataType].SingleOrDefault(i => 
-                    (i.TransferDirection == TransferDirectionType.InputToUnit || i.TransferDirection == TransferDirectionType.ReadUpdate) 
+                    (i.TransferDirection == TransferDirectionType.InputToUnit || i.TransferDirection == TransferDirectionType.InputOutput) 
                     && string.Equals(i.FileExtension, "gpx", StringComparison.OrdinalIgnoreCase) 
                     && !string.IsNullOrWhiteSpace(i.FilePath));
 

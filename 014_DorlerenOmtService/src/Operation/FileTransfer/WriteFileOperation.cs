@@ -13,8 +13,8 @@ using Phase = Dorleren.Omt.Service.Operation.Progress.Phase;
 namespace Dorleren.Omt.Service.Operation.FileTransfer
 {
     /// <summary>
-    /// Writes one byte block to a device as a file in flash storage, reporting progress through the
-    /// phases waiting for access, waiting for reconnect and writing file.
+    /// Writes one byte block to a device as a file in internal storage, reporting progress through the
+    /// phases waiting for the resource, waiting for the device connection and copying.
     /// </summary>
     public class WriteFileOperation : OperationBase<bool>
     {
@@ -67,7 +67,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
 
             if (!acquired.IsCompleted)
             {
-                m_status.SetPhase(Phase.WaitingForAccess).ReportTo(m_progress);
+                m_status.SetPhase(Phase.WaitingForResource).ReportTo(m_progress);
             }
 
             await acquired;
@@ -78,18 +78,18 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
 
             if (device == null)
             {
-                m_status.SetPhase(Phase.WaitingForReconnect).ReportTo(m_progress);
-                device = await WhenDeviceAttachedAsync(Token.UnitId, cancelToken);
+                m_status.SetPhase(Phase.WaitingForDeviceConnection).ReportTo(m_progress);
+                device = await WhenDeviceAttachedAsync(Device.UnitID, cancelToken);
             }
             
             TransferObject transferObject = TransferObject.CreateDataTransferObject(m_data, m_destinationPath,
-                StorageLocation.Flash);
+                StorageLocation.Internal);
 
-            m_status.SetPhase(Phase.WritingFile).ReportTo(m_progress);
+            m_status.SetPhase(Phase.Copying).ReportTo(m_progress);
 
             Omt.Device.IO.ProgressDelegate progressDelegate = UpdateProgress;
 
-            Logger.Info("Writing file to {0} on device {1}", m_destinationPath, base.Token.UnitId);
+            Logger.Info("Writing file to {0} on device {1}", m_destinationPath, Device.UnitID);
 
             try
             {
@@ -107,11 +107,11 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         }
 
         /// <summary>
-        /// Called from the transfer for each progress step; updates only the writing-file phase.
+        /// Called from the transfer for each progress step; updates only the copying phase.
         /// </summary>
         private void UpdateProgress(ITransferProgress x)
         {
-            m_status.UpdatePhaseProgress(Phase.WritingFile, x).ReportTo(m_progress);
+            m_status.UpdatePhaseProgress(Phase.Copying, x).ReportTo(m_progress);
         }
     }
 }

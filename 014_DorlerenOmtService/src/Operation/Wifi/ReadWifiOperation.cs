@@ -71,7 +71,7 @@ namespace Dorleren.Omt.Service.Operation.Wifi
             foreach (var dataType in device.DataTypes["WiFiConfiguration"])
             {
                 cancelToken.ThrowIfCancellationRequested();
-                // A type carrying both flags is read only as Dut. If several entries match the
+                // A type carrying both flags is read only as InputToUnit. If several entries match the
                 // same direction, the last one read wins.
                 if (dataType.TransferDirection.HasFlag(TransferDirectionType.InputToUnit))
                 {
@@ -82,7 +82,7 @@ namespace Dorleren.Omt.Service.Operation.Wifi
                     }
                     processedWifiData = await ReadFileAsync(dataType, device).ConfigureAwait(false);
                 }
-                else if (dataType.TransferDirection.HasFlag(TransferDirectionType.PctAppUpdate))
+                else if (dataType.TransferDirection.HasFlag(TransferDirectionType.OutputFromUnit))
                 {
                     if (m_status.Phase != Phase.Copying)
                     {
@@ -98,7 +98,7 @@ namespace Dorleren.Omt.Service.Operation.Wifi
         private async Task<byte[]> ReadFileAsync(DeviceDataType type, IDevice device)
         {
             var fileName = $"{type.FileBase}.{type.FileExtension}";
-            var path = Util.IO.PathUtil.SafeCombine(type.FilePath, fileName);
+            var path = Dorleren.Omt.Util.IO.PathUtil.SafeCombine(type.FilePath, fileName);
             Logger.Info("Reading from Wifi file at " + path + " on device " + Token.ClientId);
             // The blocking device read runs on the thread pool. Cancellation is checked only
             // between files, not during a read.

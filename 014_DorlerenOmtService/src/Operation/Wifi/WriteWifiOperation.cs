@@ -69,7 +69,7 @@ namespace Dorleren.Omt.Service.Operation.Wifi
                 Logger.Info("Validating Wifi on device " + Token.ClientId);
                 // Validation runs only after the write task completes, so it checks the newly
                 // written file.
-                using (var stream = await Task.Run(() => m_io.ValidateWifiConfiguration(device.MountPoint), cancelToken))
+                using (var stream = await Task.Run(() => m_io.ValidateWifiConfiguration(device.MountPoint, m_destinationPath), cancelToken))
                 {
                     using (var tempStream = new MemoryStream())
                     {

@@ -22,9 +22,9 @@ namespace Dorleren.Omt.Service.Update.Cache
             bool validTask = response != null && !response.IsCompleted;
             // Reading Result is only safe because Status is checked as RanToCompletion first.
             bool validResult = response != null && response.Status == TaskStatus.RanToCompletion && response.Result.IsSuccessStatusCode;
-            // Any cache level other than Default always bypasses the cached task and issues a new
+            // Any cache level other than AllowCache always bypasses the cached task and issues a new
             // one.
-            if (request.CacheLevel == RequestCacheLevel.Default && (validTask || validResult))
+            if (request.CacheLevel == RequestCacheLevel.AllowCache && (validTask || validResult))
             {
                 return response;
             }
@@ -45,7 +45,7 @@ namespace Dorleren.Omt.Service.Update.Cache
             Task<T> response = cache.Get(key) as Task<T>;
             // Unlike the HTTP overload, any completed non-faulted, non-cancelled result is reused
             // regardless of its content.
-            if (response != null && !response.IsFaulted && !response.IsCanceled && request.CacheLevel == RequestCacheLevel.Default)
+            if (response != null && !response.IsFaulted && !response.IsCanceled && request.CacheLevel == RequestCacheLevel.AllowCache)
             {
                 return response;
             }
