@@ -61,6 +61,29 @@ namespace Networking.Connect.Dto.DeviceService
         public string DisplayName { get; set; }
         public string ShortName { get; set; }
         public bool IsHybrid { get; set; }
+        public RegisterDeviceError Error { get; set; }
+    }
+
+    /// <summary>Why a registration was refused, and what the user may choose instead.</summary>
+    public class RegisterDeviceError
+    {
+        public string Type { get; set; }
+        public RegistrationOverrideOptions[] Overrides { get; set; }
+        public RegisteredTracker CurrentTracker { get; set; }
+    }
+
+    public class RegisteredTracker
+    {
+        public long UnitId { get; set; }
+        public string DisplayName { get; set; }
+    }
+
+    public enum RegistrationOverrideOptions
+    {
+        None,
+        Cancel,
+        AddAsActive,
+        AddAsInactive
     }
 
     public class DeviceWeight

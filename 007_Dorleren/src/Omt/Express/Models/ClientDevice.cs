@@ -170,6 +170,16 @@ namespace Dorleren.Omt.Express.Models
             }
         }
 
+        public Dorleren.Omt.Util.Net.OAuth.OAuthData OAuthData
+        {
+            get => m_settings.OAuthData;
+            set
+            {
+                m_settings.OAuthData = value;
+                RaisePropertyChanged(() => OAuthData);
+            }
+        }
+
         public DlcCategory SupportedDlcCategories => m_supportedDlcCategories;
 
         public DeviceXmlUtil.XmlDevice XmlDevice { get; }

@@ -116,6 +116,11 @@ namespace Dorleren.Omt.Express.Models
         string PendingWlcOrderId { get; set; }
 
         /// <summary>
+        /// The account token held in the device settings; setting it raises PropertyChanged.
+        /// </summary>
+        Dorleren.Omt.Util.Net.OAuth.OAuthData OAuthData { get; set; }
+
+        /// <summary>
         /// You should only use this for the rare sync instances where ant templates are required.
         /// Please do not put things in this class! Only add things to this class if you've consulted with the product owner.
         /// </summary>

@@ -31,6 +31,8 @@ namespace Dorleren.Omt.Express.UI.Adapters
 
         public bool IsNotCompleted => !IsCompleted;
 
+        public bool IsExecuting => IsNotCompleted;
+
         public bool IsSuccessfullyCompleted => IsCompleted && Task.Status == TaskStatus.RanToCompletion;
 
         public bool IsCanceled => IsCompleted && Task.IsCanceled;

@@ -21,6 +21,7 @@ using Dorleren.Omt.Util;
 using Dorleren.Omt.Util.Net.OAuth;
 using Newtonsoft.Json;
 using Networking.Connect.Dto.UserProfileService;
+using Networking.Connect.Dto.DeviceService;
 
 namespace Dorleren.Omt.Express.UI.AddDevice
 {

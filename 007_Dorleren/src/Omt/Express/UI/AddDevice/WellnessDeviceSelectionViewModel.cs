@@ -6,6 +6,7 @@ using NLog;
 using System;
 using System.Linq;
 using Logger = NLog.Logger;
+using Networking.Connect.Dto.DeviceService;
 
 namespace Dorleren.Omt.Express.UI.AddDevice
 {

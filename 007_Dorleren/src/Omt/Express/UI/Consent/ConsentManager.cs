@@ -164,7 +164,7 @@ namespace Dorleren.Omt.Express.UI.Consent
         /// </summary>
         private async Task<bool> RequestConsentAsync(ConsentType[] consentTypes, bool isConsentUpdated = false)
         {
-            var taskDict = consentTypes.ToDictionary(i => i, i => m_consentService.GetConsentAsync(i, forceReload: true));
+            var taskDict = consentTypes.ToDictionary(i => i, i => m_consentService.GetConsentAsync(i, useCache: false));
             var privacyConsents = new HashSet<ConsentType>();
             foreach (var kvp in taskDict)
             {
@@ -194,7 +194,7 @@ namespace Dorleren.Omt.Express.UI.Consent
 
             // Reloads every type after the dialogs, because ShowModal has no result to read here.
             // Success means all of them are now Checked.
-            return (await Task.WhenAll(consentTypes.Select(i => m_consentService.GetConsentAsync(i, forceReload: true))))
+            return (await Task.WhenAll(consentTypes.Select(i => m_consentService.GetConsentAsync(i, useCache: false))))
                 .All(i => i == ConsentState.Checked);
         }
 
@@ -222,7 +222,7 @@ namespace Dorleren.Omt.Express.UI.Consent
 
                 if (refreshHashSet.Count > 0)
                 {
-                    await Task.WhenAll(refreshHashSet.Select(i => m_consentService.GetConsentAsync(i, forceReload: true)));
+                    await Task.WhenAll(refreshHashSet.Select(i => m_consentService.GetConsentAsync(i, useCache: false)));
                 }
             }
             catch (Exception e)

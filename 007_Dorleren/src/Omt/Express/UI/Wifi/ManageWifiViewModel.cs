@@ -18,11 +18,11 @@ namespace Dorleren.Omt.Express.UI.Wifi
     using Dorleren.Omt.Express.UI.Navigation;
     using Dorleren.Omt.Express.UI.Notification;
     using Dorleren.Omt.Express.UI.Sso;
+    using Dorleren.Omt.Express.UI.Util;
     using Dorleren.Omt.Service.Device;
     using Dorleren.Omt.Service.Operation;
     using Networking.Connect.Dto.UserProfileService;
     using NLog;
-    using WifiManagement.Services;
 
     /// <summary>
     /// Manages Device Wifi Settings.

@@ -83,7 +83,7 @@ namespace Dorleren.Omt.Express.UI.Sso
         /// </summary>
         public static string GenerateSsoUrl(SsoConfig config, bool reauth)
         {
-            switch (Overrides.DorlerenEnvironment)
+            switch (LegacyOverrides.DorlerenEnvironment)
             {
                 case Networking.DorlerenEnvironment.INT:
                 case Networking.DorlerenEnvironment.UAT:
@@ -161,7 +161,7 @@ namespace Dorleren.Omt.Express.UI.Sso
             }
 
             // CHINATEST needs its own client id, so the suffix is appended after the choice above.
-            clientId += Overrides.DorlerenEnvironment == DorlerenEnvironment.CHINATEST ? "_ChinaTest" : string.Empty;
+            clientId += LegacyOverrides.DorlerenEnvironment == Networking.DorlerenEnvironment.CHINATEST ? "_ChinaTest" : string.Empty;
 
             var language = LocaleHelper.GetDorlerenLocale();
 

@@ -4,6 +4,7 @@ using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Sso;
+using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation;
 using GalaSoft.MvvmLight.Command;

@@ -7,6 +7,7 @@ using Dorleren.Omt.Express.UI.AddVessel;
 using Dorleren.Omt.Express.UI.Marine;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Account;
 using Dorleren.Omt.Service.Shared.Locale;
 using NLog;

@@ -6,6 +6,7 @@ using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Marine;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Account;
 using Dorleren.Omt.Service.Utility;
 using NLog;
