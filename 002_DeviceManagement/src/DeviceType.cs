@@ -43,6 +43,8 @@ namespace DeviceManagement
         LIVE_EVENT,
         DIRECT_TO_IQ,
         INSTINCT_TO_IQ,
+        EasyHunt,
+        GtsdM595,
         /// <summary>
         /// An ANT device: the same as <see cref="AntFS"/>
         /// </summary>

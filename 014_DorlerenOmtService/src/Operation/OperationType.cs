@@ -43,6 +43,8 @@ namespace Dorleren.Omt.Service.Operation
         GeminiMapUpdate,
         MediaTransfer,
         MediaDelete,
-        ImageBuilder
+        ImageBuilder,
+        MtpSync,
+        SyncLiveTracks
     }
 }

@@ -75,7 +75,10 @@ namespace Networking.Omt.Dto.UnitService
         OEM,
         NUVI,
         LEGACY,
-        RINO3
+        RINO3,
+        NEXTGEN_AUTO_4_2,
+        NEXTGEN_AUTO_4_3,
+        NEXTGEN_OUTDOOR_ALPHA
     }
 
     public enum ExpansionType

@@ -746,25 +746,25 @@ namespace Dorleren.Omt.Express
             }
 
             if (operations.Any(
-                    x => x.Type == OperationType.AppUpdate ||
-                         x.Type == OperationType.FirmwareUpdate ||
-                         x.Type == OperationType.MapUpdate ||
-                         x.Type == OperationType.SafetyUpdate ||
-                         x.Type == OperationType.AnnualGuide ||
-                         x.Type == OperationType.OtaSyncMap ||
-                         x.Type == OperationType.PermissionsUpdate ||
-                         x.Type == OperationType.BaseMapSelection ||
-                         x.Type == OperationType.LiveTrackingActivo
+                    x => x.Type == OperationType.SoftwareUpdate ||
+                         x.Type == OperationType.RequiredSoftwareUpdate ||
+                         x.Type == OperationType.DeviceMapUpdate ||
+                         x.Type == OperationType.ComputerMapUpdate ||
+                         x.Type == OperationType.GarageUpdate ||
+                         x.Type == OperationType.GeminiMapUpdate ||
+                         x.Type == OperationType.LanguagePack ||
+                         x.Type == OperationType.InstallDlc ||
+                         x.Type == OperationType.ChartInstall
                     )
                 )
             {
                 m_trayIcon.Text = Resources.Updating;
             }
             else if (operations.Any(
-                 x => x.Type == OperationType.DataSync ||
-                      x.Type == OperationType.SafetyInstall ||
-                      x.Type == OperationType.OtaDataSync ||
-                      x.Type == OperationType.OtaStructureSync
+                 x => x.Type == OperationType.SyncDownload ||
+                      x.Type == OperationType.SyncUpload ||
+                      x.Type == OperationType.SyncTrueUp ||
+                      x.Type == OperationType.MediaTransfer
                  )
              )
             {
@@ -867,7 +867,7 @@ namespace Dorleren.Omt.Express
                         break;
                 }
             }
-            else if (device.BatteryStatus == BatteryStatus.Low || device.BatteryStatus == BatteryStatus.Critical)
+            else if (device.BatteryStatus == BatteryStatus.BatteryStatus_Low || device.BatteryStatus == BatteryStatus.BatteryStatus_Critical)
             {
                 messageTitle = Resources.BatteriesAreLow;
                 messageBody = string.Format(Resources.BatteriesAreLowSeeExpress, device.Model);

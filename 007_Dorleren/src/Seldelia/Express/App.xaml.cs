@@ -200,7 +200,7 @@ namespace Dorleren.Omt.Express
          builder.RegisterAssemblyTypes(asm1).AssignableTo<OperationBase>();
 
          builder.RegisterType<DeviceService>().As<IDeviceService>().As<IAntDeviceService>().SingleInstance();
-         builder.RegisterType<SubscriptionService>().As<ISubscriptionService>().SingleInstance();
+         builder.RegisterType<global::Services.SubscriptionService>().As<global::Services.ISubscriptionService>().SingleInstance();
          builder.RegisterType<PendingItem>().SingleInstance();
          builder.RegisterType<ActiveItem>().AsSelf().AsImplementedInterfaces().SingleInstance();
          // The device and account are resolved from ActiveItem on every request. They are not
@@ -590,7 +590,7 @@ namespace Dorleren.Omt.Express
             response = m_navigationService.ShowModal(crashReport);
             // Logs are sent only when the user goes through the crash report dialog and does not
             // cancel it. A plain Report choice followed by Cancel sends the event without logs.
-            if (response != UnexpectedErrorModalResponse.Cancel)
+            if (response != UnexpectedErrorModalResponse.Close)
             {
                sendLogs = true;
                optionalMessage = crashReport.OptionalMessage;
@@ -685,7 +685,7 @@ namespace Dorleren.Omt.Express
          {
             // While a window is open, downloads get higher priority and background update
             // downloads are disallowed. MainWindowOnClosed reverses both.
-            m_downloadService?.SetDownloadPriority(DownloadPriority.BackgroundHigh);
+            m_downloadService?.SetDownloadPriority(DownloadPriority.High);
          }
          catch (Exception ex)
          {
@@ -710,7 +710,7 @@ namespace Dorleren.Omt.Express
 
          try
          {
-            m_downloadService?.SetDownloadPriority(DownloadPriority.BackgroundLow);
+            m_downloadService?.SetDownloadPriority(DownloadPriority.Low);
          }
          catch (Exception ex)
          {

@@ -11,6 +11,9 @@ namespace Dorleren.Omt.Service.Shared.Locale
             return GetDorlerenLocale(CultureInfo.CurrentCulture.Name);
         }
 
+        /// <summary>The locale of the current culture, or of the current UI culture when uiCulture is true.</summary>
+        public static string GetDorlerenLocale(bool uiCulture) => GetDorlerenLocale((uiCulture ? CultureInfo.CurrentUICulture : CultureInfo.CurrentCulture).Name);
+
         /// <summary>
         /// Converts .NET XX-YY locale to Dorleren's XX_YY format.
         /// Example: "en-US" to "en_US"

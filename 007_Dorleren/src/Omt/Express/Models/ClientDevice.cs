@@ -123,6 +123,16 @@ namespace Dorleren.Omt.Express.Models
         /// </summary>
         public string SerialNumber => m_device.SerialNumber;
 
+        public string PartNumber => m_device.FirmwarePartNumber;
+
+        public MarketSegment MarketSegment => Capabilities.MarketSegment;
+
+        public Dorleren.Omt.Util.Net.OAuth.OAuthData OAuthData
+        {
+            get => m_settings.OAuthData;
+            set => m_settings.OAuthData = value;
+        }
+
         /// <summary>
         /// Registration email address
         /// </summary>

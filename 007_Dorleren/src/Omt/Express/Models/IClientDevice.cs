@@ -61,6 +61,15 @@ namespace Dorleren.Omt.Express.Models
         /// </summary>
         string SerialNumber { get; }
 
+        /// <summary>Gets the part number of the device's firmware, that purchases are matched with.</summary>
+        string PartNumber { get; }
+
+        /// <summary>Gets the device's market segment.</summary>
+        Networking.Omt.Dto.UnitService.MarketSegment MarketSegment { get; }
+
+        /// <summary>Gets or sets the account token kept in the device settings.</summary>
+        Dorleren.Omt.Util.Net.OAuth.OAuthData OAuthData { get; set; }
+
         /// <summary>
         /// The email this device is registered to
         /// </summary>

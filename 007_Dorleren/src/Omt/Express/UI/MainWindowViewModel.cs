@@ -289,7 +289,7 @@ namespace Dorleren.Omt.Express.UI
       if (m_environment != DorlerenEnvironment.None)
       {
         m_notificationManager.AddNotification(
-          NotificationBanner.CreateNotification(
+          NotificationBanner.CreateGlobalNotification(
             NotificationType.ApplicationState,
             NotificationDisplayType.Info,
             string.Format(Resources.EnvironmentWarning, m_environment)));
@@ -331,7 +331,7 @@ namespace Dorleren.Omt.Express.UI
           break;
       }
 
-      await ShowBannerForNewDevicesAsync(msg.UnitId);
+      await ShowBannerForNewDevicesAsync(msg.UnitId.GetValueOrDefault());
     }
 
     private async Task OnLockedDeviceConnectedAsync(LockedDeviceConnectedMessage msg)

@@ -11,9 +11,9 @@ namespace Dorleren.Omt.Express.Util
         {
             switch (type)
             {
-                case OperationType.Dorleren:
-                case OperationType.M3:
-                case OperationType.SyncSamFirmware:
+                case OperationType.SyncDownload:
+                case OperationType.SyncUpload:
+                case OperationType.SyncTrueUp:
                     return true;
             }
 
@@ -21,20 +21,18 @@ namespace Dorleren.Omt.Express.Util
         }
 
         /// <summary>
-        /// Union of IsSoftware and IsSync, plus the download export; keep it in step with both when
-        /// adding types.
+        /// Union of IsSoftware and IsSync; keep it in step with both when adding types.
         /// </summary>
         public static bool IsSoftwareOrSync(this OperationType type)
         {
             switch (type)
             {
-                case OperationType.GPX:
-                case OperationType.TCXFitnessExport:
-                case OperationType.DownloadExport:
-                case OperationType.Dorleren:
-                case OperationType.M3:
-                case OperationType.SyncSamFirmware:
-                case OperationType.SyncActivityClassifierSupportingFile:
+                case OperationType.SoftwareUpdate:
+                case OperationType.RequiredSoftwareUpdate:
+                case OperationType.SyncDownload:
+                case OperationType.SyncUpload:
+                case OperationType.SyncTrueUp:
+                case OperationType.LanguagePack:
                     return true;
             }
 
@@ -45,9 +43,9 @@ namespace Dorleren.Omt.Express.Util
         {
             switch (type)
             {
-                case OperationType.GPX:
-                case OperationType.TCXFitnessExport:
-                case OperationType.SyncActivityClassifierSupportingFile:
+                case OperationType.SoftwareUpdate:
+                case OperationType.RequiredSoftwareUpdate:
+                case OperationType.LanguagePack:
                     return true;
             }
 

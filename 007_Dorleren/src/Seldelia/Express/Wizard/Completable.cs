@@ -115,7 +115,7 @@ namespace Dorleren.Omt.Express.Wizard
         protected void OnWaitingForDeviceStatus(IOperationStatus operationStatus, INavigationService navigationService, Func<bool, NotConnectedViewModel> notConnectedViewModelFactory)
         {
             // Start tracking a waiting for device status if this is the first one 
-            if (operationStatus.Phase == Phase.WaitingForDevice && m_waitingForDeviceToken == OperationToken.Empty)
+            if (operationStatus.Phase == Phase.WaitingForDeviceConnection && m_waitingForDeviceToken == OperationToken.Empty)
             {
                 // Only the first waiting status is tracked; later ones with other tokens are
                 // ignored until this token leaves the waiting phase.
@@ -141,7 +141,7 @@ namespace Dorleren.Omt.Express.Wizard
                 }
             }
             // Otherwise we'll stop tracking it 
-            else if (operationStatus.Phase != Phase.WaitingForDevice && operationStatus.Token == m_waitingForDeviceToken)
+            else if (operationStatus.Phase != Phase.WaitingForDeviceConnection && operationStatus.Token == m_waitingForDeviceToken)
             {
                 // Clearing the token allows a later waiting status to start tracking again.
                 m_waitingForDeviceToken = OperationToken.Empty;

@@ -34,14 +34,14 @@ namespace Dorleren.Omt.Express.UI.Converters
             switch ((BatteryStatus)value)
             {
                 //urgent / low
-                case BatteryStatus.Low:
+                case BatteryStatus.BatteryStatus_Low:
                     // Low shows gray and critical shows red, so the colour is what marks the
                     // urgency.
                     imagePath = LowBatteryGrayImage;
                     break;
 
                 //critical
-                case BatteryStatus.Critical:
+                case BatteryStatus.BatteryStatus_Critical:
                     imagePath = LowBatteryRedImage;
                     break;
 

@@ -24,7 +24,7 @@ namespace Dorleren.Omt.Express.UI.Converters
                     return Resources.DownloadingFiles;
                 case Phase.Activating:
                     return Resources.ActivatingMaps;
-                case Phase.BackingupDevice:
+                case Phase.Backup:
                     return Resources.BackingUp;
                 case Phase.Building:
                     return Resources.BuildingMaps;

@@ -150,7 +150,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         private async Task GetAntStickStatusAsync()
         {
             var antStickStatus = await m_deviceService.GetAntStickStatusAsync();
-            IsAntConnected = antStickStatus == DeviceManagement.Ant.AntStickStatus.AntStickConnected;
+            IsAntConnected = antStickStatus == DeviceManagement.Ant.AntStickStatus.Connected;
         }
 
         private async Task DeviceSelectedAsync(CancellationToken token)
@@ -196,7 +196,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
         private void OnAntStickStatusChangedMessage(DeviceManagement.Messages.AntStickStatusChangedMessage message)
         {
-            IsAntConnected = message.AntStickStatus == DeviceManagement.Ant.AntStickStatus.AntStickConnected;
+            IsAntConnected = message.AntStickStatus == DeviceManagement.Ant.AntStickStatus.Connected;
         }
 
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

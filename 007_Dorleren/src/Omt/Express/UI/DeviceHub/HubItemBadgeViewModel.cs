@@ -401,10 +401,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             {
                 //If the app is currently doing an automatic sync when they first launch the app, set the hub item badge to in-progress right away.
                 if (status.Token.UnitId == Device.UnitId
-                    && (status.Type == OperationType.UnitSyncWithUpdate || status.Type == OperationType.UnitSyncNoUpdate || status.Type == OperationType.UnitTransfer && status.IsAutomatic) )
+                    && (status.Type == OperationType.SyncDownload || status.Type == OperationType.SyncUpload || status.Type == OperationType.SyncTrueUp && status.IsAutomatic) )
                 {
-                    if (status.Type == OperationType.UnitSyncWithUpdate || status.Type == OperationType.UnitSyncNoUpdate ||
-                        status.Type == OperationType.UnitTransfer)
+                    if (status.Type == OperationType.SyncDownload || status.Type == OperationType.SyncUpload ||
+                        status.Type == OperationType.SyncTrueUp)
                     {
                         CurrentBadgeType = BadgeType.Sync;
                         IsSyncing = true;

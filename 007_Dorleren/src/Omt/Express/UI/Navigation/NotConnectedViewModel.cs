@@ -21,7 +21,7 @@ namespace Dorleren.Omt.Express.UI.Navigation
     {
         private readonly ISubService m_subService;
         private readonly bool m_closeOnDeviceDetection;
-        private readonly ISubscriptionService _subscriptionService;
+        private readonly global::Services.ISubscriptionService _subscriptionService;
         private readonly uint _unitId;
         private readonly bool _isAnt;
 
@@ -41,18 +41,18 @@ namespace Dorleren.Omt.Express.UI.Navigation
         /// The wireless path is chosen once here from device.IsAnt(); it decides both the texts and
         /// which message source is subscribed.
         /// </summary>
-        public NotConnectedViewModel(IDeviceInfo device, ISubService subService, ISubscriptionService subscriptionService, bool closeOnDeviceDetection = true)
+        public NotConnectedViewModel(IDeviceInfo device, ISubService subService, global::Services.ISubscriptionService subscriptionService, bool closeOnDeviceDetection = true)
             : this(subService, subscriptionService, closeOnDeviceDetection, device.IsAnt(), device )
         {
             
         }
 
-        public NotConnectedViewModel(IClientDevice device, ISubService subService, ISubscriptionService subscriptionService, bool closeOnDeviceDetection = true)
+        public NotConnectedViewModel(IClientDevice device, ISubService subService, global::Services.ISubscriptionService subscriptionService, bool closeOnDeviceDetection = true)
             : this( device.Device, subService, subscriptionService, closeOnDeviceDetection)
         {
         }
 
-        private NotConnectedViewModel(ISubService subService, ISubscriptionService subscriptionService, bool closeOnDeviceDetection, bool isAnt, IDeviceInfo device)
+        private NotConnectedViewModel(ISubService subService, global::Services.ISubscriptionService subscriptionService, bool closeOnDeviceDetection, bool isAnt, IDeviceInfo device)
         {
             m_subService = subService;
             _subscriptionService = subscriptionService;
@@ -130,7 +130,7 @@ namespace Dorleren.Omt.Express.UI.Navigation
         {
             // The stick counts as found only once a session is open, not on any other status
             // change.
-            if (message.AntStickStatus == AntStickStatus.SessionOpened)
+            if (message.AntStickStatus == DeviceManagement.Ant.AntStickStatus.Available)
             {
                 DeviceFound();
             }

@@ -8,6 +8,7 @@ namespace Dorleren.Omt.Express.UI.Notification
         Warning = 2,
         Success = 3,
         Info = 4,
-        Cart = 5
+        Cart = 5,
+        Hidden = 6
     }
 }

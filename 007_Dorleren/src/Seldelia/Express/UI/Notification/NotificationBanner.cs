@@ -99,7 +99,16 @@ namespace Dorleren.Omt.Express.UI.Notification
         }
 
         /// <summary>
-        /// Persistent banners require a link, unlike the other factories, where it is optional.
+        /// A persistent banner for the whole application, with no link.
+        /// </summary>
+        public static NotificationBanner CreatePersistentNotification(NotificationType type, NotificationDisplayType displayType,
+            string message)
+        {
+            return new NotificationBanner(type, displayType, Notification.NotificationPriorityLevel.Normal, null, message, GlobalTag, null, true);
+        }
+
+        /// <summary>
+        /// Tagged persistent banners require a link, unlike the other factories, where it is optional.
         /// </summary>
         public static NotificationBanner CreatePersistentNotification(NotificationType type, NotificationDisplayType displayType,
             string title, string message, string tag, NotificationLink link,

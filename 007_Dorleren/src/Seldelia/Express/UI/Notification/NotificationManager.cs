@@ -313,10 +313,10 @@ namespace Dorleren.Omt.Express.UI.Notification
             NotificationDisplayType type;
             switch (notification.Level)
             {
-                case NotificationLevel.Alert:
+                case NotificationLevel.Critical:
                     type = NotificationDisplayType.Alert;
                     break;
-                case NotificationLevel.Warning:
+                case NotificationLevel.Important:
                     type = NotificationDisplayType.Warning;
                     break;
                 case NotificationLevel.Info:
