@@ -127,12 +127,6 @@ namespace Dorleren.Omt.Express.Models
 
         public MarketSegment MarketSegment => Capabilities.MarketSegment;
 
-        public Dorleren.Omt.Util.Net.OAuth.OAuthData OAuthData
-        {
-            get => m_settings.OAuthData;
-            set => m_settings.OAuthData = value;
-        }
-
         /// <summary>
         /// Registration email address
         /// </summary>

@@ -67,9 +67,6 @@ namespace Dorleren.Omt.Express.Models
         /// <summary>Gets the device's market segment.</summary>
         Networking.Omt.Dto.UnitService.MarketSegment MarketSegment { get; }
 
-        /// <summary>Gets or sets the account token kept in the device settings.</summary>
-        Dorleren.Omt.Util.Net.OAuth.OAuthData OAuthData { get; set; }
-
         /// <summary>
         /// The email this device is registered to
         /// </summary>
