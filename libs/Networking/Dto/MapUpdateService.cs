@@ -32,7 +32,7 @@ namespace Networking.Omt.Dto.MapUpdateService
         public string ReleaseNotes { get; set; }
     }
 
-    public class DeliverableContent
+    public record DeliverableContent
     {
         public string PartNumber { get; set; }
         public string DisplayName { get; set; }

@@ -86,13 +86,18 @@ namespace Networking.Omt.Dto.UnitService
         None,
         NotSupported,
         MicroSd,
-        microSD
+        microSD,
+        Internal,
+        MMC
     }
 
     public enum MapStorageLocation
     {
         Device,
-        Cloud
+        Cloud,
+        Internal,
+        Sd,
+        None
     }
 
     public enum MapUpdateType

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Networking.Omt.Dto.Gemini;
 
 namespace Dorleren.Omt.Service.Operation.Map
 {

@@ -123,7 +123,7 @@ namespace Dorleren.Omt.Service.Update.Map
         /// </summary>
         public string BuildFileName(DeviceXmlUtil.XmlDevice xmlDevice, bool forceUseUrlFilename = false)
         {
-            var dataType = xmlDevice.GetDataType(ContentType, DeviceXmlUtil.TransferDirection.Write);
+            var dataType = xmlDevice.GetDataType(ContentType, DeviceXmlUtil.TransferDirection.InputToUnit);
             if (dataType == null)
             {
                 return null;

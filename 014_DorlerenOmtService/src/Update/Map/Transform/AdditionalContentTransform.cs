@@ -1,5 +1,4 @@
 using System;
-using Dorleren.Omt.Device.IO.DotNet.Api;
 using Dorleren.Omt.Service.Download;
 
 namespace Dorleren.Omt.Service.Update.Map.Transform
