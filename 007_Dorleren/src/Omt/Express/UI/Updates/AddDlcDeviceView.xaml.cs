@@ -1,0 +1,10 @@
+namespace Dorleren.Omt.Express.UI.Updates
+{
+    public partial class AddDlcDeviceView
+    {
+        public AddDlcDeviceView()
+        {
+            InitializeComponent();
+        }
+    }
+}
