@@ -6,12 +6,15 @@ using System.Text.RegularExpressions;
 using DeviceManagement.Fit;
 using Dynastream.Fit;
 using File = Dynastream.Fit.File;
-using FitSetting = DeviceManagement.Fit.FitSetting;
 using Dorleren.Omt.Device.DataTypes;
 using NLog;
 
 namespace Dorleren.Omt.Service.Device.Settings
 {
+    // Inside the namespace, so that they win over the service's own FitSetting and FitValueType in Dorleren.Omt.Service.Device.
+    using FitSetting = DeviceManagement.Fit.FitSetting;
+    using FitValueType = DeviceManagement.Fit.FitValueType;
+
     /// <summary>
     /// Builds one encoded FIT settings file per supported settings group that the device accepts as
     /// input, keyed by the device-relative file path.
@@ -196,11 +199,11 @@ namespace Dorleren.Omt.Service.Device.Settings
 
         /// <summary>
         /// Every bike-light field is written as a FIT Bool; any setting whose value type is not
-        /// Boolean aborts generation of all files.
+        /// Bool aborts generation of all files.
         /// </summary>
         private Bool? GetBoolValue(FitSetting setting)
         {
-            if (setting.ValueType != FitValueType.Boolean)
+            if (setting.ValueType != FitValueType.Bool)
             {
                 throw new InvalidOperationException(
                     $"Setting {setting.Type}, value is an invalid type.");

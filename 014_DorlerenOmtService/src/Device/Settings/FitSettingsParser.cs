@@ -4,13 +4,15 @@ using System.IO;
 using System.Linq;
 using DeviceManagement.Fit;
 using Dynastream.Fit;
-using FitSetting = DeviceManagement.Fit.FitSetting;
 using Dorleren.Omt.Device.DataTypes;
 using NLog;
 using File = Dynastream.Fit.File;
 
 namespace Dorleren.Omt.Service.Device.Settings
 {
+    // Inside the namespace, so that it wins over the service's own FitSetting in Dorleren.Omt.Service.Device.
+    using FitSetting = DeviceManagement.Fit.FitSetting;
+
     /// <summary>
     /// Reads bike-light settings from a FIT file, keeping only the setting types listed for the
     /// given fit type unless includeUnsupported is set.
@@ -102,12 +104,11 @@ namespace Dorleren.Omt.Service.Device.Settings
             // the same type twice.
             var supportedSettingTypes = m_supportedSettings.Select(x => x.Type).ToList();
 
-            // Getters may return null for fields the file omits; the setting is still added with
-            // that null value.
+            // Getters may return null for fields the file omits; the setting is still added, as false.
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightAutoDeceleration))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightAutoDeceleration, bikelightAuto.GetDeceleration()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightAutoDeceleration, bikelightAuto.GetDeceleration()));
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightAutoPowerConservation))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightAutoPowerConservation, bikelightAuto.GetPowerConservation()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightAutoPowerConservation, bikelightAuto.GetPowerConservation()));
         }
 
         private void OnBikelightButtonSettingsMesg(object sender, MesgEventArgs e)
@@ -116,15 +117,15 @@ namespace Dorleren.Omt.Service.Device.Settings
             var supportedSettingTypes = m_supportedSettings.Select(x => x.Type).ToList();
 
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonOverdrive))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonOverdrive, bikelightButton.GetOverdrive()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightButtonOverdrive, bikelightButton.GetOverdrive()));
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonHigh))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonHigh, bikelightButton.GetHigh()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightButtonHigh, bikelightButton.GetHigh()));
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonMedium))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonMedium, bikelightButton.GetMedium()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightButtonMedium, bikelightButton.GetMedium()));
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonLow))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonLow, bikelightButton.GetLow()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightButtonLow, bikelightButton.GetLow()));
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightButtonFlashing))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightButtonFlashing, bikelightButton.GetFlashing()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightButtonFlashing, bikelightButton.GetFlashing()));
         }
 
         private void OnBikelightControllerAutoSettingsMesg(object sender, MesgEventArgs e)
@@ -133,13 +134,17 @@ namespace Dorleren.Omt.Service.Device.Settings
             var supportedSettingTypes = m_supportedSettings.Select(x => x.Type).ToList();
 
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerAutoOnOff))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerAutoOnOff, bikelightControllerAuto.GetOnOff()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightControllerAutoOnOff, bikelightControllerAuto.GetOnOff()));
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerAutoLightIntensity))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerAutoLightIntensity, bikelightControllerAuto.GetLightIntensity()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightControllerAutoLightIntensity, bikelightControllerAuto.GetLightIntensity()));
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerAutoTurnSignalCancellation))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerAutoTurnSignalCancellation, bikelightControllerAuto.GetTurnSignalCancellation()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightControllerAutoTurnSignalCancellation, bikelightControllerAuto.GetTurnSignalCancellation()));
             if (m_includeUnsupported || supportedSettingTypes.Contains(FitSettingType.BikelightControllerAutoBeamMode))
-                m_settings.Add(new FitSetting(FitSettingType.BikelightControllerAutoBeamMode, bikelightControllerAuto.GetBeamMode()));
+                m_settings.Add(CreateSetting(FitSettingType.BikelightControllerAutoBeamMode, bikelightControllerAuto.GetBeamMode()));
         }
+    
+
+        /// <summary>A bike-light field as a Bool setting: true only when the file holds True.</summary>
+        private static FitSetting CreateSetting(FitSettingType type, Bool? value) => new FitSetting(type, value == Bool.True);
     }
 }

@@ -21,7 +21,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
 
         public IProgress<IOperationStatus> Progress => m_progress;
 
-        public ReadFileOperationRequest(IDetailedDevice device, string sourcePath, IProgress<IOperationStatus> progress)
+        public ReadFileOperationRequest(IDetailedDevice device, string sourcePath, IProgress<IOperationStatus> progress = null)
         {
             if (device == null)
             {

@@ -13,7 +13,9 @@ using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Shared.Analytics;
 using Dorleren.Omt.Service.Update.Garage;
+using Dorleren.Omt.Util.Progress;
 using NLog;
+using FitSetting = DeviceManagement.Fit.FitSetting;
 
 namespace Dorleren.Omt.Service.Operation.FitSettings
 {
@@ -61,7 +63,7 @@ namespace Dorleren.Omt.Service.Operation.FitSettings
             var id = string.Format("FitSettingsReadOperation_{0}", request.Device.UnitID);
             // The id depends only on the unit, so concurrent reads of one device share a single
             // status entry.
-            m_status = new OperationStatus(Token, OperationType.ReadFitSettings, "Read Fit Settings", uniqueId: id);
+            m_status = new OperationStatus(Token, OperationType.ReadFitSettings, "Read Fit Settings", logKey: id);
             m_status.PreparationComplete = true;
             m_status.UpdatePhaseProgress(Phase.Downloading,
                 new TransferProgressPercentage(0));

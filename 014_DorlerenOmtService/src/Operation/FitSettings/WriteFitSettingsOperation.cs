@@ -12,6 +12,7 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Device.Settings;
 using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.Progress;
+using Dorleren.Omt.Util.Progress;
 using NLog;
 using FitSetting = DeviceManagement.Fit.FitSetting;
 using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
@@ -145,7 +146,7 @@ namespace Dorleren.Omt.Service.Operation.FitSettings
                     Device = m_device,
                     DataDestinations =  new List<DataDestination>
                     {
-                        DataDestination.CreateFromByteArray(fileDataByteStream, fileEntry.Key, StorageLocation.Internal)
+                        DataDestination.CreateFromByteArray(fileDataByteStream, fileEntry.Key, Omt.Device.DataTypes.StorageLocation.Internal)
                     }
                 });
                 
