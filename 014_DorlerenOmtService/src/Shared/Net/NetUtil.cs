@@ -99,7 +99,7 @@ namespace Dorleren.Omt.Service.Shared.Net
         /// Text after the last '/' and before the first '?', e.g. "a/b/map.img?x=1" gives
         /// "map.img". Null or blank input is returned as it is.
         /// </summary>
-        public static String GetFilenameFromUrl(String url)
+        public static String GetFilenameFromUrl(this String url)
         {
             if (String.IsNullOrWhiteSpace(url))
             {
