@@ -72,6 +72,10 @@ namespace Dorleren.Omt.Service.Operation
     
     MediaTransfer = 32,
 
-    MediaDelete = 33
+    MediaDelete = 33,
+
+    MtpSync = 34,
+
+    SyncLiveTracks = 35
   }
 }

@@ -14,6 +14,9 @@ namespace Dorleren.Omt.Service.Subscription
     NotEnoughSpace,
     PartialDownload,
     TrueUp,
-    ConsentUnknown
+    ConsentUnknown,
+    FatalError,
+    DeviceUnplugged,
+    AccessDenied
   }
 }

@@ -43,8 +43,6 @@ namespace Dorleren.Omt.Service.Operation
         GeminiMapUpdate,
         MediaTransfer,
         MediaDelete,
-        ImageBuilder,
-        MtpSync,
-        SyncLiveTracks
+        ImageBuilder
     }
 }

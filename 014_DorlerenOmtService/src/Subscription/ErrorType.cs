@@ -14,9 +14,6 @@ namespace Dorleren.Omt.Service.Subscription
 		NotEnoughSpace,
 		PartialDownload,
 		TrueUp,
-		ConsentUnknown,
-		FatalError,
-		DeviceUnplugged,
-		AccessDenied
+		ConsentUnknown
 	}
 }

@@ -76,6 +76,8 @@ namespace Networking.Omt.Dto.UnitService
         NUVI,
         LEGACY,
         RINO3,
+        VehicleLinks2,
+        OutdoorRec,
         NEXTGEN_AUTO_4_2,
         NEXTGEN_AUTO_4_3,
         NEXTGEN_OUTDOOR_ALPHA

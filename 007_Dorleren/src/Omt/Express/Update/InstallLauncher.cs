@@ -101,7 +101,7 @@ namespace Dorleren.Omt.Express.Update
 
 			// The not-connected prompt is shown only when the device is not ready; a true result
 			// from the prompt lets the install carry on.
-			if (!await device.IsCommunicationReadyAsync(m_deviceService) && !m_navigationService.ShowModal(notConnectedVm, includeTitle: true))
+			if (!await device.IsCommunicationReadyAsync(m_deviceService) && !m_navigationService.ShowModal(notConnectedVm))
 			{
 				return false;
 			}

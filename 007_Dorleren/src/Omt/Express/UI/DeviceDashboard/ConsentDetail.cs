@@ -169,7 +169,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
             var consentViewModel = m_consentViewModelFactory(m_device, ConsentType, ConsentState);
             // Other modals stay open; the result is ignored because the state is re-read from the
             // service below.
-            _ = m_navigationService.ShowModal(consentViewModel, closeOtherModals: false);
+            _ = m_navigationService.ShowModal(consentViewModel);
 
             // upon return of modal, recheck consent
             ConsentState = await m_consentService.GetConsentAsync(ConsentType, true)??ConsentState.UNKNOWN;

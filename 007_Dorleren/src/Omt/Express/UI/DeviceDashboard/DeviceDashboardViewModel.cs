@@ -31,6 +31,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using WBL.Proto.Oauth;
+using DeviceSettings = Dorleren.Omt.Service.Settings.DeviceSettings;
+using TEA = Dorleren.Omt.Express.UI.Wifi.TEA;
+using ConsentType = Dorleren.Omt.Service.Consent.ConsentType;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard
 {
@@ -310,7 +313,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
                         if (oauthCredentials == null)
                         {
                             _navigationService.ShowModal(_lteNoConnectAccountVmFunc(device),
-                                modal: true, modalType: ModalType.Generic);
+                                modalType: ModalType.Generic);
                         }
                     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Express.Models;

@@ -1,4 +1,6 @@
 using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
 
 namespace Dorleren.Omt.Express.UI.Navigation;
 

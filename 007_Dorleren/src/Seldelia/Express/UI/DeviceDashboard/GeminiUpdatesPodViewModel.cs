@@ -376,7 +376,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
 
             if (device.IsDeviceXMLExpired())
             {
-                m_navigationService.ShowModal<DeviceXMLExpiredViewModel>(useBlur: true, modalType: ModalType.Generic);
+                m_navigationService.ShowModal<DeviceXMLExpiredViewModel>(modalType: ModalType.Generic);
                 return true;
             }
 

@@ -92,7 +92,7 @@ namespace Dorleren.Omt.Express.UI.Notification
             // The alert is dismissed before the modal opens, so the user sees it only once, as a
             // modal rather than a banner.
             m_notificationManager.DismissNotification(alert);
-            m_navigationService.ShowModal(message, withBackdrop: true, type: ModalType.Generic);
+            m_navigationService.ShowModal(message, modalType: ModalType.Generic);
          }
          
       }

@@ -137,12 +137,12 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
 
             EditNicknameCommand = new RelayCommand(() =>
             {
-                m_navService.ShowModal<EditNicknameViewModel>(skipBreadcrumb: true, modalType: ModalType.Generic);
+                m_navService.ShowModal<EditNicknameViewModel>(modalType: ModalType.Generic);
             });
 
             RegisterClick = new RelayCommand(() =>
             {
-                m_navService.ShowModal<ManageRegistrationViewModel>(skipBreadcrumb: true,
+                m_navService.ShowModal<ManageRegistrationViewModel>(
                     modalType: ModalType.Generic);
             });
 
@@ -231,7 +231,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             var widgetVm = m_ssoWidgetFactory(config);
 
             //this method will return when the modal is closed or widgetVM returns a rezult...
-            ConnectLoginResult result = m_navService.ShowModal(widgetVm, skipBreadcrumb: true);
+            ConnectLoginResult result = m_navService.ShowModal(widgetVm);
 
             // A null result means the modal was closed without an answer; an incomplete result
             // does nothing either.

@@ -30,6 +30,7 @@ using Networking.Connect.Dto.UserProfileService;
 using Networking.Omt.Dto.Vouchers;
 
 using NLog;
+using Dorleren.Omt.Express.UI.Util;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
 {

@@ -226,7 +226,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities {
         /// A change to the backup location can change which backups exist, so the list is rebuilt.
         /// </summary>
         private void OnApplicationSettingsChanged(object sender, PropertyChangedEventArgs e) {
-            if (e.PropertyName == nameof(Settings.BackupPath)) {
+            if (e.PropertyName == nameof(Properties.Settings.BackupPath)) {
                 UpdateTransferBackups();
             }
         }

@@ -468,8 +468,8 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
             // A null device counts as unsupported. Expansion types NONE and MMC are also excluded
             // even when SD cards are reported as supported.
             return m_device != null && m_device.Capabilities.SupportsSdCard &&
-                   m_device.Device.ExpansionType != ExpansionType.NONE &&
-                   m_device.Device.ExpansionType != ExpansionType.MMC;
+                   m_device.Device.ExpansionType != ExpansionType.None &&
+                   m_device.Device.ExpansionType != ExpansionType.NotSupported;
         }
 
         private void ChooseBackup()

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
+using Dorleren.Omt.Express.UI.Util;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
 {
