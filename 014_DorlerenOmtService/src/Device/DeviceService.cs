@@ -16,6 +16,7 @@ namespace Dorleren.Omt.Service.Device
     using DeviceManagement.Fit;
     using DeviceManagement.Messages;
     using DeviceXmlUtil;
+    using Dorleren.Omt.Device;
     using Dorleren.Omt.Device.DataTypes;
     using Dorleren.Omt.Device.DataTypes.MountPoints;
     using Dorleren.Omt.Device.Detection;
@@ -389,6 +390,8 @@ namespace Dorleren.Omt.Service.Device
                 case DeviceManagement.DeviceType.BLUETOOTH:
                 case DeviceManagement.DeviceType.CONNECTIQ:
                 case DeviceManagement.DeviceType.CONNECTIQ_ONLY:
+                case DeviceManagement.DeviceType.UMS:
+                case DeviceManagement.DeviceType.MTP:
                     var xmlDevice = await _deviceService.GetXmlDeviceAsync(msg.Device);
                     if (xmlDevice == null)
                         break;
@@ -439,6 +442,15 @@ namespace Dorleren.Omt.Service.Device
                     // ConnectIQ devices use a fixed manufacturer 4 and device type 0 instead of
                     // the FIT info.
                     deviceInfo = new DeviceInfo(xmlDevice, ciMountPoint, PairingStatus.DEVICE_PAIRING_DUAL, 4, 0);
+                    break;
+                case DeviceManagement.DeviceType.UMS:
+                case DeviceManagement.DeviceType.MTP:
+                    // A mass storage device with a volume is reached through its folder; any other through DeviceManagement.
+                    var volume = device.GetVolume();
+                    IMountPoint usbMountPoint = volume != null
+                        ? new MassStorageMountPoint(xmlDevice.Id, volume, null, null)
+                        : new DeviceManagementMountPoint(xmlDevice.Id, device.DeviceType == DeviceManagement.DeviceType.MTP ? MountType.PortableDevice : MountType.MassStorage, true);
+                    deviceInfo = new DeviceInfo(xmlDevice, usbMountPoint, PairingStatus.PairingNotNeeded, dfi?.MfgId ?? 0, dfi?.DeviceType ?? 0);
                     break;
                 case DeviceManagement.DeviceType.LIVE_EVENT:
                 case DeviceManagement.DeviceType.DIRECT_TO_IQ:
