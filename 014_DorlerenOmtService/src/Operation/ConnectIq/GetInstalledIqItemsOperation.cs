@@ -98,9 +98,9 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
             using (Stream stream = m_io.ReadFileInternal(device.MountPoint, xmlPath))
             {
                 var smart = Serializer.Deserialize<Smart>(stream);
-                if (smart != null && smart.ConnectIqInstalledAppsService != null)
+                if (smart != null && smart.connect_iq_installed_apps_service != null)
                 {
-                    proto = smart.ConnectIqInstalledAppsService.GetInstalledAppsResponse;
+                    proto = smart.connect_iq_installed_apps_service.GetInstalledAppsResponse;
                 }
             }
 
@@ -135,9 +135,9 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
                     smart = Serializer.Deserialize<Smart>(stream);
                 }
 
-                if (smart != null && smart.ConnectIqInstalledAppsService != null && smart.ConnectIqInstalledAppsService.UpdateInstalledAppRequest != null)
+                if (smart != null && smart.connect_iq_installed_apps_service != null && smart.connect_iq_installed_apps_service.UpdateInstalledAppRequest != null)
                 {
-                    var request = smart.ConnectIqInstalledAppsService.UpdateInstalledAppRequest;
+                    var request = smart.connect_iq_installed_apps_service.UpdateInstalledAppRequest;
 
                     #region Read the ConnectIq Info
                     // The saved details are kept per device, keyed by UnitID.

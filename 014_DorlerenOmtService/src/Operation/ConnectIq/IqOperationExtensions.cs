@@ -152,7 +152,7 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
         }
 
         /// <summary>
-        /// Types with no case below become UNKNOWN, so a new type must be added to both this method
+        /// Types with no case below become UnknownAppType, so a new type must be added to both this method
         /// and ToAppType.
         /// </summary>
         public static AppType ToProto(this Networking.ITServices.Dto.ConnectIq.AppType appType)
@@ -160,25 +160,25 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
             switch (appType)
             {
                 case Networking.ITServices.Dto.ConnectIq.AppType.WatchFace:
-                    return AppType.WATCH_FACE;
+                    return AppType.WatchFace;
 
                 case Networking.ITServices.Dto.ConnectIq.AppType.DataField:
-                    return AppType.DATA_FIELD;
+                    return AppType.DataField;
 
                 case Networking.ITServices.Dto.ConnectIq.AppType.WidgetApplication:
-                    return AppType.WIDGET_APPLICATION;
+                    return AppType.Widget;
 
                 case Networking.ITServices.Dto.ConnectIq.AppType.WatchApplication:
-                    return AppType.WATCH_APPLICATION;
+                    return AppType.WatchApp;
 
                 case Networking.ITServices.Dto.ConnectIq.AppType.Audio:
-                    return AppType.CIQ_AUDIO;
+                    return AppType.AudioContentProvider;
 
                 case Networking.ITServices.Dto.ConnectIq.AppType.AudioApplication:
-                    return AppType.CIQ_AUDIO_APPLICATION;
+                    return AppType.AudioContentProvider;
 
                 default:
-                    return AppType.UNKNOWN;
+                    return AppType.UnknownAppType;
             }
         }
 
@@ -189,23 +189,20 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
         {
             switch (appType)
             {
-                case AppType.WATCH_FACE:
+                case AppType.WatchFace:
                     return Networking.ITServices.Dto.ConnectIq.AppType.WatchFace;
 
-                case AppType.DATA_FIELD:
+                case AppType.DataField:
                     return Networking.ITServices.Dto.ConnectIq.AppType.DataField;
 
-                case AppType.WIDGET_APPLICATION:
+                case AppType.Widget:
                     return Networking.ITServices.Dto.ConnectIq.AppType.WidgetApplication;
 
-                case AppType.WATCH_APPLICATION:
+                case AppType.WatchApp:
                     return Networking.ITServices.Dto.ConnectIq.AppType.WatchApplication;
 
-                case AppType.CIQ_AUDIO:
+                case AppType.AudioContentProvider:
                     return Networking.ITServices.Dto.ConnectIq.AppType.Audio;
-
-                case AppType.CIQ_AUDIO_APPLICATION:
-                    return Networking.ITServices.Dto.ConnectIq.AppType.AudioApplication;
 
                 default:
                     return Networking.ITServices.Dto.ConnectIq.AppType.Unknown;

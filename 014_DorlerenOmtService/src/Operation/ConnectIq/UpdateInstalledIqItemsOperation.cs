@@ -16,6 +16,7 @@ using NLog;
 using ProtoBuf;
 
 using DeviceXmlUtil;
+using Serializer = ProtoBuf.Serializer;
 
 namespace Dorleren.Omt.Service.Operation.ConnectIq
 {
@@ -151,7 +152,7 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
 
             var smart = new Smart
             {
-                ConnectIqInstalledAppsService = service
+                connect_iq_installed_apps_service = service
             };
 
             byte[] fileBytes;
@@ -165,7 +166,7 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
 
             // STEP 4: Send to watch
             var mp = _request.Device.MountPoint;
-            var dataObject = TransferObject.CreateDataTransferObject(fileBytes, target, StorageLocation.DefaultStorage);
+            var dataObject = TransferObject.CreateDataTransferObject(fileBytes, target, StorageLocation.Internal);
             // The device write happens before the local copy is saved. If the transfer throws, the
             // local file is left unchanged.
             _io.TransferFile(mp, dataObject);
