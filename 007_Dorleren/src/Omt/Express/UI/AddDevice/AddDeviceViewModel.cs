@@ -170,7 +170,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                 AddStep(BubbleWifi, StepWifi);
             }
 
-            if (capabilities.IsRegistrationSupported && !capabilities.SupportsConnect)
+            // A device that the fitness account does not register is registered to an email address.
+            if (!capabilities.SupportsConnect)
             {
                 AddStep(BubbleRegister, StepRegistration);
             }

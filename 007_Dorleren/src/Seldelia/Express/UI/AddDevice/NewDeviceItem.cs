@@ -6,6 +6,7 @@ using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Faults;
+using Networking.Omt.Dto.UnitService;
 
 namespace Dorleren.Omt.Express.UI.AddDevice
 {

@@ -169,7 +169,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
                 new Express.UI.Navigation.NotConnectedViewModel(
                      deviceInfo,
                      cc.Resolve<ISubService>(),
-                     cc.Resolve<Services.ISubscriptionService>(),
+                     cc.Resolve<global::Services.ISubscriptionService>(),
                      true);
             });
 

@@ -700,7 +700,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
             {
                 return;
             }
-            if (message.ErrorType == ErrorType.ComputerTimeFault)
+            if (message.ErrorType == ErrorType.ComputerTime)
             {
                 Logger.Warn("DeviceDetails failed with ComputerTimeFault");
                 var messageViewModel = MessageViewModel.CreateSingleOptionMessage(Resources.IncorrectTimeTitle,

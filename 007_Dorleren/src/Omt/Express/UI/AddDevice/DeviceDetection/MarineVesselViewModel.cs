@@ -87,7 +87,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
         private void ViewProducts()
         {
             // Device groups come first, then charts, in one list typed as object.
-            var itemsViewModel = m_itemsModalFactory.Value.Invoke(m_deviceGroups.Concat<object>(m_networkContents), Resources.ProductsFound, Resources.HeresWhatWeFound);
+            var itemsViewModel = m_itemsModalFactory.Value.Invoke(m_deviceGroups.Concat<object>(m_networkContents), Resources.ProductsFound, Resources.HeresWhatWeFound, null);
             m_navigationService.ShowModal(itemsViewModel);
         }
 
@@ -180,7 +180,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
             // listing those items.
             if (registeredContents.Any())
             {
-                var registeredItemsModal = m_itemsModalFactory.Value.Invoke(registeredContents, Resources.ProductsRegistered);
+                var registeredItemsModal = m_itemsModalFactory.Value.Invoke(registeredContents, Resources.ProductsRegistered, null, null);
                 var registeredLink = new NotificationLink(Resources.ProductsRegistered, () => m_navigationService.ShowModal(registeredItemsModal));
                 var registrationCompleteNotification = NotificationBanner.CreateNotification(NotificationType.WorkStatus, NotificationDisplayType.Success, Resources.RegistrationComplete, MarineUtils.GetMarineSetupTag(account.CustomerGuid), registeredLink);
                 m_notificationManager.AddNotification(registrationCompleteNotification);

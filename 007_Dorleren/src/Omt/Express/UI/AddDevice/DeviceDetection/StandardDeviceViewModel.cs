@@ -88,7 +88,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
                         new ReadDeviceRequest
                         {
                             DeviceInfo = Device,
-                            Locale = LocaleHelper.GetDorlerenLocale(false)
+                            Locale = LocaleHelper.GetDorlerenLocale()
                         }
                     );
 

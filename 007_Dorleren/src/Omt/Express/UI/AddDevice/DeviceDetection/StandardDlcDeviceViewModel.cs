@@ -102,7 +102,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
                 }
                 ReadDeviceRequest readDeviceRequest = new ReadDeviceRequest();
                 readDeviceRequest.DeviceInfo = (IDeviceInfo)Device;
-                readDeviceRequest.Locale = LocaleHelper.GetDorlerenLocale(false);
+                readDeviceRequest.Locale = LocaleHelper.GetDorlerenLocale();
                 ReadDeviceRequest request = readDeviceRequest;
                 var readResult = await m_deviceService.ReadDeviceAsync(request);
                 // Settings are left at their default value because only the device identity is

@@ -126,7 +126,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
                 SerialNumber = string.Format(Resources.UnitIDFormat, device.UnitID);
             }
 
-            if (errorType == ErrorType.ActivationsExceeded)
+            if (errorType == ErrorType.CustomServer)
             {
                 Message = errorMessage;
                 ContactText = Resources.ContactCustomerCare;

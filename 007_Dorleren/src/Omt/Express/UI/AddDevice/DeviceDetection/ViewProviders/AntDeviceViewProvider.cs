@@ -59,7 +59,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
             try
             {
                 var unitService = _unitServiceFactory(new UnitId(antDevice.UnitId));
-                var unitDisplayInfo = await unitService.GetUnitDisplayInfoAsync(antDevice.FirmwarePartNumber);
+                var unitDisplayInfo = await unitService.GetUnitDisplayInfoAsync();
 
                 // None and Unknown segments mean the server does not recognise the device, so it
                 // is treated as unsupported.

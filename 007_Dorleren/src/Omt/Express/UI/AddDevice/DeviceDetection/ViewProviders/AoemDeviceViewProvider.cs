@@ -83,8 +83,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
                 var detailDeviceRequest = new GetDetailedDeviceInfoRequest()
                 {
                     DeviceInfo = deviceInfo,
-                    Locale = LocaleHelper.GetDorlerenLocale(false),
-                    CacheLevel = RequestCacheLevel.ContinueOnError
+                    Locale = LocaleHelper.GetDorlerenLocale(),
+                    CacheLevel = RequestCacheLevel.AllowCache
                 };
 
                 try
@@ -97,7 +97,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
                         var readDeviceRequest = new ReadDeviceRequest()
                         {
                             DeviceInfo = detailResponse.Device,
-                            Locale = LocaleHelper.GetDorlerenLocale(false)
+                            Locale = LocaleHelper.GetDorlerenLocale()
                         };
 
                         var readResponse = await m_deviceService.ReadDeviceAsync(readDeviceRequest);

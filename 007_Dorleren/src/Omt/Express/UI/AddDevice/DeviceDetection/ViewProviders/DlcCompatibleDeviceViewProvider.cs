@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Dorleren.Omt.Express.UI.Updates;
 using Networking;
 using Networking.Omt;
 using Networking.Omt.Dto.ShopService;
 using NLog;
+using ProductDetails = Networking.Omt.Dto.ShopService.ProductDetails;
 
 namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders;
 

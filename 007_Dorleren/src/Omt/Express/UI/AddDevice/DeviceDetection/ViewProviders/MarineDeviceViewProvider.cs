@@ -221,7 +221,7 @@ public class MarineDeviceViewProvider : IDisposable
                 {
                     UnitIds = unitIds,
                     Locale = Omt.Service.Shared.Locale.LocaleHelper.GetDorlerenLocale(),
-                    CacheLevel = Omt.Service.Utility.RequestCacheLevel.DoNotUse,
+                    CacheLevel = Omt.Service.Utility.RequestCacheLevel.NoCache,
                 };
 
                 // If the lookup fails, the vessel is still shown with the chart content but

@@ -107,7 +107,7 @@ public class UnsupportedDeviceViewProvider : IDisposable
                 {
                     DeviceInfo = deviceInfo,
                     Locale = Omt.Service.Shared.Locale.LocaleHelper.GetDorlerenLocale(),
-                    CacheLevel = Omt.Service.Utility.RequestCacheLevel.DoNotUse,
+                    CacheLevel = Omt.Service.Utility.RequestCacheLevel.NoCache,
                 };
 
                 try
@@ -120,13 +120,13 @@ public class UnsupportedDeviceViewProvider : IDisposable
                     Logger.Warn(e, "DeviceDetails returned CustomServerErrorFault");
                     // ServerErrorWithMessage carries the server's text, while
                     // UnableToGetAdditionalData below passes null as the message.
-                    invalidModels.Add(m_deviceFailedModelFactory(deviceInfo, Service.Subscription.ErrorType.ServerErrorWithMessage, e.CustomServerMessage));
+                    invalidModels.Add(m_deviceFailedModelFactory(deviceInfo, Service.Subscription.ErrorType.CustomServer, e.CustomServerMessage));
                 }
                 
                 catch (Exception e)
                 {
                     Logger.Warn(e, "Failed to get device details");
-                    failedModels.Add(m_deviceFailedModelFactory(deviceInfo, Service.Subscription.ErrorType.UnableToGetAdditionalData, null));
+                    failedModels.Add(m_deviceFailedModelFactory(deviceInfo, Service.Subscription.ErrorType.Generic, null));
                 }
             }
         }

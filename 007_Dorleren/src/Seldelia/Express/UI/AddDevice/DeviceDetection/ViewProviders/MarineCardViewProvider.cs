@@ -199,7 +199,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
             var foundCards = new List<IDetectedItemModel>();
             try
             {
-                var locale = LocaleHelper.GetDorlerenLocale(false);
+                var locale = LocaleHelper.GetDorlerenLocale();
                 var tasks = gmas.Select(gma => _marineChartService.GetGmaContentAsync(locale, gma)).ToList();
                 Exception anyException = null;
 
@@ -229,7 +229,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
                             // turns every file in this scan into an invalid chart entry.
                             var displayDevice = new DisplayDevice(long.Parse(gmaContent.Identifier),
                                 gmaContent.Name, MarketSegment.MarineDisplay, gmaContent.GraphicUrl, 
-                                null, gmaContent.Identifier, MapStorageLocation.None, ExpansionType.None, false, false);
+                                null, gmaContent.Identifier, MapStorageLocation.Device, ExpansionType.None, false, false);
 
                             foundCards.Add(m_deviceModelFactory(displayDevice));
                         }

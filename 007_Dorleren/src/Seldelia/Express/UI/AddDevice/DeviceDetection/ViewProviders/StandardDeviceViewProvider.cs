@@ -102,8 +102,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
                 var detailsRequest = new GetDetailedDeviceInfoRequest
                 {
                     DeviceInfo = device,
-                    Locale = LocaleHelper.GetDorlerenLocale(false),
-                    CacheLevel = RequestCacheLevel.Normal
+                    Locale = LocaleHelper.GetDorlerenLocale(),
+                    CacheLevel = RequestCacheLevel.AllowCache
                 };
 
                 try
