@@ -8,6 +8,8 @@ using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Operation.Software;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Language;
+using Dorleren.Omt.Service.Update.Map;
+using Dorleren.Omt.Service.Update.Software;
 using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Util.IO;
 using Dorleren.Omt.Util.Progress;
@@ -190,7 +192,7 @@ namespace Dorleren.Omt.Service.Operation.Language
 					Logger.Warn("Unable to find data type for " + addition.ContentType + ". Continuing language pack install.");
 					continue;
 				}
-				string fileName = addition.BuildFileName(device.XmlDevice, isMutableMap: false);
+				string fileName = addition.BuildFileName(device.XmlDevice, forceUseUrlFilename: false);
 				string destinationPath = PathUtil.SafeCombine(dataType.Location.Path, fileName);
 				TransferObject item = TransferObject.CreateFileTransferObject(downloadFile.FilePath, destinationPath, StorageLocation.Internal, TransferObject.TransferDirection.ToDevice);
 				transfers.Add(item);
