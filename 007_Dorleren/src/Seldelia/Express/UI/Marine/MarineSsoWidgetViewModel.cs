@@ -34,9 +34,7 @@ namespace Dorleren.Omt.Express.UI.Marine
                 state: request.State,
                 client: SsoConfig.SsoClient.ExpressMarine,
                 instructions: request.Instructions,
-                ticketCount: 2,
-                updateAuthManager: true,
-                amGroupFlags: true);
+                ticketCount: 2);
         }
 
         public MarineSsoWidgetViewModel(MarineSsoRequest request,

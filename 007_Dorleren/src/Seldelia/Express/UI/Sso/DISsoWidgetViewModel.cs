@@ -15,12 +15,12 @@ namespace Dorleren.Omt.Express.UI.Sso
     public class DISsoWidgetViewModel : SsoWidgetViewModel<bool>
     {
         private readonly IClientDevice _device;
-        private readonly ITicketExchanger _ticketExchanger;
+        private readonly Networking.OAuth.ITicketExchanger _ticketExchanger;
         private readonly System.Func<IAuthManager> _authManagerFactory;
 
         public DISsoWidgetViewModel(
             IClientDevice device, 
-            ITicketExchanger ticketExchanger, 
+            Networking.OAuth.ITicketExchanger ticketExchanger, 
             System.Func<IAuthManager> authManagerFactory,
             INavigationService navigationService,
             SsoConfig config) : base(navigationService, config)

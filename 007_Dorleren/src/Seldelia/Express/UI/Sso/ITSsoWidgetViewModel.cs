@@ -12,12 +12,12 @@ namespace Dorleren.Omt.Express.UI.Sso
     /// </summary>
     public class ITSsoWidgetViewModel : SsoWidgetViewModel<CustomerGuid>
     {
-        private readonly ITicketExchanger _ticketExchanger;
+        private readonly Networking.OAuth.ITicketExchanger _ticketExchanger;
         private readonly IAuthManager _authManager;
         private readonly UnitId _unitId;
 
         public ITSsoWidgetViewModel(
-            ITicketExchanger ticketExchanger,
+            Networking.OAuth.ITicketExchanger ticketExchanger,
             IAuthManager authManager,
             INavigationService navigationService,
             SsoConfig config) : base(navigationService, config)

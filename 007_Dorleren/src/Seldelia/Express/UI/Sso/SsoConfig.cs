@@ -45,18 +45,18 @@ namespace Dorleren.Omt.Express.UI.Sso
         /// more tickets are asked for.
         /// </summary>
         public SsoConfig(
-            SsoState ssoState, 
-            SsoClient ssoClient, 
-            SsoInstructions ssoInstructions = SsoInstructions.None, 
-            int requestedTicketQuantity = 1, 
+            SsoState state, 
+            SsoClient client, 
+            SsoInstructions instructions = SsoInstructions.None, 
+            int ticketCount = 1, 
             bool socialEnabled = true, 
             bool isOptInChecked = true,
             UnitId unitId = null)
         {
-            this.State = ssoState;
-            this.Client = ssoClient;
-            this.Instructions = ssoInstructions;
-            this.RequestedTicketQuantity = requestedTicketQuantity;
+            this.State = state;
+            this.Client = client;
+            this.Instructions = instructions;
+            this.RequestedTicketQuantity = ticketCount;
             this.SocialEnabled = socialEnabled;
             this.IsOptInChecked = isOptInChecked;
             this.UnitId = unitId;

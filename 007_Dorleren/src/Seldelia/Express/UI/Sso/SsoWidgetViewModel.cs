@@ -117,10 +117,10 @@ namespace Dorleren.Omt.Express.UI.Sso
         public event EventHandler RequestReload;
 
         protected SsoWidgetViewModel(
-            INavigationService navigationService,
+            INavigationService navService,
             SsoConfig config)
         {
-            m_navigationService = navigationService ?? throw new ArgumentNullException(nameof(navigationService));
+            m_navigationService = navService ?? throw new ArgumentNullException(nameof(navService));
             m_config = config ?? throw new ArgumentNullException(nameof(config));
 
             // The first page is asked for with reauth true; later ones in the loop pass false.
