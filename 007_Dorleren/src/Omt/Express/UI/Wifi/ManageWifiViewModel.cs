@@ -598,7 +598,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
                 // held, so the device keeps its upload credentials after the write.
                 if (m_wifiOAuth != null)
                 {
-                    m_wifiData.Credentials = new fitness.OAuthCredentials
+                    m_wifiData.Credentials = new OAuthCredentials
                     {
                         consumer_key = m_wifiOAuth.Consumer,
                         consumer_secret = m_wifiOAuth.Secret,
@@ -721,7 +721,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
             m_wifiData = m_wifiData ?? new WifiData();
 
             List<AccessPointItem> access = new List<AccessPointItem>();
-            foreach (fitness.StoredAccessPoint sap in m_wifiData.StoredAccessPoints)
+            foreach (StoredAccessPoint sap in m_wifiData.StoredAccessPoints)
             {
                 access.Add(new AccessPointItem(null, sap));
             }
@@ -891,7 +891,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
                         }
                     }
 
-                    WifiData.Credentials = new fitness.OAuthCredentials
+                    WifiData.Credentials = new OAuthCredentials
                     {
                         consumer_key = m_wifiOAuth.Consumer,
                         consumer_secret = m_wifiOAuth.Secret,

@@ -12,7 +12,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
     {
         private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
 
-        public static OperationToken StartReadWifi(IClientDevice device, IOperationService operationService)
+        public static OperationToken StartReadWifi(this IClientDevice device, IOperationService operationService)
         {
             Logger.Info("Starting to load wifi data from existing files.");
 
@@ -22,7 +22,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
             }).Token;
         }
 
-        public static async Task<WifiData> GetReadWifiResultAsync(IClientDevice device, OperationToken token, IOperationService operationService)
+        public static async Task<WifiData> GetReadWifiResultAsync(this IClientDevice device, OperationToken token, IOperationService operationService)
         {
             WifiSetupAgent pending = null;
             WifiSetupDevice processed = null;
@@ -70,7 +70,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
             return new WifiData(processed, pending);
         }
 
-        public static async Task<WifiData> SaveWifiFileAsync(IClientDevice device, IOperationService operationService, WifiData wifiData, bool validateData)
+        public static async Task<WifiData> SaveWifiFileAsync(this IClientDevice device, IOperationService operationService, WifiData wifiData, bool validateData = false)
         {
             byte[] fileBytes;
             using (var ms = new MemoryStream())
@@ -97,7 +97,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
                 {
                     using (Stream stream = new MemoryStream(decrypted))
                     {
-                        return new WifiData(Serializer.Deserialize<WifiSetupDevice>(stream) ?? new WifiSetupDevice());
+                        return new WifiData(Serializer.Deserialize<WifiSetupDevice>(stream) ?? new WifiSetupDevice(), null);
                     }
                 }
                 else

@@ -363,10 +363,10 @@ namespace Dorleren.Omt.Express.UI.Wifi
                 {
                     var ssoConfigData = new SsoConfig(SsoConfig.SsoState.CanCreateAccount, SsoConfig.SsoClient.ExpressConnect, SsoConfig.SsoInstructions.None, 1, true);
                     var ssoWidget = m_ssoWidgetFactory(ssoConfigData);
-                    var response = m_navigationService.ShowModal(ssoWidget);
-                    if (response != null && response.IsComplete)
+                    var loginResult = m_navigationService.ShowModal(ssoWidget);
+                    if (loginResult != null && loginResult.IsComplete)
                     {
-                        m_wifiOAuth = response.WifiOAuth;
+                        m_wifiOAuth = loginResult.WifiOAuth;
                     }
                     
                     if (m_wifiOAuth == null)
@@ -456,7 +456,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
             {
                 IconSource = ExclamationIconPath;
 
-                if (await m_deviceService.GetAntStickStatusAsync() == DeviceManagement.Ant.AntStickStatus.Good)
+                if (await m_deviceService.GetAntStickStatusAsync() == DeviceManagement.Ant.AntStickStatus.Available)
                 {
                     SaveText = Properties.Resources.DeviceMissingReset;
                 }
