@@ -104,14 +104,7 @@ namespace Dorleren.Omt.Service.Operation.Dlc
                     var destination = content.GetDestinationPath(device, dataType, volume);
                     Logger.Info("Writing DLC {0} to {1} on device {2}", content.DownloadKey, destination, device.UnitID);
                     transfers.Add(TransferObject.CreateFileTransferObject(file.FilePath, destination, volume));
-                    if (unlock?.UnlockCode != null)
-                    {
-                        transfers.Add(TransferObject.CreateDataTransferObject(unlock.UnlockCode, Path.ChangeExtension(destination, "unl"), volume));
-                    }
-                    if (unlock?.Gma != null)
-                    {
-                        transfers.Add(TransferObject.CreateDataTransferObject(unlock.Gma, Path.ChangeExtension(destination, "gma"), volume));
-                    }
+                    transfers.AddRange(unlock?.GetUnlockTransferables(destination, volume) ?? Enumerable.Empty<TransferObject>());
                 }
             }
             m_io.TransferFiles(device.MountPoint, transfers, null);
