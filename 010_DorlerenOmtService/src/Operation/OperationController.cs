@@ -194,6 +194,7 @@ namespace Dorleren.Omt.Service.Operation
         public Guid Id { get { return m_id; } }
         public OperationType Type { get { return m_type; } }
         public string ClientId { get { return m_clientId; } }
+        public uint UnitId { get { return Convert.ToUInt32(m_clientId); } }
 
         /// <summary>
         /// Client id is taken from the device's unit id as text; a null device throws.

@@ -667,7 +667,7 @@ namespace Dorleren.Omt.Express
                     if (update is ISoftwareUpdate softwareUpdate)
                     {
                         // Software updates only interrupt the user if we have a sync important software update or more
-                        if (softwareUpdate.ChangeSeverity > SoftwareImportanceLevel.SyncImportant)
+                        if (softwareUpdate.ChangeSeverity > SoftwareChangeSeverity.Optional)
                         {
                             filteredUpdates.Add(update);
                         }

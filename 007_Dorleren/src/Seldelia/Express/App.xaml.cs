@@ -658,7 +658,7 @@ namespace Dorleren.Omt.Express
             var proxySettings = ApplicationSettings.Get().ProxySettings;
             if (proxySettings != null)
             {
-               proxyHelper.SetProxy(proxySettings);
+               proxyHelper.SetProxy(ProxyInfo.CreateProxyInfo(proxySettings.ProxyOption, proxySettings.Url?.Host, proxySettings.Url?.Port ?? 0, proxySettings.Username, proxySettings.Password));
             }
          }
          catch (Exception ex)

@@ -377,7 +377,7 @@ namespace Dorleren.Omt.Express
 
             try
             {
-                var navigationArgs = new NavigationArgs(force: false, requestType: NavigationRequestType.LaunchedFromUrl, shouldStartSyncAutomatically: true);
+                var navigationArgs = new NavigationArgs(shouldAnimate: false, requestType: NavigationRequestType.LaunchedFromUrl, isUserInitiated: true);
                 var dashboardVm = m_navigationService.NavigateToDashboard(device, navigationArgs);
 
                 // A null dashboard means navigation is currently disabled; the user sees a busy

@@ -30,7 +30,7 @@ namespace Dorleren.Omt.Express.Sync
         public void SetAvailableUpdates(IClientDevice device, UpdateCheckResult result)
         {
             var count = result?.MapUpdateResponse?.Updates?.Count(i => !device.IsRejectedMap(i)) ?? 0;
-            count += result?.SoftwareUpdateResponse?.Updates?.Count(i => i.ChangeSeverity > UpdateChangeSeverity.Low) ?? 0;
+            count += result?.SoftwareUpdateResponse?.Updates?.Count(i => i.ChangeSeverity > SoftwareChangeSeverity.Optional) ?? 0;
             count += result?.IqItemsResponse?.Apps?.Count ?? 0;
             count += result?.ConnectQueueResponse?.Queue?.Count ?? 0;
             count += result?.DlcUpdatesResponse?.SafetyCameraUpdates?.Count ?? 0;

@@ -129,7 +129,7 @@ namespace Dorleren.Omt.Express.Shared.Sync
                 var softwareResponse = await m_updateService.GetSoftwareUpdatesAsync(request);
                 // Reinstalls are skipped; an update qualifies if it is primary firmware or at
                 // least switchable-device severity.
-                softwares = softwareResponse.Updates.Where(x => !x.IsReinstall && (x.IsPrimaryFirmware || x.ChangeSeverity >= SoftwareChangeSeverity.SwitchableDevice));
+                softwares = softwareResponse.Updates.Where(x => !x.IsReinstall && (x.IsPrimaryFirmware || x.ChangeSeverity >= SoftwareChangeSeverity.Recommended));
             }
 
             IEnumerable<DirectSyncDownload> directSyncDownloads = null;

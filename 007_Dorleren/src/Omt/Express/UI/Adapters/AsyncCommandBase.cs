@@ -13,6 +13,7 @@ namespace Dorleren.Omt.Express.UI.Adapters
     {
         private readonly Func<T, bool> m_canExecute;
         private TaskAdapter m_execution;
+        private bool m_executionEnabled = true;
 
         protected AsyncCommandBase(Func<T, bool> canExecute, TimeSpan minimumExecutionTime)
         {
@@ -41,10 +42,23 @@ namespace Dorleren.Omt.Express.UI.Adapters
 
         public bool IsFaulted => Execution != null && Execution.IsFaulted;
 
+        /// <summary>
+        /// While false the command cannot execute, whatever its canExecute says.
+        /// </summary>
+        public bool ExecutionEnabled
+        {
+            get => m_executionEnabled;
+            set
+            {
+                Set(ref m_executionEnabled, value);
+                CommandManager.InvalidateRequerySuggested();
+            }
+        }
+
         protected abstract TaskAdapter CreateExecution(T parameter);
 
         public bool CanExecute(object parameter) =>
-            !IsExecuting && (m_canExecute == null || m_canExecute(parameter is T value ? value : default));
+            ExecutionEnabled && !IsExecuting && (m_canExecute == null || m_canExecute(parameter is T value ? value : default));
 
         public async void Execute(object parameter) => await ExecuteAsync(parameter is T value ? value : default);
 

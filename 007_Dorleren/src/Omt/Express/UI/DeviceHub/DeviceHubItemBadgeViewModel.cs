@@ -3,6 +3,7 @@ using Dorleren.Omt.Express.UI.DeviceDashboard;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Service.Sync;
 using Dorleren.Omt.Service.Update.Software;
+using Dorleren.Omt.Service.Utility;
 using GalaSoft.MvvmLight;
 using NLog;
 using System;
@@ -61,14 +62,14 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
             try
             {
-                var updateRequest = new UpdateCheckRequest(_device, skipService: true);
+                var updateRequest = new UpdateCheckRequest(_device, RequestCacheLevel.AllowCache, isBackgroundCheck: true);
                 var updateResult = await _updateChecker.CheckForUpdatesAsync(updateRequest, CancellationToken.None);
 
                 // Each response part may be null, so every term falls back to 0; rejected maps are
                 // excluded, e.g. 3 map updates with 1 rejected adds 2.
                 var updatesAvailable = updateResult?.MapUpdateResponse?.Updates?.Count(i => !_device.IsRejectedMap(i)) ?? 0;
                 // Only software updates above Low severity count toward the badge.
-                updatesAvailable += updateResult?.SoftwareUpdateResponse?.Updates?.Count(i => i.ChangeSeverity > UpdateChangeSeverity.Low) ?? 0;
+                updatesAvailable += updateResult?.SoftwareUpdateResponse?.Updates?.Count(i => i.ChangeSeverity > SoftwareChangeSeverity.Optional) ?? 0;
                 updatesAvailable += updateResult?.IqItemsResponse?.Apps?.Count ?? 0;
                 updatesAvailable += updateResult?.ConnectQueueResponse?.Queue?.Count ?? 0;
                 updatesAvailable += updateResult?.DlcUpdatesResponse?.SafetyCameraUpdates?.Count ?? 0;

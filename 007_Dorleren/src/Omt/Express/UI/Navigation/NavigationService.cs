@@ -616,7 +616,7 @@ namespace Dorleren.Omt.Express.UI.Navigation
         private void OnCurrentPageChanged(object oldPage, object currentPage, NavigationDirection direction)
         {
             m_telemetry.TrackPageView(currentPage.GetType().Name, 
-                new Dictionary<string, object>()
+                properties: new Dictionary<string, string>()
                 {
                     { "PreviousPage", oldPage?.GetType().Name ?? string.Empty }
                 });

@@ -45,7 +45,7 @@ namespace Dorleren.Omt.Express.UI.Settings
 
         public async Task SaveSettingsAsync()
         {
-            var settings = await SettingsManager.GetAsync<UserSettings>() ?? new UserSettings();
+            var settings = await SettingsManager.GetAsync<UserSettings>();
             settings.LaunchExpressWithWindows = LaunchExpressWithWindows;
             settings.LaunchExpressOnDeviceConnection = LaunchExpressOnDeviceConnection;
             settings.RunExpressInBackground = RunExpressInBackground;

@@ -75,7 +75,7 @@ namespace Dorleren.Omt.Express.UI.Settings
             // saved, and the previous setting stays.
             if (proxyInfo != null)
             {
-                _proxyHelper.SetProxy(proxyInfo);
+                _proxyHelper.SetProxy(ProxyInfo.CreateProxyInfo(proxyInfo.ProxyOption, proxyInfo.Url?.Host, proxyInfo.Url?.Port ?? 0, proxyInfo.Username, proxyInfo.Password));
 
                 var appSettings = ApplicationSettings.Get();
                 appSettings.ProxySettings = proxyInfo;
@@ -86,7 +86,7 @@ namespace Dorleren.Omt.Express.UI.Settings
         public ProxySettings CreateProxyInfo()
         {
             // Non-custom modes store only the mode, without URL or login.
-            if (SelectedProxyOption != ProxyOption.Custom)
+            if (SelectedProxyOption != ProxyOption.Manual)
             {
                 return new ProxySettings { ProxyOption = SelectedProxyOption };
             }

@@ -10,5 +10,10 @@ namespace Dorleren.Omt.Express.UI.Util
         /// A null timeout is passed through to the implementation, which decides what it means.
         /// </summary>
         bool TryStartAndWait(string linkAddress, string args = null, TimeSpan? timeout = null);
+
+        /// <summary>
+        /// Starts the maker's dash cam player installed on this computer; false when it cannot.
+        /// </summary>
+        bool TryLaunchDorlerenDashCam();
     }
 }

@@ -17,6 +17,14 @@ namespace Dorleren.Omt.Express.UI.Util
             Process.Start(linkAddress, args);
         }
 
+        /// <summary>
+        /// The dash cam player's executable in its Program Files folder.
+        /// </summary>
+        private static readonly string DashCamPlayerPath = System.IO.Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "Dorleren", "Dash Cam Player", "DashCamPlayer.exe");
+
+        public bool TryLaunchDorlerenDashCam() => System.IO.File.Exists(DashCamPlayerPath) && TryStart(DashCamPlayerPath);
+
         public bool TryStart(string linkAddress, string args = null)
         {
             // Returns false without starting anything when there is no address.

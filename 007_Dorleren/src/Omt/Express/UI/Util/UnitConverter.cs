@@ -22,7 +22,7 @@ namespace Dorleren.Omt.Express.UI.Util
         /// nearest. For example, 1536 in Binary with precision 1 gives "1.5" KB, and 1001 bytes in
         /// Decimal with precision 0 gives "2" KB.
         /// </summary>
-        public static string ParseDisplaySize(double size, int decimalPrecision, UnitConverter.Multiplier unitMultiplier)
+        public static string ParseDisplaySize(double size, int decimalPrecision = 1, UnitConverter.Multiplier unitMultiplier = UnitConverter.Multiplier.Binary)
         {
             size = Math.Abs(size);
 

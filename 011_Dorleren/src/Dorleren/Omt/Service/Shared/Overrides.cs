@@ -267,6 +267,20 @@ namespace Dorleren.Omt.Service.Shared
         public static string DataCenterCountryCode => s_datacenterCountryCode ?? string.Empty;
 
         /// <summary>
+        /// Removes the datacenter config file; failures such as a locked file are swallowed.
+        /// </summary>
+        public static void DeleteOldDatacenterConfigFile()
+        {
+            try
+            {
+                File.Delete(DatacenterConfigPath);
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
         /// CallerMemberName makes the calling property's name the lookup key, so renaming a
         /// property changes which override it reads.
         /// </summary>

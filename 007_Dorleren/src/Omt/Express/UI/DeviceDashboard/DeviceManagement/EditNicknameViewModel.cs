@@ -62,7 +62,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
                             NotificationDisplayType.Error, 
                             Resources.ErrorSavingChanges,
                             m_device.UnitId,
-                            forceImmediateDisplay: NotificationPriorityLevel.Normal);
+                            priorityLevel: NotificationPriorityLevel.Normal);
 
                         m_notificationManager.AddNotification(banner);
 

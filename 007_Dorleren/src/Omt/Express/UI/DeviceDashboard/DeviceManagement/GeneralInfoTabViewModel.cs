@@ -409,10 +409,10 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
         private async Task ChangeAccountAsync(CancellationToken token)
         {
             var messageVM = MessageViewModel.CreateMultiOptionMessage(
-                header: Express.Properties.Resources.RemoveFromExpress,
+                title: Express.Properties.Resources.RemoveFromExpress,
                 body: string.Format(Express.Properties.Resources.ChangeAccountsBody, Device.FriendlyName),
-                positiveBtnText: Express.Properties.Resources.RemoveFromExpress,
-                negativeBtnText: Express.Properties.Resources.Cancel);
+                acceptText: Express.Properties.Resources.RemoveFromExpress,
+                cancelText: Express.Properties.Resources.Cancel);
 
             bool userConfirmed = m_navService.ShowModal(messageVM);
 

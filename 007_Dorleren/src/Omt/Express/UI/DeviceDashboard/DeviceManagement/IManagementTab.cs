@@ -25,6 +25,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
         MarineDevices,
         MarineUtilities,
         MarineManuals,
-        Privacy
+        Privacy,
+        Connect
     }
 }

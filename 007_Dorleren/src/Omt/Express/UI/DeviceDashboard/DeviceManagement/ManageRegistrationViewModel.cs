@@ -107,7 +107,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
         private void ErrorSavingRegistration()
         {
             NotificationBanner banner = NotificationBanner.CreateDeviceNotification(NotificationType.WorkStatus, NotificationDisplayType.Error, Resources.ErrorSavingChanges,
-                m_device.UnitId, forceImmediateDisplay: NotificationPriorityLevel.Normal);
+                m_device.UnitId, priorityLevel: NotificationPriorityLevel.Normal);
             m_notificationManager.AddNotification(banner);
         }
 

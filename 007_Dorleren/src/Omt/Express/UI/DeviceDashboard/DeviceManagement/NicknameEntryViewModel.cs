@@ -100,7 +100,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             // This may be null; only SaveNickname outside the add device flow needs it, and it
             // throws there if missing.
             m_deviceRepository = deviceRepo;
-            m_errorValidations = new ErrorValidations(broadcast: true);
+            m_errorValidations = new ErrorValidations(shouldOpenFirstError: true);
             // This forwards the helper's errors to the binding so the text box can show them.
             m_errorValidations.ErrorsChanged += ErrorValidationsChangedHandler;
             // Runs validation once at start, so Nickname is never null when the checks and saves
@@ -186,7 +186,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
                         if (e is HttpRequestManagerException hrme && hrme.StatusCode == HttpStatusCode.Conflict)
                         {
                             m_errorValidations.AddError("Nickname", Properties.Resources.NicknameDuplicateError,
-                                broadcast: false);
+                                forceErrorPopup: false);
                             return SaveNicknameResponse.ValidationError;
                         }
                         return SaveNicknameResponse.Error;
@@ -237,7 +237,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             {
                 m_errorValidations.AddError(nameof(Nickname),
                   string.Format(Properties.Resources.NicknameInvalid, MaxConnectDeviceNicknameLength),
-                  broadcast: false);
+                  forceErrorPopup: false);
                 // Returns early so the error just added is not cleared by the call below.
                 return;
             }

@@ -119,10 +119,10 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.MarineManagement
       private async Task RemoveVesselAsync(CancellationToken arg)
       {
          var message = MessageViewModel.CreateMultiOptionMessage(
-             header: Properties.Resources.RemoveFromExpress,
+             title: Properties.Resources.RemoveFromExpress,
              body: Properties.Resources.RemoveVesselBody,
-             optionButton: Properties.Resources.Remove,
-             cancelButton: Properties.Resources.Cancel);
+             acceptText: Properties.Resources.Remove,
+             cancelText: Properties.Resources.Cancel);
          // Modal and blocking; true means the user chose Remove, and anything else leaves the
          // vessel unchanged.
          var response = m_navigationService.ShowModal(message, true);

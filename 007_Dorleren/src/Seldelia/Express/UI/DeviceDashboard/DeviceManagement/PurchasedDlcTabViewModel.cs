@@ -254,7 +254,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
                     // Only primary firmware or updates of Major severity or higher are kept. On
                     // failure _swUpdates keeps its previous value, which is null before the first
                     // success, and first-party items are then built with that value.
-                    this._swUpdates = (await this._updateService.GetSoftwareUpdatesAsync(request))?.Updates.Where(x => x.IsPrimaryFirmware || x.ChangeSeverity >= UpdateChangeSeverity.Major).ToList();
+                    this._swUpdates = (await this._updateService.GetSoftwareUpdatesAsync(request))?.Updates.Where(x => x.IsPrimaryFirmware || x.ChangeSeverity >= SoftwareChangeSeverity.Recommended).ToList();
 
 
                 }
@@ -423,6 +423,13 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             // Assigning through the property also rebuilds AllDlcItems.
             PurchasedDlcs = unified;
         }
+
+        /// <summary>
+        /// The products whose part number is the unit's; an empty unit part number matches every
+        /// product.
+        /// </summary>
+        private static IEnumerable<ProductDetails> GetUnassociatedProductMatchingUnit(List<ProductDetails> products, string unitPartNumber) =>
+            string.IsNullOrEmpty(unitPartNumber) ? products : products.Where(product => product.PartNumber == unitPartNumber);
 
         private async Task LoadUnassociatedAsync()
         {
