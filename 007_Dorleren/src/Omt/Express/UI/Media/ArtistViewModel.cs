@@ -7,6 +7,16 @@ namespace Dorleren.Omt.Express.UI.Media
 	public class ArtistViewModel : MusicItemViewModel
 	{
 		/// <summary>
+		/// The artist of the first track, with the albums of the tracks on the device.
+		/// </summary>
+		public ArtistViewModel(List<Track> tracks)
+			: base(tracks.First().Artist, null, tracks.All(i => i.ExistsOnDevice))
+		{
+			Title = tracks.First().Artist;
+			Items = ArrangeAlbums(tracks).ToList<MusicItemViewModel>();
+		}
+
+		/// <summary>
 		/// Return the album view models for the tracks that exist on the device, grouped by album.
 		/// </summary>
 		private IEnumerable<AlbumViewModel> ArrangeAlbums(IEnumerable<Track> tracks)

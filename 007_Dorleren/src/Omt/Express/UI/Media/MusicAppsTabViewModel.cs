@@ -348,7 +348,7 @@ namespace Dorleren.Omt.Express.UI.Media
 
                 // If the user dismisses the not-connected modal, the tab is deselected and loading
                 // stops.
-                if (!m_navService.ShowModal<NotConnectedViewModel>(allowBackNavigation: true))
+                if (!m_navService.ShowModal<NotConnectedViewModel>(canClose: true))
                 {
                     IsSelected = false;
                     return false;
@@ -397,7 +397,7 @@ namespace Dorleren.Omt.Express.UI.Media
                 Resources.TryAgain,
                 Resources.Cancel);
 
-            if (m_navService.ShowModal(message, allowBackNavigation: true))
+            if (m_navService.ShowModal(message, canClose: true))
             {
                 LoadingTask = new TaskAdapter(LoadAppItemsAsync());
             }

@@ -115,7 +115,7 @@ namespace Dorleren.Omt.Express.UI.Media
             {
                 // Without iTunes there is nothing to choose between, so this default is saved
                 // silently.
-                MusicSource? selectedSource = MusicSource.AdditionalLocations;
+                MusicSource? selectedSource = MusicSource.Manual;
 
                 if (RegistryUtil.IsApplicationInstalled("iTunes"))
                 {

@@ -75,7 +75,7 @@ namespace Dorleren.Omt.Express.UI.Media
             {
                 switch (SelectedMusicSource)
                 {
-                    case MusicSource.Folder:
+                    case MusicSource.Manual:
                         ShowFolderPicker = true;
                         return;
                     // iTunes is accepted only when its library XML file exists. Otherwise the

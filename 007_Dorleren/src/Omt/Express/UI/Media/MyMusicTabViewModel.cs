@@ -20,6 +20,7 @@ using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Operation.Media;
@@ -84,7 +85,7 @@ namespace Dorleren.Omt.Express.UI.Media {
         /// <summary>
         /// The title of the local categories
         /// </summary>
-        public string LocalCategoriesTitle => MusicSource == MusicSource.Local ? Properties.Resources.MyMusic : Properties.Resources.ItunesLibraryTitle;
+        public string LocalCategoriesTitle => MusicSource == MusicSource.Manual ? Properties.Resources.MyMusic : Properties.Resources.ItunesLibraryTitle;
 
         /// <summary>
         /// The name of the device
@@ -267,7 +268,7 @@ namespace Dorleren.Omt.Express.UI.Media {
         public TaskAdapter LoadingTask { get => _loadingTask; private set => Set(() => LoadingTask, ref _loadingTask, value); }
         public MusicSource MusicSource { get => _musicSource; set => Set(ref _musicSource, value); }
 
-        public string LoadingSpinnerText => (MusicSource == MusicSource.Local && IsLocalCategorySelected)
+        public string LoadingSpinnerText => (MusicSource == MusicSource.Manual && IsLocalCategorySelected)
             ? Properties.Resources.LoadingMusic
             : Properties.Resources.WaitAMoment;
 
@@ -350,7 +351,7 @@ namespace Dorleren.Omt.Express.UI.Media {
 
         private async Task InitializePageAsync() {
             var userSettings = await SettingsManager.GetAsync<UserSettings>();
-            MusicSource = userSettings.MusicSource.GetValueOrDefault(MusicSource.Local);
+            MusicSource = userSettings.MusicSource.GetValueOrDefault(MusicSource.Manual);
 
             // All three loads are started before the connection check is awaited, so they run
             // concurrently with it. WhenAll then waits for every one of them.
@@ -947,7 +948,7 @@ namespace Dorleren.Omt.Express.UI.Media {
         private void RemoveMusicPostProcessing(MediaOperationResponse transferResponse) {
             // The error banner is shown only when some media failed and the overall state is
             // OperationFailed.
-            if (!transferResponse.FailedMedia.IsEmpty && transferResponse.ResponseState == TransferResponseState.OperationFailed) {
+            if (!transferResponse.FailedMedia.IsEmpty && transferResponse.ResponseState == TransferResponseState.GenericFailure) {
                 var notification = NotificationBanner.CreateNotification(NotificationType.WorkStatus,
                     NotificationDisplayType.Error, Properties.Resources.ErrorSavingChanges, $"{nameof(Dorleren)}.{nameof(Omt)}.{nameof(Express)}.{nameof(UI)}.{nameof(Media)}.MusicNotifications");
                 _notificationManager.AddNotification(notification);
@@ -956,8 +957,8 @@ namespace Dorleren.Omt.Express.UI.Media {
 
         private void SendMusicPostProcessing(MediaOperationResponse transferResponse) {
             switch (transferResponse.ResponseState) {
-                case TransferResponseState.DeviceFull:
-                case TransferResponseState.OperationFailed: {
+                case TransferResponseState.StorageLimitFailure:
+                case TransferResponseState.GenericFailure: {
                         // show "some failed to send" dialog for device full, or op failed
                         var transferFailureViewModel = _transferFailureDialogFactory(transferResponse.ResponseState, transferResponse.FailedMedia);
                         _navService.ShowModal(transferFailureViewModel, false, ModalType.Generic);
@@ -966,7 +967,7 @@ namespace Dorleren.Omt.Express.UI.Media {
                         DeselectTransferredMedia(transferResponse.SuccessfulMedia);
                         break;
                     }
-                case TransferResponseState.Succeeded:
+                case TransferResponseState.Successful:
                     // On full success everything visible is cleared in one pass.
                     SetAllMediaSelection(selectAll: false);
                     break;
@@ -1048,7 +1049,7 @@ namespace Dorleren.Omt.Express.UI.Media {
                 // rerun the full recalculation per item. It runs once below.
                 foreach (var music in _filteredMusicCollection) {
                     music.PropertyChanged -= MusicItemPropertyChanged;
-                    music.SetIsSelected(selectAll, notifyPropertyChanged:true);
+                    music.SetIsSelected(selectAll, true, true);
                     music.PropertyChanged += MusicItemPropertyChanged;
                 }
                 MusicItemPropertyChanged(null, new PropertyChangedEventArgs(nameof(AreAllFilteredItemsSelected)));

@@ -56,17 +56,13 @@ namespace Dorleren.Omt.Express.UI.Media
                 throw new ArgumentException("At least one failed transfer must be supplied.");
             }
 
-            // Only the two storage-full states set text; any other state leaves TitleText and
+            // Only the storage-full state sets text; any other state leaves TitleText and
             // BodyText null and the view shows blank headings.
             switch (transferFailure)
             {
-                case TransferResponseState.DeviceStorageFull:
+                case TransferResponseState.StorageLimitFailure:
                     TitleText = Resources.ErrorSendingFiles;
                     BodyText = Resources.FilesCouldNotBeSentToDevice;
-                    break;
-                case TransferResponseState.AccountStorageFull:
-                    TitleText = Resources.IqStorageLimitReached;
-                    BodyText = string.Format(Resources.FilesCouldNotBeSentToDeviceStorageLimit, device.FriendlyName);
                     break;
             }
 

@@ -253,7 +253,7 @@ namespace Dorleren.Omt.Express.UI.Media
             {
                 // Only the transferring phase advances the counter and bar; other phases are
                 // ignored.
-                if (status.Phase != Phase.Transferring)
+                if (status.Phase != Phase.Copying)
                 {
                     return;
                 }
