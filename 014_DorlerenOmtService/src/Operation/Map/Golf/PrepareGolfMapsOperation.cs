@@ -95,7 +95,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Golf
             m_updates = request.Updates;
             m_deviceService = deviceService;
             m_deviceIO = deviceIO;
-            m_status = new OperationStatus(Token, OperationType.PrepareGolf);
+            m_status = new OperationStatus(Token, OperationType.PrepareGolf, "Prepare Golf");
             m_progress = request.Progress;
         }
 

@@ -30,6 +30,8 @@ namespace Dorleren.Omt.Device.IO.DotNet
                     return new UnreferencedVolumeDeviceAgent(unreferencedVolume);
                 case AntFSMountPoint antFs when m_antManager != null:
                     return new AntFSDeviceAgent(antFs, m_antManager);
+                case DeviceManagementMountPoint deviceManagement:
+                    return new DeviceManagementDeviceAgent(deviceManagement);
                 default:
                     throw new NotSupportedException(string.Format("No device agent serves {0} mount points.", mountPoint.MountType));
             }
