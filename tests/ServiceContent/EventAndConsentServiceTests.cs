@@ -45,7 +45,7 @@ namespace Tests.ServiceContent
         {
             var container = _fixture.Container;
             var consentService = new ConsentService(container.Resolve<System.Func<UnitId, IConsentClient>>(), container.Resolve<IAuthDataProvider>(),
-                container.Resolve<ClientInfo>(), new Optional<UnitId>(new UnitId(3987654321)));
+                new System.Net.Http.HttpClientHandler(), new Optional<UnitId>(new UnitId(3987654321)));
 
             var content = await consentService.GetContentAsync(ConsentType.ConnectUpload, ConsentState.Unknown);
             var state = await consentService.GetConsentAsync(ConsentType.ConnectUpload, false);

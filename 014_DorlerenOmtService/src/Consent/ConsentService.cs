@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Concurrent;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Service.Util;
 using Networking;
 using Networking.Connect;
 using Newtonsoft.Json;
@@ -10,9 +12,10 @@ using NLog;
 namespace Dorleren.Omt.Service.Consent
 {
     /// <summary>
-    /// The consents of the Connect user signed in for the device of this scope (the UnitId registered in it). A state
-    /// that can't be read (no device, no Connect sign-in, the service refusing) is null; states read or set are kept
-    /// per unit and type, and served from there while the caller allows the cache.
+    /// The consents for the device of this scope (the UnitId registered in it): the automotive one through the upload
+    /// consent service by unit and this installation's client id (ConsentUtil), the others as the consents of the Connect
+    /// user signed in for the device. A state that can't be read (no device, no Connect sign-in, the service refusing) is
+    /// null; states read or set are kept per unit and type, and served from there while the caller allows the cache.
     /// </summary>
     public class ConsentService : IConsentService
     {
@@ -21,22 +24,23 @@ namespace Dorleren.Omt.Service.Consent
 
         private readonly Func<UnitId, IConsentClient> m_consentClient;
         private readonly IAuthDataProvider m_authDataProvider;
-        private readonly ClientInfo m_clientInfo;
+        private readonly ConsentUtil m_consentUtil;
         private readonly UnitId m_unitId;
 
-        public ConsentService(Func<UnitId, IConsentClient> consentClient, IAuthDataProvider authDataProvider, ClientInfo clientInfo, Optional<UnitId> unitId)
+        public ConsentService(Func<UnitId, IConsentClient> consentClient, IAuthDataProvider authDataProvider, HttpMessageHandler httpHandler, Optional<UnitId> unitId)
         {
             m_consentClient = consentClient ?? throw new ArgumentNullException(nameof(consentClient));
             m_authDataProvider = authDataProvider ?? throw new ArgumentNullException(nameof(authDataProvider));
-            m_clientInfo = clientInfo;
+            m_consentUtil = new ConsentUtil(httpHandler);
             m_unitId = unitId?.Value;
         }
 
-        public Task<string> GetClientIdAsync() => Task.FromResult(m_clientInfo?.ClientName);
+        public Task<string> GetClientIdAsync() => ConsentUtil.GetClientIdAsync();
 
         public async Task<ConsentState?> GetConsentAsync(ConsentType consentType, bool useCache = true)
         {
-            if (!m_authDataProvider.HasConnectAuth(m_unitId))
+            var isAutomotive = consentType == ConsentType.OmtAutomotiveGeneral;
+            if (m_unitId == null || !isAutomotive && !m_authDataProvider.HasConnectAuth(m_unitId))
             {
                 return null;
             }
@@ -45,6 +49,12 @@ namespace Dorleren.Omt.Service.Consent
             if (useCache && s_states.TryGetValue(key, out var cached))
             {
                 return cached;
+            }
+
+            if (isAutomotive)
+            {
+                var consent = await m_consentUtil.GetConsentAsync(m_unitId.Id, Util.ConsentType.OmtAutomotiveGeneral);
+                return consent == null ? (ConsentState?)null : s_states[key] = (ConsentState)Enum.Parse(typeof(ConsentState), consent.State.ToString());
             }
 
             try
@@ -66,6 +76,17 @@ namespace Dorleren.Omt.Service.Consent
                 throw new ArgumentNullException(nameof(request));
             }
 
+            var content = request.ConsentContent;
+            if (m_unitId != null && request.ConsentType == ConsentType.OmtAutomotiveGeneral)
+            {
+                var updated = await m_consentUtil.UpdateConsentAsync(m_unitId.Id, request.Consented, Util.ConsentType.OmtAutomotiveGeneral, content?.Version, content?.Locale ?? LocaleHelper.GetDorlerenLocale());
+                if (updated)
+                {
+                    s_states[(m_unitId.Id, request.ConsentType)] = request.Consented ? ConsentState.Granted : ConsentState.Revoked;
+                }
+                return new SetConsentResponse(updated, null);
+            }
+
             if (!m_authDataProvider.HasConnectAuth(m_unitId))
             {
                 return new SetConsentResponse(false, null);
@@ -73,7 +94,6 @@ namespace Dorleren.Omt.Service.Consent
 
             try
             {
-                var content = request.ConsentContent;
                 var response = await m_consentClient(m_unitId).SetConsentAsync(ToName(request.ConsentType), request.Consented, content?.Version,
                     content?.Locale ?? LocaleHelper.GetDorlerenLocale(), request.ClientInitiated, request.PasswordChallengeToken);
                 s_states[(m_unitId.Id, request.ConsentType)] = request.Consented ? ConsentState.Granted : ConsentState.Revoked;
