@@ -8,6 +8,7 @@ using Dorleren.Omt.Service.Subscription;
 using Microsoft.Extensions.Logging;
 using Networking;
 using NLog.Extensions.Logging;
+using Services.Analytics;
 
 namespace Dorleren.Omt.Service
 {
@@ -37,8 +38,14 @@ namespace Dorleren.Omt.Service
             builder.RegisterModule(NetworkingModule.GetInstance(appSetting.InstallationGuid, sessionId, m_clientId, Assembly.GetExecutingAssembly().GetName().Version,
                 "DORLEREN_EXPRESS", "EXPRESS_PC", loggerFactory, Overrides.DataCenterCountryCode).Result);
             builder.RegisterType<SubscriptionService>().As<ISubscriptionService>().SingleInstance();
+            // The device libraries' registrations, as App adds them beside ServiceMain's.
+            builder.RegisterInstance(loggerFactory);
+            builder.RegisterInstance(new AppInsightsAnalytics(appSetting.InstallationGuid, sessionId)).As<AnalyticsApi.IAnalyticsProvider>();
+            builder.RegisterType<global::DeviceManagement.DeviceService>().As<global::DeviceManagement.IDeviceService>().As<global::DeviceManagement.Ant.IAntDeviceService>().SingleInstance();
+            builder.RegisterType<global::Services.SubscriptionService>().As<global::Services.ISubscriptionService>().SingleInstance();
             builder.RegisterType<ServiceHostManager>().SingleInstance();
             m_container = builder.Build();
+            m_container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
             m_hosts = m_container.Resolve<ServiceHostManager>();
             m_hosts.OpenAll();
         }

@@ -1,6 +1,8 @@
 using Autofac;
 using System;
 using Dorleren.Omt.Device.IO;
+using Dorleren.Omt.Device.IO.DotNet;
+using Dorleren.Omt.Device.IO.DotNet.Ant;
 using Dorleren.Omt.Service.Operation.DataTypes;
 using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.Map.Build;
@@ -68,6 +70,13 @@ namespace Dorleren.Omt.Service
             builder.RegisterType<MapBuildQueue>().SingleInstance();
             builder.RegisterType<ImageBuilder>().As<IImageBuilder>().SingleInstance();
             builder.RegisterType<DeviceIO>().AsImplementedInterfaces().SingleInstance();
+            builder.RegisterType<XmlHacksClient>().As<IXmlHacks>();
+            // DeviceIO reaches devices through the agent factory; ANT devices through one ANT manager, whose pass keys
+            // are where MigrateAntPasskeys puts them.
+            var applicationName = Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName);
+            builder.Register(c => new AntManager(applicationName,
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Dorleren", applicationName))).AsSelf().As<IAntManager>().SingleInstance();
+            builder.RegisterType<DeviceAgentFactory>().As<IDeviceAgentFactory>().SingleInstance();
             var path = NonVol.GetProgramDataPath();
             // DeviceService and AccountService take the same program data path as their string
             // constructor parameter; any other string parameter on these constructors would also

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -63,6 +64,10 @@ namespace Dorleren.Omt.Service.Device
         /// </summary>
         public void Start()
         {
+            // Window messages (and a window to receive them) exist on Windows only.
+            if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+                return;
+
             // Run the event pump from a separate thread
             var thread = new Thread(() =>
             {

@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Autofac;
+using Dorleren.Omt.Service;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Update;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+using Networking;
+using Tests.DeviceManagement;
+using Tests.Networking;
+using Xunit;
+
+namespace Tests.Service
+{
+    /// <summary>
+    /// The service layer through the container as the program builds it: ServiceMain's registrations, the networking
+    /// module pointed at the stand-in server and the registrations App adds beside them; the devices are virtual ones.
+    /// </summary>
+    [Collection(nameof(DeviceServiceTests.VirtualDevicesPath))]
+    public class ServiceContainerTests : IClassFixture<StandInServerFixture>, IDisposable
+    {
+        private readonly IContainer _container;
+
+        public ServiceContainerTests(StandInServerFixture fixture)
+        {
+            var builder = ServiceMain.GetServiceContainer(Guid.NewGuid(), "EXPRESS");
+            builder.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
+            builder.RegisterModule(NetworkingModule.GetInstance(Guid.NewGuid(), Guid.NewGuid(), "EXPRESS", Assembly.GetExecutingAssembly().GetName().Version,
+                "DORLEREN_EXPRESS", "EXPRESS_PC", NullLoggerFactory.Instance).GetAwaiter().GetResult());
+            builder.RegisterType<global::DeviceManagement.DeviceService>().As<global::DeviceManagement.IDeviceService>().As<global::DeviceManagement.Ant.IAntDeviceService>().SingleInstance();
+            builder.RegisterType<global::Services.SubscriptionService>().As<global::Services.ISubscriptionService>().SingleInstance();
+            builder.RegisterInstance(new global::Services.Analytics.AppInsightsAnalytics(Guid.NewGuid(), Guid.NewGuid())).As<AnalyticsApi.IAnalyticsProvider>();
+            // The window that Windows sends device messages to does not exist here.
+            builder.RegisterInstance<global::DeviceManagement.Detection.IWindowEventProvider>(new NoWindowEvents());
+            _container = builder.Build();
+            _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync().GetAwaiter().GetResult();
+        }
+
+        public void Dispose() => _container.Dispose();
+
+        private sealed class NoWindowEvents : global::DeviceManagement.Detection.IWindowEventProvider
+        {
+            public event Action<uint, IntPtr, IntPtr> Hook { add { } remove { } }
+
+            public Task<IntPtr> GetHandleAsync() => Task.FromResult((IntPtr)1);
+        }
+
+        [Fact]
+        public void EveryServiceRegisteredAsOneInstanceResolves()
+        {
+            var services = _container.ComponentRegistry.Registrations
+                .Where(r => r.Sharing == Autofac.Core.InstanceSharing.Shared)
+                .SelectMany(r => r.Services.OfType<Autofac.Core.TypedService>())
+                .Select(s => s.ServiceType)
+                .Where(t => t.Namespace?.StartsWith("Dorleren.Omt.Service") == true)
+                .ToList();
+
+            Assert.Contains(typeof(IOperationService), services);
+            Assert.Contains(typeof(IUpdateService), services);
+            foreach (var service in services)
+            {
+                Assert.NotNull(_container.Resolve(service));
+            }
+        }
+    }
+}
