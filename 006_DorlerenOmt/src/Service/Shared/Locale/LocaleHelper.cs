@@ -18,7 +18,7 @@ namespace Dorleren.Omt.Service.Shared.Locale
         /// Converts .NET XX-YY locale to Dorleren's XX_YY format.
         /// Example: "en-US" to "en_US"
         /// </summary>
-        public static string GetDorlerenLocale( string locale )
+        public static string GetDorlerenLocale(this string locale)
         {
             if ( locale == null )
                 return null;

@@ -10,7 +10,7 @@ namespace Dorleren.Omt.Express.Util
         /// Turns HTML into plain text, prefixing non-empty list items with a bullet; null yields an
         /// empty string.
         /// </summary>
-        public static string StripHtml(string text)
+        public static string StripHtml(this string text)
         {
             if (text == null)
             {

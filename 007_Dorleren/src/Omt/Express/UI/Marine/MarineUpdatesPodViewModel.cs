@@ -246,14 +246,14 @@ namespace Dorleren.Omt.Express.UI.Marine
             ShowContent = false;
             m_cachedLoadDelay = Task.Delay(CachedLoadDelay)
                 .ContinueWith(t => ShowContent = true);
-            LoadChartsCommand.Execute(RequestCacheLevel.Any);
+            LoadChartsCommand.Execute(RequestCacheLevel.AllowCache);
         }
 
         private async Task DisplayChartUpdatesAsync(RequestCacheLevel cacheLevel, CancellationToken token)
         {
             try
             {
-                if (cacheLevel == RequestCacheLevel.Expired)
+                if (cacheLevel == RequestCacheLevel.NoCache)
                 {
                     //Cancels outstanding requests to get cached update data (if any).
                     m_getUpdatesCacheAllowedCts.Cancel();
@@ -352,7 +352,7 @@ namespace Dorleren.Omt.Express.UI.Marine
             {
                 response =
                     await _marineChartService.GetChartsForCustomerAsync(
-                        LocaleHelper.GetDorlerenLocale(m_account.Country?.Locale), cacheLevel == RequestCacheLevel.Any);
+                        LocaleHelper.GetDorlerenLocale(m_account.Country?.Locale), cacheLevel == RequestCacheLevel.AllowCache);
                 m_subService.Publish(new ChartsFoundMessage(response));
                 ShowContent = true;
             }

@@ -70,7 +70,7 @@ namespace Dorleren.Omt.Express.UI.Marine
         {
             // The tag combines the customer guid and the notification type, so each customer gets
             // its own account-status banner.
-            return $"{customerGuid}.{NotificationType.Account}";
+            return $"{customerGuid}.{NotificationType.AccountState}";
         }
 
         /// <summary>

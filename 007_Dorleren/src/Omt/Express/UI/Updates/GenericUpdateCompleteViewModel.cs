@@ -70,7 +70,7 @@ namespace Dorleren.Omt.Express.UI.Updates
                 using (var data = assembly.GetManifestResourceStream(resource))
                 using (var reader = new StreamReader(data))
                 {
-                    UpdateCompleteItem[] resourceItem = JsonConvert.DeserializeObject<UpdateCompleteItem[]>(await reader.ReadToEndAsync(), DefaultJsonSerializerSettings.Settings);
+                    UpdateCompleteItem[] resourceItem = JsonConvert.DeserializeObject<UpdateCompleteItem[]>(await reader.ReadToEndAsync(), Dorleren.Omt.Service.DefaultJsonSerializerSettings.Settings);
 
                     foreach (UpdateCompleteItem item in resourceItem)
                     {

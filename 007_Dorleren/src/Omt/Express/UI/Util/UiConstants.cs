@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace Dorleren.Omt.Express.UI.Util
 {
@@ -10,5 +11,8 @@ namespace Dorleren.Omt.Express.UI.Util
         public static readonly TimeSpan MiniumExecutionTimeShort = TimeSpan.FromMilliseconds(500);
 
         public static readonly TimeSpan MiniumExecutionTimeLong = TimeSpan.FromSeconds(1.5);
+
+        /// <summary>Something@domain.tld, with no spaces: what an email setting field accepts.</summary>
+        public static readonly Regex EmailValidationRegex = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
     }
 }

@@ -1,3 +1,4 @@
+using Dorleren.Omt.Express.UI.Util;
 using System;
 using System.Linq;
 using System.Threading;
@@ -139,7 +140,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 
                // Runs whether activation succeeded or failed, with caching disallowed so the
                // device state is re-read from the server.
-               var updateCheckRequest = new UpdateCheckRequest(_device, Service.Utility.RequestCacheLevel.Disallow, false, UpdateCheckType.All);
+               var updateCheckRequest = new UpdateCheckRequest(_device, Service.Utility.RequestCacheLevel.NoCache, false, UpdateCheckType.All);
                await _updateChecker.CheckForUpdatesAsync(updateCheckRequest, token);
 
                // The checkout is aborted and the user returns to the dashboard in every case, even

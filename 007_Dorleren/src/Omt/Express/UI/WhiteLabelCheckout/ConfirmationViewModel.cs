@@ -411,7 +411,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                     // InstallLaterAsync and the failure path set it back to OrderNumber.
                     Device!.PendingWlcOrderId = string.Empty;
 
-                    var updateCheckRequest = new UpdateCheckRequest(Device, RequestCacheLevel.IgnoreCache); // Bypass the cache as we know we've got to check for updates.
+                    var updateCheckRequest = new UpdateCheckRequest(Device, RequestCacheLevel.NoCache); // Bypass the cache as we know we've got to check for updates.
                     _updateCheckResult = await _updateChecker.CheckForUpdatesAsync(updateCheckRequest, CancellationToken.None);
                     await _deviceRepo.UpdateDeviceAsync(Device);
                 }
@@ -503,7 +503,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                         // Then take the install-later path instead of opening the wizard.
                         if (_updateCheckResult == null || _updateCheckResult.MapUpdateResponse?.Updates?.Any() != true)
                         {
-                            var updateCheckRequest = new UpdateCheckRequest(Device, RequestCacheLevel.IgnoreCache); // Bypass the cache as we know we've got to check for updates.
+                            var updateCheckRequest = new UpdateCheckRequest(Device, RequestCacheLevel.NoCache); // Bypass the cache as we know we've got to check for updates.
                             _updateCheckResult = await _updateChecker.CheckForUpdatesAsync(updateCheckRequest, CancellationToken.None);
                             await InstallLaterAsync(cancellationToken);
                         }

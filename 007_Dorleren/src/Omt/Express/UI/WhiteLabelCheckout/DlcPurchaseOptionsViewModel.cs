@@ -11,6 +11,7 @@ using Dorleren.Omt.Express.UI.Util;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Networking.Omt;
+using Networking.Omt.Dto.DlcService;
 using Networking.Omt.Dto.ShopService;
 using NLog;
 using DlcProducts = Networking.Omt.IDlcService;

@@ -231,7 +231,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                 _unitId);
 
             ITSsoWidgetViewModel ssoWidgetModal = _ssoWidgetFactory(config);
-            CustomerGuid result = _navigationService.ShowModal(ssoWidgetModal, onCancelReturnDefault: true);
+            CustomerGuid result = _navigationService.ShowModal(ssoWidgetModal);
 
             // Null means the sign-in modal was cancelled; nothing else happens.
             if (result == null)
@@ -544,7 +544,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             }
 
             // Normal cache level and all update types, so the newly activated map is seen.
-            UpdateCheckRequest updateCheckRequest = new UpdateCheckRequest(_clientDevice, RequestCacheLevel.Normal, false, UpdateCheckType.All);
+            UpdateCheckRequest updateCheckRequest = new UpdateCheckRequest(_clientDevice, RequestCacheLevel.AllowCache, false, UpdateCheckType.All);
 
             await _updateChecker.CheckForUpdatesAsync(updateCheckRequest, token);
             //re-navigate to pick up updates

@@ -154,7 +154,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                     m_notificationManager.AddNotification(notificationBanner);
                 }
                 // Runs on failure too, so the dashboard reflects whatever the server now holds.
-                var updateRequest = new UpdateCheckRequest(m_device, Service.Utility.RequestCacheLevel.ReducedThreshold, false);
+                var updateRequest = new UpdateCheckRequest(m_device, Service.Utility.RequestCacheLevel.AllowCache, false);
                 await m_updateChecker.CheckForUpdatesAsync(updateRequest, token);
                 // Aborted rather than completed, so the caller does not go on to checkout after
                 // activation.

@@ -492,7 +492,7 @@ namespace Dorleren.Omt.Express.UI.AddVessel
                 {
                     UnitIds = networkUnitIds,
                     Locale = LocaleHelper.GetDorlerenLocale(false),
-                    CacheLevel = RequestCacheLevel.ShortTerm
+                    CacheLevel = RequestCacheLevel.AllowCache
                 };
 
                 try

@@ -220,7 +220,7 @@ namespace Dorleren.Omt.Express.UI.Hunting
                 {
                     Device = m_device.Device,
                     Locale = LocaleHelper.GetDorlerenLocale(),
-                    CacheLevel = Dorleren.Omt.Service.Utility.RequestCacheLevel.Disable,
+                    CacheLevel = Dorleren.Omt.Service.Utility.RequestCacheLevel.NoCache,
                 };
                 SoftwareUpdateResponse softwareResponse = await m_updateService.GetSoftwareUpdatesAsync(softwareRequest);
                 // Kept as a field because the slot items, the sound library and the enumeration
@@ -294,7 +294,7 @@ namespace Dorleren.Omt.Express.UI.Hunting
 
                 using (Stream stream = await DeviceManagementInterop.GetDeviceManager(m_device.UnitId).OpenReadAsync(
                     soundItemVm.AudioFile.DevicePath,
-                    StorageLocation.Storage))
+                    StorageLocation.Internal))
                 {
                     using (var fs = File.OpenWrite(path))
                     {

@@ -198,7 +198,7 @@ namespace Dorleren.Omt.Express.UI.Updates
         {
             if (this.Devices.Any())
             {
-                if (m_manifestDetails.ContentSource != MapUpdateManifestDetails.Source.downloadservice)
+                if (m_manifestDetails.ContentSource != ManifestContentSource.Dorleren)
                 {
                     m_notificationManager.AddNotification(
                         NotificationBanner.CreatePersistentNotification(NotificationType.WorkStatus,

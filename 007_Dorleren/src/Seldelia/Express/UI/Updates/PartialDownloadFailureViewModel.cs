@@ -77,7 +77,7 @@ namespace Dorleren.Omt.Express.UI.Updates
                 // brackets.
                 switch (singleFailedDownloadItem.Value)
                 {
-                    case DownloadError.UnsupportedFile:
+                    case DownloadError.NotCompatible:
                         failureErrorString = ProrateResources.ErrorNotCompatible;
                         break;
                     case DownloadError.TransferError:

@@ -76,7 +76,7 @@ namespace Dorleren.Omt.Express.UI.Updates
             OpenManualCommand = new AsyncCommand(StartOpenManual, null);
             // Any activity fault turns OK into Close and gives the acknowledgement body with no
             // help link.
-            bool hasActivityFailure = failedFileList.Count((KeyValuePair<string, Dorleren.Omt.Service.Sync.SyncUploadFaultInfo> f) => f.Value.FaultType == Dorleren.Omt.Service.Sync.SyncUploadFaultInfoType.Activity) > 0;
+            bool hasActivityFailure = failedFileList.Count((KeyValuePair<string, Dorleren.Omt.Service.Sync.SyncUploadFaultInfo> f) => f.Value.FaultType == Dorleren.Omt.Service.Sync.SyncUploadFaultInfoType.ActivityAcknowledgment) > 0;
             if (hasActivityFailure)
             {
                 _okButtonText = ProrateResources.CloseButtonText;

@@ -27,7 +27,7 @@ namespace Dorleren.Omt.Express.UI.Updates
             var tokens = new List<OperationToken>();
             // An update lands here if it is primary firmware, needs a restart, or is Major
             // severity or higher; these go to the device as one combined request.
-            var priority = updates.Where(x => x.IsPrimaryFirmware || x.IsRestartRequired || x.ChangeSeverity >= ChangeSeverity.Major).ToList();
+            var priority = updates.Where(x => x.IsPrimaryFirmware || x.IsRestartRequired || x.ChangeSeverity >= SoftwareChangeSeverity.Critical).ToList();
             // Everything not picked as priority; Except also drops duplicate entries from this
             // set.
             var others = updates.Except(priority);

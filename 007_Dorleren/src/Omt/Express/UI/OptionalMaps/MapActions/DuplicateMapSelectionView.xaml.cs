@@ -32,12 +32,12 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.MapActions
 			// location needs its own texts here.
 			switch (m_currentTab)
 			{
-				case DeviceManagement.StorageLocation.InternalStorage:
+				case DeviceManagement.StorageLocation.Internal:
 					ModalTitle = Properties.Resources.MoveToMyDeviceTitle;
 					ModalBody = Properties.Resources.MoveToMyDeviceBody;
 					KeepButtonText = Properties.Resources.KeepOnRemovableStorage;
 					break;
-				case DeviceManagement.StorageLocation.RemovableStorage:
+				case DeviceManagement.StorageLocation.Sd:
 					ModalTitle = Properties.Resources.MoveToRemovableStorageTitle;
 					ModalBody = Properties.Resources.MoveToRemovableStorageBody;
 					KeepButtonText = Properties.Resources.KeepOnMyDevice;

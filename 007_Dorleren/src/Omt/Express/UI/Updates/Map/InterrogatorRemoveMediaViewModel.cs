@@ -68,7 +68,7 @@ public class InterrogatorRemoveMediaViewModel : Completable<UpdateData>
     {
         // With no NotEnoughSpaceRemoveMedia prerequisite, the size falls back to 0 and the text
         // reads "0 B".
-        var removeMedia = config.Prerequisites.FirstOrDefault(x => x.PrerequisiteType == PrerequisiteType.NotEnoughSpaceRemoveMedia);
+        var removeMedia = config.Prerequisites.FirstOrDefault(x => x.PrerequisiteType == PrerequisiteType.RemoveMedia);
         double bytes = removeMedia?.SizeToRemove ?? 0;
         string[] SizeSuffixes = { "B", "KB", "MB", "GB", "TB" };
 

@@ -1,3 +1,4 @@
+using Dorleren.Omt.Express.UI.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -289,7 +290,7 @@ public class PreparingMapsViewModel : AsyncCompletable<UpdateData>, IDisposable,
         var mapUpdateRequest = new MapUpdateRequest
         {
             Device = attachedDevice.Device,
-            CacheLevel = RequestCacheLevel.None,
+            CacheLevel = RequestCacheLevel.NoCache,
             Locale = LocaleHelper.GetDorlerenLocale(false)
         };
         // CacheLevel None forces fresh results, so applied updates no longer appear.

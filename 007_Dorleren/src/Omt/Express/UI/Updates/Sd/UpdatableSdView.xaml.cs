@@ -86,7 +86,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Sd
             }
             // The price and payment dialog picks the country; a null result means the user backed
             // out, so this screen goes back without loading anything.
-            var result = _navigationService.ShowModal(_pricesAndPaymentOptionsVmFactory(PartNumbers), asModal: true);
+            var result = _navigationService.ShowModal(_pricesAndPaymentOptionsVmFactory(PartNumbers));
             Country = result;
             if (result == null)
             {
@@ -111,7 +111,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Sd
 						Properties.Resources.PricingNotAvailable,
 						Properties.Resources.PricingNotAvailableMarineBody,
 						Properties.Resources.OkButton),
-					asModal: true);
+					true);
 				_navigationService.GoBack();
 			}
 		}

@@ -78,7 +78,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
             var config = new UpdateData()
             {
                 OperationToken =
-                    m_config.Tokens.FirstOrDefault(x => x.Type == OperationType.Software)
+                    m_config.Tokens.FirstOrDefault(x => x.Type == OperationType.SoftwareUpdate)
             };
 
             OnCompleted(config);

@@ -168,13 +168,13 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
             await InitializeOperationStatusAsync();
 
             // Automatic backup!
-            if (_config.Tokens.Any(x => x.Type == OperationType.ActivityRemoval))
+            if (_config.Tokens.Any(x => x.Type == OperationType.BackupAutomotive))
             {
                 try
                 {
                     // Only the first ActivityRemoval token is backed up; any failure is logged and
                     // the update continues.
-                    var automotive_token = _config.Tokens.First(x => x.Type == OperationType.ActivityRemoval);
+                    var automotive_token = _config.Tokens.First(x => x.Type == OperationType.BackupAutomotive);
                     var automotive_req = new OperationRequest()
                     {
                         Token = automotive_token

@@ -74,7 +74,7 @@ namespace Dorleren.Omt.Express.UI.Updates.WebInstall
                 },
                 AllowInternal = true,
                 Locale = LocaleHelper.GetDorlerenLocale(),
-                ProductType = m_request.ProductType
+                ProductType = (Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Shop.ProductType?)m_request.ProductType
             });
 
             m_navigationService.Navigate(m_progressFactory(new List<OperationToken> { response.Token }, m_request.Device));

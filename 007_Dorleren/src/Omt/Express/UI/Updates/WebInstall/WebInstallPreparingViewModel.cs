@@ -1,3 +1,4 @@
+using Dorleren.Omt.Express.UI.Util;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,3 +1,4 @@
+using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;

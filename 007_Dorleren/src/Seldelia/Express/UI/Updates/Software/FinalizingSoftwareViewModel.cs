@@ -1,3 +1,4 @@
+using Dorleren.Omt.Express.UI.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -179,7 +179,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
                     RestartStepTwo = Dorleren.Omt.Express.Properties.Resources.RestartStep2;
                     RestartStepThree = Dorleren.Omt.Express.Properties.Resources.RestartStep3;
 
-                    if (segment == MarketSegment.Watch)
+                    if (segment == MarketSegment.Watches)
                     {
                         RestartStepTwoNotePrefix = Dorleren.Omt.Express.Properties.Resources.Note;
                         RestartStepTwoNoteMessage = Dorleren.Omt.Express.Properties.Resources.RestartStep2Note;
@@ -262,7 +262,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
                                                                          NotificationDisplayType.Error,
                                                                          notificationMessage,
                                                                          m_pageTag,
-                                                                         null);
+                                                                         (NotificationLink)null);
                 m_notificationManager.AddNotification(notification);
                 return false;
             }

@@ -125,7 +125,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection
             if (m_voucherCodeType == VoucherCodeType.BirdsEye)
             {
                 m_navigationService.GoBackToType(NavigationArgs.NoAnimate, typeof(DeviceDashboard.DeviceManagement.ManageDeviceViewModel));
-                m_navigationService.ShowModal<BirdsEyeRedeemedViewModel>(forceShow: true, modalType: ModalType.Generic);
+                m_navigationService.ShowModal<BirdsEyeRedeemedViewModel>(modalType: ModalType.Generic);
             }
             else if (m_voucherCodeType == VoucherCodeType.OrderAndActivate || m_voucherCodeType == VoucherCodeType.ActivateOnly)
             {
@@ -136,7 +136,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout.ItemSelection
             else
             {
                 // Maps and other general vouchers.
-                var request = new UpdateCheckRequest(m_device, RequestCacheLevel.Normal, apply: false, type: UpdateCheckType.All);
+                var request = new UpdateCheckRequest(m_device, RequestCacheLevel.AllowCache, false, UpdateCheckType.All);
                 await m_updateChecker.CheckForUpdatesAsync(request, CancellationToken.None);
                 m_navigationService.GoBackToDashboard();
             }

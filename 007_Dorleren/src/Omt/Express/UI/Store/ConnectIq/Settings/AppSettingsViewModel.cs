@@ -385,7 +385,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
 
 			var dataDestination = DataDestination.CreateFromByteArray(bytes,
 				destPath,
-				StorageLocation.Device);
+				StorageLocation.Internal);
 
 			var writeFilesRequest = new WriteFilesRequest()
 			{
