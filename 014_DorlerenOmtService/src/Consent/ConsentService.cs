@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net.Http;
+using System.ServiceModel;
 using System.Threading.Tasks;
 using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Util;
@@ -17,6 +18,7 @@ namespace Dorleren.Omt.Service.Consent
     /// user signed in for the device. A state that can't be read (no device, no Connect sign-in, the service refusing) is
     /// null; states read or set are kept per unit and type, and served from there while the caller allows the cache.
     /// </summary>
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class ConsentService : IConsentService
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

@@ -17,6 +17,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.ServiceModel;
 using System.Threading.Tasks;
 using DeviceXmlUtil;
 
@@ -27,6 +28,7 @@ namespace Dorleren.Omt.Service.Dlc
     /// runs install jobs through the operation manager. Only tokens this instance issued are passed
     /// on for waiting, cancelling or acknowledging.
     /// </summary>
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class DlcService : IDlcService
     {
         /// <summary>

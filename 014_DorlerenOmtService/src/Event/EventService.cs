@@ -19,6 +19,7 @@ namespace Dorleren.Omt.Service.Event
     /// log files (the *.log files under the common application data's Dorleren/Logs). A log submission names the
     /// reference code that support gave; a code the service does not know is answered as CustomServerErrorFault.
     /// </summary>
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class EventService : IEventService
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
