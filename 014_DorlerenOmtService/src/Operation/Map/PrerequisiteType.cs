@@ -14,6 +14,8 @@ namespace Dorleren.Omt.Service.Operation.Map
 		InvalidSdSize,
 		SdTooSmall,
 		SdTooLarge,
-		LockedSd
+		LockedSd,
+		CotRegionCard,
+		WirelessTransfer
 	}
 }

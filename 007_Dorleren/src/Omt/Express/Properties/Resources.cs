@@ -2039,5 +2039,29 @@ namespace Dorleren.Omt.Express.Properties
                 return ResourceManager.GetString("VideoBody", resourceCulture);
             }
         }
+
+        public static string Disabled
+        {
+            get
+            {
+                return ResourceManager.GetString("Disabled", resourceCulture);
+            }
+        }
+
+        public static string ShopPodTitle
+        {
+            get
+            {
+                return ResourceManager.GetString("ShopPodTitle", resourceCulture);
+            }
+        }
+
+        public static string ShopPodDescription
+        {
+            get
+            {
+                return ResourceManager.GetString("ShopPodDescription", resourceCulture);
+            }
+        }
     }
 }

@@ -55,6 +55,9 @@ namespace Dorleren.Omt.Express.UI.Adapters
             }
         }
 
+        /// <summary>Asks the bound controls to read CanExecute again.</summary>
+        public void RaiseCanExecuteChanged() => CommandManager.InvalidateRequerySuggested();
+
         protected abstract TaskAdapter CreateExecution(T parameter);
 
         public bool CanExecute(object parameter) =>

@@ -22,9 +22,9 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
 
         public string IconPath { get; } = "/Resources/Graphics/Express_Pod_Icon_Shop_Normal.png";
 
-        public string Title => "Shop";
+        public string Title => Properties.Resources.ShopPodTitle;
 
-        public string Body => "Maps, traffic and safety cameras for this device.";
+        public string Body => Properties.Resources.ShopPodDescription;
 
         public bool IsEnabled { get; } = true;
 

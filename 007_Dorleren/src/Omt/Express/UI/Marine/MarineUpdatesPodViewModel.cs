@@ -26,6 +26,7 @@ using Networking.Omt.Dto.DeviceSoftware;
 using Networking.Omt.Dto.MarineChartService;
 using Networking.Omt.Dto.MarineSubscriptionService;
 using NLog;
+using ICountry = Dorleren.Omt.Service.WhiteLabelCheckout.ICountry;
 using Operations;
 
 namespace Dorleren.Omt.Express.UI.Marine
@@ -441,11 +442,9 @@ namespace Dorleren.Omt.Express.UI.Marine
 
         private async Task InstallBulkSoftwareUpdatesAsync(CancellationToken token)
         {
-            var wizardData = new MarineSwUpdateWizardRequest();
-
             // Device updates are fetched again here instead of reusing DeviceSoftwareUpdate, so
             // the wizard gets the full response with every update.
-            wizardData.DeviceSwUpdateResponse = await m_deviceSoftware.GetMarineSoftwareUpdateAsync();
+            var wizardData = new MarineSwUpdateWizardRequest { DeviceSwUpdateResponse = await m_deviceSoftware.GetMarineSoftwareUpdateAsync() };
 
             m_navService.Navigate(m_updateIntroFactory(wizardData));
         }

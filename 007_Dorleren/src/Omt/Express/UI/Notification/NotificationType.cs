@@ -40,5 +40,10 @@ namespace Dorleren.Omt.Express.UI.Notification
         /// One time messages welcoming user to marine
         /// </summary>
         Introduction,
+
+        /// <summary>
+        /// The outcome of setting up a vessel, its devices and charts
+        /// </summary>
+        MarineSetup,
     }
 }

@@ -36,12 +36,12 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
         private Dictionary<DeviceManagement.StorageLocation, bool> _willSelectionCauseOversize = new Dictionary<DeviceManagement.StorageLocation, bool>
         {
             [DeviceManagement.StorageLocation.Internal] = false,
-            [DeviceManagement.StorageLocation.Removable] = false
+            [DeviceManagement.StorageLocation.Sd] = false
         };
         private Dictionary<DeviceManagement.StorageLocation, bool> _willUpdateCauseOversize = new Dictionary<DeviceManagement.StorageLocation, bool>
         {
             [DeviceManagement.StorageLocation.Internal] = false,
-            [DeviceManagement.StorageLocation.Removable] = false
+            [DeviceManagement.StorageLocation.Sd] = false
         };
 
         #region Public Properties
@@ -139,7 +139,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                         preferred
                             ? MapState.UpdateAvailableInternal
                             : MapState.InstalledInternal,
-                    DeviceManagement.StorageLocation.Removable =>
+                    DeviceManagement.StorageLocation.Sd =>
                         preferred
                         ? MapState.UpdateAvailableRemovable
                         : MapState.InstalledRemovable,
@@ -178,7 +178,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
 
         public bool IsUpdateChecked //Sets the secondary checkbox state based on the other bools
         {
-            get => MapAction == MapAction.UpdateInternal || MapAction == MapAction.UpdateSd;
+            get => MapAction == MapAction.UpdateInternal || MapAction == MapAction.UpdateRemovable;
             set
             {
                 var prevMapAction = MapAction;
@@ -204,7 +204,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                 switch (MapState)
                 {
                     case MapState.UpdateAvailableInternal when CurrentTab == DeviceManagement.StorageLocation.Internal:
-                    case MapState.UpdateAvailableRemovable when CurrentTab == DeviceManagement.StorageLocation.Removable:
+                    case MapState.UpdateAvailableRemovable when CurrentTab == DeviceManagement.StorageLocation.Sd:
                         return true;
                     default:
                         return false;
@@ -254,7 +254,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                 {
                     if (_restricted)
                         return R.Disabled;
-                    if (CurrentTab == DeviceManagement.StorageLocation.Removable && (WillSelectionCauseOversize[DeviceManagement.StorageLocation.Internal]))
+                    if (CurrentTab == DeviceManagement.StorageLocation.Sd && (WillSelectionCauseOversize[DeviceManagement.StorageLocation.Internal]))
                         return R.UniversalMapSdStorageTooltip;
                     return WillSelectionCauseOversize.Values.Any() ? R.NotEnoughSpaceAvailableForMap : R.MapAlreadyInstalledToAlternateStorage;
                 }
@@ -277,16 +277,16 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                         DeviceManagement.StorageLocation.Internal => MapState switch
                         {
                             MapState.NotInstalled => MapAction.InstallInternal,
-                            MapState.InstalledRemovable => MapAction.InstallInternalReInstall,
-                            MapState.UpdateAvailableRemovable => MapAction.InstallInternalReInstall,
+                            MapState.InstalledRemovable => MapAction.MoveToInternal,
+                            MapState.UpdateAvailableRemovable => MapAction.MoveToInternal,
                             _ => MapAction.None
                         },
-                        //DeviceManagement.StorageLocation.Removable
-                        DeviceManagement.StorageLocation.Removable => MapState switch
+                        //DeviceManagement.StorageLocation.Sd
+                        DeviceManagement.StorageLocation.Sd => MapState switch
                         {
-                            MapState.NotInstalled => MapAction.InstallSd,
-                            MapState.InstalledInternal => MapAction.InstallSdReInstall,
-                            MapState.UpdateAvailableInternal => MapAction.InstallSdReInstall,
+                            MapState.NotInstalled => MapAction.InstallRemovable,
+                            MapState.InstalledInternal => MapAction.MoveToRemovable,
+                            MapState.UpdateAvailableInternal => MapAction.MoveToRemovable,
                             _ => MapAction.None
                         },
                         _ => MapAction.None
@@ -300,14 +300,14 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                             {
                                 MapState.InstalledRemovable => MapAction.None,
                                 MapState.UpdateAvailableRemovable => MapAction.None,
-                                _ => MapAction.RemoveInternal
+                                _ => MapAction.UninstallInternal
                             },
-                            //DeviceManagement.StorageLocation.Removable
-                            DeviceManagement.StorageLocation.Removable => MapState switch
+                            //DeviceManagement.StorageLocation.Sd
+                            DeviceManagement.StorageLocation.Sd => MapState switch
                             {
                                 MapState.InstalledInternal => MapAction.None,
                                 MapState.UpdateAvailableInternal => MapAction.None,
-                                _ => MapAction.RemoveSd
+                                _ => MapAction.UninstallRemovable
                             },
                             _ => MapAction.None
                         };
@@ -328,10 +328,10 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                         MapState.UpdateAvailableInternal => MapAction.UpdateInternal,
                         _ => MapAction.None
                     },
-                    //DeviceManagement.StorageLocation.Removable
-                    DeviceManagement.StorageLocation.Removable => MapState switch
+                    //DeviceManagement.StorageLocation.Sd
+                    DeviceManagement.StorageLocation.Sd => MapState switch
                     {
-                        MapState.UpdateAvailableRemovable => MapAction.UpdateSd,
+                        MapState.UpdateAvailableRemovable => MapAction.UpdateRemovable,
                         _ => MapAction.None
                     },
                     _ => MapAction.None
@@ -469,7 +469,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
             // Only two storage locations are considered. Any tab other than Internal is treated as
             // Removable, whose opposite is Internal.
             var potentialTab = CurrentTab == DeviceManagement.StorageLocation.Internal
-                ? DeviceManagement.StorageLocation.Removable
+                ? DeviceManagement.StorageLocation.Sd
                 : DeviceManagement.StorageLocation.Internal;
             // The prompt appears only when a selection is turned on while the other tab already
             // holds the map, either pending or installed.
@@ -502,7 +502,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                     {
                         MapAction.InstallInternal
                             or MapAction.UpdateInternal
-                            or MapAction.InstallInternalReInstall => true,
+                            or MapAction.MoveToInternal => true,
                         MapAction.None => mapState switch
                         {
                             MapState.InstalledInternal => true,
@@ -511,9 +511,9 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                         },
                         _ => false
                     },
-                    DeviceManagement.StorageLocation.Removable => action switch
+                    DeviceManagement.StorageLocation.Sd => action switch
                     {
-                        MapAction.InstallSd or MapAction.UpdateSd or MapAction.InstallSdReInstall => true,
+                        MapAction.InstallRemovable or MapAction.UpdateRemovable or MapAction.MoveToRemovable => true,
                         MapAction.None => mapState switch
                         {
                             MapState.InstalledRemovable => true,

@@ -75,43 +75,43 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
       private static readonly HashSet<StorageLocation> _storageLocations = new HashSet<StorageLocation>
       {
          StorageLocation.Internal,
-         StorageLocation.ExtendedStorage,
+         StorageLocation.Sd,
       };
 
       private Dictionary<StorageLocation, long> _capacity = new Dictionary<StorageLocation, long>
       {
          { StorageLocation.Internal, 0 },
-         { StorageLocation.ExtendedStorage, 0 },
+         { StorageLocation.Sd, 0 },
       };
 
       private Dictionary<StorageLocation, long> _freeSpace = new Dictionary<StorageLocation, long>
       {
          { StorageLocation.Internal, 0 },
-         { StorageLocation.ExtendedStorage, 0 },
+         { StorageLocation.Sd, 0 },
       };
 
       private Dictionary<StorageLocation, long> _nonMapDataSize = new Dictionary<StorageLocation, long>
       {
          { StorageLocation.Internal, 0 },
-         { StorageLocation.ExtendedStorage, 0 },
+         { StorageLocation.Sd, 0 },
       };
 
       private Dictionary<StorageLocation, long> _existingMapSizes = new Dictionary<StorageLocation, long>
       {
          { StorageLocation.Internal, 0 },
-         { StorageLocation.ExtendedStorage, 0 },
+         { StorageLocation.Sd, 0 },
       };
 
       private Dictionary<StorageLocation, long> _existingMapSizesDelta = new Dictionary<StorageLocation, long>
       {
          { StorageLocation.Internal, 0 },
-         { StorageLocation.ExtendedStorage, 0 },
+         { StorageLocation.Sd, 0 },
       };
 
       private Dictionary<StorageLocation, long> _hoverDelta = new Dictionary<StorageLocation, long>
       {
          {StorageLocation.Internal, 0},
-         {StorageLocation.ExtendedStorage, 0}
+         {StorageLocation.Sd, 0}
       };
 
       private Dictionary<FileKey, List<long>> _compositeProjection = new Dictionary<FileKey, List<long>>();
@@ -473,7 +473,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                vm.CurrentTab = SelectedTab switch
                {
                   MapTab.Internal => StorageLocation.Internal,
-                  MapTab.Sd => StorageLocation.ExtendedStorage,
+                  MapTab.Sd => StorageLocation.Sd,
                   _ => throw new ArgumentOutOfRangeException(nameof(SelectedTab))
                };
             }
@@ -680,7 +680,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
          if (device == null) return false;
          var manager = m_deviceService.GetManager(device);
          if (manager == null) return false;
-         return await manager.StorageLocationExistsAsync(StorageLocation.ExtendedStorage);
+         return await manager.StorageLocationExistsAsync(StorageLocation.Sd);
       }
 
       /// <summary>
@@ -693,9 +693,9 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
          var existingSizes = new Dictionary<StorageLocation, long>
          {
             { StorageLocation.Internal, 0 },
-            { StorageLocation.ExtendedStorage, 0 },
+            { StorageLocation.Sd, 0 },
          };
-         foreach (var ftr in m_mapItems.Where(i => i.MapState != UniversalMapState.NotInstalled)
+         foreach (var ftr in m_mapItems.Where(i => i.MapState != MapState.NotInstalled)
             .SelectMany(i => i.Map.FilesToRemove ?? Array.Empty<FileToRemove>()).Distinct())
          {
             if (await deviceManager.FileExistsAsync(ftr.FileName, StorageLocation.Internal))
@@ -703,12 +703,12 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                existingSizes[StorageLocation.Internal] += (long)await deviceManager.GetFileSizeAsync(ftr.FileName, StorageLocation.Internal);
             }
 
-            if (await deviceManager.StorageLocationExistsAsync(StorageLocation.ExtendedStorage))
+            if (await deviceManager.StorageLocationExistsAsync(StorageLocation.Sd))
             {
-               if (await deviceManager.FileExistsAsync(ftr.FileName, StorageLocation.ExtendedStorage))
+               if (await deviceManager.FileExistsAsync(ftr.FileName, StorageLocation.Sd))
                {
-                  existingSizes[StorageLocation.ExtendedStorage] +=
-                     (long)await deviceManager.GetFileSizeAsync(ftr.FileName, StorageLocation.ExtendedStorage);
+                  existingSizes[StorageLocation.Sd] +=
+                     (long)await deviceManager.GetFileSizeAsync(ftr.FileName, StorageLocation.Sd);
                }
             }
          }
@@ -779,8 +779,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
             return p;
          }
 
-         var projection = await new UniversalMapProjection(_deviceManager,
-            _loggerFactory.CreateLogger<UniversalMapProjection>()).CreateMapProjectionAsync(map, option, action);
+         var projection = await UniversalMapProjection.CreateAsync(_deviceManager, map, option, action);
          // On an exception from the projection nothing is stored, and the next call tries again.
          _projections[(action, option)] = projection;
          return projection;

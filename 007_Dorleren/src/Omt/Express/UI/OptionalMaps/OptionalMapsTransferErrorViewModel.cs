@@ -104,14 +104,14 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                 switch (f.MapAction)
                 {
                     case MapAction.InstallInternal:
-                    case MapAction.InstallInternalReInstall:
+                    case MapAction.MoveToInternal:
                         // Each entry is one bullet line: a bullet, spaces, the localized map
                         // label, then the option's name with the release version.
                         this.Results.InstallOptionsInternal.Add(this.GetDisplayString(f.Option.GetDisplayNameWithVersion(f.Map.Release)));
                         this.Results.AnyInternalOptions = true;
                         break;
-                    case MapAction.InstallSd:
-                    case MapAction.InstallSdReInstall:
+                    case MapAction.InstallRemovable:
+                    case MapAction.MoveToRemovable:
                         this.Results.InstallOptionsSd.Add(this.GetDisplayString(f.Option.GetDisplayNameWithVersion(f.Map.Release)));
                         this.Results.AnySdOptions = true;
                         break;
@@ -119,15 +119,15 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                         this.Results.UpdateOptionsInternal.Add(this.GetDisplayString(f.Option.GetDisplayNameWithVersion(f.Map.Release)));
                         this.Results.AnyInternalOptions = true;
                         break;
-                    case MapAction.UpdateSd:
+                    case MapAction.UpdateRemovable:
                         this.Results.UpdateOptionsSd.Add(this.GetDisplayString(f.Option.GetDisplayNameWithVersion(f.Map.Release)));
                         this.Results.AnySdOptions = true;
                         break;
-                    case MapAction.RemoveInternal:
+                    case MapAction.UninstallInternal:
                         this.Results.RemoveOptionsInternal.Add(this.GetDisplayString(f.Option.GetDisplayNameWithVersion(f.Map.Release)));
                         this.Results.AnyInternalOptions = true;
                         break;
-                    case MapAction.RemoveSd:
+                    case MapAction.UninstallRemovable:
                         this.Results.RemoveOptionsSd.Add(this.GetDisplayString(f.Option.GetDisplayNameWithVersion(f.Map.Release)));
                         this.Results.AnySdOptions = true;
                         break;

@@ -48,16 +48,16 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                 if (fileToRemove != null)
                 {
                     // Internal storage is checked first, so a file on both stores reports Local.
-                    if (await deviceManager.FileExistsAsync(fileToRemove.FileName, StorageLocation.Local))
+                    if (await deviceManager.FileExistsAsync(fileToRemove.FileName, StorageLocation.Internal))
                     {
-                        return StorageLocation.Local;
+                        return StorageLocation.Internal;
                     }
 
                     // The card is probed only when it exists, before asking for the file on it.
-                    if (await deviceManager.StorageLocationExistsAsync(StorageLocation.SdCard) &&
-                        await deviceManager.FileExistsAsync(fileToRemove.FileName, StorageLocation.SdCard))
+                    if (await deviceManager.StorageLocationExistsAsync(StorageLocation.Sd) &&
+                        await deviceManager.FileExistsAsync(fileToRemove.FileName, StorageLocation.Sd))
                     {
-                        return StorageLocation.SdCard;
+                        return StorageLocation.Sd;
                     }
                 }
             }
@@ -67,15 +67,15 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
 
         /// <summary>
         /// Builds the request from the installed location; a null location falls back to
-        /// UpdateDevice.
+        /// UpdateInternal.
         /// </summary>
         public static async Task<UniversalMapRequest> GetDefaultUpdate(this UniversalMap map, IDeviceManager deviceManager)
         {
             var location = await map.GetInstalledLocation(deviceManager);
             MapAction mapAction = location switch {
-                StorageLocation.Local => MapAction.UpdateLocal,
-                StorageLocation.SdCard => MapAction.UpdateCard,
-                _ => MapAction.UpdateDevice
+                StorageLocation.Internal => MapAction.UpdateInternal,
+                StorageLocation.Sd => MapAction.UpdateRemovable,
+                _ => MapAction.UpdateInternal
             };
 
             // The preferred option may be null when no option is marked preferred or the list is

@@ -5,7 +5,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
     /// <summary>
     /// Represents a class that has details about a country.
     /// </summary>
-    public interface ICountry
+    public interface ICountry : Service.WhiteLabelCheckout.ICountry
     {
         /// <summary>
         /// Gets a value indicating whether or not the country used the united states locale.

@@ -56,29 +56,29 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.Installation
             {
                 switch (mapItem.MapAction)
                 {
-                    case Operations.Map.MapAction.Install:
+                    case Operations.Map.MapAction.InstallInternal:
                         Installs.Add(GetDisplayString(Resources.Install, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         break;
-                    case Operations.Map.MapAction.InstallToRemovableStorage:
+                    case Operations.Map.MapAction.InstallRemovable:
                         SdInstalls.Add(GetDisplayString(Resources.Install, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         break;
-                    case Operations.Map.MapAction.Update:
+                    case Operations.Map.MapAction.UpdateInternal:
                         Updates.Add(GetDisplayString(Resources.Update, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         break;
-                    case Operations.Map.MapAction.UpdateOnRemovableStorage:
+                    case Operations.Map.MapAction.UpdateRemovable:
                         SdUpdates.Add(GetDisplayString(Resources.Update, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         break;
-                    case Operations.Map.MapAction.Remove:
+                    case Operations.Map.MapAction.UninstallInternal:
                         Deletes.Add(GetDisplayString(Resources.Remove, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         break;
-                    case Operations.Map.MapAction.RemoveFromRemovableStorage:
+                    case Operations.Map.MapAction.UninstallRemovable:
                         SdDeletes.Add(GetDisplayString(Resources.Remove, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         break;
-                    case Operations.Map.MapAction.MoveToDevice:
+                    case Operations.Map.MapAction.MoveToInternal:
                         SdDeletes.Add(GetDisplayString(Resources.Remove, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         Installs.Add(GetDisplayString(Resources.Install, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         break;
-                    case Operations.Map.MapAction.MoveToRemovableStorage:
+                    case Operations.Map.MapAction.MoveToRemovable:
                         Deletes.Add(GetDisplayString(Resources.Remove, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         SdInstalls.Add(GetDisplayString(Resources.Install, mapItem.InstallOption.GetDisplayNameWithVersion(mapItem.GetMapUpdateRequest().Map.Release)));
                         break;
@@ -142,7 +142,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.Installation
             var eulaUrls = m_mapUpdates
                 .Where(i => i.MapAction != Operations.Map.MapAction.None)
                 .SelectMany(x => x.Map.EulaUrls)
-                .Select(x => new Uri(x));
+                .Select(x => x);
 
             if (!m_eulaAgent.AcceptNewEulas(eulaUrls))
             {
@@ -165,8 +165,8 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.Installation
 
             // Removals take no part in the estimate. Moves and installs do, and the per-map times
             // are awaited one after another and summed.
-            foreach (var map in m_mapUpdates.Where(i => i.MapAction != Operations.Map.MapAction.None && i.MapAction != Operations.Map.MapAction.Remove &&
-                                                        i.MapAction != Operations.Map.MapAction.RemoveFromRemovableStorage))
+            foreach (var map in m_mapUpdates.Where(i => i.MapAction != Operations.Map.MapAction.None && i.MapAction != Operations.Map.MapAction.UninstallInternal &&
+                                                        i.MapAction != Operations.Map.MapAction.UninstallRemovable))
             {
                 estimatedInstallTime += await m_operationEstimationCalculator.GetUniversalMapUpdateTimeEstimateAsync(m_device, map.Option);
             }

@@ -20,6 +20,8 @@ using Networking.Omt.Dto.Common;
 using Networking.Omt.Dto.UniversalMaps;
 using Networking.Omt.Dto.UnitService;
 using NLog;
+using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
+using StorageLocation = DeviceManagement.StorageLocation;
 using Operations;
 using Operations.Map;
 
@@ -184,7 +186,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.Installation
 			// given update file across all available maps. 
 			foreach (var map in m_config.UniversalMapUpdates)
 			{
-				var mapAction = MapAction.Update;
+				var mapAction = MapAction.UpdateInternal;
 
 				// The largest removable file that is also an update file decides which storage the
 				// map is on; the map defaults to Update when no such file is found or it is on
@@ -195,13 +197,13 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.Installation
 
 				if (largestFile != null)
 				{
-					if (await deviceManager.FileExistsAsync(largestFile.FileName, StorageLocation.InternalStorage))
+					if (await deviceManager.FileExistsAsync(largestFile.FileName, StorageLocation.Internal))
 					{
-						mapAction = MapAction.Update;
+						mapAction = MapAction.UpdateInternal;
 					}
-					else if (isSdSupported && await deviceManager.FileExistsAsync(largestFile.FileName, StorageLocation.RemovableStorage))
+					else if (isSdSupported && await deviceManager.FileExistsAsync(largestFile.FileName, StorageLocation.Sd))
 					{
-						mapAction = MapAction.Update_SD;
+						mapAction = MapAction.UpdateRemovable;
 					}
 				}
 
@@ -302,7 +304,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.Installation
 			{
 				_progressTimer.Start();
 				await m_installOperation.RunAsync();
-				NavBackWithBanner(m_installOperation.Status == OperationStatus.Complete);
+				NavBackWithBanner(m_installOperation.Status == OperationStatus.Succeeded);
 			}
 			catch (Exception e)
 			{
@@ -321,7 +323,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.Installation
 		{
 			// Falls back to an empty progress value between operations so the binding never
 			// receives null.
-			Progress = _operation?.GetProgress() ?? m_installOperation?.GetProgress() ?? new OperationProgress();
+			Progress = _operation?.GetProgress() ?? m_installOperation?.GetProgress() ?? new OperationProgress(null, null, null, null);
 		}
 
 		private void NavBackWithBanner(bool isSuccess)

@@ -134,10 +134,10 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps.MapActions
 
 				switch (_mapItemVm.CurrentTab)
 				{
-					case StorageLocation.InternalStorage:
-						return MapAction.Install;
-					case StorageLocation.RemovableStorage:
-						return MapAction.Install_SD;
+					case StorageLocation.Internal:
+						return MapAction.InstallInternal;
+					case StorageLocation.Sd:
+						return MapAction.InstallRemovable;
 					default:
 						throw new ArgumentOutOfRangeException();
 				}

@@ -81,7 +81,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Gemini
 
             // Any status other than Completed, including cancellation, is reported as a failed
             // install.
-            if (_operation.Status == OperationStatus.Completed)
+            if (_operation.Status == OperationStatus.Succeeded)
             {
                 _notificationManager.AddNotification(NotificationBanner.CreateNotification(NotificationType.WorkStatus,
                                                                                                 NotificationDisplayType.Success,
@@ -101,7 +101,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Gemini
         {
             // DispatcherTimer ticks on the UI thread, so setting Progress here raises change
             // notification on that thread.
-            Progress = _operation?.GetProgress() ?? new OperationProgress();
+            Progress = _operation?.GetProgress() ?? new OperationProgress(null, null, null, null);
         }
     }
 

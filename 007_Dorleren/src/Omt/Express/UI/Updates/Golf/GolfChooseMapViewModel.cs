@@ -147,7 +147,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
             // A create-space-for-software token switches the step to software mode: free space
             // comes from the config and the token is passed on with the result. Otherwise a
             // golf-preparation token must exist, or First throws.
-            var softwareToken = config.Tokens.Any(x => x.Type == OperationType.CreateSpaceForSoftware);
+            var softwareToken = config.Tokens.Any(x => x.Type == OperationType.SoftwareUpdate);
             string notificationText;
             if (softwareToken)
             {
@@ -160,11 +160,11 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
 
                 notificationText = Resources.NeedHelpNotification;
                 
-                m_softwareToken = config.Tokens.FirstOrDefault(x => x.Type == OperationType.CreateSpaceForSoftware);
+                m_softwareToken = config.Tokens.FirstOrDefault(x => x.Type == OperationType.SoftwareUpdate);
             }
             else
             {
-                var preparationRequest = new OperationRequest {Token = config.Tokens.First(x => x.Type == OperationType.PrepareGolfWorkStatusMaps) };
+                var preparationRequest = new OperationRequest {Token = config.Tokens.First(x => x.Type == OperationType.PrepareGolf) };
                 // This blocks the constructor until the preparation result arrives.
                 var result = operationService.GetGolfPreparationResultAsync(preparationRequest).Result;
                 m_expectedFreeSpace = result.ExpectedFreeSpace;

@@ -73,7 +73,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
             if (config == null) throw new ArgumentNullException(nameof(config));
             // Only map tokens are acted on below, so a config with none would leave nothing to
             // wait for.
-            if (config.Tokens.All(x => x.Type != OperationType.Map)) throw new ArgumentException("config must contain at least one map token");
+            if (config.Tokens.All(x => x.Type != OperationType.DeviceMapUpdate)) throw new ArgumentException("config must contain at least one map token");
             if (navigationService == null) throw new ArgumentNullException(nameof(navigationService));
             if (taskBarInfo == null) throw new ArgumentNullException(nameof(taskBarInfo));
             if (notConnectedViewModelFactory == null) throw new ArgumentNullException(nameof(notConnectedViewModelFactory));
@@ -124,7 +124,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
 
             await InitializeOperationStatusAsync();
 
-            var mapTokens = m_config.Tokens.Where(x => x.Type == OperationType.Map).ToList();
+            var mapTokens = m_config.Tokens.Where(x => x.Type == OperationType.DeviceMapUpdate).ToList();
             var mapTasks = new List<Task<UpdateMapResponse>>();
 
             foreach (var mapToken in mapTokens)
@@ -192,7 +192,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
             // Messages arrive for every device and operation type; only map operations for this
             // unit affect this screen.
             if (status.Token.ClientId != m_device.UnitId.ToString()) return;
-            if (status.Type != OperationType.Map) return;
+            if (status.Type != OperationType.DeviceMapUpdate) return;
 
             // Lets the base class send the user to the not-connected page when the operation is
             // waiting for the device.

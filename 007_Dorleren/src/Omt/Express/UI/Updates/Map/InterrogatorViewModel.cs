@@ -30,7 +30,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map
         /// Any of these three types counts as the memory card option; the first match in the
         /// config's prerequisite order wins.
         /// </summary>
-        private readonly List<PrerequisiteType> m_sdPrereqs = new List<PrerequisiteType> { PrerequisiteType.SdCard, PrerequisiteType.MicroSdCard, PrerequisiteType.CotMemory };
+        private readonly List<PrerequisiteType> m_sdPrereqs = new List<PrerequisiteType> { PrerequisiteType.ConfirmSd, PrerequisiteType.InsertSd };
         private readonly Prerequisite m_sdPrereq;
         private readonly Prerequisite m_devicePrereq;
         private readonly Prerequisite m_regionPrereq;
@@ -84,7 +84,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map
             // Each option prerequisite is null when the config has no matching type; the Has
             // properties hide the option in that case.
             m_sdPrereq = config.Prerequisites.FirstOrDefault(x => m_sdPrereqs.Contains(x.PrerequisiteType));
-            m_devicePrereq = config.Prerequisites.FirstOrDefault(x => x.PrerequisiteType == PrerequisiteType.CotCurrentDevice);
+            m_devicePrereq = config.Prerequisites.FirstOrDefault(x => x.PrerequisiteType == PrerequisiteType.ConfirmInternal);
             m_regionPrereq = config.Prerequisites.FirstOrDefault(x => x.PrerequisiteType == PrerequisiteType.CotRegionCard);
             m_prereqs = config.Prerequisites;
             m_sdCommand = new RelayCommand(SdOptionSelected);

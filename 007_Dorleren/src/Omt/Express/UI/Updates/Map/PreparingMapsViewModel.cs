@@ -81,7 +81,7 @@ public class PreparingMapsViewModel : AsyncCompletable<UpdateData>, IDisposable,
         // Throws only when no map token and no unapplied group are given and UniversalMapUpdates
         // is non-null but empty. A null UniversalMapUpdates gives null here, so it never triggers
         // the throw.
-        if (!config.Tokens.Any(x => x.Type == OperationType.ComputerMapUpdate || x.Type == OperationType.MapUpdate) &&
+        if (!config.Tokens.Any(x => x.Type == OperationType.ComputerMapUpdate || x.Type == OperationType.DeviceMapUpdate) &&
             config.UnappliedUpdateGroup == null &&
             config.UniversalMapUpdates?.Any() == false)
         {
@@ -131,11 +131,11 @@ public class PreparingMapsViewModel : AsyncCompletable<UpdateData>, IDisposable,
 
         // Only the first MapUpdate token is used. Without one, m_mapTask stays null and the title
         // falls back to Initializing.
-        if (config.Tokens.Any(x => x.Type == OperationType.MapUpdate))
+        if (config.Tokens.Any(x => x.Type == OperationType.DeviceMapUpdate))
         {
             var mapRequest = new OperationRequest
             {
-                Token = config.Tokens.First(x => x.Type == OperationType.MapUpdate)
+                Token = config.Tokens.First(x => x.Type == OperationType.DeviceMapUpdate)
             };
 
             m_mapTask = operationService.GetMapUpdateResultAsync(mapRequest);
@@ -362,7 +362,7 @@ public class PreparingMapsViewModel : AsyncCompletable<UpdateData>, IDisposable,
         // waiting-for-device state can show the not-connected screen.
         OnWaitingForDeviceStatus(message.OperationStatus, m_navigationService, m_notConnectedViewModelFactory);
 
-        if (message.OperationStatus.Type == OperationType.MapUpdate && m_config.Tokens.Any(x => x == message.OperationStatus.Token))
+        if (message.OperationStatus.Type == OperationType.DeviceMapUpdate && m_config.Tokens.Any(x => x == message.OperationStatus.Token))
         {
             if (message.OperationStatus.PreparationComplete)
             {

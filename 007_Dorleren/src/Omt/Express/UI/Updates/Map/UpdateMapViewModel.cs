@@ -106,7 +106,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map {
 
       // At least one token must be Map or ComputerInstall, or the page would have no progress to
       // show.
-      if (!config.Tokens.Any(x => x.Type == OperationType.Map || x.Type == OperationType.ComputerInstall)) {
+      if (!config.Tokens.Any(x => x.Type == OperationType.DeviceMapUpdate || x.Type == OperationType.ComputerMapUpdate)) {
         throw new ArgumentException("config must contain at least one map task");
       }
       _config = config;
@@ -127,7 +127,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map {
       var updateName = _device.Capabilities.SupportsAutoOemUpdates ? Dorleren.Omt.Express.Properties.Resources.DownloadingMaps : Dorleren.Omt.Express.Properties.Resources.UpdatingMaps;
       // The help banner appears only for device maps on devices without automatic OEM updates,
       // which need the user's help to finish.
-      if (config.Tokens.Any(x => x.Type == OperationType.Map) && !_device.Capabilities.SupportsAutoOemUpdates) {
+      if (config.Tokens.Any(x => x.Type == OperationType.DeviceMapUpdate) && !_device.Capabilities.SupportsAutoOemUpdates) {
         var notification = config.IsFinalMap
           ? NotificationBanner.CreateNotification(NotificationType.WorkStatus, NotificationDisplayType.Info, Dorleren.Omt.Express.Properties.Resources.LastStepNotification, _pageTag)
           : NotificationBanner.CreateNotification(NotificationType.WorkStatus, NotificationDisplayType.Info, Dorleren.Omt.Express.Properties.Resources.MayNeedHelpNotificationDualProm, _pageTag);
@@ -141,7 +141,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map {
       // CurrentStepGroup is zero-based, so group 0 of 3 is shown as step 1 of 3.
       _title = string.Format(Dorleren.Omt.Express.Properties.Resources.StepTitleFormat, config.CurrentStepGroup + 1, config.TotalStepGroups, updateName);
 
-      var hasDeviceMaps = _config.Tokens.Any(x => x.Type == OperationType.Map);
+      var hasDeviceMaps = _config.Tokens.Any(x => x.Type == OperationType.DeviceMapUpdate);
 
       Progress = new MapProgressAggregator(_device, estimationCalculator, hasDeviceMaps);
 
@@ -187,7 +187,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map {
       ComputerInstallRequest computerDetails = null;
 
       var tasks = new List<Task<UpdateMapResponse>>();
-      foreach (var item in _config.Tokens.Where(x => x.Type == OperationType.Map)) {
+      foreach (var item in _config.Tokens.Where(x => x.Type == OperationType.DeviceMapUpdate)) {
         var request = new OperationRequest { Token = item };
         tasks.Add(_operationService.GetMapUpdateResultAsync(request));
       }
@@ -202,9 +202,9 @@ namespace Dorleren.Omt.Express.UI.Updates.Map {
         _deviceRepository.UpdateDeviceAsync(_device);
       }
 
-      if (_config.Tokens.Any(x => x.Type == OperationType.ComputerInstall)) {
+      if (_config.Tokens.Any(x => x.Type == OperationType.ComputerMapUpdate)) {
         var computerRequest = new OperationRequest {
-          Token = _config.Tokens.First(x => x.Type == OperationType.ComputerInstall)
+          Token = _config.Tokens.First(x => x.Type == OperationType.ComputerMapUpdate)
         };
 
         var computerMapUpdateResult = await _operationService.GetComputerMapUpdateResultAsync(computerRequest);
@@ -296,7 +296,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map {
         return;
       }
 
-      if (status.Type != OperationType.Map && status.Type != OperationType.ComputerInstall) {
+      if (status.Type != OperationType.DeviceMapUpdate && status.Type != OperationType.ComputerMapUpdate) {
         return;
       }
 
@@ -304,7 +304,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map {
 
       // Only the first ComputerInstall status is kept; later ones update progress but do not
       // replace the token used for the install request.
-      if (status.Type == OperationType.ComputerInstall && _computerStatus == null) {
+      if (status.Type == OperationType.ComputerMapUpdate && _computerStatus == null) {
         _computerStatus = status;
       }
 
