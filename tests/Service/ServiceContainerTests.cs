@@ -4,7 +4,13 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Autofac;
 using Dorleren.Omt.Service;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.Software;
+using Dorleren.Omt.Service.Update.Software;
+using Tests.DeviceXmlUtil;
 using Dorleren.Omt.Service.Update;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -64,6 +70,22 @@ namespace Tests.Service
             {
                 Assert.NotNull(_container.Resolve(service));
             }
+        }
+
+        [Fact]
+        public async Task AnUpdateThatCannotBeInstalledOnTheDeviceEndsAsAFailedOperation()
+        {
+            var xml = DeviceXmlSample.Xml.Replace("3912345678", "3987654321").Replace("006-B1234-00", "006-B3113-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>2.50<");
+            var device = new DorlerenDevice(global::DeviceXmlUtil.Serializer.Deserialize(xml), null, 1, 1, new MassStorageMountPoint(3987654321, "/", null, null));
+            var update = (await _container.Resolve<IUpdateService>().GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = device })).Updates.Single();
+            var operations = _container.Resolve<IOperationService>();
+
+            var detailed = (await _container.Resolve<IDeviceService>().GetDeviceDetailsAsync(new GetDetailedDeviceRequest { Device = device })).Device;
+            var token = operations.StartSoftwareUpdate(new UpdateSoftwareRequest { Device = detailed, Update = update, FailOnDisconnectedDevice = true }).Token;
+
+            // The device is not attached (and the stand-in's file is no wrapped firmware): the operation fails either way.
+            await Assert.ThrowsAsync<System.IO.IOException>(() => operations.WhenCompleteAsync(new OperationsRequest(token)));
+            Assert.DoesNotContain(token, operations.GetOperationQueueStatus().RunningOperations);
         }
     }
 }
