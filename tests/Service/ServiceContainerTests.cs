@@ -32,6 +32,8 @@ namespace Tests.Service
 
         public ServiceContainerTests(StandInServerFixture fixture)
         {
+            // Local application data is read (and kept by Mono) from here on: the device tests' folder is set first.
+            Assert.NotNull(DeviceServiceTests.VirtualDevicesPath);
             var builder = ServiceMain.GetServiceContainer(Guid.NewGuid(), "EXPRESS");
             builder.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
             builder.RegisterModule(NetworkingModule.GetInstance(Guid.NewGuid(), Guid.NewGuid(), "EXPRESS", Assembly.GetExecutingAssembly().GetName().Version,
@@ -42,7 +44,6 @@ namespace Tests.Service
             // The window that Windows sends device messages to does not exist here.
             builder.RegisterInstance<global::DeviceManagement.Detection.IWindowEventProvider>(new NoWindowEvents());
             _container = builder.Build();
-            _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync().GetAwaiter().GetResult();
         }
 
         public void Dispose() => _container.Dispose();
