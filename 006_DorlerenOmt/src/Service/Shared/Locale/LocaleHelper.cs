@@ -71,7 +71,7 @@ namespace Dorleren.Omt.Service.Shared.Locale
         ///
         /// For languages that are not found within the dictionary, the language argument is returned.
         /// </summary>
-        public static string GetLocaleDisplayName( string locale )
+        public static string GetLocaleDisplayName( this string locale )
         {
             // Throws on null. Input should already be normalized, since "pt-BR" with a dash is not
             // a key and would be returned as is.

@@ -222,11 +222,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             var config = new SsoConfig(
                 ssoState,
                 SsoConfig.SsoClient.ExpressConnect,
-                SsoConfig.SsoInstructions.None,
-                authType: SsoConfig.AuthType.Both,
-                addCancelRow: true,
-                deriveGuid: true,
-                requestedLocale: null);
+                SsoConfig.SsoInstructions.None);
 
             var widgetVm = m_ssoWidgetFactory(config);
 

@@ -223,7 +223,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
         private async Task CreateOrLogInToConnectAccountAsync(SsoConfig.SsoState ssoState, CancellationToken token)
         {
             var ssoConfig = new SsoConfig(ssoState, SsoConfig.SsoClient.ExpressConnect, SsoConfig.SsoInstructions.None,
-                                          false, null, 1, true, true);
+                                          1, true, true);
             var ssoViewModel = m_ssoWidgetFactory(ssoConfig);
             var result = m_navService.ShowModal<ConnectLoginResult>(ssoViewModel, true, ModalType.Generic);
 
@@ -256,7 +256,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
                 // Marked as user-started, as opposed to an automatic sync.
                 var request = new ClientSyncRequest {Device = Device, IsAutomatic = false};
 
-                m_syncHelper.StartSync(request);
+                _ = m_syncHelper.StartSyncAsync(request);
             }
         }
 

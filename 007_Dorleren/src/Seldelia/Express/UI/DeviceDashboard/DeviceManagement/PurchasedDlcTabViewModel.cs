@@ -505,7 +505,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
 
             var state = SsoConfig.SsoState.CanCreateAccount;
 
-            var view = _ssoWidgetFactory(new SsoConfig(state, SsoConfig.SsoClient.ExpressWlc, SsoConfig.SsoInstructions.None, SsoConfig.SsoWindowType.UserProfileService, true, true, _unitId));
+            var view = _ssoWidgetFactory(new SsoConfig(state, SsoConfig.SsoClient.ExpressWlc, SsoConfig.SsoInstructions.None, 1, true, true, _unitId));
             // A non-null CustomerGuid means sign-in succeeded; the dashboard is navigated again so
             // a new tab is built with the signed-in account, since this instance keeps its account
             // fixed at construction.
