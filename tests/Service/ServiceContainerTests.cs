@@ -28,6 +28,12 @@ namespace Tests.Service
     [Collection(nameof(DeviceServiceTests.VirtualDevicesPath))]
     public class ServiceContainerTests : IClassFixture<StandInServerFixture>, IDisposable
     {
+        /// <summary>The unit that the stand-in server's data lists (units.json, software.json).</summary>
+        private const uint ListedUnit = 3987654321;
+
+        private static readonly string ListedDeviceXml = DeviceXmlSample.Xml.Replace("3912345678", ListedUnit.ToString())
+            .Replace("006-B1234-00", "006-B3113-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>2.50<");
+
         private readonly IContainer _container;
 
         public ServiceContainerTests(StandInServerFixture fixture)
@@ -76,8 +82,7 @@ namespace Tests.Service
         [Fact]
         public async Task AnUpdateThatCannotBeInstalledOnTheDeviceEndsAsAFailedOperation()
         {
-            var xml = DeviceXmlSample.Xml.Replace("3912345678", "3987654321").Replace("006-B1234-00", "006-B3113-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>2.50<");
-            var device = new DorlerenDevice(global::DeviceXmlUtil.Serializer.Deserialize(xml), null, 1, 1, new MassStorageMountPoint(3987654321, "/", null, null));
+            var device = new DorlerenDevice(global::DeviceXmlUtil.Serializer.Deserialize(ListedDeviceXml), null, 1, 1, new MassStorageMountPoint(ListedUnit, "/", null, null));
             var update = (await _container.Resolve<IUpdateService>().GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = device })).Updates.Single();
             var operations = _container.Resolve<IOperationService>();
 
@@ -87,6 +92,25 @@ namespace Tests.Service
             // The device is not attached (and the stand-in's file is no wrapped firmware): the operation fails either way.
             await Assert.ThrowsAsync<System.IO.IOException>(() => operations.WhenCompleteAsync(new OperationsRequest(token)));
             Assert.DoesNotContain(token, operations.GetOperationQueueStatus().RunningOperations);
+        }
+
+        [Fact]
+        public async Task AConnectedVirtualDeviceIsSeenWithItsDetails()
+        {
+            await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
+            DeviceServiceTests.WriteVirtualDevice("service", ListedDeviceXml, ListedUnit);
+            var devices = _container.Resolve<IDeviceService>();
+            IDetailedDevice device = null;
+            for (var i = 0; i < 100 && device == null; i++)
+            {
+                await Task.Delay(50);
+                device = await devices.GetAttachedDeviceAsync(ListedUnit);
+            }
+
+            Assert.NotNull(device);
+            Assert.Equal("006-B3113-00", device.FirmwarePartNumber);
+            Assert.Equal("SI3987654321", device.SerialNumber);
+            Assert.Equal("Stand-in Watch 265", device.RegisteredDeviceModel);
         }
     }
 }
