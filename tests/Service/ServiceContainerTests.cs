@@ -52,7 +52,15 @@ namespace Tests.Service
             _container = builder.Build();
         }
 
-        public void Dispose() => _container.Dispose();
+        public void Dispose()
+        {
+            _container.Dispose();
+            // The virtual device folder is shared with the device tests.
+            foreach (var file in System.IO.Directory.GetFiles(DeviceServiceTests.VirtualDevicesPath, "service.*").Append(System.IO.Path.Combine(DeviceServiceTests.VirtualDevicesPath, ListedUnit + ".json")))
+            {
+                System.IO.File.Delete(file);
+            }
+        }
 
         private sealed class NoWindowEvents : global::DeviceManagement.Detection.IWindowEventProvider
         {
