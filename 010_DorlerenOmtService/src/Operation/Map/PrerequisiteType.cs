@@ -40,6 +40,8 @@ namespace Dorleren.Omt.Service.Operation.Map
 
     SdTooLarge = 8,
 
-    LockedSd = 9
+    LockedSd = 9,
+    CotRegionCard = 10,
+    WirelessTransfer = 11
   }
 }

@@ -14,8 +14,6 @@ namespace Dorleren.Omt.Service.Operation.Map
 		InvalidSdSize,
 		SdTooSmall,
 		SdTooLarge,
-		LockedSd,
-		CotRegionCard,
-		WirelessTransfer
+		LockedSd
 	}
 }

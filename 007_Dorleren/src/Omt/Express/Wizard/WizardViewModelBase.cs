@@ -43,6 +43,9 @@ namespace Dorleren.Omt.Express.Wizard
 
         public int BubbleIndex => CurrentKeyedStep == null ? 0 : GetBubbleIndex(CurrentKeyedStep.Key);
 
+        /// <summary>Whether the wizard shows its step bubbles; a wizard may hide them.</summary>
+        public bool AreBubblesVisible { get; protected set; } = true;
+
         /// <summary>Adds steps at the end, in the bubble given, which becomes the last bubble if it is new.</summary>
         protected void AddStep(string bubbleKey, params string[] stepKeys)
         {

@@ -411,7 +411,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                     // InstallLaterAsync and the failure path set it back to OrderNumber.
                     Device!.PendingWlcOrderId = string.Empty;
 
-                    var updateCheckRequest = new UpdateCheckRequest(Device, RequestCacheLevel.NoCache); // Bypass the cache as we know we've got to check for updates.
+                    var updateCheckRequest = new UpdateCheckRequest(Device, RequestCacheLevel.NoCache, false); // Bypass the cache as we know we've got to check for updates.
                     _updateCheckResult = await _updateChecker.CheckForUpdatesAsync(updateCheckRequest, CancellationToken.None);
                     await _deviceRepo.UpdateDeviceAsync(Device);
                 }
@@ -503,7 +503,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                         // Then take the install-later path instead of opening the wizard.
                         if (_updateCheckResult == null || _updateCheckResult.MapUpdateResponse?.Updates?.Any() != true)
                         {
-                            var updateCheckRequest = new UpdateCheckRequest(Device, RequestCacheLevel.NoCache); // Bypass the cache as we know we've got to check for updates.
+                            var updateCheckRequest = new UpdateCheckRequest(Device, RequestCacheLevel.NoCache, false); // Bypass the cache as we know we've got to check for updates.
                             _updateCheckResult = await _updateChecker.CheckForUpdatesAsync(updateCheckRequest, CancellationToken.None);
                             await InstallLaterAsync(cancellationToken);
                         }
@@ -512,7 +512,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                             // Only major, restart-requiring or primary firmware updates go into
                             // the map update group.
                             var deviceUpdates = _updateCheckResult.SoftwareUpdateResponse.Updates.Where(x => x != null &&
-                                (x.IsPrimaryFirmware || x.ChangeSeverity == SoftwareChangeSeverity.Major || x.IsRestartRequired));
+                                (x.IsPrimaryFirmware || x.ChangeSeverity == SoftwareChangeSeverity.Critical || x.IsRestartRequired));
 
                             var mapUpdatesResponse = _updateCheckResult.MapUpdateResponse;
 
@@ -575,7 +575,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                 {
                     OnCompleted(_config);
 
-                    _ = _navigationService.NavigateToDashboard(Device, new NavigationArgs(forceRefresh: false));
+                    _ = _navigationService.NavigateToDashboard(Device);
 
                     // The dashboard is shown first, then the failure modal on top of it.
                     if (!_wasActivationSuccessful)
@@ -639,7 +639,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
         private void DisplayActivationFailureModal()
         {
             var viewModel = MessageViewModel.CreateSingleOptionMessage(Resources.MapActivationErrorTitle, Resources.TemporaryServerErrorBody, Resources.OkButton);
-            _navigationService.ShowModal(viewModel, blurBackground: true, ModalType.Generic);
+            _navigationService.ShowModal(viewModel, true, ModalType.Generic);
         }
     }
 }

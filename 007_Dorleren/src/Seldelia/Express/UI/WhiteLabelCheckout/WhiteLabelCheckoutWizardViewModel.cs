@@ -201,13 +201,13 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             // under the checkout bubble.
             if (Device == null)
             {
-                AddStep(BubbleCheckOut, new List<string> { StepCheckOut });
+                AddStep(BubbleCheckOut, StepCheckOut);
             }
             else
             {
-                AddStep(BubbleCheckOut, new List<string> { StepUnassociatedPurchases, StepCheckOut });
+                AddStep(BubbleCheckOut, StepUnassociatedPurchases, StepCheckOut);
             }
-            AddStep(BubbleReceipt, new List<string> { StepReceipt });
+            AddStep(BubbleReceipt, StepReceipt);
         }
 
         private void ConfigNotificationBanner()

@@ -33,10 +33,10 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
         private void TimerTick(object state)
         {
             var progress = _op.GetProgress();
-            PercentComplete = progress.Percent;
-            TimeRemaining = progress.TimeLeft;
-            DownloadRate = progress.DownloadRate;
-            TransferRate = progress.TransferRate;
+            PercentComplete = progress.PctComplete;
+            TimeRemaining = progress.Timeleft;
+            DownloadRate = progress.DownloadRate ?? 0;
+            TransferRate = progress.TransferRate ?? 0;
         }
     }
 }

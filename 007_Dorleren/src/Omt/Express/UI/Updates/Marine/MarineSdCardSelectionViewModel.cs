@@ -385,7 +385,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
             }
 
             // Check if we limit the size
-            AppConfig.AppRule setting = (await _appConfig.GetAppConfigAsync()).FirstOrDefault(i => i.Name == "ExpressMarineLimitSdCardSize");
+            Networking.Omt.Dto.AppConfig.AppRule setting = (await _appConfig.GetAppConfigAsync()).FirstOrDefault(i => i.Name == "ExpressMarineLimitSdCardSize");
             if (setting != null && bool.TryParse(setting.Value, out var result))
             {
                 _limitSize = result;
@@ -448,15 +448,15 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
         }
 
 
-        private Task InstallAllSoftwareAsync(CancellationToken _)
+        private Task InstallAllSoftwareAsync(CancellationToken token)
         {
-            if (_swRemovableStorageRequest?.DeviceSwUpdateResponse?.Updates == null || _swRemovableStorageRequest.DeviceSwUpdateResponse.Updates.Length == 0)
+            if (_swRemovableStorageRequest?.DeviceSwUpdateResponse?.Updates == null || _swRemovableStorageRequest.DeviceSwUpdateResponse.Updates.Count == 0)
             {
                 _navService.ShowModal(MessageViewModel.CreateSingleOptionMessage(Properties.Resources.Error, Properties.Resources.ErrorCommunicatingWithServer, Properties.Resources.OkButton), true);
                 return Task.CompletedTask;
             }
 
-            MarineBulkSoftwareUpdateOperation = _marineBulkSoftwareUpdateOperationFunc.Invoke(_swUpdateDriveInfo, _swRemovableStorageRequest.DeviceSwUpdateResponse);
+            MarineBulkSoftwareUpdateOperation = _marineBulkSoftwareUpdateOperationFunc.Invoke(new System.IO.DriveInfo(_swUpdateDriveInfo.Name), _swRemovableStorageRequest.DeviceSwUpdateResponse);
             GenericProgressViewModel = new MarineBulkSoftwareUpdateProgressViewModel(MarineBulkSoftwareUpdateOperation);
 
             // The bulk update runs unawaited; its progress is reported through
@@ -534,7 +534,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
             }
         }
 
-        private Task InstallSubscriptionAsync(CancellationToken _)
+        private Task InstallSubscriptionAsync(CancellationToken token)
         {
             IDriveInfo driveInfo = _fileSystem.DriveInfo.New(_selectedItem);
             if (!HasChartSubscriptions(driveInfo.Name))

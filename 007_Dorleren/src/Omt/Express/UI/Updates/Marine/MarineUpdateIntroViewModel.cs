@@ -31,6 +31,8 @@ using ChartImage = Dorleren.Omt.Service.Marine.ChartImage;
 using ChartAddition = Dorleren.Omt.Service.Marine.ChartAddition;
 using CustomerAccountStatus = Networking.Omt.Dto.MarineChartService.CustomerAccountStatus;
 using IChartInfo = Networking.Omt.Dto.MarineChartService.IChartInfo;
+using ChartUpdate = Networking.Omt.Dto.MarineChartService.ChartUpdate;
+using ChartManifestResponse = Networking.Omt.Dto.MarineChartService.ChartManifestResponse;
 
 namespace Dorleren.Omt.Express.UI.Updates.Marine
 {
@@ -354,7 +356,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
                 // errors in the DTO data surface there and not inside this try.
                 return manifestResponse.Images.Select(x =>
                 {
-                    UpdateKey updateKey = new UpdateKey(UpdateType.MarineChartRaster, x.PartNumber);
+                    UpdateKey updateKey = new UpdateKey(UpdateType.MarineChart, x.PartNumber);
 
                     var deliverable = new ContentDeliverable(
                         updateKey,
@@ -375,7 +377,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
                                 y.ContentDeliverable.Md5,
                                 y.ContentDeliverable.SizeInBytes)));
 
-                    return new ChartImage(updateKey, x.PartNumber, deliverable, x.PreviewUrl, additions);
+                    return new ChartImage(updateKey, x.PartNumber, deliverable, x.EulaUrls, x.PreviewUrl, additions);
                 });
             }
             catch (RestRequestException e) when (e.Response.StatusCode == HttpStatusCode.Forbidden)

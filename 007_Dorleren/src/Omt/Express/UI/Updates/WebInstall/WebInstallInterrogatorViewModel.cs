@@ -106,7 +106,7 @@ namespace Dorleren.Omt.Express.UI.Updates.WebInstall
 
             // A null prereqs list leaves both fields null, which then fails with ArgumentException
             // below rather than ArgumentNullException.
-            m_sdPrereq = prereqs == null ? null : prereqs.FirstOrDefault(x => x.PrerequisiteType == PrerequisiteType.MapSd || x.PrerequisiteType == PrerequisiteType.WebapiSd || x.PrerequisiteType == PrerequisiteType.PresetSd);
+            m_sdPrereq = prereqs == null ? null : prereqs.FirstOrDefault(x => x.PrerequisiteType == PrerequisiteType.ConfirmSd || x.PrerequisiteType == PrerequisiteType.InsertSd);
             m_devicePrereq = prereqs == null ? null : prereqs.FirstOrDefault(x => x.PrerequisiteType == PrerequisiteType.ConfirmInternal);
 
             if (m_sdPrereq == null)

@@ -44,11 +44,11 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
             // wait on.
             var tokens = m_config.Tokens ?? Enumerable.Empty<OperationToken>();
             
-            var importantSoftwareToken = tokens.FirstOrDefault(x => x.Type == OperationType.ImportUpdateSoftware);
+            var importantSoftwareToken = tokens.FirstOrDefault(x => x.Type == OperationType.RequiredSoftwareUpdate);
 
             // The important software token is excluded here because its result is read separately
             // below.
-            foreach(var operationToken in tokens.Where(x => x.Type != OperationType.ImportUpdateSoftware))
+            foreach(var operationToken in tokens.Where(x => x.Type != OperationType.RequiredSoftwareUpdate))
             {
                 if(operationToken.Type.IsSoftwareOrSync())
                 {
@@ -84,7 +84,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
 
                 var result = await task;
 
-                if (result.UpdateStatus != Service.Operation.Software.UpdateSoftwareStatus.Success)
+                if (result.UpdateStatus != Service.Operation.Software.UpdateSoftwareStatus.Complete)
                 {
                     return new UpdateData { UpdateSoftwareStatus = result.UpdateStatus, OperationToken = result.Token };
                 }

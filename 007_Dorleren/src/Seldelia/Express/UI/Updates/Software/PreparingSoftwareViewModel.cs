@@ -88,8 +88,8 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
             if(config == null) throw new ArgumentNullException(nameof(config));
             // At least one token must be a software import, fingerprint write or prepare software
             // operation, otherwise the step has nothing to wait on.
-            if(config.Tokens.All(x => x.Type != OperationType.ImportUpdateSoftware && x.Type != OperationType.FingerprintWrite
-                                                                                   && x.Type != OperationType.PrepareSoftware))
+            if(config.Tokens.All(x => x.Type != OperationType.RequiredSoftwareUpdate && x.Type != OperationType.LanguagePack
+                                                                                   && x.Type != OperationType.SoftwareUpdate))
             {
                 throw new ArgumentException("config must contain a software or dlc token");
             }
@@ -104,7 +104,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
             // FirstOrDefault yields OperationToken.Empty when no token matches, so a config with
             // only FingerprintWrite or PrepareSoftware tokens passes validation but skips the
             // request.
-            m_importantSoftwareToken = config.Tokens.FirstOrDefault(x => x.Type == OperationType.ImportUpdateSoftware);
+            m_importantSoftwareToken = config.Tokens.FirstOrDefault(x => x.Type == OperationType.RequiredSoftwareUpdate);
 
             // Subscribed before Start so no status message raised once the run begins is missed;
             // every exit path of OnRunAsync unsubscribes as well as Dispose.
@@ -138,7 +138,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
                                                                          NotificationDisplayType.Warning,
                                                                          notificationMessage,
                                                                          m_pageTag,
-                                                                         null);
+                                                                         (NotificationLink)null);
                 notificationManager.AddNotification(notification);
             }
 
@@ -217,7 +217,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
 
             // The check on IsCompleted keeps SetResult from being called twice, which would throw
             // when a second completion message arrives.
-            if(message.OperationStatus.Type == OperationType.ImportUpdateSoftware &&
+            if(message.OperationStatus.Type == OperationType.RequiredSoftwareUpdate &&
                message.OperationStatus.PreparationComplete &&
                !m_setupRequired.Task.IsCompleted)
             {
