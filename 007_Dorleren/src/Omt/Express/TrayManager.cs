@@ -683,7 +683,7 @@ namespace Dorleren.Omt.Express
 
                         var preloadedMap = update as IPreloadedMapUpdate;
 
-                        if (preloadedMap != null && preloadedMap.UpdateType == Dorleren.Omt.Service.Update.Map.MapUpdateType.PaidCampaign)
+                        if (preloadedMap != null && preloadedMap.UpdateType == Dorleren.Omt.Service.Update.Map.MapUpdateType.Purchasable)
                         {
                             continue;
                         }
@@ -800,7 +800,7 @@ namespace Dorleren.Omt.Express
         {
             // Currently we only send notifications for sync complete for MTP Sync. We will no longer send notifications from a BNR sync or OTA Structure sync only (a sync where
             // we just delete and reload BNR from our servers).
-            if (syncType != SyncType.Mtp)
+            if (syncType != SyncType.Full)
             {
                 return;
             }
@@ -827,7 +827,7 @@ namespace Dorleren.Omt.Express
             {
                 switch (syncResult.Error)
                 {
-                    case SyncError.Authentication:
+                    case SyncError.UnauthorizedFault:
                         var getDataStoreRequest = new GetDataStoreRequest();
                         getDataStoreRequest.Device = device;
                         getDataStoreRequest.DataStoreId = "Dorleren.Omt.Express.Repositories.DeviceRepository";
@@ -841,21 +841,21 @@ namespace Dorleren.Omt.Express
 
                         ShowNotification(messageTitle, messageBody, clickAction);
                         break;
-                    case SyncError.BackgroundSyncUserRequested:
-                    case SyncError.RichUserRequested:
+                    case SyncError.Other:
+                    case SyncError.ActiveTrackerConflictFault:
                         messageTitle = Resources.SyncFailed;
                         messageBody = string.Format(Resources.SyncTrayErrorSeeExpress, device.Model);
                         ShowNotification(messageTitle, messageBody, clickAction);
                         break;
-                    case SyncError.PartialActivitySync:
-                    case SyncError.PartialWorkoutSync:
-                    case SyncError.PartialCourseSync:
-                    case SyncError.PartialSettingsSync:
+                    case SyncError.SyncUploadFault:
+                    case SyncError.SyncDownloadFault:
+                    case SyncError.SyncTrueUpFault:
+                    case SyncError.IqInstallFault:
                         messageTitle = Resources.PartialSyncToolTip;
                         messageBody = string.Format(Resources.PartialSyncTrayError, device.Model);
                         ShowNotification(messageTitle, messageBody, clickAction);
                         break;
-                    case SyncError.IncorrectTime:
+                    case SyncError.ComputerTimeFault:
                         messageTitle = Resources.SyncFailed;
                         messageBody = string.Format(Resources.IncorrectTimeNotification, device.Model ?? string.Empty);
                         ShowNotification(messageTitle, messageBody, clickAction);

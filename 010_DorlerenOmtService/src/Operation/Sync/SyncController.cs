@@ -71,5 +71,6 @@ namespace Dorleren.Omt.Service.Operation.Sync
         public List<DirectSyncDownload> DirectSyncDownloads { get; set; }
         public string Locale { get; set; }
         public bool IsAutomatic { get; set; }
+        public bool CanSendUsageData { get; set; }
     }
 }

@@ -152,7 +152,7 @@ namespace Dorleren.Omt.Express.Shared.Sync
 
             // Queue up download of profile data
             var profileUri = new Uri(string.Format("/device-service/deviceservice/all-settings/fit/{0}", device.UnitID), UriKind.Relative);
-            var profileDownload = CreateDirectSyncDownload(device, FitDataType.Profile, profileUri);
+            var profileDownload = CreateDirectSyncDownload(device, FitDataType.Settings, profileUri);
             if(profileDownload != null)
                 downloads.Add(profileDownload);
 
@@ -183,7 +183,7 @@ namespace Dorleren.Omt.Express.Shared.Sync
             }
 
             var sportSettingsUri = new Uri(string.Format("/wellness-service/wellness/wellness-sport-settings/fit/{0}", profileResponse.DisplayName), UriKind.Relative);
-            var sportSettingsDownload = CreateDirectSyncDownload(device, FitDataType.WellnessSportSettings, sportSettingsUri);
+            var sportSettingsDownload = CreateDirectSyncDownload(device, FitDataType.Sports, sportSettingsUri);
             if(sportSettingsDownload != null)
                 downloads.Add(sportSettingsDownload);
 
@@ -203,7 +203,7 @@ namespace Dorleren.Omt.Express.Shared.Sync
                 return null;
             }
 
-            var inputDataType = device.DataTypes[fitDataTypeEntry.FitName].FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.OpenMtpFileToHost) && !string.IsNullOrWhiteSpace(x.FilePath));
+            var inputDataType = device.DataTypes[fitDataTypeEntry.FitName].FirstOrDefault(x => x.TransferDirection.HasFlag(TransferDirectionType.OutputFromUnit) && !string.IsNullOrWhiteSpace(x.FilePath));
             if(inputDataType == null)
             {
                 Logger.Warn("Not queueing download operation. Device does not support input for FIT data type: {0}", dataType);
@@ -255,7 +255,7 @@ namespace Dorleren.Omt.Express.Shared.Sync
                 Locale = locale
             };
             
-            return await m_updateService.GetConnectIqUpdatesAsync(updateRequest);
+            return await m_updateService.GetConnectIqUpdatesAsync(updateRequest.Device);
         }
 
         /// <summary>

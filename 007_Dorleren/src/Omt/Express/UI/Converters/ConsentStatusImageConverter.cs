@@ -46,7 +46,6 @@ namespace Dorleren.Omt.Express.UI.Converters
                     break;
 
                 //other states - unknown, unavailable
-                case ConsentState.Unavailable:
                 case ConsentState.Unknown:
                 default:
                     imagePath = ConsentUnknownU1F4A9;

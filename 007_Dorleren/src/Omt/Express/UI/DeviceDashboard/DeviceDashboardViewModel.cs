@@ -156,8 +156,8 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
             // No pods are built until these consents are granted.
             var consentsChecked = await _consentManager.CheckConsentsAsync( //Check our consents and wait until the user has responded.
                 _device.Capabilities,
-                ConsentType.EhpUpload,
-                ConsentType.WifiCredentialsUpload);
+                ConsentType.ConnectUpload,
+                ConsentType.AccountDeviceUpload);
             if (!consentsChecked)
             {
                 _navigationService.GoBackToRoot();      //Consent declined. Back to MyDevices.
@@ -307,7 +307,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
                         // Reuses the same request, now set to Read, to fetch the ConnectConfig
                         // data itself; a null result means the device holds no OAuth credentials,
                         // so the LTE prompt is shown.
-                        setupDeviceRequest.TransferDirection = TransferDirectionType.Read;
+                        setupDeviceRequest.TransferDirection = TransferDirectionType.OutputFromUnit;
                         var oauthCredentialsDataTypeOp = _readDataDataTypeOpFunc(setupDeviceRequest);
                         var oauthCredentials = await _operationService.RunOperationAsync(device.UnitId, oauthCredentialsDataTypeOp);
                         if (oauthCredentials == null)
@@ -373,7 +373,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
 
             var consentRuleResult = await _consentRuleManager.RunConsentRulesAsync(capabilities, requiredConsents);
             // Other rule results need no prompt here.
-            if (consentRuleResult == ConsentRule.Result.OneTimePermissionNeeded)
+            if (consentRuleResult == ConsentRule.Result.ConsentRequired)
             {
                 var consentsChecked = await _consentManager.CheckConsentsAsync(capabilities, requiredConsents);
                 if (consentsChecked)

@@ -162,13 +162,13 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             if (Device.Capabilities.SupportsConnect && _connectAccount != null)
             {
                 // allow revoke action on all capable device
-                var state = await m_consentService.GetConsentAsync(ConsentType.DeviceToConnect,
+                var state = await m_consentService.GetConsentAsync(ConsentType.ConnectUpload,
                                                                    false)
                                                   .ConfigureAwait(true);
 
                 // A missing consent state counts as Unknown and passes. Only an explicit denial
                 // shows the revoke modal, and dismissing that modal aborts the navigation.
-                if (state.GetValueOrDefault(ConsentState.Unknown) == ConsentState.Denied &&
+                if (state.GetValueOrDefault(ConsentState.Unknown) == ConsentState.Revoked &&
                     !m_navigationService.ShowModal(m_revokeConsentPrimaryViewModelFactory(Device),
                                                      true,
                                                    ModalType.Generic))
