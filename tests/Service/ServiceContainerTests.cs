@@ -32,7 +32,11 @@ namespace Tests.Service
         private const uint ListedUnit = 3987654321;
 
         private static readonly string ListedDeviceXml = DeviceXmlSample.Xml.Replace("3912345678", ListedUnit.ToString())
-            .Replace("006-B1234-00", "006-B3113-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>2.50<");
+            .Replace("006-B1234-00", "006-B3113-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>2.50<")
+            .Replace("<UpdateFile>", "<DataType><Name>Trips</Name><File><Specification><Identifier>DB</Identifier></Specification>" +
+                "<Location><Path>Dorleren/Trips</Path><BaseName>trips</BaseName><FileExtension>db</FileExtension><Extensions>" +
+                "<SupportsBackup xmlns=\"http://www.dorleren.com/xmlschemas/DorlerenDeviceExtensions/DataTypeLocation/v1\" /></Extensions></Location>" +
+                "<TransferDirection>OutputFromUnit</TransferDirection></File></DataType><UpdateFile>");
 
         private readonly IContainer _container;
 
@@ -67,6 +71,22 @@ namespace Tests.Service
             public event Action<uint, IntPtr, IntPtr> Hook { add { } remove { } }
 
             public Task<IntPtr> GetHandleAsync() => Task.FromResult((IntPtr)1);
+        }
+
+        /// <summary>Connects the listed unit as a virtual device holding the given files and waits for the device service to attach it.</summary>
+        private async Task<IDetailedDevice> AttachListedDeviceAsync(params (string Path, long Size)[] files)
+        {
+            await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
+            DeviceServiceTests.WriteVirtualDevice("service", ListedDeviceXml, ListedUnit, files);
+            var devices = _container.Resolve<IDeviceService>();
+            IDetailedDevice device = null;
+            for (var i = 0; i < 100 && device == null; i++)
+            {
+                await Task.Delay(50);
+                device = await devices.GetAttachedDeviceAsync(ListedUnit);
+            }
+
+            return device;
         }
 
         [Fact]
@@ -105,20 +125,26 @@ namespace Tests.Service
         [Fact]
         public async Task AConnectedVirtualDeviceIsSeenWithItsDetails()
         {
-            await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
-            DeviceServiceTests.WriteVirtualDevice("service", ListedDeviceXml, ListedUnit);
-            var devices = _container.Resolve<IDeviceService>();
-            IDetailedDevice device = null;
-            for (var i = 0; i < 100 && device == null; i++)
-            {
-                await Task.Delay(50);
-                device = await devices.GetAttachedDeviceAsync(ListedUnit);
-            }
+            var device = await AttachListedDeviceAsync();
 
             Assert.NotNull(device);
             Assert.Equal("006-B3113-00", device.FirmwarePartNumber);
             Assert.Equal("SI3987654321", device.SerialNumber);
             Assert.Equal("Stand-in Watch 265", device.RegisteredDeviceModel);
+        }
+
+        [Fact]
+        public async Task ABackupCopiesTheDataTypesThatSupportBackupIntoTheBackupFolder()
+        {
+            var device = await AttachListedDeviceAsync((System.IO.Path.Combine("Dorleren", "Trips", "trips.db"), 300));
+            var backupPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "backup-" + Guid.NewGuid().ToString("N"), "1");
+            var operations = _container.Resolve<IOperationService>();
+
+            var token = operations.StartAutomotiveBackup(new Dorleren.Omt.Service.Operation.FileTransfer.BackupRequest { Device = device, BackupPath = backupPath }).Token;
+            var response = await operations.GetAutomotiveBackupResultAsync(new OperationRequest { Token = token });
+
+            Assert.True(response.PerformedBackup);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(backupPath, "Trips")));
         }
     }
 }

@@ -94,6 +94,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
             // device folders are scanned instead.
             if (device.DataTypes.Any(i => i.Any(o => o.SupportsBackup)))
             {
+                Directory.CreateDirectory(m_backupPath);
                 transfers.AddRange(await GetTransferObjectsFromDataTypesAsync(device));
             }
             else
