@@ -516,7 +516,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 
                             var mapUpdatesResponse = _updateCheckResult.MapUpdateResponse;
 
-                            var group = UpdateGroup.CreateUpdateGroup(mapUpdatesResponse.Updates.Select(x => new MapItem(x)), deviceUpdates,
+                            var group = UpdateGroup.CreateUpdateGroup(mapUpdatesResponse.Updates.Select(x => new MapItem(x)), deviceUpdates, null, null,
                                 reinstalls: mapUpdatesResponse.Reinstalls);
 
                             // If the user declines the new EULAs, the view stays open and

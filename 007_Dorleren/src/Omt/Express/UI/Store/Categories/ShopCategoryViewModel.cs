@@ -205,7 +205,7 @@ namespace Dorleren.Omt.Express.UI.Store.Categories
                     ImageUrl = i.ImageUrl,
                     Name = i.Name,
                     PartNumber = i.PartNumber,
-                    ProductType = i.ProductType,
+                    ProductType = i.ProductType.ToString(),
                     PurchaseUrl = i.PurchaseUrl
                 }).ToList().AsReadOnly();
             }

@@ -377,7 +377,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
                                 y.ContentDeliverable.Md5,
                                 y.ContentDeliverable.SizeInBytes)));
 
-                    return new ChartImage(updateKey, x.PartNumber, deliverable, x.EulaUrls, x.PreviewUrl, additions);
+                    return new ChartImage(updateKey, x.PartNumber, deliverable, manifestResponse.EulaUrls, x.PreviewUrl, additions);
                 });
             }
             catch (RestRequestException e) when (e.Response.StatusCode == HttpStatusCode.Forbidden)

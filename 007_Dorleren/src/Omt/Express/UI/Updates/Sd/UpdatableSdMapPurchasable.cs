@@ -4,6 +4,8 @@ using Networking.Omt.Dto.ShopService;
 
 namespace Dorleren.Omt.Express.UI.Updates.Sd
 {
+    using ProductDetails = Networking.Omt.Dto.ShopService.ProductDetails;
+
     public class UpdatableSdMapPurchasable : IPurchasableItem
     {
         /// <summary>

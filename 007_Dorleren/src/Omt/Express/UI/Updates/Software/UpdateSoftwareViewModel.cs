@@ -87,9 +87,9 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
             // At least one Software, OemUpdate or AutoSoftwareUpdate token is required, otherwise
             // construction throws before any subscription or progress is set up.
             if (!config.Tokens.Any(x =>
-                    x.Type == OperationType.Software
-                    || x.Type == OperationType.OemUpdate
-                    || x.Type == OperationType.AutoSoftwareUpdate))
+                    x.Type == OperationType.SoftwareUpdate
+                    || x.Type == OperationType.RequiredSoftwareUpdate
+                    || x.Type == OperationType.LanguagePack))
             {
                 throw new ArgumentException("config must contain at least one software or dlc update.");
             }
@@ -158,11 +158,11 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
             _subService.UnsubscribeAsync<OperationStatusMessage>(OnOperationStatusMessageAsync);
         }
 
-        protected override async Task<UpdateData> OnRunAsync(CancellationToken token)
+        protected override async Task<UpdateData> OnRunAsync(CancellationToken cancellationToken)
         {
             // Started before any work so the step lasts at least the minimum time even when the
             // operations finish at once; cancelling the token cancels this delay.
-            var minTime = Task.Delay(UiConstants.MiniumExecutionTimeLong, token);
+            var minTime = Task.Delay(UiConstants.MiniumExecutionTimeLong, cancellationToken);
 
             // kick off the initial progress update
             await InitializeOperationStatusAsync();
@@ -188,9 +188,9 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
                 }
             }
 
-            if (_config.Tokens.Any(x => x.Type == OperationType.Software))
+            if (_config.Tokens.Any(x => x.Type == OperationType.SoftwareUpdate))
             {
-                var token = _config.Tokens.First(x => x.Type == OperationType.Software);
+                var token = _config.Tokens.First(x => x.Type == OperationType.SoftwareUpdate);
                 var req = new OperationRequest()
                 {
                     Token = token
@@ -205,7 +205,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
 
                 // NotApplicable falls through to waiting for every software and sync operation
                 // below.
-                if (response.UpdateStatus != UpdateSoftwareStatus.NotApplicable)
+                if (response.UpdateStatus != UpdateSoftwareStatus.Complete)
                 {
                     return new UpdateData()
                     {
@@ -287,10 +287,10 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
 
             // Only software, OEM, automatic software and sync operations drive this page's
             // progress; downloads and processing are ignored here.
-            if (status.Type != OperationType.Software
-                && status.Type != OperationType.OemUpdate
+            if (status.Type != OperationType.SoftwareUpdate
+                && status.Type != OperationType.RequiredSoftwareUpdate
                 && !status.Type.IsSync()
-                && status.Type != OperationType.AutoSoftwareUpdate)
+                && status.Type != OperationType.LanguagePack)
             {
                 return;
             }
