@@ -6,6 +6,7 @@ using Autofac;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation.ConnnectIq;
+using Dorleren.Omt.Service.Operation.ConnectIq;
 using Dorleren.Omt.Service.Operation.Device;
 using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.FitSettings;
@@ -22,6 +23,7 @@ using Dorleren.Omt.Service.Operation.Sync.TrueUp;
 using Dorleren.Omt.Service.Operation.Wifi;
 using Dorleren.Omt.Service.Settings;
 using Dorleren.Omt.Service.Update.Garage;
+using Dorleren.Omt.Service.Update.Language;
 
 namespace Dorleren.Omt.Service.Operation
 {
@@ -96,6 +98,52 @@ namespace Dorleren.Omt.Service.Operation
         public StartOperationResponse StartEphemerisAsync(UpdateEphemerisRequest request) =>
             Start(request?.Device, m_scope.Resolve<Func<IDetailedDevice, IProgress<IOperationStatus>, UpdateEphemerisOperation>>()((IDetailedDevice)request.Device, m_progress));
 
+        public StartOperationResponse StartMapUpdate(UpdateMapRequest request)
+        {
+            // An automotive device is backed up first when the request names a backup folder; the map update waits for it.
+            BackupAutomotiveOperation backup = null;
+            if (!string.IsNullOrEmpty(request.AutomotiveBackupPath))
+            {
+                backup = Create<BackupOperationRequest, BackupAutomotiveOperation>(new BackupOperationRequest(request, m_progress));
+                Start(request.Device, backup);
+            }
+
+            return Start(request.Device, Create<MapOperationRequest, UpdateMapOperation>(new MapOperationRequest(request, backup?.WhenCompleteAsync(), backup, null, m_progress)));
+        }
+
+        public void ContinueMapUpdate(ContinueUpdateMapRequest request) =>
+            m_operationManager.Continue<ContinueUpdateMapRequest, UpdateMapResponse>(request.Token, request);
+
+        public StartOperationResponse StartGeminiMapUpdate(UpdateGeminiMapRequest request) =>
+            Start(request?.Device, Create<GeminiMapOperationRequest, UpdateGeminiMapOperation>(new GeminiMapOperationRequest(request, m_progress, null)));
+
+        public StartOperationResponse StartGolfPreparation(GolfPreparationRequest request) =>
+            Start(request?.Device, Create<PrepareGolfOperationRequest, PrepareGolfMapsOperation>(new PrepareGolfOperationRequest(request.Device, request.AvailableUpdates, m_progress)));
+
+        public StartOperationResponse StartAutomotiveTransfer(TransferRequest request) =>
+            Start(request?.Device, m_scope.Resolve<Func<IDetailedDevice, string, IProgress<IOperationStatus>, TransferAutomotiveOperation>>()(request.Device, request.BackupPath, m_progress));
+
+        public StartOperationResponse StartReadWifi(ReadWifiRequest request) =>
+            Start(request?.Device, m_scope.Resolve<Func<IDevice, IProgress<IOperationStatus>, ReadWifiOperation>>()(request.Device, m_progress));
+
+        public StartOperationResponse StartWriteWifi(WriteWifiRequest request) =>
+            Start(request?.Device, Create<WriteWifiOperationRequest, WriteWifiOperation>(new WriteWifiOperationRequest(request, m_progress)));
+
+        public StartOperationResponse StartGetInstalledIqItems(GetInstalledIqItemsRequest request) =>
+            Start(request?.Device, Create<GetInstalledIqItemsRequest, GetInstalledIqItemsOperation>(request));
+
+        public StartOperationResponse StartUpdateInstalledIqItems(UpdateInstalledIqItemsRequest request) =>
+            Start(request?.Device, Create<UpdateInstalledIqItemsRequest, UpdateInstalledIqItemsOperation>(request));
+
+        public StartOperationResponse StartInstallLanguagePack(InstallLanguagePackRequest request) =>
+            Start(request?.Device, m_scope.Resolve<Func<LanguagePackUpdate, IDetailedDevice, IProgress<IOperationStatus>, InstallLanguagePackOperation>>()(request.Update, request.Device, m_progress));
+
+        public StartOperationResponse StartReadFitSettings(ReadFitSettingsRequest request) =>
+            Start(request?.Device, Create<ReadFitSettingsOperationRequest, ReadFitSettingsOperation>(new ReadFitSettingsOperationRequest(request.Device, m_progress)));
+
+        public StartOperationResponse StartWriteFitSettings(WriteFitSettingsRequest request) =>
+            Start(request?.Device, Create<WriteFitSettingsOperationRequest, WriteFitSettingsOperation>(new WriteFitSettingsOperationRequest(request, m_progress)));
+
         public StartOperationResponse StartRemountDeviceOperation(RemountDeviceRequest request) =>
             Start(request?.Device, m_scope.Resolve<Func<IDevice, IProgress<IOperationStatus>, RemountDeviceOperation>>()(request.Device, m_progress));
 
@@ -166,10 +214,7 @@ namespace Dorleren.Omt.Service.Operation
         }
 
         // The operations these calls name are still left out of the build (see the project's waiting list), or are not in
-        // this version at all (device map update, asset collection upload, local media enumeration).
-        public StartOperationResponse StartMapUpdate(UpdateMapRequest request) => throw Missing("a device map update operation");
-
-        public void ContinueMapUpdate(ContinueUpdateMapRequest request) => throw Missing("a device map update operation");
+        // this version at all (asset collection upload, local media enumeration).
 
         public StartOperationResponse StartGartavikSoftwareUpdate(GartavikUpdateSoftwareRequest request) => throw Missing(nameof(GartavikUpdateSoftwareRequest));
 
@@ -184,26 +229,6 @@ namespace Dorleren.Omt.Service.Operation
         public StartOperationResponse StartAssetCollectionUpload(SyncRequest request) => throw Missing("an asset collection operation");
 
         public StartOperationResponse StartInstallIqApp(InstallIqItemRequest request) => throw Missing("SyncDownloadOperation");
-
-        public StartOperationResponse StartGetInstalledIqItems(GetInstalledIqItemsRequest request) => throw Missing("GetInstalledIqItemsOperation");
-
-        public StartOperationResponse StartUpdateInstalledIqItems(UpdateInstalledIqItemsRequest request) => throw Missing("UpdateInstalledIqItemsOperation");
-
-        public StartOperationResponse StartInstallLanguagePack(InstallLanguagePackRequest request) => throw Missing("InstallLanguagePackOperation");
-
-        public StartOperationResponse StartAutomotiveTransfer(TransferRequest request) => throw Missing("TransferAutomotiveOperation");
-
-        public StartOperationResponse StartReadWifi(ReadWifiRequest request) => throw Missing("ReadWifiOperation");
-
-        public StartOperationResponse StartWriteWifi(WriteWifiRequest request) => throw Missing("WriteWifiOperation");
-
-        public StartOperationResponse StartGolfPreparation(GolfPreparationRequest request) => throw Missing("PrepareGolfMapsOperation");
-
-        public StartOperationResponse StartReadFitSettings(ReadFitSettingsRequest request) => throw Missing("ReadFitSettingsOperation");
-
-        public StartOperationResponse StartWriteFitSettings(WriteFitSettingsRequest request) => throw Missing("WriteFitSettingsOperation");
-
-        public StartOperationResponse StartGeminiMapUpdate(UpdateGeminiMapRequest request) => throw Missing("UpdateGeminiMapOperation");
 
         public StartOperationResponse StartLocalMediaEnumeration(MediaUpdateRequest request) => throw Missing("a local media enumeration operation");
 
