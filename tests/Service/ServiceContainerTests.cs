@@ -33,10 +33,14 @@ namespace Tests.Service
 
         private static readonly string ListedDeviceXml = DeviceXmlSample.Xml.Replace("3912345678", ListedUnit.ToString())
             .Replace("006-B1234-00", "006-B3113-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>2.50<")
-            .Replace("<UpdateFile>", "<DataType><Name>Trips</Name><File><Specification><Identifier>DB</Identifier></Specification>" +
-                "<Location><Path>Dorleren/Trips</Path><BaseName>trips</BaseName><FileExtension>db</FileExtension><Extensions>" +
-                "<SupportsBackup xmlns=\"http://www.dorleren.com/xmlschemas/DorlerenDeviceExtensions/DataTypeLocation/v1\" /></Extensions></Location>" +
-                "<TransferDirection>OutputFromUnit</TransferDirection></File></DataType><UpdateFile>");
+            .Replace("<UpdateFile>", "<DataType><Name>Trips</Name>" + TripsFile("OutputFromUnit") + TripsFile("InputToUnit") + "</DataType><UpdateFile>");
+
+        /// <summary>The trips database as a data type file that supports backup, in the given direction.</summary>
+        private static string TripsFile(string direction) =>
+            "<File><Specification><Identifier>DB</Identifier></Specification>" +
+            "<Location><Path>Dorleren/Trips</Path><BaseName>trips</BaseName><FileExtension>db</FileExtension><Extensions>" +
+            "<SupportsBackup xmlns=\"http://www.dorleren.com/xmlschemas/DorlerenDeviceExtensions/DataTypeLocation/v1\" /></Extensions></Location>" +
+            $"<TransferDirection>{direction}</TransferDirection></File>";
 
         private readonly IContainer _container;
 
@@ -134,7 +138,7 @@ namespace Tests.Service
         }
 
         [Fact]
-        public async Task ABackupCopiesTheDataTypesThatSupportBackupIntoTheBackupFolder()
+        public async Task ABackupCopiesTheDataTypesThatSupportBackupAndARestorePutsThemBackOnTheDevice()
         {
             var device = await AttachListedDeviceAsync((System.IO.Path.Combine("Dorleren", "Trips", "trips.db"), 300));
             var backupPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "backup-" + Guid.NewGuid().ToString("N"), "1");
@@ -145,6 +149,15 @@ namespace Tests.Service
 
             Assert.True(response.PerformedBackup);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(backupPath, "Trips")));
+
+            var io = _container.Resolve<Dorleren.Omt.Device.IO.IDeviceIO>();
+            var trips = System.IO.Path.Combine("Dorleren", "Trips", "trips.db");
+            io.DeleteFileInternal(device.MountPoint, trips);
+            Assert.False(io.FileExistsInternal(device.MountPoint, trips));
+            token = operations.StartAutomotiveTransfer(new Dorleren.Omt.Service.Operation.FileTransfer.TransferRequest { Device = device, BackupPath = backupPath }).Token;
+            await operations.WhenCompleteAsync(new OperationsRequest(token));
+
+            Assert.True(io.FileExistsInternal(device.MountPoint, trips));
         }
     }
 }
