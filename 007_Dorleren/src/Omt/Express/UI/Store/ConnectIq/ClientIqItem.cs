@@ -39,6 +39,9 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
 
         public bool IsPreLoaded => IqApp?.IsPreloaded ?? false;
 
+        /// <summary>Preloaded apps are part of the device software: they are disabled, not removed.</summary>
+        public bool CanBeRemoved => !IsPreLoaded;
+
         public Guid AppId => IqItem?.AppId ?? IqApp.AppId;
 
         public string Name => IqItem?.DisplayName ?? IqApp.Name;

@@ -236,7 +236,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
             
             // The token is stored before waiting so the status handler can match progress messages
             // to this install.
-            m_operationToken = m_operationService.StartInstallIqApp(request, new Progress<double>()).Token;
+            m_operationToken = m_operationService.StartInstallIqApp(request).Token;
             var wait = m_operationService.WhenCompleteAsync(new OperationsRequest(m_operationToken));
             try
             {

@@ -29,7 +29,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
             var accepted = new List<IIqItem>();
             foreach (var item in itemsToInstall)
             {
-                var permissions = item.Permissions ?? new Permission[0];
+                var permissions = item.Permissions ?? new Networking.ITServices.Dto.ConnectIq.Permission[0];
                 if (!item.PermissionsChanged || permissions.Length == 0)
                 {
                     accepted.Add(item);

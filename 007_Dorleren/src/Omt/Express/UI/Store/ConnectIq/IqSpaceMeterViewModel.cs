@@ -17,12 +17,12 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
       private readonly IClientDevice m_device;
       private IEnumerable<ConnectIqItemViewModel> m_iqItemCollection;
       private IEnumerable<IqItemDisplayGroupModel> m_iqItemDisplayGroupModelCollection;
-      private IEnumerable<SpaceMeterType> m_installedTypes;
+      private IEnumerable<UI.Converters.SpaceMeterType> m_installedTypes;
       private long m_actualDeviceFreeSpace;
 
       public string AppCounterLabel => string.Format(Resources.ConnectIqAppsCounter, NumberOfActiveApps, MaxApps);
 
-      public IEnumerable<SpaceMeterType> InstalledTypes => m_installedTypes;
+      public IEnumerable<UI.Converters.SpaceMeterType> InstalledTypes => m_installedTypes;
 
       public IEnumerable<IqItemDisplayGroupModel> IqItemCollection => m_iqItemDisplayGroupModelCollection;
 
@@ -69,7 +69,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
          }
 
          m_device = device;
-         m_installedTypes = new List<SpaceMeterType>();
+         m_installedTypes = new List<UI.Converters.SpaceMeterType>();
          m_iqItemCollection = new List<ConnectIqItemViewModel>();
          m_iqItemDisplayGroupModelCollection = new List<IqItemDisplayGroupModel>();
       }
@@ -94,24 +94,24 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
       private void CalculateSpace()
       {
          bool supportsGlancesFormat = m_device.SupportsCiqGlances;
-         var wfm = new IqItemDisplayGroupModel(SpaceMeterType.WatchFace);
-         var wap = new IqItemDisplayGroupModel(SpaceMeterType.WatchApp);
+         var wfm = new IqItemDisplayGroupModel(UI.Converters.SpaceMeterType.WatchFace);
+         var wap = new IqItemDisplayGroupModel(UI.Converters.SpaceMeterType.WatchApp);
          // Devices that support glances show ordinary apps as glances; the same choice is repeated
          // per item below so group and slot icons agree.
-         var app = new IqItemDisplayGroupModel(supportsGlancesFormat ? SpaceMeterType.Glance : SpaceMeterType.App);
-         var dtf = new IqItemDisplayGroupModel(SpaceMeterType.DataField);
-         var mus = new IqItemDisplayGroupModel(SpaceMeterType.MusicApp);
-         var free = new IqItemDisplayGroupModel(SpaceMeterType.Free);
+         var app = new IqItemDisplayGroupModel(supportsGlancesFormat ? UI.Converters.SpaceMeterType.Glance : UI.Converters.SpaceMeterType.Widget);
+         var dtf = new IqItemDisplayGroupModel(UI.Converters.SpaceMeterType.DataField);
+         var mus = new IqItemDisplayGroupModel(UI.Converters.SpaceMeterType.MusicApp);
+         var free = new IqItemDisplayGroupModel(UI.Converters.SpaceMeterType.Free);
 
-         var wfList = new List<SpaceMeterType>();
-         var wapList = new List<SpaceMeterType>();
-         var appList = new List<SpaceMeterType>();
-         var dtfList = new List<SpaceMeterType>();
-         var musList = new List<SpaceMeterType>();
+         var wfList = new List<UI.Converters.SpaceMeterType>();
+         var wapList = new List<UI.Converters.SpaceMeterType>();
+         var appList = new List<UI.Converters.SpaceMeterType>();
+         var dtfList = new List<UI.Converters.SpaceMeterType>();
+         var musList = new List<UI.Converters.SpaceMeterType>();
 
          m_iqItemDisplayGroupModelCollection = new List<IqItemDisplayGroupModel>();
 
-         var installed = new List<SpaceMeterType>();
+         var installed = new List<UI.Converters.SpaceMeterType>();
 
          long totalInstalledAppsSize = 0;
          if(m_iqItemCollection != null)
@@ -127,23 +127,23 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
                   {
                      case AppType.WatchFace:
                         wfm.Size += iqItem.IqItem.Size ?? 0;
-                        wfList.Add(SpaceMeterType.WatchFace);
+                        wfList.Add(UI.Converters.SpaceMeterType.WatchFace);
                         break;
-                     case AppType.WidgetApp:
+                     case AppType.WatchApp:
                         wap.Size += iqItem.IqItem.Size ?? 0;
-                        wapList.Add(SpaceMeterType.WatchApp);
+                        wapList.Add(UI.Converters.SpaceMeterType.WatchApp);
                         break;
-                     case AppType.NonWatchface:
+                     case AppType.Widget:
                         app.Size += iqItem.IqItem.Size ?? 0;
-                        appList.Add(supportsGlancesFormat ? SpaceMeterType.Glance : SpaceMeterType.App);
+                        appList.Add(supportsGlancesFormat ? UI.Converters.SpaceMeterType.Glance : UI.Converters.SpaceMeterType.Widget);
                         break;
                      case AppType.DataField:
                         dtf.Size += iqItem.IqItem.Size ?? 0;
-                        dtfList.Add(SpaceMeterType.DataField);
+                        dtfList.Add(UI.Converters.SpaceMeterType.DataField);
                         break;
-                     case AppType.MusicAppProvider:
+                     case AppType.Music:
                         mus.Size += iqItem.IqItem.Size ?? 0;
-                        musList.Add(SpaceMeterType.MusicApp);
+                        musList.Add(UI.Converters.SpaceMeterType.MusicApp);
                         break;
                   }
 
@@ -172,7 +172,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
 
                for(var count = 0; count < freeAppSlotCount; count++)
                {
-                  installed.Add(SpaceMeterType.Free);
+                  installed.Add(UI.Converters.SpaceMeterType.Free);
                }
             }
 
@@ -206,13 +206,13 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
 
       public class IqItemDisplayGroupModel
       {
-         public IqItemDisplayGroupModel(SpaceMeterType type)
+         public IqItemDisplayGroupModel(UI.Converters.SpaceMeterType type)
          {
             Type = type;
             Size = 0;
          }
 
-         public SpaceMeterType Type { get; set; }
+         public UI.Converters.SpaceMeterType Type { get; set; }
 
          public long Size { get; set; }
       }

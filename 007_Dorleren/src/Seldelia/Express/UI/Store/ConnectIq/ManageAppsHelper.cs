@@ -102,7 +102,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
                             == item.AppType.GetDataTypeName())
                         ?? apps.First(x => x.AppId == item.AppId),
                         imageDict[item.AppId].IconUrl, supportsGlances)
-                    , isInstalled: true))
+                    , true))
                 .OrderByDescending(x => x.Size)
                 .ToList();
 
