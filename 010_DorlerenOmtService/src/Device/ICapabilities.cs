@@ -229,5 +229,11 @@ namespace Dorleren.Omt.Service.Device
         /// Gets a boolean value which indicates if the device has a oauth source file
         /// </summary>
         bool NeedsOAuthCredentials { get; }
+
+        bool IsRegistrationSupported { get; }
+
+        bool SupportsDlcPurchases { get; }
+
+        bool SupportsConnectIqApps { get; }
     }
 }

@@ -44,6 +44,11 @@ namespace Dorleren.Omt.Service.Operation
     public interface IOperationService
     {
         /// <summary>
+        /// Runs an operation built in this process on the device's queue and gives its result (no operation contract).
+        /// </summary>
+        Task<TResult> RunOperationAsync<TResult>(uint unitId, IOperation<TResult> operation);
+
+        /// <summary>
         /// Calls cancel on a generic operation.
         /// </summary>
         /// <param name="request">OperationsRequest.</param>

@@ -49,6 +49,12 @@ namespace Dorleren.Omt.Service.Operation
 
         public void CancelAllOperations() => m_operationManager.CancelAllOperations();
 
+        public Task<TResult> RunOperationAsync<TResult>(uint unitId, IOperation<TResult> operation)
+        {
+            m_operationManager.StartOperation(unitId, operation);
+            return m_operationManager.GetTask<TResult>(operation.Token);
+        }
+
         public void AcknowledgeOperation(AcknowledgeRequest request) => m_operationManager.Acknowledge(request);
 
         public StartOperationResponse StartSoftwareUpdate(UpdateSoftwareRequest request) =>

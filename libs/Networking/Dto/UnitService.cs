@@ -78,6 +78,7 @@ namespace Networking.Omt.Dto.UnitService
         RINO3,
         VehicleLinks2,
         OutdoorRec,
+        RgmStp4MtkHardware,
         NEXTGEN_AUTO_4_2,
         NEXTGEN_AUTO_4_3,
         NEXTGEN_OUTDOOR_ALPHA

@@ -253,6 +253,12 @@ namespace Dorleren.Omt.Service.Device
                                         (m_device.SupportsGarage() || m_device.SupportsSafetyCamera())) ||
                                        (IsAoem && m_device.SupportsTraffic);
 
+        public bool IsRegistrationSupported => MarketSegment != MarketSegment.RgmStp4MtkHardware;
+
+        public bool SupportsDlcPurchases => MarketSegment != MarketSegment.RgmStp4MtkHardware;
+
+        public bool SupportsConnectIqApps => (SupportsConnect || IsConnectOptional) && m_device.SupportsConnectIqApps();
+
         public bool SupportsMusicManagement => m_device.DataTypes.Contains("MEDIA_TRACK");
 
         public bool SupportsXmlRepair
