@@ -168,7 +168,7 @@ namespace Dorleren.Omt.Express.UI.Consent
             var privacyConsents = new HashSet<ConsentType>();
             foreach (var kvp in taskDict)
             {
-                if (await kvp.Value == ConsentState.Checked) continue;
+                if (await kvp.Value == ConsentState.Granted) continue;
 
                 switch (kvp.Key)
                 {
@@ -193,9 +193,9 @@ namespace Dorleren.Omt.Express.UI.Consent
             }
 
             // Reloads every type after the dialogs, because ShowModal has no result to read here.
-            // Success means all of them are now Checked.
+            // Success means all of them are now granted.
             return (await Task.WhenAll(consentTypes.Select(i => m_consentService.GetConsentAsync(i, useCache: false))))
-                .All(i => i == ConsentState.Checked);
+                .All(i => i == ConsentState.Granted);
         }
 
         /// <summary>

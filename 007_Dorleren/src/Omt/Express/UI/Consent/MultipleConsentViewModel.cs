@@ -82,7 +82,7 @@ namespace Dorleren.Omt.Express.UI.Consent
         {
             // ToDictionary starts every content fetch right away, so the fetches overlap while the
             // results are still awaited one by one below.
-            var tasks = m_consentTypes.ToDictionary(i => i, i => m_consentService.GetContentAsync(i, ConsentState.Consented));
+            var tasks = m_consentTypes.ToDictionary(i => i, i => m_consentService.GetContentAsync(i, ConsentState.Granted));
 
             foreach (var kvp in tasks)
             {

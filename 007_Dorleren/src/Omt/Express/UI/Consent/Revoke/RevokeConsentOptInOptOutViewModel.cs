@@ -124,7 +124,7 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
             OptIn = optIn;
             // Opting in asks for the Consented copy and otherwise for the Unknown copy, so the
             // server can send different text for each path.
-            ConsentState = optIn ? ConsentState.Consented: ConsentState.Unknown;
+            ConsentState = optIn ? ConsentState.Granted: ConsentState.Unknown;
 
             CancelCommand = new AsyncCommand(KeepDataAsync);
             DeleteMyDataCommand = new AsyncCommand(DeleteData);

@@ -121,9 +121,9 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
 
         private async Task LoadDataAsync()
         {
-            // When the Vsm consent state is unknown to the service (null), it counts as Consented
+            // When the Vsm consent state is unknown to the service (null), it counts as Granted
             // and that copy is loaded.
-            ConsentState = await m_consentService.GetConsentAsync(ConsentType.Vsm, false) ?? ConsentState.Consented;
+            ConsentState = await m_consentService.GetConsentAsync(ConsentType.Vsm, false) ?? ConsentState.Granted;
             m_content = await m_consentService.GetContentAsync(ConsentType, ConsentState);
             PageHeader = m_content.Headline;
             // The copy needs at least four entries; index 4 and beyond is ignored here.

@@ -202,7 +202,7 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
         {
             // The stored state is read for the Position consent type, while the content below is
             // fetched for Navigational; a null stored value counts as Off.
-            ConsentState = (await m_consentService.GetConsentAsync(ConsentType.Position)) ?? ConsentState.Off;
+            ConsentState = (await m_consentService.GetConsentAsync(ConsentType.Position)) ?? ConsentState.Revoked;
             m_content = await m_consentService.GetContentAsync(ConsentType, ConsentState);
 
             PageHeader = m_content.Headline;
