@@ -167,6 +167,11 @@ namespace Dorleren.Omt.Service
             builder.RegisterType<MediaService>().AsImplementedInterfaces().SingleInstance();
 
             builder.RegisterType<ConsentService>().AsImplementedInterfaces();
+            builder.RegisterType<Configuration.ConfigurationService>().AsImplementedInterfaces().SingleInstance();
+            builder.RegisterType<Shared.Encryption.EncryptionService>().AsImplementedInterfaces().SingleInstance();
+            // Migrates what the older core service left in its folder (devices, settings) once the container starts.
+            builder.RegisterType<Migration.MigrationService>().AsImplementedInterfaces().SingleInstance()
+                .WithParameter(new TypedParameter(typeof(string), Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Dorleren", "CoreService")));
          
 
             builder.RegisterModule(new NetModule(clientId, sessionId.ToString()));

@@ -46,6 +46,12 @@ namespace Tests.Service
 
         public ServiceContainerTests(StandInServerFixture fixture)
         {
+            _container = BuildContainer();
+        }
+
+        /// <summary>The container as the program builds it (with the stand-in server's fixture setting the services URL).</summary>
+        internal static IContainer BuildContainer()
+        {
             // Local application data is read (and kept by Mono) from here on: the device tests' folder is set first.
             Assert.NotNull(DeviceServiceTests.VirtualDevicesPath);
             var builder = ServiceMain.GetServiceContainer(Guid.NewGuid(), "EXPRESS");
@@ -57,7 +63,7 @@ namespace Tests.Service
             builder.RegisterInstance(new global::Services.Analytics.AppInsightsAnalytics(Guid.NewGuid(), Guid.NewGuid())).As<AnalyticsApi.IAnalyticsProvider>();
             // The window that Windows sends device messages to does not exist here.
             builder.RegisterInstance<global::DeviceManagement.Detection.IWindowEventProvider>(new NoWindowEvents());
-            _container = builder.Build();
+            return builder.Build();
         }
 
         public void Dispose()

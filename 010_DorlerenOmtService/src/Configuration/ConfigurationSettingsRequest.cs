@@ -42,6 +42,16 @@ namespace Dorleren.Omt.Service.Configuration
         }
 
         /// <summary>
+        /// Gets or sets whether Express may be launched (null leaves it unchanged)
+        /// </summary>
+        [DataMember(Order = 3, Name = "ShouldStartExpress")]
+        public bool? ShouldStartExpress
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// Extensible Data Object (currently unimplemented)
         /// </summary>
         public ExtensionDataObject ExtensionData

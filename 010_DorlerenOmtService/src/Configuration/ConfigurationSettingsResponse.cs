@@ -29,6 +29,12 @@ namespace Dorleren.Omt.Service.Configuration
         private readonly string m_dataCenterCountryCode;
 
         /// <summary>
+        /// Gets whether Express may be launched (null when never set)
+        /// </summary>
+        [DataMember(Order = 3, Name = "WillLaunchExpress")]
+        private readonly bool? m_willLaunchExpress;
+
+        /// <summary>
         /// Gets the most recent syncs average ending speed
         /// </summary>
         public double? HistoricalDownloadSpeed
@@ -56,6 +62,14 @@ namespace Dorleren.Omt.Service.Configuration
         }
 
         /// <summary>
+        /// Gets whether Express may be launched (null when never set)
+        /// </summary>
+        public bool? WillLaunchExpress
+        {
+            get { return m_willLaunchExpress; }
+        }
+
+        /// <summary>
         /// Extensible Data Object (currently unimplemented)
         /// </summary>
         public ExtensionDataObject ExtensionData
@@ -71,13 +85,15 @@ namespace Dorleren.Omt.Service.Configuration
         /// <param name="historicalDownloadSpeed">Most recent syncs calculated download speed</param>
         /// <param name="proxy">User proxy configuration info</param>        
         /// <param name="countryCode">The ISO country code for the user's selected data center.</param>
-        public ConfigurationSettingsResponse(double? historicalDownloadSpeed, ProxyInfo proxy, string countryCode)
+        /// <param name="willLaunchExpress">Whether Express may be launched</param>
+        public ConfigurationSettingsResponse(double? historicalDownloadSpeed, ProxyInfo proxy, string countryCode, bool? willLaunchExpress = null)
         {
             // No argument is validated. Speed and proxy may be null and the country code may be
             // null or empty.
             m_historicalDownloadSpeed = historicalDownloadSpeed;
             m_proxy = proxy;
             m_dataCenterCountryCode = countryCode;
+            m_willLaunchExpress = willLaunchExpress;
         }
     }
 }

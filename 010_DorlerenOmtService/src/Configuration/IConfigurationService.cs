@@ -34,6 +34,34 @@ namespace Dorleren.Omt.Service.Configuration
         [OperationContract]
         [FaultContract(typeof(ServiceFault))]
         Task ConfigureServiceProxyAsync(ProxyInfoRequest request);
+
+        /// <summary>
+        /// Whether the service starts automatically (the tray's background permission)
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(ServiceFault))]
+        Task<ServiceStartupResponse> GetStartupConfigurationAsync();
+
+        /// <summary>
+        /// Turns automatic start of the service on or off
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(ServiceFault))]
+        Task SetStartupConfigurationAsync(ServiceStartupRequest request);
+
+        /// <summary>
+        /// Gets this PC installation's identifier
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(ServiceFault))]
+        ServiceInfoResponse GetServiceInfo();
+
+        /// <summary>
+        /// Asks the service to shut down
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(ServiceFault))]
+        Task RequestShutdownAsync(ShutdownRequest request);
 }
     #endregion
 

@@ -13,6 +13,7 @@ namespace Dorleren.Omt.Service.Account
     /// Keeps the "Marine" list of accounts in one XML file under the data directory, with each
     /// account keyed by customer GUID.
     /// </summary>
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
     public class AccountService : IAccountService
     {
         private readonly ISerializationHelper m_serializer;

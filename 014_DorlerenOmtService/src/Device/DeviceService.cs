@@ -39,6 +39,7 @@ namespace Dorleren.Omt.Service.Device
     /// Reads the list of supported devices loaded from disk
     /// into a set of attached devices and detailed devices.
     /// </summary>
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
     public partial class DeviceService : IDeviceService, IStartable
     {
         /// <summary>

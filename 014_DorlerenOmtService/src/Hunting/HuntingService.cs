@@ -6,6 +6,7 @@ using Dorleren.Omt.Service.Operation;
 
 namespace Dorleren.Omt.Service.Hunting
 {
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
     public class HuntingService : IHuntingService
     {
         public static readonly string ConfigFileName = "express-audio-config.json";

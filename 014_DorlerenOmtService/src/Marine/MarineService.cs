@@ -11,6 +11,7 @@ namespace Dorleren.Omt.Service.Marine
     /// Starts chart installs on the operation manager and hands on their results, as the DLC service does
     /// for its installs.
     /// </summary>
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
     public class MarineService : IMarineService
     {
         private readonly IOperationManager m_operationManager;

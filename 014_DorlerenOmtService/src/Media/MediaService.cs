@@ -17,6 +17,7 @@ namespace Dorleren.Omt.Service.Media
     /// Reads device media capabilities and stores each device's chosen media folders in a device
     /// data store.
     /// </summary>
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
     public class MediaService : IMediaService
     {
         // logging

@@ -198,7 +198,7 @@ namespace Dorleren.Omt.Service.Migration
             var parser = new ClassicDeviceParser(deviceElement, DorlerenDeviceXmlFolder);
             try
             {
-               var deviceIdentifier = new DeviceIdentifier(parser.GetUnitID(), parser.GetManufacturerID(), parser.GetDeviceType(), PairingStatus.Paired, parser.GetModel());
+               var deviceIdentifier = new DeviceIdentifier(parser.GetUnitID(), parser.GetManufacturerID(), parser.GetDeviceType(), PairingStatus.PairingNotNeeded, parser.GetModel());
                IMountPoint mountPoint;
                // Manufacturer 1 and 2 get their ANT mount points; any other value gets a
                // placeholder keyed only by unit ID.
@@ -327,8 +327,8 @@ namespace Dorleren.Omt.Service.Migration
             }
             else
             {
-               // A blank URL is passed as Unchanged rather than Changed.
-               var proxyOption = string.IsNullOrWhiteSpace(url) ? ProxyOption.Unchanged : ProxyOption.Changed;
+               // A blank URL is passed as Off rather than Manual.
+               var proxyOption = string.IsNullOrWhiteSpace(url) ? ProxyOption.Off : ProxyOption.Manual;
                proxyInfo = ProxyInfo.CreateProxyInfo(proxyOption, url, port, username, password);
                if (proxyInfo == null)
                {
@@ -460,7 +460,7 @@ namespace Dorleren.Omt.Service.Migration
 
             var dataStoreWithData = new SetPerConnectionDataRequest();
             dataStoreWithData.Device = detailsResponse.Device;
-            dataStoreWithData.DataStore = dataStore.CreateCompletedUpdatesStore(updateKeys, partNumbers);
+            dataStoreWithData.DataStore = DataStores.CreateCompletedUpdatesStore(dataStore, updateKeys, partNumbers);
             await m_deviceService.SetPerConnectionDataAsync(dataStoreWithData, CompleteUpdatesStoreId);
 
             devices.Add(MigratoryDevice.GetMigratoryDevice(detailsResponse.Device, element, oAuth));
@@ -567,7 +567,7 @@ namespace Dorleren.Omt.Service.Migration
                else if(components[0] == "SW")
                {
                   string serial = String.Format("{0}-{1}-{2}.{3}", components[2], components[3], components[4], components[5]);
-                  var newKey = new UpdateKey(UpdateType.Software, serial);
+                  var newKey = new UpdateKey(UpdateType.Firmware, serial);
                   updates.Add(new InstalledUpdate(unitId, newKey));
                }
             }
@@ -583,7 +583,7 @@ namespace Dorleren.Omt.Service.Migration
          // protobuf.
          using (var stream = new MemoryStream(m_encryptionService.Decrypt(bytes, Entropy, DataProtectionScope.CurrentUser)))
          {
-            var dto = Serializer.Deserialize<CoreOAuthDto>(stream);
+            var dto = ProtoBuf.Serializer.Deserialize<CoreOAuthDto>(stream);
             data = dto.AsOAuthData();
          }
          return data;

@@ -11,6 +11,7 @@ namespace Dorleren.Omt.Service.Notifications
 	/// <summary>
 	/// Default implementation of <see cref="INotificationService"/>.
 	/// </summary>
+	[System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
 	public class NotificationService : INotificationService
 	{
 		public NotificationService(Networking.Omt.IApplicationService applicationService)

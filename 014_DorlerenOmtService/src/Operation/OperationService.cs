@@ -32,6 +32,7 @@ namespace Dorleren.Omt.Service.Operation
     /// operation manager and hands back its token; the Get...Result calls return the operation's task by that token.
     /// Status reports of every operation go to the operation manager.
     /// </summary>
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
     public class OperationService : IOperationService
     {
         private readonly IOperationManager m_operationManager;

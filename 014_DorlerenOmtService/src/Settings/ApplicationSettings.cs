@@ -16,6 +16,10 @@ namespace Dorleren.Omt.Service.Settings
 
         public ProxySettings? ProxySettings { get; set; }
 
+        public bool? LaunchExpress { get; set; }
+
+        public ServiceStartMode ServiceStartMode { get; set; } = ServiceStartMode.Automatic;
+
         /// <summary>
         /// When nothing is stored, a fresh instance with a new InstallationGuid is returned but not
         /// saved here.

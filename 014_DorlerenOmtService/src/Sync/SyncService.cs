@@ -22,6 +22,7 @@ namespace Dorleren.Omt.Service.Sync
     /// operations through the operation service. Devices set to sync automatically are synced when they attach, unless
     /// their sync is blacked out. Listeners and subscribers hear when a sync starts and ends.
     /// </summary>
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
     public class SyncService : ISyncService, IStartable
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

@@ -23,6 +23,7 @@ namespace Dorleren.Omt.Service.Update
     /// The update service: asks the device software service for the updates of a device's part number and software
     /// version and hands them on as software updates that the software operations install.
     /// </summary>
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple)]
     public class UpdateService : IUpdateService
     {
         private readonly IDeviceSoftware m_deviceSoftware;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
@@ -304,7 +305,8 @@ namespace Dorleren.Omt.Service.Shared
                 return s_datacenterOverridesDict[propertyName];
             }
 
-            return null;
+            // Else the URL that the networking library reads from its settings (DORLEREN_SERVICES_URL / ServicesBaseUrl).
+            return typeof(Networking.LegacyOverrides).GetProperty(propertyName, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase)?.GetValue(null) as string;
         }
 
         public static string ZalnodorReceiptUrl => GetZalnodorReceiptUrlOverride();
