@@ -57,8 +57,8 @@ namespace Dorleren.Omt.Express.UI.Updates.Sd
         {
             var operation = _operationFactory(_device, _sdCardUpdateResponse);
             // Progress is bound before the work starts, so the bar tracks it from the start.
-            OperationProgress = operation.OperationProgress;
-            await operation.FetchAllFilesAndInstallUpdate();
+            OperationProgress = new OperationProgressBarViewModel(operation.GetProgress);
+            await operation.RunAsync();
         }
 
         #region INavigateAware

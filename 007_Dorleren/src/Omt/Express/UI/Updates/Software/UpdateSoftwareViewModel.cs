@@ -134,7 +134,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
 
                 notificationManager.AddNotification(restart_notification);
             }
-            else if (config.Tokens.Any(x => x.Type == OperationType.Download || x.Type == OperationType.Process))
+            else if (config.Tokens.Any(x => x.Type == OperationType.SyncDownload || x.Type == OperationType.SyncUpload))
             {
                 var notification = NotificationBanner.CreateNotification(
                     NotificationType.WorkStatus,
