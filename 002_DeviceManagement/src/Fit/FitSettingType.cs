@@ -53,5 +53,9 @@ namespace DeviceManagement.Fit
         /// Maps to Bikelight.profile auto_settings_controller.SETTING type BeamMode
         /// </summary>
         BikelightControllerAutoBeamMode,
+        BigRideSupport,
+        FlexRideSupport,
+        EdgeRideSupport,
+        IndoorDataSyncSupport,
     }
 }

@@ -30,31 +30,31 @@ namespace Dorleren.Omt.Express.UI.Converters
             var menuType = (FitSettingType) values[0];
             switch (menuType)
             {
-                case FitSettingType.PowerMode:
+                case FitSettingType.BikelightAutoPowerConservation:
                     // The profile name is appended with no separator; any spacing must come from
                     // the resource or the profile value.
                     return $"{Resources.PowerConservation}{profileName}";
-                case FitSettingType.AutoDeceleration:
+                case FitSettingType.BikelightAutoDeceleration:
                     return $"{Resources.AutoDeceleration}{profileName}";
-                case FitSettingType.AutoOnOff:
+                case FitSettingType.BikelightControllerAutoOnOff:
                     return $"{Resources.AutoOnOff}{profileName}";
-                case FitSettingType.AutoBeam:
+                case FitSettingType.BikelightControllerAutoBeamMode:
                     return $"{Resources.AutoBeam}{profileName}";
-                case FitSettingType.AutoTurnSignalCancel:
+                case FitSettingType.BikelightControllerAutoTurnSignalCancellation:
                     return $"{Resources.AutoTurnSignalCancel}{profileName}";
-                case FitSettingType.AutoIntensity:
+                case FitSettingType.BikelightControllerAutoLightIntensity:
                     return $"{Resources.AutoIntensity}{profileName}";
-                case FitSettingType.OverdriveMode:
+                case FitSettingType.BikelightButtonOverdrive:
                     return $"{Resources.Overdrive}{profileName}";
                 // HighBeam, LowBeam and BeamType map to High, Medium and Low intensity labels, not
                 // to beam wording.
-                case FitSettingType.HighBeam:
+                case FitSettingType.BikelightButtonHigh:
                     return $"{Resources.HighIntensity}{profileName}";
-                case FitSettingType.LowBeam:
+                case FitSettingType.BikelightButtonMedium:
                     return $"{Resources.MediumIntensity}{profileName}";
-                case FitSettingType.BeamType:
+                case FitSettingType.BikelightButtonLow:
                     return $"{Resources.LowIntensity}{profileName}";
-                case FitSettingType.FlashMode:
+                case FitSettingType.BikelightButtonFlashing:
                     return $"{Resources.Flash}{profileName}";
                 // Setting types without a case show the Unknown label instead of throwing.
                 default:

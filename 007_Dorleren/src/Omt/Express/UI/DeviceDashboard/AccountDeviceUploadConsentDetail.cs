@@ -33,7 +33,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
 
         public bool Consented
         {
-            get { return ConsentState == ConsentState.CONSENTED; }
+            get { return ConsentState == ConsentState.Granted; }
             // The setter starts the server call and does not wait for it; Consented keeps reading
             // the old state until the call succeeds and raises the change.
             set { SetConsentAsync(value); }
@@ -62,18 +62,18 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
             // Device upload depends on the general data-upload consent; when that is not consented
             // the entry is disabled and shown as revoked without asking the server about the
             // device consent.
-            IsEnabled = await m_consentService.GetConsentAsync(ConsentType.DATA_UPLOAD) == ConsentState.CONSENTED;
+            IsEnabled = await m_consentService.GetConsentAsync(ConsentType.ConnectUpload) == ConsentState.Granted;
 
             if (!IsEnabled)
             {
-                ConsentState = ConsentState.REVOKED;
+                ConsentState = ConsentState.Revoked;
                 RaisePropertyChanged(nameof(Consented));
                 return;
             }
 
             // A null state from the service is treated as revoked, so the switch shows off rather
             // than an unknown state.
-            ConsentState = await m_consentService.GetConsentAsync(ConsentType.DEVICE_INFORMATION_UPLOAD) ?? ConsentState.REVOKED;
+            ConsentState = await m_consentService.GetConsentAsync(ConsentType.AccountDeviceUpload) ?? ConsentState.Revoked;
             RaisePropertyChanged(nameof(Consented));
         }
 
@@ -83,14 +83,14 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
 
         private async Task SetConsentAsync(bool value)
         {
-            var request = new SetConsentRequest(ConsentType.DEVICE_INFORMATION_UPLOAD, value);
+            var request = new SetConsentRequest(ConsentType.AccountDeviceUpload, value, content: null);
             var response = await m_consentService.SetConsentAsync(request);
 
             // On failure the state is left as it was, so the bound switch falls back to its
             // previous value once the error modal is shown.
             if (response.Success)
             {
-                ConsentState = value ? ConsentState.CONSENTED : ConsentState.REVOKED;
+                ConsentState = value ? ConsentState.Granted : ConsentState.Revoked;
                 RaisePropertyChanged(nameof(Consented));
             }
             else

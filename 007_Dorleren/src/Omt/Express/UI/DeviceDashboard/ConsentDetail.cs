@@ -110,7 +110,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
         {
             // A null state from the service is shown as UNKNOWN, which has a body text for both
             // supported types.
-            ConsentState = await m_consentService.GetConsentAsync(ConsentType) ?? ConsentState.UNKNOWN;
+            ConsentState = await m_consentService.GetConsentAsync(ConsentType) ?? ConsentState.Unknown;
         }
 
         #endregion
@@ -128,13 +128,13 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
                 // For a regional account that is still consented, data upload is revoked first,
                 // using the content for the current type and state, then the state is re-read with
                 // the second argument true and listeners are told to refresh.
-                if (response.UserRoles.Contains(ConnectProfileUserRole.CHINA_REGIONAL_USER) && ConsentState == ConsentState.CONSENTED)
+                if (response.UserRoles.Contains(ConnectProfileUserRole.CHINA_REGIONAL_USER) && ConsentState == ConsentState.Granted)
                 {
                     var consentContent = await m_consentService.GetContentAsync(ConsentType, ConsentState);
-                    var setConsentRequest = new SetConsentRequest(ConsentType.DATA_UPLOAD, false, content: consentContent);
+                    var setConsentRequest = new SetConsentRequest(ConsentType.ConnectUpload, false, content: consentContent);
                     var setResult = await m_consentService.SetConsentAsync(setConsentRequest);
 
-                    ConsentState = await m_consentService.GetConsentAsync(ConsentType,true)??ConsentState.UNKNOWN;
+                    ConsentState = await m_consentService.GetConsentAsync(ConsentType,true)??ConsentState.Unknown;
 
                     ConsentRefreshRequested?.Invoke();
                 }
@@ -154,9 +154,9 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
 
             // Data upload with a known customer goes through the opt-in/opt-out dialog; any state
             // other than CONSENTED counts as revoked.
-            if (ConsentType == ConsentType.DATA_UPLOAD && _customerGuid != null)
+            if (ConsentType == ConsentType.ConnectUpload && _customerGuid != null)
             {
-                var isRevoked = ConsentState == ConsentState.CONSENTED ? false : true;
+                var isRevoked = ConsentState == ConsentState.Granted ? false : true;
                 var result = m_navigationService.ShowModal(_revokeConsentOptInOptOutViewModelFactory(m_device, isRevoked));
                 // Listeners refresh only when the dialog reports a change.
                 if (result)
@@ -172,7 +172,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
             _ = m_navigationService.ShowModal(consentViewModel);
 
             // upon return of modal, recheck consent
-            ConsentState = await m_consentService.GetConsentAsync(ConsentType, true)??ConsentState.UNKNOWN;
+            ConsentState = await m_consentService.GetConsentAsync(ConsentType, true)??ConsentState.Unknown;
 
             ConsentRefreshRequested?.Invoke();
         }
@@ -202,39 +202,39 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
         private static readonly Dictionary<ConsentType, Dictionary<ConsentState, string>> BodyDict = new Dictionary<ConsentType, Dictionary<ConsentState, string>>()
         {
             {
-                ConsentType.DRIVE_LOG, new Dictionary<ConsentState, string>()
+                ConsentType.OmtAutomotiveGeneral, new Dictionary<ConsentState, string>()
                 {
-                    {ConsentState.UNKNOWN, Resources.DriveLogBodyRevoked},
-                    {ConsentState.CONSENTED, Resources.DriveLogBodyConsented},
-                    {ConsentState.REVOKED, Resources.DriveLogBodyRevoked},
-                    {ConsentState.RENEWAL_PENDING, Resources.DriveLogBodyRevoked}
+                    {ConsentState.Unknown, Resources.DriveLogBodyRevoked},
+                    {ConsentState.Granted, Resources.DriveLogBodyConsented},
+                    {ConsentState.Revoked, Resources.DriveLogBodyRevoked},
+                    {ConsentState.Expired, Resources.DriveLogBodyRevoked}
                 }
             },
             {
-                ConsentType.DATA_UPLOAD, new Dictionary<ConsentState, string>()
+                ConsentType.ConnectUpload, new Dictionary<ConsentState, string>()
                 {
-                    {ConsentState.UNKNOWN, Resources.ConnectDataUploadBodyUnknown},
-                    {ConsentState.CONSENTED, Resources.ConnectDataUploadBodyConsented},
-                    {ConsentState.REVOKED, Resources.ConnectDataUploadBodyRevoked},
-                    {ConsentState.RENEWAL_PENDING, Resources.ConnectDataUploadBodyUnknown},
-                    {ConsentState.OPTED_OUT, Resources.ConnectDataUploadBodyRevoked},
-                    {ConsentState.OPTED_IN, Resources.ConnectDataUploadBodyRevoked},
-                    {ConsentState.OPTED_IN_AND_CONSENTED, Resources.ConnectDataUploadBodyRevoked},
-                    {ConsentState.OPTED_OUT_AND_CONSENTED, Resources.ConnectDataUploadBodyRevoked},
+                    {ConsentState.Unknown, Resources.ConnectDataUploadBodyUnknown},
+                    {ConsentState.Granted, Resources.ConnectDataUploadBodyConsented},
+                    {ConsentState.Revoked, Resources.ConnectDataUploadBodyRevoked},
+                    {ConsentState.Expired, Resources.ConnectDataUploadBodyUnknown},
+                    {ConsentState.RevokedNotDeleted, Resources.ConnectDataUploadBodyRevoked},
+                    {ConsentState.RevokedAndDeleted, Resources.ConnectDataUploadBodyRevoked},
+                    {ConsentState.DeletionConfirmed, Resources.ConnectDataUploadBodyRevoked},
+                    {ConsentState.AccountSuspended, Resources.ConnectDataUploadBodyRevoked},
                 }
             }
         };
 
         private static readonly Dictionary<ConsentType, string> TitleDict = new Dictionary<ConsentType, string>()
         {
-            {ConsentType.DRIVE_LOG, Resources.DriveLog},
-            {ConsentType.DATA_UPLOAD, Resources.ConnectDataUpload}
+            {ConsentType.OmtAutomotiveGeneral, Resources.DriveLog},
+            {ConsentType.ConnectUpload, Resources.ConnectDataUpload}
         };
 
         private static readonly Dictionary<ConsentType, string> ChangeConsentDict = new Dictionary<ConsentType, string>()
         {
-            {ConsentType.DRIVE_LOG, Resources.ChangeDriveLogPreferences},
-            {ConsentType.DATA_UPLOAD, Resources.ChangeUploadPreferences}
+            {ConsentType.OmtAutomotiveGeneral, Resources.ChangeDriveLogPreferences},
+            {ConsentType.ConnectUpload, Resources.ChangeUploadPreferences}
         };
 
         #endregion

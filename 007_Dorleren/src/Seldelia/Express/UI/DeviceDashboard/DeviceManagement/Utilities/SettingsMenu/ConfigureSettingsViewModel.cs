@@ -175,7 +175,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.Set
             var fitInfo = await deviceManager.GetDeviceFitInfoAsync();
 
             if (fitInfo == null || fitInfo.SupportedSettings.Length == 0 || fitInfo.SettingsMenu == null ||
-                !fitInfo.SettingsMenu.HasApplicability(FitSettingApplicability.LinkGlobal))
+                !fitInfo.SettingsMenu.HasApplicability(FitSettingApplicability.Config))
             {
                 SettingsMenu = null;
                 return;
@@ -235,7 +235,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.Set
         {
             var rootMenuGroup = default(FitMenuGroup);
             if (deviceFitInfo != null)
-                rootMenuGroup = deviceFitInfo?.SettingsMenu?.GetMenu(FitSettingApplicability.LinkGlobal);
+                rootMenuGroup = deviceFitInfo?.SettingsMenu?.GetMenu(FitSettingApplicability.Config);
             if (rootMenuGroup != null)
             {
                 m_deviceSettings = fitSettings;
