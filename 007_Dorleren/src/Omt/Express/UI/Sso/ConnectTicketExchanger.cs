@@ -54,7 +54,7 @@ namespace Dorleren.Omt.Express.UI.Sso
         private readonly Func<WriteDataTypeFileRequest, WriteDataTypeFileOperation> m_writeSetupDeviceOpFunc;
         private readonly DorlerenEnvironment m_dorlerenEnvironment;
         private readonly Networking.Connect.IDeviceService m_connectDeviceService;
-        private readonly ITicketExchanger m_ticketExchanger;
+        private readonly Networking.OAuth.ITicketExchanger m_ticketExchanger;
         private readonly ILinkProcess m_linkProcess;
         private readonly DeviceManagement.IDeviceService m_dmDeviceService;
         private readonly Networking.Connect.IUserService _userService;
@@ -81,7 +81,7 @@ namespace Dorleren.Omt.Express.UI.Sso
         private int _registrationRetryCount;
 
         public ConnectTicketExchanger(UnitId unitId, IClientDevice device, IUserProfileService userProfileService, DeviceServiceInterface deviceService, IDeviceServ networkingDeviceSerivce, IOperationService operationService, 
-                                      INavigationService navigationService, INotificationManager notificationManager, ITicketExchanger ticketExchanger, ILinkProcess linkProcess, DeviceManagement.IDeviceService dmDeviceService,
+                                      INavigationService navigationService, INotificationManager notificationManager, Networking.OAuth.ITicketExchanger ticketExchanger, ILinkProcess linkProcess, DeviceManagement.IDeviceService dmDeviceService,
                                       IAuthManager authManager, Networking.Connect.IDeviceService connectDeviceService, Func<WriteDataTypeFileRequest, WriteDataTypeFileOperation> writeSetupDeviceOpFunc, DorlerenEnvironment dorlerenEnvironment, Networking.Connect.IUserService userService, IConsentManager consentManager)
         {
             _unitId = unitId;
@@ -127,10 +127,10 @@ namespace Dorleren.Omt.Express.UI.Sso
                 // null without a message.
                 switch (ex.MigrationStatus)
                 {
-                    case MigrationStatus.InProgress:
+                    case MigrationStatus.MigrationInProgress:
                         m_navigationService.ShowModal(MessageViewModel.CreateSingleOptionMessage(Properties.Resources.TemporarilyUnavailable, Properties.Resources.MigrationInProgress, Properties.Resources.OkButton), true, ModalType.Generic);
                         break;
-                    case MigrationStatus.Completed:
+                    case MigrationStatus.MigrationComplete:
                         m_navigationService.ShowModal(MessageViewModel.CreateSingleOptionMessage(Properties.Resources.MigratedUserHeader, Properties.Resources.MigratedUserPc, Properties.Resources.OkButton), true, ModalType.Generic);
                         break;
                 }
@@ -151,7 +151,7 @@ namespace Dorleren.Omt.Express.UI.Sso
 
                 // Declining either consent ends setup: the auth is dropped and the result is
                 // marked as stopped, not as failed.
-                if (!await _consentManager.CheckConsentsAsync(m_device.Capabilities, ConsentType.Gdpr, ConsentType.PrivacyPolicy))
+                if (!await _consentManager.CheckConsentsAsync(m_device.Capabilities, ConsentType.ConnectPrivacy, ConsentType.GlobalPrivacyPolicy))
                 {
                     _authManager.DeleteAuth(unitId);
                     return new ConnectLoginResult(false, null, hasStoppedSetup: true, null, null, null);
@@ -523,7 +523,7 @@ namespace Dorleren.Omt.Express.UI.Sso
 
             var wifiData = await TEA.GetReadWifiResultAsync(m_device, readWifiOperationToken, m_operationService);
 
-            wifiData.Credentials = new fitness.OAuthCredentials
+            wifiData.Credentials = new OAuthCredentials
             {
                 consumer_key = wifiOAuth.Consumer,
                 consumer_secret = wifiOAuth.Secret,

@@ -26,13 +26,13 @@ namespace Dorleren.Omt.Express.UI.Sso
         public ConnectLoginResult(
             bool isComplete,
             UserProfileService.ConnectUserData userData,
-            bool isUserCanceled = false,
+            bool hasStoppedSetup = false,
             WifiData wifiData = null,
             WifiOAuth wifiOAuth = null,
             string shortName = null)
         {
             m_isComplete = isComplete;
-            m_isUserCanceled = isUserCanceled;
+            m_isUserCanceled = hasStoppedSetup;
             m_wifiData = wifiData;
             m_wifiOAuth = wifiOAuth;
             m_shortName = shortName;
