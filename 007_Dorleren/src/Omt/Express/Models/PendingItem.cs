@@ -300,7 +300,7 @@ namespace Dorleren.Omt.Express.Models
                     var request = new GetDetailedDeviceRequest();
                     // On removal the device is re-queried at the removed entry's mount point, for
                     // a unit that may still be reachable elsewhere.
-                    request.Device = Device.Device.ChangeMountPoint(mountable.MountPoint);
+                    request.Device = Omt.Device.DataTypes.DorlerenDevice.ChangeMountPoint(Device.Device, mountable.MountPoint);
                     request.Locale = LocaleHelper.GetDorlerenLocale();
 
                     var getDetailsCancellationToken = new CancellationTokenSource();

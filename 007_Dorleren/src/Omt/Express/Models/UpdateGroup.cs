@@ -88,11 +88,10 @@ namespace Dorleren.Omt.Express.Models
         }
 
         /// <summary>
-        /// Only the first four lists are required positionally; a null for any argument becomes an
-        /// empty list. The argument order here differs from the constructor, where reinstalls comes
-        /// before apps.
+        /// A null or omitted argument becomes an empty list. The argument order here differs from
+        /// the constructor, where reinstalls comes before apps.
         /// </summary>
-        public static UpdateGroup CreateUpdateGroup(IEnumerable<MapItem> mapItems, IEnumerable<ISoftwareUpdate> softwares, IEnumerable<IConnectQueueItem> syncs, IEnumerable<IIqItem> apps,
+        public static UpdateGroup CreateUpdateGroup(IEnumerable<MapItem> mapItems = null, IEnumerable<ISoftwareUpdate> softwares = null, IEnumerable<IConnectQueueItem> syncs = null, IEnumerable<IIqItem> apps = null,
             IEnumerable<DetailedMapUpdate> reinstalls = null, 
             IEnumerable<DetailedMapUpdate> rejectedMaps = null,
             IEnumerable<SafetyCameraUpdate> safetyCamUpdates = null,

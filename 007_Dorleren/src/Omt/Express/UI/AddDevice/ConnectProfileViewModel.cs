@@ -14,6 +14,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice
     /// </summary>
     public class ConnectProfileViewModel : Completable<bool>, ICloseableView
     {
+        public const string NotificationTag = "Dorleren.Omt.Express.UI.AddDevice.ConnectProfileViewModel";
+
         private string m_submitText = Properties.Resources.Next;
         private double? m_height;
 

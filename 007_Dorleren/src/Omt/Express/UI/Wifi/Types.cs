@@ -243,6 +243,9 @@ namespace Dorleren.Omt.Express.UI.Wifi
         get { return _limits; }
         set { _limits = value; }
       }
+
+      [ProtoMember(4, IsRequired = false, Name="gcs_location", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+      public global::fitness.GcsLocationType gcs_location { get; set; }
       private global::ProtoBuf.IExtension extensionObject;
       global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
