@@ -1,13 +1,17 @@
+using System.Runtime.Serialization;
+
 namespace Dorleren.Omt.Service.Configuration
 {
     /// <summary>
     /// Wraps proxy settings to save. The value is stored as given and may be null.
     /// </summary>
+    [DataContract]
     public class ProxyInfoRequest
     {
         /// <summary>
         /// Proxy information
         /// </summary>
+        [DataMember(Order = 0, Name = "Proxy")]
         private readonly ProxyInfo m_proxy;
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Configuration
 {
@@ -6,11 +7,13 @@ namespace Dorleren.Omt.Service.Configuration
     /// Carries the identifier of this PC installation. The value is stored as given, including
     /// Guid.Empty.
     /// </summary>
+    [DataContract]
     public class ServiceInfoResponse
     {
         /// <summary>
         /// PC installation identifier
         /// </summary>
+        [DataMember(Order = 0, Name = "InstallationGuid")]
         private readonly Guid m_installationGuid;
 
         /// <summary>
