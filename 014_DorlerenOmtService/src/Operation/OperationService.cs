@@ -20,6 +20,7 @@ using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Operation.Software;
 using Dorleren.Omt.Service.Operation.Sync;
 using Dorleren.Omt.Service.Operation.Sync.TrueUp;
+using Dorleren.Omt.Service.Operation.Sync.Upload;
 using Dorleren.Omt.Service.Operation.Wifi;
 using Dorleren.Omt.Service.Settings;
 using Dorleren.Omt.Service.Update.Garage;
@@ -60,6 +61,9 @@ namespace Dorleren.Omt.Service.Operation
 
         public StartOperationResponse StartSoftwareUpdate(UpdateSoftwareRequest request) =>
             Start(request?.Device, Create<SoftwareOperationRequest, UpdateSoftwareOperation>(new SoftwareOperationRequest(request, null, m_progress)));
+
+        public StartOperationResponse StartSyncUpload(SyncRequest request) =>
+            Start(request?.Device, Create<SyncUploadOperationRequest, SyncUploadOperation>(new SyncUploadOperationRequest(request, null)));
 
         public StartOperationResponse StartSyncTrueUp(SyncRequest request)
         {
@@ -229,7 +233,6 @@ namespace Dorleren.Omt.Service.Operation
 
         public void ContinueImportantSoftwareUpdate(ContinueUpdateImportantSoftwareRequest request) => throw Missing(nameof(UpdateImportantSoftwareRequest));
 
-        public StartOperationResponse StartSyncUpload(SyncRequest request) => throw Missing("SyncUploadOperation");
 
         public StartOperationResponse StartSyncDownload(SyncRequest request) => throw Missing("SyncDownloadOperation");
 

@@ -9,7 +9,7 @@ namespace Dorleren.Omt.Service.Operation.Sync
         /// </summary>
         public static bool IsSingletonFile(this FitDataType type)
         {
-            return type == FitDataType.Profile ||
+            return type == FitDataType.Settings ||
                    type == FitDataType.ConnectIQApp ||
                    type == FitDataType.SportsNutritionData ||
                    type == FitDataType.ExtensionGridData ||
@@ -23,10 +23,10 @@ namespace Dorleren.Omt.Service.Operation.Sync
         /// </summary>
         public static bool IsMultiFile(this FitDataType type)
         {
-            return type == FitDataType.Course ||
+            return type == FitDataType.Courses ||
                    type == FitDataType.Sensor ||
                    type == FitDataType.SensorLog ||
-                   type == FitDataType.Segment ||
+                   type == FitDataType.SegmentLeaders ||
                    type == FitDataType.TrainingDataCustomization;
         }
     }

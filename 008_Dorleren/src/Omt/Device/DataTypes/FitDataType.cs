@@ -72,6 +72,19 @@ namespace Dorleren.Omt.Device.DataTypes
         /// mirror the device's numbering.
         /// </summary>
         UserProfile             = 240,
-        TrackDirectory
+        TrackDirectory,
+        // Named by the sync operations; their numbers are not in this table.
+        ConnectIQApp,
+        SportsNutritionData,
+        ExtensionGridData,
+        Fhr,
+        NewFhr,
+        PhysiologicalMetrics,
+        Report,
+        Sensor,
+        SensorLog,
+        TrainingDataCustomization,
+        Tanita,
+        Hga
     }
 }

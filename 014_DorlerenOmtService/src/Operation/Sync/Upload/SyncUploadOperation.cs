@@ -33,6 +33,7 @@ using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
 using StorageLocation = Dorleren.Omt.Device.DataTypes.StorageLocation;
 using OperationState = Dorleren.Omt.Service.Shared.Analytics.OperationState;
 using Version = System.Version;
+using ConsentType = Dorleren.Omt.Service.Consent.ConsentType;
 
 namespace Dorleren.Omt.Service.Operation.Sync.Upload
 {
@@ -454,7 +455,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                     oldMd5,
                     fileCacheName,
                     size,
-                    entry?.FitType ?? FitDataType.Unknown,
+                    entry?.FitType ?? FitDataType.Invalid,
                     dataType
                 );
                 uploadFiles.Add(uploadFile);
@@ -547,7 +548,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                         continue;
                     }
 
-                    if (uploadFile.FitDataType == FitDataType.Course)
+                    if (uploadFile.FitDataType == FitDataType.Courses)
                     {
                         // We already have a local copy of these files. DI doesn't let us pull the file back down.
                         continue;
@@ -610,7 +611,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
             var startTimes = new HashSet<string>();
 
             // Read start time from cached files
-            foreach (var uploadFile in uploadFiles.Where(x => x.FitDataType == FitDataType.Activity))
+            foreach (var uploadFile in uploadFiles.Where(x => x.FitDataType == FitDataType.Activities))
             {
                 // The parser is chosen by extension: .tcx is parsed as TCX and anything else as
                 // FIT, including a null ComputerPath.
@@ -662,7 +663,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
             var uploadFilesResult = new List<SyncUploadFile>();
             foreach (var uploadFile in uploadFiles)
             {
-                if (uploadFile.FitDataType == FitDataType.Activity && uniqueIds.Contains(uploadFile.UniqueId))
+                if (uploadFile.FitDataType == FitDataType.Activities && uniqueIds.Contains(uploadFile.UniqueId))
                 {
                     Logger.Info("Not uploading file " + uploadFile.DevicePath + " because it was matched by connect.");
                     // This overload logs no status line; it only records the file as uploaded.
@@ -746,7 +747,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                                  (uploadFile.FitDataType == FitDataType.Tanita || uploadFile.FitDataType == FitDataType.Hga);
 
                     // Compute MD5 to see if it has really changed
-                    if (!uploadFile.FitDataType.IsMultiFile() && uploadFile.FitDataType != FitDataType.Course)
+                    if (!uploadFile.FitDataType.IsMultiFile() && uploadFile.FitDataType != FitDataType.Courses)
                     {
                         string newMd5;
                         try
@@ -788,7 +789,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                                 statusCode = uploadResponse?.ResponseCode ?? HttpStatusCode.Unused;
 
                                 // Ack the activity fit file...
-                                var activityLocation = uploadResponse?.ActivityUploadLocation;
+                                var activityLocation = uploadResponse?.ActivityUploadLocation is { } location ? new Uri(location) : null;
                                 if (activityLocation is not null) {
                                     // 1000 ms is used unless the response gives its own delay.
                                     var delay = 1000;
@@ -938,7 +939,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                             // An unauthorized course upload is collected and reported together
                             // with the others after the loop. Any other unauthorized upload aborts
                             // immediately.
-                            case SyncUnauthorizedException syncUnauthorizedException when uploadFile.FitDataType == FitDataType.Course:
+                            case SyncUnauthorizedException syncUnauthorizedException when uploadFile.FitDataType == FitDataType.Courses:
                             {
                                 exceptions.Add(new SyncUnauthorizedDIException(new List<KeyValuePair<string, HttpStatusCode?>>
                                 {
@@ -1062,7 +1063,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
             var authType = Networking.SyncServices.AuthType.Standard;
             var uploadType = Networking.SyncServices.UploadType.Normal;
             byte[] data;
-            if (file.FitDataType == FitDataType.Course)
+            if (file.FitDataType == FitDataType.Courses)
             {
                 try
                 {
@@ -1156,7 +1157,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
 
         private void FinishFileUpload(SyncUploadFile file, IDetailedDevice device, HttpStatusCode statusCode)
         {
-            if (file.FitDataType != FitDataType.Course)
+            if (file.FitDataType != FitDataType.Courses)
             {
                 // Only FIT parsing is tried here, so TCX files fall through to the short message.
                 if (_fileIdParser.ParseFitFile(file.ComputerPath))
@@ -1175,6 +1176,33 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
             }
 
             FinishFileUpload(file, device);
+        }
+
+        /// <summary>
+        /// Files deleted from the device leave the completed-upload records (they can not be found again); the records
+        /// are then saved to the sync folder in the files that LoadUploadRecords reads.
+        /// </summary>
+        private void UpdateUploadRecords(List<KeyValuePair<FitDataType, string>> deletedFiles)
+        {
+            foreach (var deleted in deletedFiles)
+            {
+                if (_uploadRecords.TryGetValue(deleted.Key, out var records))
+                {
+                    records.Remove(deleted.Value);
+                }
+            }
+
+            var serializer = new XmlSerializer(typeof(HashSet<string>));
+            foreach (var records in _uploadRecords)
+            {
+                if (Constants.FitDataTypes.TryGetValue(records.Key, out var dataType))
+                {
+                    using (var stream = new FileStream(Path.Combine(_syncPath, $"CompletedUploadsV3_{dataType.FitName}.xml"), FileMode.Create, FileAccess.Write))
+                    {
+                        serializer.Serialize(stream, records.Value);
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -1320,7 +1348,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                 result.InternalFileList =
                     (await _deviceIo.EnumerateFilesAsync(StorageLocation.Internal, device.MountPoint,
                         path, true)).ToList();
-                if (await _deviceIo.DirectoryExistsAsync(StorageLocation.Sd, device.MountPoint))
+                if (await _deviceIo.DirectoryExistsAsync(StorageLocation.Sd, device.MountPoint, path))
                 {
                     result.SdCardFileList =
                         (await _deviceIo.EnumerateFilesAsync(StorageLocation.Sd, device.MountPoint,
@@ -1367,7 +1395,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Upload
                             _uploadRecords.TryGetValue(file.FitDataType, out var fitRecords);
                             
                             string fileCacheName;
-                            if (file.FitDataType == FitDataType.Course)
+                            if (file.FitDataType == FitDataType.Courses)
                             {
                                 // As we don't fetch the files from the device (EnumerateDeviceFileLists),
                                 // we don't have access to the filename there (GetFileCacheName) which is why
