@@ -72,7 +72,17 @@ namespace Dorleren.Omt.Service.Device
             var thread = new Thread(() =>
             {
                 // Run a void message pump within a do-nothing form 
-                Application.Run(new DeviceNotifierForm(this));
+                try
+                {
+                    Application.Run(new DeviceNotifierForm(this));
+                }
+                catch (Exception e)
+                {
+                    // Where no window system runs (no display) there is no window for device messages; the
+                    // device watchers that need none report the devices then.
+                    NLog.LogManager.GetCurrentClassLogger().Warn(e, "The device notifier window could not be created.");
+                    _handleTcs.TrySetException(e);
+                }
             });
             // Windows Forms requires an STA thread for the form and its message loop.
             thread.SetApartmentState(ApartmentState.STA);
