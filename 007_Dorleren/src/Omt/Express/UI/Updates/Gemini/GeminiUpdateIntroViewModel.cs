@@ -1,31 +1,36 @@
 using System;
 using System.Windows.Input;
-using Autofac.Features.OwnedInstances;
+using Dorleren.Omt.Express.Properties;
+using Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities;
 using Dorleren.Omt.Express.UI.Navigation;
+using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.Map;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Networking.Omt.Dto.Common;
-using Networking.Omt.Dto.Gemini;
 
 namespace Dorleren.Omt.Express.UI.Updates.Gemini
 {
     /// <summary>
     /// The page before a map update of this kind: the release about to be installed and its size.
-    /// Continue opens the progress page that runs the update; Cancel goes back.
+    /// Continue starts the service's map update for the device and shows its progress until it
+    /// ends, then returns to the dashboard; Cancel goes back.
     /// </summary>
     public class GeminiUpdateIntroViewModel : ViewModelBase, ITitled
     {
         private readonly GeminiUpdateWizardRequest m_request;
         private readonly INavigationService m_navigationService;
-        private readonly Func<GetUpdatesResponse, Release, Owned<GeminiProgressViewModel>> m_progressFactory;
+        private readonly IOperationService m_operationService;
+        private readonly OperationProgressViewModel.Factory m_progressFactory;
 
         public GeminiUpdateIntroViewModel(
             GeminiUpdateWizardRequest request,
             INavigationService navigationService,
-            Func<GetUpdatesResponse, Release, Owned<GeminiProgressViewModel>> progressFactory)
+            IOperationService operationService,
+            OperationProgressViewModel.Factory progressFactory)
         {
             m_request = request ?? throw new ArgumentNullException(nameof(request));
             m_navigationService = navigationService ?? throw new ArgumentNullException(nameof(navigationService));
+            m_operationService = operationService ?? throw new ArgumentNullException(nameof(operationService));
             m_progressFactory = progressFactory ?? throw new ArgumentNullException(nameof(progressFactory));
             ContinueCommand = new RelayCommand(OnContinue);
             CancelCommand = new RelayCommand(() => m_navigationService.GoBack());
@@ -43,8 +48,15 @@ namespace Dorleren.Omt.Express.UI.Updates.Gemini
 
         private void OnContinue()
         {
-            var update = m_request.GeminiMapUpdate;
-            m_navigationService.Navigate(m_progressFactory(update.UpdatesResponse, update.Release));
+            var response = m_operationService.StartGeminiMapUpdate(new UpdateGeminiMapRequest
+            {
+                Device = m_request.Device.Device,
+                MapUpdate = m_request.GeminiMapUpdate
+            });
+            var completion = m_operationService.WhenCompleteAsync(new OperationsRequest(response.Token));
+
+            m_navigationService.ShowModal(m_progressFactory(new[] { completion }, Resources.MapUpdatesHeader, Title));
+            m_navigationService.GoBackToDashboard();
         }
     }
 }
