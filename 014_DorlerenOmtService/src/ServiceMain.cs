@@ -8,6 +8,7 @@ using Dorleren.Omt.Service.Operation.FileTransfer;
 using Dorleren.Omt.Service.Operation.Map.Build;
 using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Service.Account;
+using Dorleren.Omt.Service.Analytics;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Download.Util;
@@ -175,6 +176,7 @@ namespace Dorleren.Omt.Service
          
 
             builder.RegisterModule(new NetModule(clientId, sessionId.ToString()));
+            builder.RegisterModule(new TelemetryModule { UserId = Properties.Settings.Default.InstallationGuid.ToString() });
             builder.RegisterModule<MapUpdateModule>();
             builder.RegisterModule<MarineModule>();
             

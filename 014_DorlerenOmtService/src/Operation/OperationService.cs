@@ -62,8 +62,14 @@ namespace Dorleren.Omt.Service.Operation
         public StartOperationResponse StartSoftwareUpdate(UpdateSoftwareRequest request) =>
             Start(request?.Device, Create<SoftwareOperationRequest, UpdateSoftwareOperation>(new SoftwareOperationRequest(request, null, m_progress)));
 
-        public StartOperationResponse StartSyncUpload(SyncRequest request) =>
-            Start(request?.Device, Create<SyncUploadOperationRequest, SyncUploadOperation>(new SyncUploadOperationRequest(request, null)));
+        public StartOperationResponse StartSyncUpload(SyncRequest request)
+        {
+            // The upload reads the unit's upload settings: it runs in the device's scope, which ends with it.
+            var deviceScope = m_scope.BeginDeviceScope(request.Device);
+            var operation = deviceScope.Resolve<Func<SyncUploadOperationRequest, SyncUploadOperation>>()(new SyncUploadOperationRequest(request, null));
+            operation.WhenCompleteAsync().ContinueWith(_ => deviceScope.Dispose());
+            return Start(request.Device, operation);
+        }
 
         public StartOperationResponse StartSyncTrueUp(SyncRequest request)
         {
