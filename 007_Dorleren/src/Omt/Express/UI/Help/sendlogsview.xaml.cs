@@ -168,7 +168,7 @@ namespace Dorleren.Omt.Express.UI.Help
 
             // Maintain version checks, don't send devices with no capabilities.
             //
-            foreach (var device in devices.Select(i => i.Device).Where(i => i.DeviceType is DeviceType.SensorProtocol or DeviceType.OmtProtocol or DeviceType.NonOmtProtocol))
+            foreach (var device in devices.Where(i => i.DeviceType is DeviceType.UMS or DeviceType.MTP or DeviceType.AntFS))
             {
                 try
                 {
