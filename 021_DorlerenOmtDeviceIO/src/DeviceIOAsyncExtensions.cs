@@ -15,6 +15,11 @@ namespace Dorleren.Omt.Device.IO
             return Task.Run(() => deviceIO.DirectoryExistsAtStorageLocation(storageLocation, mp, path));
         }
 
+        public static Task<IOFileAttributes> GetFileAttributes(this IDeviceIO deviceIO, StorageLocation storageLocation, IMountPoint mp, string path)
+        {
+            return Task.Run(() => deviceIO.GetFileAttributesAtStorageLocation(storageLocation, mp, path));
+        }
+
         public static Task<IEnumerable<string>> EnumerateFilesAsync(this IDeviceIO deviceIO, StorageLocation storageLocation, IMountPoint mp, string path, bool recursive)
         {
             return Task.Run(() => deviceIO.EnumerateStorageLocation(storageLocation, mp, path, recursive));

@@ -14,7 +14,7 @@ namespace Dorleren.Omt.Service.Utility
         /// Merges new completed update ids and installed part numbers into the given store and
         /// returns that same instance. Null or empty input leaves its key untouched.
         /// </summary>
-        public static IDataStore CreateCompletedUpdatesStore(DataStore currentDataStore, List<Update.IUpdateKey> updateKeys, List<string> partNumbers)
+        public static IDataStore CreateCompletedUpdatesStore(DataStore currentDataStore, List<Update.IUpdateKey> updateKeys, List<string> partNumbers = null)
         {
             if(updateKeys != null && updateKeys.Any())
             {

@@ -16,7 +16,7 @@ namespace Dorleren.Omt.Service.Util
         /// <summary>
         /// Returns the standardized target prom path, or null if none can be determined.
         /// </summary>
-        public static string GetProm(IDevice device, IMapContent content) {
+        public static string GetProm(this IDevice device, IMapContent content) {
             // Determine the known update file (if any)
             var updateFiles = device.UpdateFiles[content.PartNumberToReplace].ToList();
 

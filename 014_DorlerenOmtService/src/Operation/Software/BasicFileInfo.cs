@@ -6,5 +6,5 @@ namespace Dorleren.Omt.Service.Operation.Software
     /// Immutable path, size and creation date, and two instances with equal values compare equal.
     /// CreationDate may be null.
     /// </summary>
-    public record BasicFileInfo(string Path, long Size, DateTime? CreationDate);
+    public record BasicFileInfo(string Path, long Size, DateTime? CreationDate = null);
 }

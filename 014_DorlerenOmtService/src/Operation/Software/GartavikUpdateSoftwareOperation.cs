@@ -339,7 +339,7 @@ namespace Dorleren.Omt.Service.Operation.Software
             // The map unlock is matched by part number and goes to the path GetProm gives for the
             // map content.
             transferables.AddRange(mapUnlock.GetUnlockTransferables(device.GetProm(m_mapContent),
-                StorageLocation.NonRemovableMedia));
+                Dorleren.Omt.Device.DataTypes.StorageLocation.Internal));
 
 
             // Additional content may be "unlock only" so it won't exist on device.
@@ -381,7 +381,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                 // Additional content without a matching unlock adds nothing.
                 if (addUnlock != null)
                 {
-                    transferables.AddRange(addUnlock.GetUnlockTransferables(destinationPath, StorageLocation.NonRemovableMedia));
+                    transferables.AddRange(addUnlock.GetUnlockTransferables(destinationPath, Dorleren.Omt.Device.DataTypes.StorageLocation.Internal));
                 }
             }
 

@@ -24,6 +24,7 @@ using Dorleren.Omt.Util.IO;
 using NLog;
 using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
 using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
+using StorageLocation = Dorleren.Omt.Device.DataTypes.StorageLocation;
 
 namespace Dorleren.Omt.Service.Operation.Software
 {
@@ -98,7 +99,7 @@ namespace Dorleren.Omt.Service.Operation.Software
             }
 
             // Only primary firmware or updates of High severity or above are allowed here.
-            if (request.Updates.Any(x => !(x.IsPrimaryFirmware || x.ChangeSeverity >= ChangeSeverity.High)))
+            if (request.Updates.Any(x => !(x.IsPrimaryFirmware || x.ChangeSeverity >= SoftwareChangeSeverity.Critical)))
             {
                 throw new ArgumentException("Non-important updates found.");
             }
@@ -666,7 +667,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                     var backup = TransferObject.CreateFileTransferObject(Path.Combine(backupPath, info.Path),
                         info.Path,
                         StorageLocation.Internal,
-                        TransferObject.TransferDirection.Device);
+                        TransferObject.TransferDirection.FromDevice);
                     backupTransfers.Add(backup);
                 }
 
@@ -746,7 +747,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                         TransferObject.CreateFileTransferObject(Path.Combine(m_backupRoot, info.Path),
                             info.Path,
                             StorageLocation.Internal,
-                            TransferObject.TransferDirection.Host);
+                            TransferObject.TransferDirection.ToDevice);
                     restore.Add(fromBackup);
                 }
 
