@@ -165,7 +165,9 @@ namespace Networking.ITServices.Dto.ConnectIq
         Audio,
         AudioApplication,
         CiqAudioContent,
-        Music
+        Music,
+        Clock,
+        Activity
     }
 
     [Flags]

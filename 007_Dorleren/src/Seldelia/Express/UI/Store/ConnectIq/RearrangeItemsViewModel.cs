@@ -48,9 +48,9 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
                 }
                 switch (m_itemsCollection.Type)
                 {
-                    case AppType.App:
+                    case AppType.WatchApp:
                         return Properties.Resources.RearrangeAppsBody;
-                    case AppType.CIQ_Activity:
+                    case AppType.Activity:
                         return Properties.Resources.RearrangeActivitiesBody;
                     default:
                         return Properties.Resources.RearrangeWidgetsBody;
@@ -83,7 +83,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
         public bool SupportsFavorites
         {
             // Widgets never use the favorites split, even when the collection allows it.
-            get { return m_itemsCollection.SupportsFavorites && m_itemsCollection.Type != AppType.WIDGET; }
+            get { return m_itemsCollection.SupportsFavorites && m_itemsCollection.Type != AppType.Widget; }
         }
 
         /// <summary>
@@ -109,23 +109,23 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
             // Apps and activities must include at least one item of their own type among
             // ArrangedAppItems. Widgets must have a non-empty ArrangedWidgetItems list. Other
             // types are not checked.
-            if (itemsCollection.Type == AppType.App)
+            if (itemsCollection.Type == AppType.WatchApp)
             {
-                if (itemsCollection.ArrangedAppItems == null || !itemsCollection.ArrangedAppItems.Any(x => x.IqItem.Type == AppType.App))
+                if (itemsCollection.ArrangedAppItems == null || !itemsCollection.ArrangedAppItems.Any(x => x.IqItem.Type == AppType.WatchApp))
                 {
                     throw new ArgumentException("Applications collection cannot be null or have an empty list");
                 }
             }
 
-            if (itemsCollection.Type == AppType.CIQ_Activity)
+            if (itemsCollection.Type == AppType.Activity)
             {
-                if (itemsCollection.ArrangedAppItems == null || !itemsCollection.ArrangedAppItems.Any(x => x.IqItem.Type == AppType.CIQ_Activity))
+                if (itemsCollection.ArrangedAppItems == null || !itemsCollection.ArrangedAppItems.Any(x => x.IqItem.Type == AppType.Activity))
                 {
                     throw new ArgumentException("Applications collection cannot be null or have an empty list");
                 }
             }
 
-            if (itemsCollection.Type == AppType.WIDGET)
+            if (itemsCollection.Type == AppType.Widget)
             {
                 if (itemsCollection.ArrangedWidgetItems == null || !itemsCollection.ArrangedWidgetItems.Any())
                 {
@@ -139,7 +139,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
 
             m_itemsCollection = itemsCollection;
 
-            var sourceItems = m_itemsCollection.Type == AppType.App || m_itemsCollection.Type == AppType.CIQ_Activity ? m_itemsCollection.ArrangedAppItems : m_itemsCollection.ArrangedWidgetItems;
+            var sourceItems = m_itemsCollection.Type == AppType.WatchApp || m_itemsCollection.Type == AppType.Activity ? m_itemsCollection.ArrangedAppItems : m_itemsCollection.ArrangedWidgetItems;
             // Only installed items of the dialog's type are shown. Uninstalled ones are kept in
             // place on save through widgetsMoved.
             Items = new ObservableCollection<ConnectIqItemViewModel>(sourceItems.Where(x => x.IsInstalled && x.IqItem.Type == itemsCollection.Type));
