@@ -77,6 +77,15 @@ namespace Dorleren.Omt.Device.DataTypes
             return device.DataTypes.Contains("IQWatchApps") || device.DataTypes.Contains("IQDataFields") || device.DataTypes.Contains("IQWatchFaces") || device.DataTypes.Contains("IQWidgets") || device.DataTypes.Contains("IQAudioContentApps");
         }
 
+        /// <summary>
+        /// Return true if the data type name is one of the five Connect IQ application data types.
+        /// </summary>
+        public static bool IsIqApp(this string dataTypeName)
+        {
+            return dataTypeName == DeviceDataType.IqWatchApp || dataTypeName == DeviceDataType.IqDataField || dataTypeName == DeviceDataType.IqWatchFace
+                || dataTypeName == DeviceDataType.IqWidget || dataTypeName == DeviceDataType.IqMusicApp;
+        }
+
         public static bool SupportsGarage(this IDevice device)
         {
             // Either vehicle or voice support is enough to report garage support.
