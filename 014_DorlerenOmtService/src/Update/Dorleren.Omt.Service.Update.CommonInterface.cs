@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using System.ServiceModel;
 using Dorleren.Omt.Service.Update.AutoCheck;
 using Dorleren.Omt.Service.Update.Connect;
 using Dorleren.Omt.Service.Update.ConnectIq;
@@ -62,31 +63,45 @@ namespace Dorleren.Omt.Service.Update
     /// Each update kind has its own async query; map, software, application and language checks all
     /// take a request object.
     /// </summary>
+    [ServiceContract(SessionMode = SessionMode.Required)]
     public interface IUpdateService
     {
+        [OperationContract]
         Task<MapUpdateResponse> GetMapUpdatesAsync(MapUpdateRequest request);
+        [OperationContract]
         Task<ExternalMapUpdateResponse> GetExternalMapUpdatesAsync(ExternalMapUpdateRequest request);
+        [OperationContract]
         Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request);
+        [OperationContract]
         Task<GetApplicationUpdateResponse> GetApplicationUpdateAsync(GetApplicationUpdateRequest request);
+        [OperationContract]
         Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request);
 
+        [OperationContract]
         Task<ConnectQueueResponse> GetConnectQueueAsync(IDevice device);
+        [OperationContract]
         Task<IqItemsResponse> GetConnectIqUpdatesAsync(IDevice device);
+        [OperationContract]
         Task<SetAutoDownloadResponse> SetAutoDownloadAsync(SetAutoDownloadRequest request);
 
+        [OperationContract]
         void SetBackgroundDownloadPermission(bool shouldDownload);
 
+        [OperationContract]
         Task<CompletedDownloadResponse> GetCompletedDownloadsAsync(CompletedDownloadRequest request);
 
         /// <summary>
         /// Unlike the other queries, this one also needs the app configuration and a device manager
         /// from the caller.
         /// </summary>
+        [OperationContract]
         Task<GeminiMapUpdateResponse> GetGeminiMapUpdatesAsync(GeminiMapUpdateRequest request, IAppConfig appConfig, IDeviceManager dmDeviceManager);
+        [OperationContract]
         Task SetCompletedGeminiUpdatesAsync(SetCompletedGeminiUpdatesRequest request);
 
         /// <summary>Returns true, if there are unapplied firmware updates.</summary>
         /// <param name="device">The device to check for updates.</param>
+        [OperationContract]
         Task<bool> HasUnappliedPrimaryFirmwareUpdateAsync(IDevice device);
     }
 }
