@@ -5,7 +5,8 @@
 //
 // Data folder: units.json (the units it knows: unitId, partNumber, softwareVersion, deviceModel,
 // serialNumber, manuals with urls relative to the server), software.json (the software it offers: partNumber, version,
-// productName, isPrimaryFirmware, severity, releaseNotes, file, marine), maps.json (the maps it
+// productName, dataType (the device XML's data type that says where it goes), isPrimaryFirmware, severity, releaseNotes, file (a primary
+// firmware file is wrapped as the software update strips it), marine), maps.json (the maps it
 // offers: partNumber, displayName, mapType, majorVersion, minorVersion, file), charts.json (the
 // chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
@@ -186,6 +187,7 @@ namespace Stubs.WebServer
                 ["semanticVersion"] = Get(software, "version"),
                 ["displayVersion"] = Get(software, "version"),
                 ["productName"] = Get(software, "productName"),
+                ["dataType"] = Get(software, "dataType"),
                 ["isPrimaryFirmware"] = Get(software, "isPrimaryFirmware") ?? false,
                 ["severity"] = Get(software, "severity"),
                 ["releaseNotes"] = Get(software, "releaseNotes") ?? new List<object>(),

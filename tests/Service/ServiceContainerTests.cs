@@ -33,7 +33,9 @@ namespace Tests.Service
 
         private static readonly string ListedDeviceXml = DeviceXmlSample.Xml.Replace("3912345678", ListedUnit.ToString())
             .Replace("006-B1234-00", "006-B3113-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>2.50<")
-            .Replace("<UpdateFile>", "<DataType><Name>Trips</Name>" + TripsFile("OutputFromUnit") + TripsFile("InputToUnit") + "</DataType><UpdateFile>");
+            .Replace("<UpdateFile>", "<DataType><Name>Trips</Name>" + TripsFile("OutputFromUnit") + TripsFile("InputToUnit") + "</DataType>" +
+                "<DataType><Name>FirmwareUpdate</Name><File><Specification><Identifier>GCD</Identifier></Specification>" +
+                "<Location><Path>Dorleren/Updates</Path><FileExtension>GCD</FileExtension></Location><TransferDirection>InputToUnit</TransferDirection></File></DataType><UpdateFile>");
 
         /// <summary>The trips database as a data type file that supports backup, in the given direction.</summary>
         private static string TripsFile(string direction) =>
@@ -127,9 +129,26 @@ namespace Tests.Service
             var detailed = (await _container.Resolve<IDeviceService>().GetDeviceDetailsAsync(new GetDetailedDeviceRequest { Device = device })).Device;
             var token = operations.StartSoftwareUpdate(new UpdateSoftwareRequest { Device = detailed, Update = update, FailOnDisconnectedDevice = true }).Token;
 
-            // The device is not attached (and the stand-in's file is no wrapped firmware): the operation fails either way.
+            // The device is not attached.
             await Assert.ThrowsAsync<System.IO.IOException>(() => operations.WhenCompleteAsync(new OperationsRequest(token)));
             Assert.DoesNotContain(token, operations.GetOperationQueueStatus().RunningOperations);
+        }
+
+        [Fact]
+        public async Task InstallingTheUpdateWritesItsUnwrappedFirmwareWhereTheDevicesDataTypeSays()
+        {
+            var device = await AttachListedDeviceAsync();
+            var update = (await _container.Resolve<IUpdateService>().GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = device })).Updates.Single();
+            var operations = _container.Resolve<IOperationService>();
+
+            var token = operations.StartSoftwareUpdate(new UpdateSoftwareRequest { Device = device, Update = update, FailOnDisconnectedDevice = true }).Token;
+            await operations.WhenCompleteAsync(new OperationsRequest(token));
+
+            // The stand-in's file is the 35000-byte image behind a 27-byte wrapper.
+            var io = _container.Resolve<Dorleren.Omt.Device.IO.IDeviceIO>();
+            var installed = io.EnumerateInternal(device.MountPoint, System.IO.Path.Combine("Dorleren", "Updates"), false).ToList();
+            Assert.Equal("GUPDATE.GCD", System.IO.Path.GetFileName(Assert.Single(installed)));
+            Assert.Equal(35000, io.FileSizeInternal(device.MountPoint, installed[0]));
         }
 
         [Fact]

@@ -93,7 +93,8 @@ namespace Dorleren.Omt.Service.Operation.Software
                 return file.FilePath;
             }
 
-            var stripped = file.FilePath + ".stripped";
+            // The stripped file keeps the downloaded name, which it is written under on the device.
+            var stripped = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(file.FilePath), "stripped")).FullName, Path.GetFileName(file.FilePath));
             File.Delete(stripped);
             await m_firmwareHelper.StripFirmwareHeaderAsync(file.FilePath, stripped, Device.IsAnt());
             return stripped;
