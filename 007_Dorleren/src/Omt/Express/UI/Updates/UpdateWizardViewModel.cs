@@ -468,7 +468,7 @@ namespace Dorleren.Omt.Express.UI.Updates
 
                     // Retry update
                     UpdateGroup groupWithoutSoftware = UpdateGroup.CreateUpdateGroup(
-                        maps: _updateWizardRequest.UpdateGroup.Maps,
+                        mapItems: _updateWizardRequest.UpdateGroup.Maps,
                         universalMaps: _updateWizardRequest.UpdateGroup.UniversalMaps);
                     UpdateWizardRequest requestWithoutSoftware = UpdateWizardRequest.CreateExternalMapUpdateWizardRequest(_device, groupWithoutSoftware, _noSpaceViewModel, _retryModal);
 
@@ -716,7 +716,7 @@ namespace Dorleren.Omt.Express.UI.Updates
                 // Since we can't assume software is applied at the moment the update group is created we can only pass 
                 // in maps. Only create an unapplied group if we are doing a multigroup update.
                 var group = UpdateGroup.CreateUpdateGroup(
-                    maps: _updateWizardRequest.UpdateGroup.Maps,
+                    mapItems: _updateWizardRequest.UpdateGroup.Maps,
                     reinstalls: _updateWizardRequest.UpdateGroup.Reinstalls,
                     rejectedMaps: _updateWizardRequest.UpdateGroup.RejectedMaps);
                 if (group.Count > 0)
@@ -1015,7 +1015,7 @@ namespace Dorleren.Omt.Express.UI.Updates
             // A non-Ok status may send to restart or activity removal. Other non-Ok statuses fall
             // through to maps. Ok with a token means software work is still running, so software
             // install is entered again.
-            if (data.UpdateSoftwareStatus != UpdateSoftwareStatus.Ok)
+            if (data.UpdateSoftwareStatus != UpdateSoftwareStatus.Complete)
             {
                 var softwareStatusStep = this.GetNextStepFromSoftwareStatus(data);
                 if (softwareStatusStep != null)
@@ -1541,12 +1541,12 @@ namespace Dorleren.Omt.Express.UI.Updates
 
             switch (data.UpdateSoftwareStatus)
             {
-                case UpdateSoftwareStatus.Restart:
+                case UpdateSoftwareStatus.DeviceRestartRequired:
                     return this.CreateStep(StepRestart, config);
-                case UpdateSoftwareStatus.DeleteActivities:
+                case UpdateSoftwareStatus.ConfirmActivityDelete:
                     return this.CreateStep(StepActivityRemoval, config);
-                case UpdateSoftwareStatus.GolfDataMove:
-                case UpdateSoftwareStatus.GolfSetupUpdate:
+                case UpdateSoftwareStatus.ConfirmGolfMapUpdate:
+                case UpdateSoftwareStatus.ConfirmGolfLossOfRegion:
                     // Golf statuses are refused because this wizard has no golf steps.
                     throw new InvalidOperationException("Golf Software Status invalid for non Golf devices");
                 default:
