@@ -30,7 +30,7 @@ namespace Tests.DeviceIO
 
             Assert.Same(device, DeviceManagementInterop.GetDevice(3912345678));
             Assert.Same(service.GetManager(device), DeviceManagementInterop.GetDeviceManager(3912345678));
-            File.WriteAllText(Path.Combine(DeviceServiceTests.VirtualDevicesPath, "trail.vgd"), "{\"Connected\": false}");
+            await DeviceServiceTests.DisconnectAsync("trail");
             for (int i = 0; i < 100 && DeviceManagementInterop.GetDevice(3912345678) != null; i++)
             {
                 await Task.Delay(50);

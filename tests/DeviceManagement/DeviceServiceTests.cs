@@ -55,6 +55,25 @@ namespace Tests.DeviceManagement
             File.WriteAllText(Path.Combine(VirtualDevicesPath, name + ".vgd"), "{\"Connected\": true}");
         }
 
+        /// <summary>
+        /// Marks a virtual device disconnected; the watcher may still be reading the file it changed last.
+        /// </summary>
+        public static async Task DisconnectAsync(string name)
+        {
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    File.WriteAllText(Path.Combine(VirtualDevicesPath, name + ".vgd"), "{\"Connected\": false}");
+                    return;
+                }
+                catch (IOException) when (i < 20)
+                {
+                    await Task.Delay(50);
+                }
+            }
+        }
+
         public static async Task<IDevice> StartAndFindAsync(DeviceService service, uint unitId)
         {
             await service.StartAsync();
@@ -109,7 +128,7 @@ namespace Tests.DeviceManagement
             using var service = CreateService(subscriptions);
             var device = await StartAndFindAsync(service, 3912345678);
 
-            File.WriteAllText(Path.Combine(VirtualDevicesPath, "trail.vgd"), "{\"Connected\": false}");
+            await DisconnectAsync("trail");
             for (int i = 0; i < 100 && service.GetDevice(3912345678) != null; i++)
             {
                 await Task.Delay(50);
