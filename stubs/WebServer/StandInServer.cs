@@ -4,7 +4,7 @@
 // does not know answers 404.
 //
 // Data folder: units.json (the units it knows: unitId, partNumber, softwareVersion, deviceModel,
-// serialNumber, manuals with urls relative to the server), software.json (the software it offers: partNumber, version,
+// serialNumber, manuals with urls relative to the server, uploads: the FIT data type names its sync uploads), software.json (the software it offers: partNumber, version,
 // productName, dataType (the device XML's data type that says where it goes), isPrimaryFirmware, severity, releaseNotes, file (a primary
 // firmware file is wrapped as the software update strips it), marine), maps.json (the maps it
 // offers: partNumber, displayName, mapType, majorVersion, minorVersion, file), charts.json (the
@@ -135,6 +135,8 @@ namespace Stubs.WebServer
                 case "omt/map-update-service/units/{id}/activations":
                     // Nothing is paid here, so an activation unlocks nothing.
                     return (200, new Dictionary<string, object>());
+                case "omt/upload-config-service/units/{id}/settings":
+                    return Unit(id) == null ? NotFound($"unit {id}") : (200, UploadSettings(Unit(id)));
                 case "sync/upload-service/upload":
                     return Upload(body);
                 case "omt/application-service/error-reports":
@@ -235,6 +237,21 @@ namespace Stubs.WebServer
             }).ToList();
             return new Dictionary<string, object> { ["maps"] = maps, ["bundledMaps"] = new List<object>() };
         }
+
+        /// <summary>
+        /// The unit's upload data types (uploads in units.json), each sent to this server's upload route with no sign-in
+        /// or consent asked, and left on the device.
+        /// </summary>
+        private object UploadSettings(Dictionary<string, object> unit) => new Dictionary<string, object>
+        {
+            ["DataTypes"] = ((Get(unit, "uploads") as List<object>) ?? new List<object>()).Select(name => new Dictionary<string, object>
+            {
+                ["DataTypeName"] = name,
+                ["UploadLocations"] = new List<object> { new Dictionary<string, object> { ["Url"] = BaseUrl + "sync/upload-service/upload", ["RequiresAuthentication"] = false } },
+                ["ExpectedSources"] = new List<object>(),
+                ["ShouldDelete"] = false
+            }).ToList()
+        };
 
         /// <summary>
         /// Takes the file of a multipart upload; a file whose content came before is imported no

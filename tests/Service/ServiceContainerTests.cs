@@ -33,7 +33,9 @@ namespace Tests.Service
 
         private static readonly string ListedDeviceXml = DeviceXmlSample.Xml.Replace("3912345678", ListedUnit.ToString())
             .Replace("006-B1234-00", "006-B3113-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>2.50<")
-            .Replace("<UpdateFile>", "<DataType><Name>Trips</Name>" + TripsFile("OutputFromUnit") + TripsFile("InputToUnit") + "</DataType>" +
+            .Replace("<UpdateFile>", "<DataType><Name>FIT_TYPE_4</Name><File><Specification><Identifier>FIT</Identifier></Specification>" +
+                "<Location><Path>Dorleren/Activity</Path><FileExtension>FIT</FileExtension></Location><TransferDirection>OutputFromUnit</TransferDirection></File></DataType>" +
+                "<DataType><Name>Trips</Name>" + TripsFile("OutputFromUnit") + TripsFile("InputToUnit") + "</DataType>" +
                 "<DataType><Name>FirmwareUpdate</Name><File><Specification><Identifier>GCD</Identifier></Specification>" +
                 "<Location><Path>Dorleren/Updates</Path><FileExtension>GCD</FileExtension></Location><TransferDirection>InputToUnit</TransferDirection></File></DataType><UpdateFile>");
 
@@ -149,6 +151,34 @@ namespace Tests.Service
             var installed = io.EnumerateInternal(device.MountPoint, System.IO.Path.Combine("Dorleren", "Updates"), false).ToList();
             Assert.Equal("GUPDATE.GCD", System.IO.Path.GetFileName(Assert.Single(installed)));
             Assert.Equal(35000, io.FileSizeInternal(device.MountPoint, installed[0]));
+        }
+
+        [Fact]
+        public async Task ASyncUploadsTheDevicesNewActivityFilesAndSkipsThoseAlreadySynced()
+        {
+            var activities = System.IO.Path.Combine("Dorleren", "Activity");
+            var device = await AttachListedDeviceAsync((System.IO.Path.Combine(activities, "first.fit"), 100), (System.IO.Path.Combine(activities, "second.fit"), 200));
+            var cache = System.IO.Path.Combine(Dorleren.Omt.Service.Util.NonVol.GetDevicePath(ListedUnit), "Sync");
+            if (System.IO.Directory.Exists(cache))
+            {
+                System.IO.Directory.Delete(cache, true);
+            }
+
+            var operations = _container.Resolve<IOperationService>();
+            var manager = _container.Resolve<IOperationManager>();
+            var sync = new Dorleren.Omt.Service.Operation.Sync.SyncRequest { Device = device };
+
+            var first = await manager.GetTask<int>(operations.StartSyncUpload(sync).Token);
+            var newFile = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(newFile, new byte[300]);
+            _container.Resolve<Dorleren.Omt.Device.IO.IDeviceIO>().TransferFiles(device.MountPoint,
+                new[] { Dorleren.Omt.Device.IO.TransferObject.CreateFileTransferObject(newFile, System.IO.Path.Combine(activities, "third.fit"), Dorleren.Omt.Device.DataTypes.StorageLocation.Internal) }.ToList(), null);
+            var second = await manager.GetTask<int>(operations.StartSyncUpload(sync).Token);
+
+            Assert.Equal(2, first);
+            Assert.Equal(1, second);
+            Assert.Equal(new[] { "first.fit", "second.fit", "third.fit" },
+                System.IO.Directory.GetFiles(System.IO.Path.Combine(cache, "FIT_TYPE_4")).Select(System.IO.Path.GetFileName).OrderBy(n => n));
         }
 
         [Fact]
