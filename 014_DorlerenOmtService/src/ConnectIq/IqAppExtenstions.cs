@@ -26,5 +26,26 @@ namespace Dorleren.Omt.Service.ConnectIq
                     return "IQWatchApps";
             }
         }
+
+        /// <summary>
+        /// Returns the app type of a Connect IQ data type name; any other name is a watch app, as
+        /// GetDataTypeName falls back.
+        /// </summary>
+        public static AppType GetAppType(this string dataTypeName)
+        {
+            switch (dataTypeName)
+            {
+                case "IQWatchFaces":
+                    return AppType.Watchface;
+                case "IQWidgets":
+                    return AppType.Widget;
+                case "IQDataFields":
+                    return AppType.Datafield;
+                case "IQAudioContentApps":
+                    return AppType.CiqAudioContent;
+                default:
+                    return AppType.WatchApp;
+            }
+        }
     }
 }

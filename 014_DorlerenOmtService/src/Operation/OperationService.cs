@@ -19,6 +19,7 @@ using Dorleren.Omt.Service.Operation.Media;
 using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Operation.Software;
 using Dorleren.Omt.Service.Operation.Sync;
+using Dorleren.Omt.Service.Operation.Sync.Download;
 using Dorleren.Omt.Service.Operation.Sync.TrueUp;
 using Dorleren.Omt.Service.Operation.Sync.Upload;
 using Dorleren.Omt.Service.Operation.Wifi;
@@ -240,15 +241,24 @@ namespace Dorleren.Omt.Service.Operation
         public void ContinueImportantSoftwareUpdate(ContinueUpdateImportantSoftwareRequest request) => throw Missing(nameof(UpdateImportantSoftwareRequest));
 
 
-        public StartOperationResponse StartSyncDownload(SyncRequest request) => throw Missing("SyncDownloadOperation");
+        public StartOperationResponse StartSyncDownload(SyncRequest request) => StartSyncDownload(request.Device, new SyncDownloadOperationRequest(request, null));
 
         public StartOperationResponse StartAssetCollectionUpload(SyncRequest request) => throw Missing("an asset collection operation");
 
-        public StartOperationResponse StartInstallIqApp(InstallIqItemRequest request) => throw Missing("SyncDownloadOperation");
+        public StartOperationResponse StartInstallIqApp(InstallIqItemRequest request) => StartSyncDownload(request.Device, new SyncDownloadOperationRequest(request, null));
 
         public StartOperationResponse StartLocalMediaEnumeration(MediaUpdateRequest request) => throw Missing("a local media enumeration operation");
 
         private static NotSupportedException Missing(string operation) => new NotSupportedException($"Not in this build: {operation}.");
+
+        private StartOperationResponse StartSyncDownload(IDevice device, SyncDownloadOperationRequest request)
+        {
+            // The download's Connect clients take the unit: it runs in the device's scope, which ends with it.
+            var deviceScope = m_scope.BeginDeviceScope(device);
+            var operation = deviceScope.Resolve<Func<SyncDownloadOperationRequest, SyncDownloadOperation>>()(request);
+            operation.WhenCompleteAsync().ContinueWith(_ => deviceScope.Dispose());
+            return Start(device, operation);
+        }
 
         private TOperation Create<TRequest, TOperation>(TRequest request) => m_scope.Resolve<Func<TRequest, TOperation>>()(request);
 

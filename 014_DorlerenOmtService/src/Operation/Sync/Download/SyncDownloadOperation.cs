@@ -347,9 +347,8 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
                     {
                         using (var ms = new MemoryStream(Encoding.UTF8.GetBytes(m_device.DeviceXml)))
                         {
-                            Serializer.Deserialize(ms);
-                            var response =
-                                await _connectDeviceService.Value.RemoveAppFromConnectQueue(fileMessage.MessageId);
+                            DeviceXmlUtil.Serializer.Deserialize(ms);
+                            await _connectDeviceService.Value.RemoveAppFromConnectQueue(fileMessage.MessageId);
                         }
                     }
                     catch (Exception e)
@@ -480,7 +479,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
             // resource is acquired instead of waiting for it.
             op.ResourceAcquired();
             var installedAppsResponse = await task;
-            var deviceXml = Serializer.Deserialize(device.DeviceXml);
+            var deviceXml = DeviceXmlUtil.Serializer.Deserialize(device.DeviceXml);
 
             // Determine available app space.
             long availableAppSpace = (deviceXml.Extensions.IQAppExt?.AppSpace ?? 0) - installedAppsResponse.StoreApps.Select(app => GetDeviceFilePath(device, new SyncFile { DataTypeName = app.AppType.GetDataTypeName(), DeviceFileName = app.FileName })).Where(path => !string.IsNullOrWhiteSpace(path) && m_deviceIo.FileExistsInternal(device.MountPoint, path)).Select(path => m_deviceIo.FileSizeInternal(device.MountPoint, path)).Sum();
@@ -545,7 +544,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
             {
                 // When both limits are hit, AppsFull is reported. The app list mixes both kinds,
                 // and isNewApp reflects only the last app that was skipped.
-                var reason = fullAppsForAtLeastOneApp ? IqInstallException.FailureReason.AppsFull : IqInstallException.FailureReason.AppSpaceFull;
+                var reason = fullAppsForAtLeastOneApp ? IqInstallException.FailureReason.Slots : IqInstallException.FailureReason.Space;
 
                 m_iqInstallException = new IqInstallException(reason, appList, isNewApp);
             }
@@ -657,7 +656,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
             {
                 // An entry is usable only if its direction flags are not Unsupported and it has a
                 // file path.
-                deviceDataType = matchingDataTypes.FirstOrDefault(x => (x.TransferDirection & TransferDirectionType.DeviceToPhoneOnly) != TransferDirectionType.Unsupported && x.FilePath != null);
+                deviceDataType = matchingDataTypes.FirstOrDefault(x => (x.TransferDirection & TransferDirectionType.OutputFromUnit) != TransferDirectionType.Unknown && x.FilePath != null);
             }
 
             if (deviceDataType == null)
@@ -671,18 +670,18 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
             var fileExtension = deviceDataType.FileExtension;
 
             String fileName;
-            switch (fitDataTypeEntry?.FitType ?? FitDataType.Unknown)
+            switch (fitDataTypeEntry?.FitType ?? FitDataType.Invalid)
             {
-                case FitDataType.CourseFile:
+                case FitDataType.Courses:
                     fileName = $"course_{file.DeviceFileName}.{fileExtension}";
                     break;
-                case FitDataType.Workout:
+                case FitDataType.Workouts:
                     fileName = $"workout_{file.DeviceFileName}.{fileExtension}";
                     break;
                 case FitDataType.Goals:
                     fileName = $"goal_{file.DeviceFileName}.{fileExtension}";
                     break;
-                case FitDataType.UserFile:
+                case FitDataType.UserProfile:
                     // User files keep a fixed name, so a new download overwrites the profile
                     // instead of adding another one.
                     fileName = String.IsNullOrEmpty(fileBase) ? String.Format("UserProfile.{0}", fileExtension) : String.Format("{0}.{1}", fileBase, fileExtension);
@@ -823,7 +822,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
 
             // SportSettings files are dropped from the queue and are never downloaded or acked.
             // The timestamp and extension data are kept.
-            return new ConnectQueueResponse(connectQueue.Queue.Where(q => q.DeviceDataType != Constants.FitDataTypes[FitDataType.SportSettings].FitName).ToList(), connectQueue.TimeStamp) { ExtensionData = connectQueue.ExtensionData };
+            return new ConnectQueueResponse(connectQueue.Queue.Where(q => q.DeviceDataType != Constants.FitDataTypes[FitDataType.Sports].FitName).ToList(), connectQueue.TimeStamp) { ExtensionData = connectQueue.ExtensionData };
         }
     }
 }

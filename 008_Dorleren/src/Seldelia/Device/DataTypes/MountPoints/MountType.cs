@@ -15,5 +15,6 @@ namespace Dorleren.Omt.Device.DataTypes.MountPoints
         Bluetooth,
         ConnectIq,
         NAND_FLASH,
+        Device,
     };
 }
