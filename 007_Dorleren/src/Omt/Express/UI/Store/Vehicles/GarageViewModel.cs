@@ -65,13 +65,13 @@ namespace Dorleren.Omt.Express.UI.Store.Vehicles
                     case GarageFilterType.All:
                         return m_garageItems;
                     case GarageFilterType.Bundles:
-                        filter = GarageContentType.Bundles;
+                        filter = GarageContentType.Collection;
                         break;
                     case GarageFilterType.Vehicles:
-                        filter = GarageContentType.Vehicles;
+                        filter = GarageContentType.Vehicle;
                         break;
                     case GarageFilterType.Voices:
-                        filter = GarageContentType.Voices;
+                        filter = GarageContentType.Voice;
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -214,7 +214,7 @@ namespace Dorleren.Omt.Express.UI.Store.Vehicles
             GarageUpdateResponse garageData = null;
             try
             {
-                garageData = await m_updateService.GetGarageUpdatesAsync( m_device.Device.Guid );
+                garageData = await m_updateService.GetGarageContentAsync();
             }
             catch( Exception ex )
             {
