@@ -42,6 +42,7 @@ namespace Dorleren.Omt.Service.Operation.Map
 
     LockedSd = 9,
     CotRegionCard = 10,
-    WirelessTransfer = 11
+    WirelessTransfer = 11,
+    Locale_Prompt = 12
   }
 }

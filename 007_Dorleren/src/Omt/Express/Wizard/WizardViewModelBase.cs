@@ -46,6 +46,9 @@ namespace Dorleren.Omt.Express.Wizard
         /// <summary>Whether the wizard shows its step bubbles; a wizard may hide them.</summary>
         public bool AreBubblesVisible { get; protected set; } = true;
 
+        /// <summary>The steps from the current one (or the first, before any) to the last.</summary>
+        protected int StepsRemaining => StepKeys.SkipWhile(k => CurrentKeyedStep != null && k != CurrentKeyedStep.Key).Count();
+
         /// <summary>Adds steps at the end, in the bubble given, which becomes the last bubble if it is new.</summary>
         protected void AddStep(string bubbleKey, params string[] stepKeys)
         {

@@ -215,8 +215,8 @@ namespace Dorleren.Omt.Express.UI.Updates
         /// </summary>
         private readonly List<PrerequisiteType> _sdPrereqs = new List<PrerequisiteType>
             {
-                PrerequisiteType.Insert_N_SD_Card_Prompt, PrerequisiteType.Insert_SD_Card_Prompt,
-                PrerequisiteType.Remove_N_SD_Card_Prompt
+                PrerequisiteType.ConfirmSd, PrerequisiteType.InsertSd,
+                PrerequisiteType.InvalidSdSize
             };
 
         /// <summary>
@@ -703,8 +703,8 @@ namespace Dorleren.Omt.Express.UI.Updates
         {
             // An automatic backup path is passed only when this update both creates a map and
             // restores a backup, and the device is set to back up automatically.
-            bool backupFirstMap = _tokens.Any(x => x.Type == OperationType.CreateMap) &&
-                                  _tokens.Any(x => x.Type == OperationType.BackupApply) && 
+            bool backupFirstMap = _tokens.Any(x => x.Type == OperationType.DeviceMapUpdate) &&
+                                  _tokens.Any(x => x.Type == OperationType.BackupAutomotive) && 
                                   _device.ShouldAutomaticallyBackup();
             var bubbleTitleKeys = new List<string>();
 
@@ -863,7 +863,7 @@ namespace Dorleren.Omt.Express.UI.Updates
 
             // SD-based software installs begin on the preparing page, which watches the insert
             // operation.
-            if (_tokens.Any(x => x.Type == OperationType.InsertSDSoftware || x.Type == OperationType.CompleteSDSoftwareInsert))
+            if (_tokens.Any(x => x.Type == OperationType.RequiredSoftwareUpdate || x.Type == OperationType.RequiredSoftwareUpdate))
             {
                 config.RestartRequired = _updateWizardRequest.UpdateGroup.Softwares.Any(x => x.IsRestartRequired);
                 config.Tokens = _tokens;
@@ -946,10 +946,10 @@ namespace Dorleren.Omt.Express.UI.Updates
         {
             // For an SD software install, tells the service that the device has restarted so the
             // insert operation can carry on.
-            if (_tokens.Any(x => x.Type == OperationType.InsertSDSoftware))
+            if (_tokens.Any(x => x.Type == OperationType.RequiredSoftwareUpdate))
             {
                 var req =
-                  ContinueUpdateImportantSoftwareRequest.CreateDeviceRestartedRequest(_tokens.First(x => x.Type == OperationType.InsertSDSoftware));
+                  ContinueUpdateImportantSoftwareRequest.CreateDeviceRestartedRequest(_tokens.First(x => x.Type == OperationType.RequiredSoftwareUpdate));
                 _operationService.ContinueImportantSoftwareUpdate(req);
             }
 
@@ -1057,10 +1057,10 @@ namespace Dorleren.Omt.Express.UI.Updates
                 return this.PrepareMapInstallStep();
             }
 
-            // Insert_N_SD_Card_Prompt comes before Locale_Prompt, so when both are present SD
+            // ConfirmSd comes before Locale_Prompt, so when both are present SD
             // confirmation is asked first. The locale is handled after confirmation by
             // HandleSdConfirmationStep.
-            if (data.Prerequisites.Any(x => x.PrerequisiteType == PrerequisiteType.Insert_N_SD_Card_Prompt))
+            if (data.Prerequisites.Any(x => x.PrerequisiteType == PrerequisiteType.ConfirmSd))
             {
                 config.Updates = new[] { _currentMapUpdate.Value.Update.DeviceMapUpdate };
                 config.Prerequisites = data.Prerequisites;
@@ -1079,8 +1079,8 @@ namespace Dorleren.Omt.Express.UI.Updates
                 // but an empty list has already returned earlier.
                 var bothSdCards = data.Prerequisites.All(
                     x =>
-                        x.PrerequisiteType == PrerequisiteType.Insert_SD_Card_Prompt
-                        || x.PrerequisiteType == PrerequisiteType.Remove_N_SD_Card_Prompt);
+                        x.PrerequisiteType == PrerequisiteType.InsertSd
+                        || x.PrerequisiteType == PrerequisiteType.InvalidSdSize);
                 if (_isWebInstall && bothSdCards)
                 {
                     config.IsOnlyOption = true;
@@ -1112,7 +1112,7 @@ namespace Dorleren.Omt.Express.UI.Updates
                 var req = new ContinueUpdateMapRequest
                 {
                     AllowSdInstall = true,
-                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.CreateMap)
+                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.DeviceMapUpdate)
                 };
 
                 _operationService.ContinueMapUpdate(req);
@@ -1161,7 +1161,7 @@ namespace Dorleren.Omt.Express.UI.Updates
                 var req = new ContinueUpdateMapRequest
                 {
                     Locales = new List<string> { data.SelectedLocale },
-                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.CreateMap)
+                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.DeviceMapUpdate)
                 };
                 _operationService.ContinueMapUpdate(req);
                 nextStep = this.PrepareMapInstallStep();
@@ -1187,11 +1187,11 @@ namespace Dorleren.Omt.Express.UI.Updates
             // Branches are checked in order. Insert_N_SD_Card_Prompt appears in _sdPrereqs too, so
             // it must be tested before the general SD check. A type matched by none of these gives
             // null and ends the wizard.
-            if (data.SelectedPrerequisite.PrerequisiteType == PrerequisiteType.Request_Region_Prompt)
+            if (data.SelectedPrerequisite.PrerequisiteType == PrerequisiteType.SmallerRegion)
             {
                 nextStep = this.CreateStep(StepRegionSelection, config);
             }
-            else if (data.SelectedPrerequisite.PrerequisiteType == PrerequisiteType.Insert_N_SD_Card_Prompt)
+            else if (data.SelectedPrerequisite.PrerequisiteType == PrerequisiteType.ConfirmSd)
             {
                 nextStep = this.CreateStep(StepSdConfirmation, config);
             }
@@ -1199,14 +1199,14 @@ namespace Dorleren.Omt.Express.UI.Updates
             {
                 nextStep = this.CreateStep(StepSdAwait, config);
             }
-            else if (data.SelectedPrerequisite.PrerequisiteType == PrerequisiteType.Aoem_Space_Requirement)
+            else if (data.SelectedPrerequisite.PrerequisiteType == PrerequisiteType.RemoveFiles)
             {
                 // Choosing the space option allows an install to internal storage on the existing
                 // CreateMap operation.
                 var req = new ContinueUpdateMapRequest
                 {
                     AllowInternalInstall = true,
-                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.CreateMap),
+                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.DeviceMapUpdate),
                 };
                 _operationService.ContinueMapUpdate(req);
                 nextStep = this.PrepareMapInstallStep();
@@ -1230,7 +1230,7 @@ namespace Dorleren.Omt.Express.UI.Updates
                 var req = new ContinueUpdateMapRequest
                 {
                     PartNumber = data.SelectedPartNumber,
-                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.CreateMap)
+                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.DeviceMapUpdate)
                 };
                 this._operationService.ContinueMapUpdate(req);
 
@@ -1296,7 +1296,7 @@ namespace Dorleren.Omt.Express.UI.Updates
             {
                 var req = new ContinueUpdateMapRequest
                 {
-                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.CreateMap),
+                    Token = _currentMapUpdate.Value.Tokens.First(x => x.Type == OperationType.DeviceMapUpdate),
                     AllowSdInstall = true
                 };
                 _operationService.ContinueMapUpdate(req);
@@ -1405,7 +1405,7 @@ namespace Dorleren.Omt.Express.UI.Updates
             // Locale prompts are removed here because this page does not handle them.
             List<Prerequisite> interrogatorSupportedPrerequisites = data.Prerequisites.Where(x => x.PrerequisiteType != PrerequisiteType.Locale_Prompt).ToList();
             var hasSdPrereq = interrogatorSupportedPrerequisites.Any(x => _sdPrereqs.Contains(x.PrerequisiteType));
-            var hasAoemPrereq = interrogatorSupportedPrerequisites.Any(x => x.PrerequisiteType == PrerequisiteType.Request_Region_Prompt);
+            var hasAoemPrereq = interrogatorSupportedPrerequisites.Any(x => x.PrerequisiteType == PrerequisiteType.SmallerRegion);
             // Overided checks:
             if (_device.Capabilities.SupportsAutoOemUpdates)
             {
@@ -1461,7 +1461,7 @@ namespace Dorleren.Omt.Express.UI.Updates
 
                 // this is an error if zalnodor does not have interrogation.
                 var isZalnodorFailPrereq =
-                        interrogatorSupportedPrerequisites.Any(x => x.PrerequisiteType == PrerequisiteType.RemoveMediaError);
+                        interrogatorSupportedPrerequisites.Any(x => x.PrerequisiteType == PrerequisiteType.RemoveMedia);
                 // RemoveMediaError is only checked after region and SD prompts, and only on
                 // devices without auto OEM support.
                 if (isZalnodorFailPrereq)
