@@ -58,6 +58,16 @@ namespace Dorleren.Omt.Service.Shared.Net
         }
 
         /// <summary>
+        /// The browser login URL into Connect for the account that the client's handler signs its
+        /// requests with.
+        /// </summary>
+        public static async Task<Uri> GetConnectUrl(HttpClient client)
+        {
+            var ssoDto = new SsoLoginDto { Link = Overrides.ConnectBaseUrl, DorlerenClientName = ClientExpress };
+            return new Uri(await GetSsoLoginUrlAsync(client, ssoDto, CancellationToken.None, true));
+        }
+
+        /// <summary>
         /// Does nothing for other statuses, including non-success ones other than 401 and 403.
         /// </summary>
         public static void EnsureAuthorized(this HttpResponseMessage response)

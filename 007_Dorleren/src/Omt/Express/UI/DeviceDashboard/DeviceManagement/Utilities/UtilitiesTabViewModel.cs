@@ -31,7 +31,7 @@ using Networking.Omt.Dto.AppConfig;
 using Networking.Omt.Dto.UnitService;
 using Dorleren.Omt.Express.Properties;
 using UnitUploadData = Networking.Omt.Dto.UnitService.UploadData;
-using IDeviceService = Dorleren.Omt.Service.Device.IDeviceService;
+using IDeviceService = DeviceManagement.IDeviceService;
 
 namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
 {
