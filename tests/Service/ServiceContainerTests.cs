@@ -122,16 +122,21 @@ namespace Tests.Service
         }
 
         [Fact]
-        public async Task AnUpdateThatCannotBeInstalledOnTheDeviceEndsAsAFailedOperation()
+        public async Task AnUpdateWhoseDeviceIsGoneMidwayEndsAsAFailedOperation()
         {
-            var device = new DorlerenDevice(global::DeviceXmlUtil.Serializer.Deserialize(ListedDeviceXml), null, 1, 1, new MassStorageMountPoint(ListedUnit, "/", null, null));
+            var device = await AttachListedDeviceAsync();
             var update = (await _container.Resolve<IUpdateService>().GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = device })).Updates.Single();
             var operations = _container.Resolve<IOperationService>();
 
-            var detailed = (await _container.Resolve<IDeviceService>().GetDeviceDetailsAsync(new GetDetailedDeviceRequest { Device = device })).Device;
-            var token = operations.StartSoftwareUpdate(new UpdateSoftwareRequest { Device = detailed, Update = update, FailOnDisconnectedDevice = true }).Token;
+            // The device goes away between the update check and the install.
+            await DeviceServiceTests.DisconnectAsync("service");
+            for (var i = 0; i < 100 && await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(ListedUnit) != null; i++)
+            {
+                await Task.Delay(50);
+            }
 
-            // The device is not attached.
+            var token = operations.StartSoftwareUpdate(new UpdateSoftwareRequest { Device = device, Update = update, FailOnDisconnectedDevice = true }).Token;
+
             await Assert.ThrowsAsync<System.IO.IOException>(() => operations.WhenCompleteAsync(new OperationsRequest(token)));
             Assert.DoesNotContain(token, operations.GetOperationQueueStatus().RunningOperations);
         }
