@@ -148,7 +148,8 @@ namespace Tests.DeviceManagement
         /// <summary>
         /// The window the UI hands the Windows watcher; here no window message ever arrives.
         /// </summary>
-        private sealed class NoWindowEvents : IWindowEventProvider
+        /// <summary>The window that Windows sends device messages to does not exist here.</summary>
+        internal sealed class NoWindowEvents : IWindowEventProvider
         {
             public event Action<uint, IntPtr, IntPtr> Hook { add { } remove { } }
 

@@ -2,19 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Autofac;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Repositories;
-using Dorleren.Omt.Service;
 using Dorleren.Omt.Service.Device;
-using Microsoft.Extensions.Logging;
-using Microsoft.Extensions.Logging.Abstractions;
-using Networking;
 using Tests.DeviceManagement;
 using Tests.DeviceXmlUtil;
 using Tests.Networking;
+using Tests.Service;
 using Xunit;
 
 namespace Tests.Express
@@ -33,18 +29,8 @@ namespace Tests.Express
 
         public DeviceHubTests(StandInServerFixture fixture)
         {
-            // Local application data is read (and kept by Mono) from here on: the device tests' folder is set first.
-            Assert.NotNull(DeviceServiceTests.VirtualDevicesPath);
-            var builder = ServiceMain.GetServiceContainer(Guid.NewGuid(), "EXPRESS");
-            builder.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
-            builder.RegisterModule(NetworkingModule.GetInstance(Guid.NewGuid(), Guid.NewGuid(), "EXPRESS", Assembly.GetExecutingAssembly().GetName().Version,
-                "DORLEREN_EXPRESS", "EXPRESS_PC", NullLoggerFactory.Instance).GetAwaiter().GetResult());
-            builder.RegisterType<global::DeviceManagement.DeviceService>().As<global::DeviceManagement.IDeviceService>().As<global::DeviceManagement.Ant.IAntDeviceService>().SingleInstance();
-            builder.RegisterType<global::Services.SubscriptionService>().As<global::Services.ISubscriptionService>().SingleInstance();
+            var builder = ServiceContainerTests.CreateBuilder();
             builder.RegisterType<DeviceRepository>().As<IDeviceRepository>().WithParameter(new TypedParameter(typeof(string), "Dorleren.Omt.Express.DeviceList")).SingleInstance();
-            builder.RegisterInstance(new global::Services.Analytics.AppInsightsAnalytics(Guid.NewGuid(), Guid.NewGuid())).As<AnalyticsApi.IAnalyticsProvider>();
-            // The window that Windows sends device messages to does not exist here.
-            builder.RegisterInstance<global::DeviceManagement.Detection.IWindowEventProvider>(new NoWindowEvents());
             _container = builder.Build();
         }
 
@@ -55,13 +41,6 @@ namespace Tests.Express
             {
                 File.Delete(file);
             }
-        }
-
-        private sealed class NoWindowEvents : global::DeviceManagement.Detection.IWindowEventProvider
-        {
-            public event Action<uint, IntPtr, IntPtr> Hook { add { } remove { } }
-
-            public Task<IntPtr> GetHandleAsync() => Task.FromResult((IntPtr)1);
         }
 
         [Fact]

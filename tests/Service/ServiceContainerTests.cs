@@ -54,7 +54,10 @@ namespace Tests.Service
         }
 
         /// <summary>The container as the program builds it (with the stand-in server's fixture setting the services URL).</summary>
-        internal static IContainer BuildContainer()
+        internal static IContainer BuildContainer() => CreateBuilder().Build();
+
+        /// <summary>The registrations of <see cref="BuildContainer"/>, for tests that add App's own beside them.</summary>
+        internal static ContainerBuilder CreateBuilder()
         {
             // Local application data is read (and kept by Mono) from here on: the device tests' folder is set first.
             Assert.NotNull(DeviceServiceTests.VirtualDevicesPath);
@@ -66,8 +69,8 @@ namespace Tests.Service
             builder.RegisterType<global::Services.SubscriptionService>().As<global::Services.ISubscriptionService>().SingleInstance();
             builder.RegisterInstance(new global::Services.Analytics.AppInsightsAnalytics(Guid.NewGuid(), Guid.NewGuid())).As<AnalyticsApi.IAnalyticsProvider>();
             // The window that Windows sends device messages to does not exist here.
-            builder.RegisterInstance<global::DeviceManagement.Detection.IWindowEventProvider>(new NoWindowEvents());
-            return builder.Build();
+            builder.RegisterInstance<global::DeviceManagement.Detection.IWindowEventProvider>(new DeviceServiceTests.NoWindowEvents());
+            return builder;
         }
 
         public void Dispose()
@@ -78,13 +81,6 @@ namespace Tests.Service
             {
                 System.IO.File.Delete(file);
             }
-        }
-
-        private sealed class NoWindowEvents : global::DeviceManagement.Detection.IWindowEventProvider
-        {
-            public event Action<uint, IntPtr, IntPtr> Hook { add { } remove { } }
-
-            public Task<IntPtr> GetHandleAsync() => Task.FromResult((IntPtr)1);
         }
 
         /// <summary>Connects the listed unit as a virtual device holding the given files and waits for the device service to attach it.</summary>
