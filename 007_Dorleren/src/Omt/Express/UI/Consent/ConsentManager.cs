@@ -24,10 +24,10 @@ namespace Dorleren.Omt.Express.UI.Consent
         private readonly Func<SsoConfig, ConnectSsoWidgetViewModel> m_ssoWidgetFactory;
 
         //When "ConsentType" is set to a value, the dictionary should also make a callout to GetConsentAsync for all ConsentTypes in its value
-        //So far the only use case is for xero. When a user opts back in Xero, we know that it should always match the privacy status.
+        //So far the only use case is for ConnectPrivacy. When a user opts back in ConnectPrivacy, we know that ConnectUpload should always match the privacy status.
         private readonly Dictionary<ConsentType, ConsentType[]> m_consentsToRefreshDictionary = new Dictionary<ConsentType, ConsentType[]>()
         {
-            {ConsentType.Xero, new ConsentType[] { ConsentType.Privacy }}
+            {ConsentType.ConnectPrivacy, new ConsentType[] { ConsentType.ConnectUpload }}
         };
 
         public ConsentManager(IConsentService consentService, IConsentRuleManager consentRuleManager, INavigationService navigationService,
@@ -53,19 +53,19 @@ namespace Dorleren.Omt.Express.UI.Consent
             await Task.Yield();
             ConsentRule.Result result;
 
-            // With both LocationData and Xero, per-type results are needed to find which consents
+            // With both GlobalPrivacyPolicy and ConnectPrivacy, per-type results are needed to find which consents
             // were not updated. Those are requested together in one dialog with the updated flag.
-            if (consentTypes.Contains(ConsentType.LocationData) && consentTypes.Contains(ConsentType.Xero))
+            if (consentTypes.Contains(ConsentType.GlobalPrivacyPolicy) && consentTypes.Contains(ConsentType.ConnectPrivacy))
             {
                 var rulesResult = await m_consentRuleManager.RunConsentRulesGetFullResultsAsync(capabilities, consentTypes);
 
-                if (rulesResult.Values.Any(v => v == ConsentRule.Result.ConsentNotUpdated))
+                if (rulesResult.Values.Any(v => v == ConsentRule.Result.ConsentUpdateRequired))
                 {
                     // Consents needing a first request and those needing an update are both sent,
                     // so a single dialog covers them.
                     var rawConsentTypesArray = rulesResult.Where(kvp =>
-                    (kvp.Value == ConsentRule.Result.RequestConsent
-                        || kvp.Value == ConsentRule.Result.ConsentNotUpdated))
+                    (kvp.Value == ConsentRule.Result.ConsentRequired
+                        || kvp.Value == ConsentRule.Result.ConsentUpdateRequired))
                         .Select(kvp => kvp.Key).ToArray();
                     var requestConsentResult = await RequestConsentAsync(rawConsentTypesArray, true);
 
@@ -92,13 +92,13 @@ namespace Dorleren.Omt.Express.UI.Consent
             switch (result)
             {
 
-                case ConsentRule.Result.NotAuthenticated:
+                case ConsentRule.Result.AuthenticationRequired:
                 {
                     // Short-circuit: if sign-in is cancelled, the rules are not re-run.
                     return PromptSignIn() && await CheckConsentsAsync(capabilities, consentTypes);
                 }
 
-                case ConsentRule.Result.RequestConsent:
+                case ConsentRule.Result.ConsentRequired:
                 {
                     var requestConsentResult = await RequestConsentAsync(consentTypes);
 
@@ -113,7 +113,7 @@ namespace Dorleren.Omt.Express.UI.Consent
                     }
                 }
 
-                case ConsentRule.Result.RequiresConsentReaccept:
+                case ConsentRule.Result.Failed:
                 {
                     m_navigationService.ShowModal(MessageViewModel.CreateSingleOptionMessage(
                         Properties.Resources.GenericManifestFailureHeader,
@@ -123,13 +123,13 @@ namespace Dorleren.Omt.Express.UI.Consent
                     return false;
                 }
 
-                case ConsentRule.Result.Ok:
-                case ConsentRule.Result.RequiresCourseRule:
+                case ConsentRule.Result.Passed:
+                case ConsentRule.Result.NotApplicable:
                 {
                     return true;
                 }
 
-                case ConsentRule.Result.RequiresDeviceConnection:
+                case ConsentRule.Result.Exception:
                 {
                     m_navigationService.ShowModal(MessageViewModel.CreateSingleOptionMessage(
                             Properties.Resources.GenericManifestFailureHeader,
@@ -158,8 +158,8 @@ namespace Dorleren.Omt.Express.UI.Consent
         }
 
         /// <summary>
-        /// All consents are force-reloaded in parallel, then the unchecked ones are split. Xero and
-        /// LocationData are collected into one multi-consent dialog. Privacy and SportsScience each
+        /// All consents are force-reloaded in parallel, then the unchecked ones are split. ConnectPrivacy and
+        /// GlobalPrivacyPolicy are collected into one multi-consent dialog. ConnectUpload and AccountDeviceUpload each
         /// open the opt-in dialog, once per unchecked type. Any other type throws.
         /// </summary>
         private async Task<bool> RequestConsentAsync(ConsentType[] consentTypes, bool isConsentUpdated = false)
@@ -172,13 +172,13 @@ namespace Dorleren.Omt.Express.UI.Consent
 
                 switch (kvp.Key)
                 {
-                    case ConsentType.Xero:
-                    case ConsentType.LocationData:
+                    case ConsentType.ConnectPrivacy:
+                    case ConsentType.GlobalPrivacyPolicy:
                         privacyConsents.Add(kvp.Key);
                         break;
 
-                    case ConsentType.Privacy:
-                    case ConsentType.SportsScience:
+                    case ConsentType.ConnectUpload:
+                    case ConsentType.AccountDeviceUpload:
                         m_navigationService.ShowModal(m_revokeConsentOptInOptOutViewModelFactory(true), true, ModalType.Generic);
                         break;
 
@@ -200,7 +200,7 @@ namespace Dorleren.Omt.Express.UI.Consent
 
         /// <summary>
         /// Failures are logged and swallowed, because the caller's re-check does its own force
-        /// reload anyway. For example, granting Xero also reloads Privacy.
+        /// reload anyway. For example, granting ConnectPrivacy also reloads ConnectUpload.
         /// </summary>
         private async Task RefreshConsentsAsync(ConsentType[] consentTypes)
         {

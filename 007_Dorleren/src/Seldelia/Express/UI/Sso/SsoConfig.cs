@@ -51,7 +51,9 @@ namespace Dorleren.Omt.Express.UI.Sso
             int ticketCount = 1, 
             bool socialEnabled = true, 
             bool isOptInChecked = true,
-            UnitId unitId = null)
+            UnitId unitId = null,
+            bool canClose = true,
+            bool canSkip = false)
         {
             this.State = state;
             this.Client = client;
@@ -60,6 +62,8 @@ namespace Dorleren.Omt.Express.UI.Sso
             this.SocialEnabled = socialEnabled;
             this.IsOptInChecked = isOptInChecked;
             this.UnitId = unitId;
+            this.CanClose = canClose;
+            this.CanSkip = canSkip;
         }
 
         public SsoState State { get; }
@@ -75,6 +79,10 @@ namespace Dorleren.Omt.Express.UI.Sso
         public bool SocialEnabled { get; }
         
         public UnitId UnitId { get; }
+
+        public bool CanClose { get; }
+
+        public bool CanSkip { get; }
 
         /// <summary>
         /// Builds the start URL for the current environment. The listed test environments get the

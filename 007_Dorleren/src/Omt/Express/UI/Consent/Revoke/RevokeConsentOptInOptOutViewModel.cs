@@ -15,7 +15,7 @@ using Networking.ITServices.Dto;
 namespace Dorleren.Omt.Express.UI.Consent.Revoke
 {
     /// <summary>
-    /// Second step of the Vsm consent flow. OptIn selects whether the buttons keep the consent or
+    /// Second step of the ConnectUpload consent flow. OptIn selects whether the buttons keep the consent or
     /// revoke it, and it also chooses which copy is loaded.
     /// </summary>
     public class RevokeConsentOptInOptOutViewModel : DialogViewModelBase
@@ -45,7 +45,7 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
 
         public TaskAdapter LoadDataTask { get; }
 
-        public ConsentType ConsentType => ConsentType.Vsm;
+        public ConsentType ConsentType => ConsentType.ConnectUpload;
 
         public ConsentState ConsentState { get; set; }
 
@@ -160,7 +160,7 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
             // In the opt-out path, keeping the data only cancels the dialog and saves nothing.
             if (OptIn)
             {
-                var request = new SetConsentRequest(ConsentType.Vsm, true, m_content, false);
+                var request = new SetConsentRequest(ConsentType.ConnectUpload, true, m_content, false);
                 var response = await m_consentService.SetConsentAsync(request);
                 // The dialog closes before the result is checked, so an error shows as its own
                 // modal afterwards.
@@ -194,7 +194,7 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
                 return;
             }
 
-            var request = new SetConsentRequest(ConsentType.Vsm, false, m_content, false);
+            var request = new SetConsentRequest(ConsentType.ConnectUpload, false, m_content, false);
             var response = await m_consentService.SetConsentAsync(request);
 
             if (response.Success)

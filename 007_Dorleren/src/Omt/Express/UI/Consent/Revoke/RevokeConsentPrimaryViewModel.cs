@@ -13,7 +13,7 @@ using Networking;
 namespace Dorleren.Omt.Express.UI.Consent.Revoke
 {
     /// <summary>
-    /// First step of the revoke flow. It shows Heartrate copy picked by the current Vsm consent and
+    /// First step of the revoke flow. It shows RevokeConsentPrompt copy picked by the current ConnectUpload consent and
     /// opens the opt-in or opt-out dialog.
     /// </summary>
     public class RevokeConsentPrimaryViewModel : DialogViewModelBase
@@ -43,7 +43,7 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
 
         public TaskAdapter LoadDataTask { get; }
 
-        public ConsentType ConsentType => ConsentType.Heartrate;
+        public ConsentType ConsentType => ConsentType.RevokeConsentPrompt;
 
         public IClientDevice Device { get; }
 
@@ -121,9 +121,9 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
 
         private async Task LoadDataAsync()
         {
-            // When the Vsm consent state is unknown to the service (null), it counts as Granted
+            // When the ConnectUpload consent state is unknown to the service (null), it counts as Granted
             // and that copy is loaded.
-            ConsentState = await m_consentService.GetConsentAsync(ConsentType.Vsm, false) ?? ConsentState.Granted;
+            ConsentState = await m_consentService.GetConsentAsync(ConsentType.ConnectUpload, false) ?? ConsentState.Granted;
             m_content = await m_consentService.GetContentAsync(ConsentType, ConsentState);
             PageHeader = m_content.Headline;
             // The copy needs at least four entries; index 4 and beyond is ignored here.

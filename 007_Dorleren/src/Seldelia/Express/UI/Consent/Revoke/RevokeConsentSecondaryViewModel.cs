@@ -19,7 +19,7 @@ using System.Windows.Input;
 namespace Dorleren.Omt.Express.UI.Consent.Revoke
 {
     /// <summary>
-    /// Dialog for revoking navigational consent: the user must confirm their account password
+    /// Dialog confirming the data deletion (RevokeConsentDeletePrompt): the user must confirm their account password
     /// before the server is asked to delete the data.
     /// </summary>
     public class RevokeConsentSecondaryViewModel : DialogViewModelBase
@@ -54,7 +54,7 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
 
         public TaskAdapter LoadDataTask { get; }
 
-        public ConsentType ConsentType => ConsentType.Navigational;
+        public ConsentType ConsentType => ConsentType.RevokeConsentDeletePrompt;
         public string PageHeader
         {
             get => m_pageHeader;
@@ -200,9 +200,9 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
 
         private async Task LoadDataAsync()
         {
-            // The stored state is read for the Position consent type, while the content below is
-            // fetched for Navigational; a null stored value counts as Off.
-            ConsentState = (await m_consentService.GetConsentAsync(ConsentType.Position)) ?? ConsentState.Revoked;
+            // The stored state is read for the ConnectUpload consent type, while the content below is
+            // fetched for RevokeConsentDeletePrompt; a null stored value counts as Off.
+            ConsentState = (await m_consentService.GetConsentAsync(ConsentType.ConnectUpload)) ?? ConsentState.Revoked;
             m_content = await m_consentService.GetContentAsync(ConsentType, ConsentState);
 
             PageHeader = m_content.Headline;
@@ -239,7 +239,7 @@ namespace Dorleren.Omt.Express.UI.Consent.Revoke
                 var authToken = await _accountProcessService.CheckPasswordAsync(m_password);
                 if (!string.IsNullOrEmpty(authToken))
                 {
-                    var coReq = new SetConsentRequest(ConsentType.Navigational, false, m_content, true, authToken);
+                    var coReq = new SetConsentRequest(ConsentType.RevokeConsentDeletePrompt, false, m_content, true, authToken);
                     var coResp = await m_consentService.SetConsentAsync(coReq);
                     // don't check offline mode only as other non-2xx response could still be due to network
                     if (coResp.Response.IsSuccessStatusCode)
