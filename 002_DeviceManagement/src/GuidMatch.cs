@@ -9,7 +9,11 @@ namespace DeviceManagement
         Match,
         NoMatch,
         Unsupported,
-        Error
+        Error,
+        // The pairing states of the account GUID that the Connect sign-in reads with StatusRead.
+        PairingRequested,
+        PairingAccepted,
+        PairingRejected
     }
 
     /// <summary>
@@ -17,6 +21,9 @@ namespace DeviceManagement
     /// </summary>
     public enum GuidExchangeOption : uint
     {
-        MatchGuid = 0
+        MatchGuid = 0,
+        // The Connect sign-in's options: StatusRead reads the device's pairing state, PairingReject writes it.
+        StatusRead = 1,
+        PairingReject = 2
     }
 }

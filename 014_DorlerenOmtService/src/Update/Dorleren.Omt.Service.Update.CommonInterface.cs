@@ -76,6 +76,8 @@ namespace Dorleren.Omt.Service.Update
         Task<GetApplicationUpdateResponse> GetApplicationUpdateAsync(GetApplicationUpdateRequest request);
         [OperationContract]
         Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request);
+        [OperationContract]
+        Task<Garage.GarageUpdateResponse> GetGarageContentAsync();
 
         [OperationContract]
         Task<ConnectQueueResponse> GetConnectQueueAsync(IDevice device);

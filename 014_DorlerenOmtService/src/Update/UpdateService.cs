@@ -53,6 +53,8 @@ namespace Dorleren.Omt.Service.Update
 
         public Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request) => throw Missing("language packs");
 
+        public Task<Garage.GarageUpdateResponse> GetGarageContentAsync() => throw Missing("garage content");
+
         public Task<ConnectQueueResponse> GetConnectQueueAsync(IDevice device) => throw Missing("the Connect queue");
 
         public Task<IqItemsResponse> GetConnectIqUpdatesAsync(IDevice device) => throw Missing("Connect IQ updates");

@@ -24,6 +24,8 @@ using Networking.OAuth;
 using WBL.Proto.Oauth;
 using CredentialsType = WBL.Proto.Oauth.CredentialsType;
 using Data = WBL.Proto.Oauth.Data;
+using GuidExchangeOption = DeviceManagement.GuidExchangeOption;
+using GuidMatchStatus = DeviceManagement.GuidMatchStatus;
 using DeviceServiceInterface = Dorleren.Omt.Service.Device.IDeviceService;
 using IDeviceServ = Networking.Connect.IDeviceService;
 

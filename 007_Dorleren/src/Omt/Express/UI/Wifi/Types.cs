@@ -177,6 +177,9 @@ namespace Dorleren.Omt.Express.UI.Wifi
         get { return (bool)(_password_is_hex ?? default(bool)); }
         set { _password_is_hex = value; }
       }
+
+      [ProtoMember(9, IsRequired = false, Name="status_type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+      public global::fitness.StatusType status_type { get; set; }
       private global::ProtoBuf.IExtension extensionObject;
       global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
@@ -317,7 +320,10 @@ namespace Dorleren.Omt.Express.UI.Wifi
       WPA = 2,
             
       [global::ProtoBuf.ProtoEnum(Name="WPA2")]
-      WPA2 = 3
+      WPA2 = 3,
+
+      [global::ProtoBuf.ProtoEnum(Name="Unknown")]
+      Unknown = 4
     }
 
 }
