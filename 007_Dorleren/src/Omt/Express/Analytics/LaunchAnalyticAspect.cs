@@ -61,7 +61,7 @@ namespace Dorleren.Omt.Express.Analytics
         /// Returning null makes no request; each early return logs at Info level instead of
         /// throwing into the woven method.
         /// </summary>
-        protected override async Task<Object> CreateAnalyticAsync(MethodExecutionArgs args)
+        protected override Object CreateAnalytic(MethodExecutionArgs args)
         {
             if (args.Instance == null)
             {
@@ -80,7 +80,7 @@ namespace Dorleren.Omt.Express.Analytics
 
             // The installation GUID from the stored settings identifies this install in the client
             // info.
-            var settings = await SettingsManager.GetAsync<ApplicationSettings>();
+            var settings = SettingsManager.GetAsync<ApplicationSettings>().Result;
 
             var analyticRequest = new ExpressAnalyticEventRequest
             {

@@ -17,6 +17,8 @@ using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Utility;
+using DeviceManagement.Ant;
+using MarketSegment = Networking.Omt.Dto.UnitService.MarketSegment;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using NLog;
@@ -30,6 +32,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
     public class DevicesFoundViewModel : ViewModelBase, INotificationConsumer, IDisposable
     {
         private readonly IDeviceService m_deviceService;
+        private readonly IAntDeviceService m_antDeviceService;
         private readonly IDeviceRepository m_deviceRepo;
         private readonly INavigationService m_navigationService;
         private readonly ISubscriptionHandler m_subscriptionHandler;
@@ -98,6 +101,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
 
         public DevicesFoundViewModel(INavigationService navigationService,
             IDeviceService deviceService,
+            IAntDeviceService antDeviceService,
             IDeviceRepository deviceRepo,
             ISubscriptionHandler subscriptionHandler,
             PendingDevice pendingDevice,
@@ -147,6 +151,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
             }
 
             m_deviceService = deviceService;
+            m_antDeviceService = antDeviceService;
             m_deviceRepo = deviceRepo;
             m_navigationService = navigationService;
             m_subscriptionHandler = subscriptionHandler;
@@ -244,7 +249,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
             {
                 DeviceInfo = deviceInfo,
                 Locale = LocaleHelper.GetDorlerenLocale(),
-                CacheLevel = RequestCacheLevel.ExpiresOnActivity,
+                CacheLevel = RequestCacheLevel.AllowCache,
             };
             var details = m_deviceService.GetDeviceDetailsAsync(request);
 
@@ -355,9 +360,10 @@ namespace Dorleren.Omt.Express.UI.AddDevice
 
             if (deviceItem.DeviceInfo.IsAnt())
             {
-                // ANT devices go to pairing, then the service is told to keep its connection
-                // alive.
-                m_navigationService.Navigate(m_pairingVmFactory(deviceItem.DetailedDeviceInfo));
+                // ANT devices go to pairing (with the wireless device that answers to this unit
+                // id), then the service is told to keep its connection alive.
+                var antDevice = await m_antDeviceService.FindAntDeviceAsync(new[] { new AntDeviceId(deviceItem.UnitID, null, 0, 0) }, null, token);
+                await m_navigationService.NavigateAsync<PairingViewModel.Factory, PairingViewModel>(f => f(antDevice, null));
 
                 var request = new DeviceServiceConfigurationRequest
                 {
@@ -367,7 +373,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                 {
                     request.KeepAliveTimeout = IndexPingTimeout;
                 }
-                m_deviceService.Configure(request);
+                m_antDeviceService.KeepAlive(request.KeepAlive == true, request.KeepAliveTimeout);
             }
             else
             {

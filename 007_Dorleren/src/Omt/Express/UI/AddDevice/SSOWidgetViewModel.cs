@@ -493,7 +493,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice
 
             // The dialog is closed before OnComplete is raised, so handlers of OnComplete run
             // after the result has already been delivered.
-            CloseDialog(new SSOLoginResult(true, wifiOAuth));
+            Result = new SSOLoginResult(true, wifiOAuth);
+            CloseDialog();
 
             var handler = OnComplete;
             if (handler != null)
@@ -562,7 +563,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
             try
             {
                 Logger.Info("Saving new wifi oauth credentials");
-                var wifiFile = await TEA.LoadWifiDataAsync(m_device, m_operationService);
+                var wifiFile = await TEA.GetReadWifiResultAsync(m_device, TEA.StartReadWifi(m_device, m_operationService), m_operationService);
 
                 wifiFile.Credentials = new OAuthCredentials
                 {
@@ -889,8 +890,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice
         {
             // Only UnitId identifies the unit here. The serial number "0" and the FirstFix value
             // of 0 are placeholders required by the request type.
-            var unitInfo = new Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common.BasicUnitInfo { UnitId = deviceId, SerialNumber = "0", FirstFix = 0 };
-            var clientInfo = NetUtil.GetClientInfo(LocaleHelper.GetDorlerenLocale());
+            var unitInfo = new Dorleren.Omt.Service.Device.BasicUnitInfo { UnitId = deviceId, SerialNumber = "0", FirstFix = 0 };
+            var clientInfo = new Service.Util.OmtUtil(NetUtil.ClientExpress).GetClientInfo(LocaleHelper.GetDorlerenLocale());
 
             var request = new BasicUnitServiceRequest
             {

@@ -187,37 +187,13 @@ namespace Dorleren.Omt.Express.UI.AddVessel
         /// </summary>
         private void Finish(bool canSendUsageData)
         {
-            // Save the user preference to the account
+            // This version's account keeps neither the usage-data choice nor a login state (the
+            // auth manager holds the sign-in), so the account goes on with its own fields.
             Account = new Account(
                 Account.CustomerGuid,
-                Account.Email,
-                Account.OAuthToken,
-                Account.OAuthRefreshToken,
-                Account.OAuthTokenType,
-                Account.Expiration,
                 Account.Devices,
                 Account.VesselName,
-                Account.Country,
-                canSendUsageData,
-                Account.LastLogin);
-
-            // A new Account is built with only the usage-data flag changed, and that value is then
-            // checked for idle login; an idle login needs the user to sign in again before the
-            // choice can be completed.
-            if (Account.LoginIsIdle)
-            {
-                var loggedInAccount = m_marineUtils.ShowLogInAgainSso(Account);
-                if (loggedInAccount == null)
-                {
-                    // If the sign-in is cancelled or fails, the method returns without setting
-                    // IsFinishing, so both buttons stay enabled and the user can try again. The
-                    // rebuilt Account holding the new choice is still kept.
-                    return;
-                }
-                // The account returned by the new sign-in replaces the rebuilt one, so its values,
-                // and not the choice just made, are what get carried forward.
-                Account = loggedInAccount;
-            }
+                Account.Country);
 
             // The flag is set before OnCompleted, so the commands are already disabled and
             // navigation is already locked when the completion handlers run.

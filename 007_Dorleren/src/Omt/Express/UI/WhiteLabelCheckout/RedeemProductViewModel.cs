@@ -8,9 +8,13 @@ using Dorleren.Omt.Express.UI.DeviceDashboard;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
 using Dorleren.Omt.Express.UI.Sso;
+using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Service.Net;
 using Dorleren.Omt.Service.Util;
 using Dorleren.Omt.Service.Utility;
+using Networking;
+using Networking.Omt;
+using RedeemVoucherCodeRequest = Networking.Omt.Dto.Vouchers.RedeemVoucherCodeRequest;
 using RedeemableProduct = Networking.Omt.Dto.Vouchers.RedeemableProduct;
 using VoucherCodeDetailsResponse = Networking.Omt.Dto.Vouchers.VoucherCodeDetailsResponse;
 using GalaSoft.MvvmLight;
@@ -29,7 +33,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private readonly IClientDevice m_device;
-        private readonly HttpUtil m_httpUtil;
+        private readonly IVouchers m_vouchers;
         private readonly VoucherCodeDetailsResponse m_voucherCodeDetails;
         private readonly Func<SsoConfig, ITSsoWidgetViewModel> m_ssoWidgetFactory;
         private readonly INavigationService m_navigationService;
@@ -37,6 +41,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
         private readonly INotificationManager m_notificationManager;
         private readonly IUpdateChecker m_updateChecker;
         private TaskAdapter m_redeemTask;
+        private CustomerGuid m_customerGuid;
 
         /// <summary>
         /// Empty accessors: this view never changes its navigation configuration, so subscribers
@@ -55,16 +60,17 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
         public bool CanGoBack => true;
         public bool CanGoBackToRoot => true;
 
-        public RedeemProductViewModel(IClientDevice device, HttpUtil httpUtil, Func<SsoConfig, ITSsoWidgetViewModel> ssoWidgetFactory, INavigationService navigationService, IDeviceRepository deviceRepo, INotificationManager notificationManager, IUpdateChecker updateChecker, VoucherCodeDetailsResponse voucherCodeDetails)
+        public RedeemProductViewModel(IClientDevice device, IVouchers vouchers, Func<SsoConfig, ITSsoWidgetViewModel> ssoWidgetFactory, INavigationService navigationService, IDeviceRepository deviceRepo, INotificationManager notificationManager, IUpdateChecker updateChecker, VoucherCodeDetailsResponse voucherCodeDetails, Optional<CustomerGuid> customerGuid)
         {
             this.m_device = device ?? throw new ArgumentNullException(nameof(device));
-            this.m_httpUtil = httpUtil ?? throw new ArgumentNullException(nameof(httpUtil));
+            this.m_vouchers = vouchers ?? throw new ArgumentNullException(nameof(vouchers));
             this.m_voucherCodeDetails = voucherCodeDetails ?? throw new ArgumentNullException(nameof(voucherCodeDetails));
             this.m_ssoWidgetFactory = ssoWidgetFactory ?? throw new ArgumentNullException(nameof(ssoWidgetFactory));
             this.m_navigationService = navigationService ?? throw new ArgumentNullException(nameof(navigationService));
             this.m_deviceRepository = deviceRepo ?? throw new ArgumentNullException(nameof(deviceRepo));
             this.m_notificationManager = notificationManager ?? throw new ArgumentNullException(nameof(notificationManager));
             this.m_updateChecker = updateChecker ?? throw new ArgumentNullException(nameof(updateChecker));
+            this.m_customerGuid = customerGuid.Value;
             this.RedeemableProducts = m_voucherCodeDetails.Products;
 
             this.SelectProductCommand = new RelayCommand<RedeemableProduct>(this.SelectProduct);
@@ -101,9 +107,9 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
         private async Task RedeemProductAsync(RedeemableProduct redeemableProduct)
         {
             // If the user isn't logged in or they just started the authorization process and haven't finished it, they will need to sign into MyDorleren
-            if (m_device.Settings.ITOAuthData?.LoginIsIdle() ?? true)
+            if (m_customerGuid == null)
             {
-                SsoConfig config = new SsoConfig(SsoConfig.SsoState.CanCreateAccount, SsoConfig.SsoClient.ExpressWlc, SsoConfig.SsoInstructions.SignInToContinue, email: m_device.Settings.ITOAuthData?.UserEmail);
+                SsoConfig config = new SsoConfig(SsoConfig.SsoState.CanCreateAccount, SsoConfig.SsoClient.ExpressWlc, SsoConfig.SsoInstructions.SignInToContinue, unitId: new UnitId(m_device.UnitId));
 
                 var view = this.m_ssoWidgetFactory.Invoke(config);
                 // A null result means the sign-in modal was closed without finishing, and nothing
@@ -116,21 +122,15 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 
                 // The new login is saved to the device before redeeming, so it is kept even if the
                 // redemption then fails.
-                m_device.Settings.ITOAuthData = tServiceData;
+                m_customerGuid = tServiceData;
                 await m_deviceRepository.UpdateDeviceAsync(this.m_device);
             }
 
             try
             {
-                var request = new RedeemVoucherCodeRequest
-                {
-                    CustomerId = m_device.Settings.ITOAuthData.MyDorlerenId,
-                    ProductPartNumber = redeemableProduct.PartNumber,
-                    UnitId = this.m_device.UnitId,
-                    VoucherCode = m_voucherCodeDetails.Code
-                };
+                var request = new RedeemVoucherCodeRequest(m_voucherCodeDetails.Code, this.m_device.UnitId, redeemableProduct.PartNumber, m_customerGuid.ToString());
 
-                await m_httpUtil.RunAsync(request, true);
+                await m_vouchers.RedeemVoucherCodeAsync(request);
             }
             catch (Exception exception)
             {

@@ -10,8 +10,10 @@ using Dorleren.Omt.Express.UI.Adapters;
 using Dorleren.Omt.Express.UI.DeviceDashboard;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Notification;
+using Dorleren.Omt.Express.UI.Util;
 using Dorleren.Omt.Express.Wizard;
 using GalaSoft.MvvmLight.Command;
+using Networking;
 using NLog;
 
 namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
@@ -29,6 +31,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
         private readonly IUpdateChecker m_updateChecker;
         private readonly IWlcHelper m_wlcHelper;
         private readonly WhiteLabelCheckoutConfig m_config;
+        private readonly CustomerGuid m_customerGuid;
         private string m_messageString;
 
         public TaskAdapter LoadTask { get; }
@@ -53,7 +56,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 
         #endregion
 
-        public UnassociatedPurchaseViewModel(IClientDevice device, INavigationService navigationService, INotificationManager notificationManager, IUpdateChecker updateChecker, IWlcHelper wlcHelper, WhiteLabelCheckoutConfig config)
+        public UnassociatedPurchaseViewModel(IClientDevice device, INavigationService navigationService, INotificationManager notificationManager, IUpdateChecker updateChecker, IWlcHelper wlcHelper, WhiteLabelCheckoutConfig config, Optional<CustomerGuid> customerGuid)
         {
             if (device == null)
             {
@@ -85,6 +88,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             m_updateChecker = updateChecker;
             m_wlcHelper = wlcHelper;
             m_config = config;
+            m_customerGuid = customerGuid.Value;
 
             ActivateNowCommand = new AsyncCommand(ActivateNowAsync);
             BuyAgainCommand = new RelayCommand(() => { OnCompleted(m_config); });
@@ -100,7 +104,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             IEnumerable<UnassociatedPurchasedMap> unassociatedPurchasedMap = null;
             try
             {
-                unassociatedPurchasedMap = await m_wlcHelper.GetUnassociatedProductsAsync(m_config.Country, m_config.OAuthToken.CustomerId);
+                unassociatedPurchasedMap = await m_wlcHelper.GetUnassociatedProductsAsync(m_config.Country, m_customerGuid?.ToString());
             }
             catch (Exception e)
             {
@@ -108,7 +112,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             }
             // Checkout continues when nothing unassociated exists or the map is already marked as
             // purchased.
-            if (unassociatedPurchasedMap == null || !unassociatedPurchasedMap.Any() || m_config.PurchasableMap.AlreadyPurchased)
+            if (unassociatedPurchasedMap == null || !unassociatedPurchasedMap.Any() || m_config.PurchasableItem.AlreadyPurchased)
             {
                 OnCompleted(m_config);
             }
@@ -116,7 +120,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             {
                 // Only a purchase with the same part number as the map being bought triggers the
                 // activate prompt.
-                var purchasedMap = unassociatedPurchasedMap.FirstOrDefault(x => x.PartNumber == m_config.PurchasableMap.PartNumber);
+                var purchasedMap = unassociatedPurchasedMap.FirstOrDefault(x => x.PartNumber == m_config.PurchasableItem.PartNumber);
                 if (purchasedMap != null)
                 {
                     MessageString = string.Format(Resources.MapUpdateAlreadyPurchasedBody, purchasedMap.MapName, m_device.Model);
@@ -136,7 +140,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             var activateSuccess = false;
             try
             {
-                await m_wlcHelper.ActivateMapAsync(m_config.PurchasableMap, m_config.OAuthToken.CustomerId, m_config.Country, m_device.Device);
+                await m_wlcHelper.ActivateMapAsync(m_config.PurchasableItem, m_customerGuid?.ToString(), m_config.Country, m_device.Device);
                 activateSuccess = true;
             }
             catch (Exception e)

@@ -59,7 +59,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                     return MarketSegment.ANTDevice;
                 }
 
-                return m_details.MarketSegment;
+                return m_details.Capabilities.MarketSegment;
             }
         }
 
@@ -106,9 +106,9 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                 var newDeviceState = NewDeviceState.ValidDevice;
 
                 // if it's not a supported market segment, don't allow the user to try and add it
-                if (details.MarketSegment == MarketSegment.ANTDevice
-                    || details.MarketSegment == MarketSegment.Unknown
-                    || details.MarketSegment == MarketSegment.OEMModule)
+                if (details.Capabilities.MarketSegment == MarketSegment.ANTDevice
+                    || details.Capabilities.MarketSegment == MarketSegment.Unknown
+                    || details.Capabilities.MarketSegment == MarketSegment.OEMModule)
 
                 {
                     newDeviceState = NewDeviceState.InvalidDevice;
@@ -116,11 +116,11 @@ namespace Dorleren.Omt.Express.UI.AddDevice
 
                 }
                 // if the device is mounted as mass storage and is not a proprietary device with a repository, alert the user instead of allowing them to try
-                else if (details.MountPoint.MountType == MountType.MassStorage && details.MarketSegment != MarketSegment.ProprietaryWithRepository)
+                else if (details.MountPoint.MountType == MountType.MassStorage && details.Capabilities.MarketSegment != MarketSegment.ProprietaryWithRepository)
                 {
                     newDeviceState = NewDeviceState.IncompatibleDevice;
                 }
-                else if (details.IsSupportedByConnect == null && details.IsSupportedByConnectWithFallback())
+                else if ((details.Capabilities as BasicCapabilities)?.IsSupportedByConnect == null && details.Capabilities.SupportsConnect)
                 {
                     newDeviceState = NewDeviceState.FailedServerCommunication;
                 }

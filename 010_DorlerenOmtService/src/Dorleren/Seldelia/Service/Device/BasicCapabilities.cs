@@ -52,6 +52,9 @@ namespace Dorleren.Omt.Service.Device
         /// </value>
         public MarketSegment MarketSegment => m_marketSegment;
 
+        /// <summary>Connect support as the server gave it; null when it gave none.</summary>
+        public bool? IsSupportedByConnect => m_isSupportedByConnect;
+
         /// <summary>
         ///     If true, the device belongs to the wellness market segment.
         /// </summary>
