@@ -48,7 +48,10 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
         private readonly List<OperationToken> _tokens = new List<OperationToken>();
         private readonly List<IDeviceMapUpdate> _golfMaps;
         private OperationToken _prepareToken;
-        private UpdateSoftwareStatus _softwareStatus;
+
+        /// <summary>The software update waiting for the user's choice of a golf map, and what it asked.</summary>
+        private OperationToken _softwareToken;
+        private UpdateSoftwareStatus? _softwareStatus;
 
         public GolfWizardViewModel(
             UpdateWizardRequest request,
@@ -184,7 +187,6 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
 
         private UpdateStep HandleSoftwareStep(UpdateData data)
         {
-            _softwareStatus = data.UpdateSoftwareStatus;
             switch (data.UpdateSoftwareStatus)
             {
                 case UpdateSoftwareStatus.DeviceRestartRequired:
@@ -194,6 +196,8 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
                 case UpdateSoftwareStatus.ConfirmGolfMapUpdate:
                 case UpdateSoftwareStatus.ConfirmGolfLossOfRegion:
                     // The software needs room: the user picks the golf maps to keep.
+                    _softwareToken = data.OperationToken;
+                    _softwareStatus = data.UpdateSoftwareStatus;
                     var config = SoftwareConfig();
                     config.Updates = _golfMaps;
                     config.TotalRequiredSpace = data.TotalRequiredSpace;
@@ -207,13 +211,14 @@ namespace Dorleren.Omt.Express.UI.Updates.Golf
         private UpdateStep HandleChooseMapStep(UpdateData data)
         {
             var rejected = data.RejectedGolfMaps ?? new List<IDeviceMapUpdate>();
-            if (data.OperationToken.Type == OperationType.SoftwareUpdate)
+            if (_softwareStatus != null)
             {
                 // The software update goes on, freeing the room of the first map given up.
                 var partNumber = rejected.Select(x => x.Content?.FirstOrDefault()?.PartNumber).FirstOrDefault(x => x != null);
                 _operationService.ContinueImportantSoftwareUpdate(_softwareStatus == UpdateSoftwareStatus.ConfirmGolfLossOfRegion
-                    ? ContinueUpdateImportantSoftwareRequest.CreateDeleteGolfMapRequest(data.OperationToken, partNumber)
-                    : ContinueUpdateImportantSoftwareRequest.CreatePendingGolfMapRequest(data.OperationToken, partNumber));
+                    ? ContinueUpdateImportantSoftwareRequest.CreateDeleteGolfMapRequest(_softwareToken, partNumber)
+                    : ContinueUpdateImportantSoftwareRequest.CreatePendingGolfMapRequest(_softwareToken, partNumber));
+                _softwareStatus = null;
                 return CreateStep(StepSoftwareInstall, SoftwareConfig());
             }
 
