@@ -129,7 +129,7 @@ namespace Tests.DeviceManagement
             var device = await StartAndFindAsync(service, 3912345678);
 
             await DisconnectAsync("trail");
-            for (int i = 0; i < 100 && service.GetDevice(3912345678) != null; i++)
+            for (int i = 0; i < 100 && (service.GetDevice(3912345678) != null || disconnected.Count == 0); i++)
             {
                 await Task.Delay(50);
             }
@@ -145,9 +145,6 @@ namespace Tests.DeviceManagement
             public void TrackException(Exception exception, bool isFatal = false, AnalyticsApi.OperationContext context = null, IDictionary<string, string> properties = null) { }
         }
 
-        /// <summary>
-        /// The window the UI hands the Windows watcher; here no window message ever arrives.
-        /// </summary>
         /// <summary>The window that Windows sends device messages to does not exist here.</summary>
         internal sealed class NoWindowEvents : IWindowEventProvider
         {
