@@ -76,6 +76,8 @@ namespace Dorleren.Omt.Service.Operation
 
     MtpSync = 34,
 
-    SyncLiveTracks = 35
+    SyncLiveTracks = 35,
+
+    PruneLogFiles = 36
   }
 }

@@ -177,7 +177,7 @@ namespace Dorleren.Omt.Express.TrayApplication
                 m_trayCommunicationService.ShutdownReceived += OnShutdownReceived;
             }
 
-            m_syncProxyFolderManager = SyncProxyFolderManager.Create();
+            m_syncProxyFolderManager = new SyncProxyFolderManager();
 
             // The instances already merged by the application are reused, so the Contains and
             // Remove calls in UpdateColorScheme match them. A fresh dictionary is built only when
@@ -235,7 +235,7 @@ namespace Dorleren.Omt.Express.TrayApplication
                     Properties.Resources.QuitButton,
                     Properties.Resources.DontQuit);
 
-                m_quitDialogWindow = new DialogWindow();
+                m_quitDialogWindow = new DialogWindow(ModalType.Generic);
                 m_quitDialogWindow.DataContext = messageVm;
                 if (m_quitDialogWindow.ShowDialog() != true)
                 {
@@ -255,7 +255,7 @@ namespace Dorleren.Omt.Express.TrayApplication
                     Properties.Resources.QuitButton,
                     Properties.Resources.RunInBackgroundButton);
 
-                m_quitDialogWindow = new DialogWindow();
+                m_quitDialogWindow = new DialogWindow(ModalType.Generic);
                 m_quitDialogWindow.DataContext = messageVm;
                 if (m_quitDialogWindow.ShowDialog() != true)
                 {
@@ -796,11 +796,11 @@ namespace Dorleren.Omt.Express.TrayApplication
 
             NotificationRequest getNotificationsRequest = new NotificationRequest
             {
-                CacheLevel = RequestCacheLevel.Full,
+                CacheLevel = RequestCacheLevel.AllowCache,
                 Locale = LocaleHelper.GetDorlerenLocale(),
                 Devices = detailedDevices
             };
-            NotificationResponse notificationResponse = await m_notificationService.GetNotificationsAsync(getNotificationsRequest);
+            NotificationResponse notificationResponse = new NotificationResponse(await m_notificationService.GetNotificationsAsync(getNotificationsRequest));
 
             if (notificationResponse == null || notificationResponse.Notifications == null)
             {
@@ -808,8 +808,8 @@ namespace Dorleren.Omt.Express.TrayApplication
                 return;
             }
 
-            // At most one notice is shown per check: the first one with Alert level.
-            INotification note = notificationResponse.Notifications.FirstOrDefault(x => x.Level == NotificationLevel.Alert);
+            // At most one notice is shown per check: the first one with Critical level.
+            INotification note = notificationResponse.Notifications.FirstOrDefault(x => x.Level == NotificationLevel.Critical);
             if (note != null)
             {
                 // A UnitId of 0 or less opens Express without choosing a device.
@@ -990,13 +990,12 @@ namespace Dorleren.Omt.Express.TrayApplication
             IDevice device = args.Device;
             bool isFailure = !args.IsSuccessful;
             bool isHardSyncFailure =
-                (args.ErrorType == ErrorType.SyncFailedAuthFailed || args.ErrorType == ErrorType.SyncFailedDeviceUnregistered);
-            bool isSoftSyncFailure = args.ErrorType == ErrorType.SyncFailedPartialNotSpecified ||
-                                     args.ErrorType == ErrorType.SyncFailedPartialNotAuthorized ||
-                                     args.ErrorType == ErrorType.SyncFailedPartialAuthFailed ||
-                                     args.ErrorType == ErrorType.SyncFailedPartialDeviceTokenNull;
-            bool isIncorrectTime = args.ErrorType == ErrorType.SyncFailedDeviceTimeIncorrect;
-            bool isMissingConnectData = args.ErrorType == ErrorType.SyncFailedMissingConnectData;
+                (args.ErrorType == ErrorType.ActivityTracker || args.ErrorType == ErrorType.ConsentUnknown);
+            bool isSoftSyncFailure = args.ErrorType == ErrorType.PartialUpload ||
+                                     args.ErrorType == ErrorType.PartialDownload ||
+                                     args.ErrorType == ErrorType.TrueUp;
+            bool isIncorrectTime = args.ErrorType == ErrorType.ComputerTime;
+            bool isMissingConnectData = args.ErrorType == ErrorType.Unauthorized;
 
             string title = string.Empty;
             string message = string.Empty;
@@ -1055,8 +1054,8 @@ namespace Dorleren.Omt.Express.TrayApplication
             // it on every sync.
             bool promptShown = m_devicesWithBatteryPrompts.ContainsKey(device.UnitID) && m_devicesWithBatteryPrompts[device.UnitID];
 
-            if ((status == BatteryStatus.SyncCompleteBatteriesLow && !promptShown) ||
-                (status == BatteryStatus.Critical))
+            if ((status == BatteryStatus.BatteryStatus_Low && !promptShown) ||
+                (status == BatteryStatus.BatteryStatus_Critical))
             {
                 ShowNotification(Properties.Resources.BatteriesAreLow,
                     string.Format(Properties.Resources.BatteriesAreLowSeeExpress, device.Model),
@@ -1111,9 +1110,9 @@ namespace Dorleren.Omt.Express.TrayApplication
             {
                 if (update is ISoftwareUpdate softwareUpdate)
                 {
-                    // Only software changes more severe than RequiresUserAcknowledgment are kept
+                    // Only software changes more severe than Optional are kept
                     // for a notice. Less severe ones are dropped here.
-                    if (softwareUpdate.ChangeSeverity > SoftwareChangeSeverity.RequiresUserAcknowledgment)
+                    if (softwareUpdate.ChangeSeverity > SoftwareChangeSeverity.Optional)
                     {
                         // Only show major versions notification trays
                         updates.Add(update);
@@ -1127,8 +1126,8 @@ namespace Dorleren.Omt.Express.TrayApplication
                     // Software updates above the severity threshold are added without this check.
                     if (!updates.Any(x => x.UpdateKey.Equals(update.UpdateKey)))
                     {
-                        // Preloaded maps are never queued for a notice.
-                        if (mapUpdate == null || mapUpdate.UpdateType != MapUpdateType.Preload)
+                        // Purchasable preloaded maps are never queued for a notice.
+                        if (mapUpdate == null || mapUpdate.UpdateType != MapUpdateType.Purchasable)
                         {
                             updates.Add(update);
                         }
@@ -1184,14 +1183,16 @@ namespace Dorleren.Omt.Express.TrayApplication
             }
 
             bool isSyncing = runningOps.Any(x =>
-                x.Type == OperationType.Backup ||
-                x.Type == OperationType.Restore ||
-                x.Type == OperationType.SyncConfiguration ||
-                x.Type == OperationType.FirmwareFileUpdate ||
-                x.Type == OperationType.FirmwareServerUpdateWithDownload ||
-                x.Type == OperationType.CalculateApplicableChanges ||
-                x.Type == OperationType.InstallUpdate ||
-                x.Type == OperationType.TailoredRestore);
+                x.Type == OperationType.BackupAutomotive ||
+                x.Type == OperationType.TransferAutomotive ||
+                x.Type == OperationType.WriteFitSettings ||
+                x.Type == OperationType.SoftwareUpdate ||
+                x.Type == OperationType.RequiredSoftwareUpdate ||
+                x.Type == OperationType.LanguagePack ||
+                x.Type == OperationType.DeviceMapUpdate ||
+                x.Type == OperationType.GarageUpdate ||
+                x.Type == OperationType.GeminiMapUpdate ||
+                x.Type == OperationType.ChartInstall);
             // Update-type work takes precedence over downloads when both are running.
             if (isSyncing)
             {
@@ -1200,10 +1201,9 @@ namespace Dorleren.Omt.Express.TrayApplication
             }
 
             bool isSyncingWithPossibleDownload = runningOps.Any(x =>
-                        x.Type == OperationType.MapDownload ||
-                        x.Type == OperationType.SafetyCameraDownload ||
-                        x.Type == OperationType.DataListDownload ||
-                        x.Type == OperationType.CourseDataDownload);
+                        x.Type == OperationType.ComputerMapUpdate ||
+                        x.Type == OperationType.InstallDlc ||
+                        x.Type == OperationType.SyncDownload);
             if (isSyncingWithPossibleDownload)
             {
                 m_trayIcon.Text = Properties.Resources.Syncing;
