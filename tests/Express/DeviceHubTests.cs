@@ -2,22 +2,28 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading.Tasks;
 using Autofac;
+using Dorleren.Omt.Express;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.Repositories;
+using Dorleren.Omt.Express.UI.DeviceHub;
+using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Service.Device;
 using Tests.DeviceManagement;
 using Tests.DeviceXmlUtil;
 using Tests.Networking;
-using Tests.Service;
 using Xunit;
 
 namespace Tests.Express
 {
     /// <summary>
-    /// The device list that the hub shows, through the container as App builds it (its service, networking and
-    /// device repository lines), with a virtual device attached.
+    /// The device hub through the container that App builds (<see cref="AppContainer"/>), with a virtual device attached.
+    /// Under Mono only the program's types that load without WPF are registered, and App's own WPF registrations are not
+    /// made: the navigation is recorded instead of opening windows.
     /// </summary>
     [Collection(nameof(DeviceServiceTests.VirtualDevicesPath))]
     public class DeviceHubTests : IClassFixture<StandInServerFixture>, IDisposable
@@ -25,12 +31,28 @@ namespace Tests.Express
         /// <summary>The unit that the stand-in server's data lists (units.json).</summary>
         private const uint HubUnit = 3987654321;
 
+        private readonly NavigationRecorder _navigation = new NavigationRecorder();
         private readonly IContainer _container;
 
         public DeviceHubTests(StandInServerFixture fixture)
         {
-            var builder = ServiceContainerTests.CreateBuilder();
-            builder.RegisterType<DeviceRepository>().As<IDeviceRepository>().WithParameter(new TypedParameter(typeof(string), "Dorleren.Omt.Express.DeviceList")).SingleInstance();
+            // Local application data is read (and kept by Mono) from here on: the device tests' folder is set first.
+            Assert.NotNull(DeviceServiceTests.VirtualDevicesPath);
+            Type[] types;
+            try
+            {
+                types = typeof(AppContainer).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(LoadsWithoutWpf).ToArray();
+            }
+
+            var builder = AppContainer.CreateBuilderAsync(Guid.NewGuid(), Dorleren.Omt.Service.Settings.ApplicationSettings.Get(),
+                new global::Services.Analytics.AppInsightsAnalytics(Guid.NewGuid(), Guid.NewGuid()), types).GetAwaiter().GetResult();
+            builder.RegisterInstance((INavigationService)_navigation.GetTransparentProxy());
+            // The window that Windows sends device messages to does not exist here.
+            builder.RegisterInstance<global::DeviceManagement.Detection.IWindowEventProvider>(new DeviceServiceTests.NoWindowEvents());
             _container = builder.Build();
         }
 
@@ -43,8 +65,21 @@ namespace Tests.Express
             }
         }
 
-        [Fact]
-        public async Task AnAttachedDeviceAddedToTheListIsListedAndAnnounced()
+        /// <summary>A type that names WPF in its fields is in the assembly's list but fails once it is laid out.</summary>
+        private static bool LoadsWithoutWpf(Type type)
+        {
+            try
+            {
+                return type != null && (typeof(IDisposable).IsAssignableFrom(type) || true);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Connects the listed unit as a virtual device and adds it to the device list, as adding a device does.</summary>
+        private async Task<IClientDevice> AddAttachedDeviceAsync(IDeviceRepository repository)
         {
             await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
             DeviceServiceTests.WriteVirtualDevice("hub", DeviceXmlSample.Xml.Replace("3912345678", HubUnit.ToString()).Replace("006-B1234-00", "006-B3113-00"), HubUnit);
@@ -56,19 +91,76 @@ namespace Tests.Express
             }
 
             Assert.NotNull(attached);
+            await repository.AddDeviceAsync(new ClientDevice(attached, new DeviceSettings { RegistrationEmail = "owner@example.com" }));
+            return (await repository.GetAllDevicesAsync()).Single(d => d.UnitId == HubUnit);
+        }
+
+        /// <summary>The hub's item for a listed device, made in the device's scope as the hub makes it.</summary>
+        private DeviceHubItemViewModel CreateHubItem(IClientDevice device) =>
+            _container.BeginDeviceScope(device.Device).Resolve<Func<IClientDevice, DeviceHubItemViewModel>>()(device);
+
+        [Fact]
+        public async Task AnAttachedDeviceAddedToTheListIsListedInTheHubAndAnnounced()
+        {
             var repository = _container.Resolve<IDeviceRepository>();
             var changes = new List<DevicesChangedEventArgs>();
             repository.DevicesChanged += (sender, args) => changes.Add(args);
 
-            await repository.AddDeviceAsync(new ClientDevice(attached, new DeviceSettings { RegistrationEmail = "owner@example.com" }));
+            var listed = await AddAttachedDeviceAsync(repository);
 
-            var listed = (await repository.GetAllDevicesAsync()).Single(d => d.UnitId == HubUnit);
             Assert.Equal("owner@example.com", listed.Settings.RegistrationEmail);
             Assert.Equal(HubUnit, Assert.Single(changes).Find(HubUnit).UnitId);
+            var item = CreateHubItem(listed);
+            Assert.Equal(HubUnit.ToString(), item.ItemId);
+            Assert.Equal(listed.Model, item.DisplayName);
 
             await repository.RemoveDeviceAsync(listed);
             Assert.DoesNotContain(await repository.GetAllDevicesAsync(), d => d.UnitId == HubUnit);
             Assert.Equal(HubUnit, Assert.Single(changes[1].RemovedDevices).UnitId);
+        }
+
+        /// <summary>
+        /// The hub's and the main window's view models cannot be made under Mono (the hub's constructor lets WPF bind its
+        /// list across threads; the main window's view model holds a WPF window state, so its class cannot be laid out and
+        /// its constructor is named here): every argument they take resolves.
+        /// </summary>
+        [Fact]
+        public void TheMainWindowAndHubViewModelsArgumentsResolve()
+        {
+            Assert.True(_container.IsRegistered<DeviceHubViewModel>());
+            var mainWindowArguments = new[]
+            {
+                typeof(INavigationService), typeof(NavigationBarViewModel), typeof(Dorleren.Omt.Express.UI.Notification.NotificationViewModel),
+                typeof(Dorleren.Omt.Express.Net.InternetManager), typeof(Dorleren.Omt.Express.UI.Notification.INotificationManager),
+                typeof(IDeviceRepository), typeof(Dorleren.Omt.Service.Update.IUpdateService), typeof(Dorleren.Omt.Express.UI.Util.ILinkProcess),
+                typeof(Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.DeviceDetectionViewModel.Factory), typeof(Dorleren.Omt.Service.Subscription.ISubService),
+                typeof(Dorleren.Omt.Service.Download.IDownloadService), typeof(global::Networking.DorlerenEnvironment), typeof(global::Services.ISubscriptionService),
+                typeof(global::DeviceManagement.IDeviceService), typeof(global::Operations.DeviceHttpRequestOperation.Factory)
+            };
+            foreach (var type in typeof(DeviceHubViewModel).GetConstructors().Single().GetParameters().Select(p => p.ParameterType).Concat(mainWindowArguments))
+            {
+                Assert.NotNull(_container.Resolve(type));
+            }
+        }
+
+        /// <summary>Records the navigation that a view model asks for; each call returns its type's default.</summary>
+        private sealed class NavigationRecorder : RealProxy
+        {
+            public NavigationRecorder()
+                : base(typeof(INavigationService))
+            {
+            }
+
+            public List<string> Calls { get; } = new List<string>();
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                Calls.Add(call.MethodName);
+                var result = returnType == typeof(Task<bool>) ? Task.FromResult(false) : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
         }
     }
 }

@@ -167,149 +167,14 @@ namespace Dorleren.Omt.Express
 
          ServiceMain.MigrateAntPasskeys();
 
-         // The "EXPRESS" name is passed both here and to the networking module below, so the two
-         // should stay in step.
-         var builder = ServiceMain.GetServiceContainer(sessionId, "EXPRESS");
-         var loggerFactory = LoggerFactory.Create(i => i.AddNLog());
-         builder.RegisterInstance<ILoggerFactory>(loggerFactory);
-         builder.RegisterGeneric(typeof(Microsoft.Extensions.Logging.Logger<>)).As(typeof(ILogger<>)).SingleInstance();
-
-         var version = Assembly.GetExecutingAssembly().GetName().Version;
-
-         // Registration waits for the networking module, and the country code override is read
-         // before the old datacenter config file is deleted below.
-         builder.RegisterModule(await NetworkingModule.GetInstance(
-            appSetting.InstallationGuid,
-            sessionId,
-            "EXPRESS",
-            version,
-            "DORLEREN_EXPRESS",
-            "EXPRESS_PC",
-            loggerFactory,
-            countryCode: Overrides.DataCenterCountryCode));
-
-         // This runs after Overrides.DataCenterCountryCode has been read, so the old file can
-         // still feed that value.
-         Overrides.DeleteOldDatacenterConfigFile();
-
+         var builder = await AppContainer.CreateBuilderAsync(sessionId, appSetting, _telemetry, Assembly.GetExecutingAssembly().GetTypes());
          builder.RegisterType<NavigationService>().As<INavigationService>().SingleInstance();
-         builder.RegisterType<WindowsDriveFormatter>().As<IDriveFormatter>();
-         builder.RegisterType<RealFileSystem>().As<IFileSystem>();
-
-         var asm1 = typeof(OperationBase).Assembly;
-         builder.RegisterAssemblyTypes(asm1).AssignableTo<OperationBase>();
-
-         builder.RegisterType<DeviceService>().As<IDeviceService>().As<IAntDeviceService>().SingleInstance();
-         builder.RegisterType<global::Services.SubscriptionService>().As<global::Services.ISubscriptionService>().SingleInstance();
-         builder.RegisterType<PendingItem>().SingleInstance();
-         builder.RegisterType<ActiveItem>().AsSelf().AsImplementedInterfaces().SingleInstance();
-         // The device and account are resolved from ActiveItem on every request. They are not
-         // singletons, so consumers see the current selection.
-         builder.Register(c => c.Resolve<ActiveItem>().Device).As<IClientDevice>();
-         builder.Register(c => c.Resolve<ActiveItem>().Account).As<IAccount>();
-
-         builder.RegisterType<OperationEstimationCalculator>().As<IOperationEstimationCalculator>().SingleInstance();
-         builder.RegisterType<InternetManager>().SingleInstance();
-
-         builder.RegisterType<DeviceRepository>().As<IDeviceRepository>().WithParameter(new TypedParameter(typeof(string), "Dorleren.Omt.Express.DeviceList")).SingleInstance();
-
-         builder.RegisterType<EulaServiceAgent>().As<IEulaServiceAgent>().SingleInstance();
-         builder.RegisterType<WebInstallHelper>();
-
-         builder.RegisterType<NotificationManager>().As<IStartable>().As<INotificationManager>().SingleInstance();
-
-         builder.RegisterType<SerializationHelper>().As<ISerializationHelper>().SingleInstance();
-         builder.RegisterType<NicknameUtil>().SingleInstance();
-
-         var uiAssembly = Assembly.GetExecutingAssembly();
-         // View models are registered as themselves and per-dependency. Only the SingleInstance
-         // registrations below make a view model shared.
-         builder.RegisterAssemblyTypes(uiAssembly)
-            .Where(t => t.IsSubclassOf(typeof(ViewModelBase)) || t.Name.EndsWith("ViewModel"));
-         builder.RegisterAssemblyTypes(uiAssembly)
-            .Where(t => t.IsAssignableTo<ICompletable>())
-            .AsImplementedInterfaces();
-         
-         // Each pod type is registered keyed by its own Type and also as the interface, so callers
-         // can resolve a specific pod or enumerate all of them.
-         builder.RegisterAssemblyTypes(uiAssembly)
-            .Where(i => typeof(IPrimaryPod).IsAssignableFrom(i))
-            .Keyed<IPrimaryPod>(i => i)
-            .As<IPrimaryPod>();
-
-         builder.RegisterAssemblyTypes(uiAssembly)
-            .Where(i => typeof(ISecondaryPod).IsAssignableFrom(i))
-            .Keyed<ISecondaryPod>(i => i)
-            .As<ISecondaryPod>();
-
          builder.RegisterType<MainWindowViewModel>().SingleInstance();
-         builder.RegisterType<DeviceHubViewModel>().SingleInstance();
-         builder.RegisterType<NavigationBarViewModel>().SingleInstance();
-         builder.RegisterType<NotificationViewModel>().SingleInstance();
-
-         builder.RegisterType<UtilitiesTabViewModel>().Keyed<IManagementTab>(ManageTabs.Utilities);
-         builder.RegisterType<GeneralInfoTabViewModel>().Keyed<IManagementTab>(ManageTabs.Info);
-         builder.RegisterType<ManualsTabViewModel>().Keyed<IManagementTab>(ManageTabs.Manuals);
-         builder.RegisterType<MarineDevicesTabViewModel>().Keyed<IManagementTab>(ManageTabs.MarineDevices);
-         builder.RegisterType<MarineUtilitiesTabViewModel>().Keyed<IManagementTab>(ManageTabs.MarineUtilities);
-         builder.RegisterType<MarineManualsTabViewModel>().Keyed<IManagementTab>(ManageTabs.MarineManuals);
-
-         builder.RegisterType<PrivacyTabViewModel>().Keyed<IManagementTab>(ManageTabs.Privacy);
-
-         builder.RegisterType<MarineDeviceViewProvider>();
-         builder.RegisterType<StandardDeviceViewProvider>();
-         builder.RegisterType<UnsupportedDeviceViewProvider>();
-         builder.RegisterType<MarineCardViewProvider>();
-         builder.RegisterType<AntDeviceViewProvider>();
-         builder.RegisterType<DlcCompatibleDeviceViewProvider>();
-         builder.RegisterType<AoemDeviceViewProvider>();
-
-         // be sure to use the messenger provided by ViewModelLocator for MVVM Light NuGet package.
-         builder.Register<IMessenger>(c => Messenger.Default).SingleInstance();
-
-         builder.RegisterType<FileUtil>().AsImplementedInterfaces().SingleInstance();
-
-         builder.Register(x => Settings.Default).As<ApplicationSettingsBase>();
-
-         builder.RegisterType<LinkProcess>().AsImplementedInterfaces();
-         builder.RegisterType<IqInstallHelper>().AsImplementedInterfaces();
-         builder.RegisterType<ErrorDialogHelper>().AsImplementedInterfaces();
-         builder.RegisterType<SoundPlayer>().AsImplementedInterfaces();
-         builder.RegisterType<ClientSyncHelper>().AsImplementedInterfaces();
-         builder.RegisterType<InstallLauncher>().AsImplementedInterfaces().SingleInstance();
-         builder.RegisterType<WhiteLabelCheckoutWizardViewModel>().AsImplementedInterfaces();
          builder.RegisterType<TaskBarInfo>().AsImplementedInterfaces().SingleInstance();
-         builder.RegisterType<UpdateChecker>().AsImplementedInterfaces().SingleInstance();
-
-         builder.RegisterModule<DetectionModule>();
-         builder.RegisterModule<AddVesselModule>();
-         builder.RegisterModule<UpdateWizardModule>();
-         builder.RegisterModule<MarineModule>();
-         builder.RegisterModule<DlcInstallModule>();
-
-         builder.RegisterType<AlreadyPurchasedViewModel>().Keyed<IModalCompletable<WhiteLabelCheckoutConfig>>("WhiteLabelCheckoutStepUnassociatedPurchases");
-         builder.RegisterType<CheckOutViewModel>().Keyed<IModalCompletable<WhiteLabelCheckoutConfig>>("WhiteLabelCheckoutStepCheckOut");
-         builder.RegisterType<ConfirmationViewModel>().Keyed<IModalCompletable<WhiteLabelCheckoutConfig>>("WhiteLabelCheckoutStepReceipt");
-         builder.RegisterType<OrderCanceledViewModel>().Keyed<IModalCompletable<WhiteLabelCheckoutConfig>>("WhiteLabelCheckoutStepCanceled");
-         builder.RegisterType<MessageHandler>().As<IStartable>().SingleInstance();
-         builder.RegisterType<DeviceCommunicationHelper>();
-         builder.RegisterType<WavHelper>().SingleInstance();
-
          builder.RegisterType<TrayManager>().AsImplementedInterfaces().SingleInstance();
-         builder.RegisterType<SubscriptionHandler>().AsImplementedInterfaces().SingleInstance();
-
+         builder.RegisterType<MessageHandler>().As<IStartable>().SingleInstance();
          builder.RegisterType<MainWindow>()
             .OnActivated(MainWindowOnActivated);
-
-         builder.RegisterType<ImageManager>();
-         builder.RegisterType<ConsentManager>().AsImplementedInterfaces();
-
-         builder.RegisterType<UpdatableSdCardRepo>().AsSelf().SingleInstance().As<IStartable>();
-         builder.RegisterType<UpdatableSdCardLinkPodViewModel>();
-
-         builder.RegisterType<VelopackUpdateManager>().SingleInstance();
-         //allows MD to resolve
-         builder.RegisterInstance(_telemetry).AsImplementedInterfaces();
 
          // Build also starts the types registered as IStartable, such as NotificationManager,
          // MessageHandler and UpdatableSdCardRepo.
@@ -784,6 +649,155 @@ namespace Dorleren.Omt.Express
          {
             analytics.TrackEvent(nameof(AnalyticsEvents.ExpressLaunched));
          }
+      }
+   }
+
+   /// <summary>
+   /// The container that <see cref="App.Application_Startup"/> builds, but for the classes that hold WPF types, which
+   /// App registers (the navigation service's windows, the main window and its view model's window state, the taskbar
+   /// state, the tray icon and message handler that open the main window): kept out of App so that it loads where WPF
+   /// does not. The view models, completables and pods are registered from the types given (App gives all of its own).
+   /// </summary>
+   public static class AppContainer
+   {
+      public static async Task<ContainerBuilder> CreateBuilderAsync(Guid sessionId, ApplicationSettings appSetting, AppInsightsAnalytics telemetry, Type[] uiTypes)
+      {
+         // The "EXPRESS" name is passed both here and to the networking module below, so the two
+         // should stay in step.
+         var builder = ServiceMain.GetServiceContainer(sessionId, "EXPRESS");
+         var loggerFactory = LoggerFactory.Create(i => i.AddNLog());
+         builder.RegisterInstance<ILoggerFactory>(loggerFactory);
+         builder.RegisterGeneric(typeof(Microsoft.Extensions.Logging.Logger<>)).As(typeof(ILogger<>)).SingleInstance();
+
+         var version = Assembly.GetExecutingAssembly().GetName().Version;
+
+         // Registration waits for the networking module, and the country code override is read
+         // before the old datacenter config file is deleted below.
+         builder.RegisterModule(await NetworkingModule.GetInstance(
+            appSetting.InstallationGuid,
+            sessionId,
+            "EXPRESS",
+            version,
+            "DORLEREN_EXPRESS",
+            "EXPRESS_PC",
+            loggerFactory,
+            countryCode: Overrides.DataCenterCountryCode));
+
+         // This runs after Overrides.DataCenterCountryCode has been read, so the old file can
+         // still feed that value.
+         Overrides.DeleteOldDatacenterConfigFile();
+
+         builder.RegisterType<WindowsDriveFormatter>().As<IDriveFormatter>();
+         builder.RegisterType<RealFileSystem>().As<IFileSystem>();
+
+         var asm1 = typeof(OperationBase).Assembly;
+         builder.RegisterAssemblyTypes(asm1).AssignableTo<OperationBase>();
+
+         builder.RegisterType<DeviceService>().As<IDeviceService>().As<IAntDeviceService>().SingleInstance();
+         builder.RegisterType<global::Services.SubscriptionService>().As<global::Services.ISubscriptionService>().SingleInstance();
+         builder.RegisterType<PendingItem>().SingleInstance();
+         builder.RegisterType<ActiveItem>().AsSelf().AsImplementedInterfaces().SingleInstance();
+         // The device and account are resolved from ActiveItem on every request. They are not
+         // singletons, so consumers see the current selection.
+         builder.Register(c => c.Resolve<ActiveItem>().Device).As<IClientDevice>();
+         builder.Register(c => c.Resolve<ActiveItem>().Account).As<IAccount>();
+
+         builder.RegisterType<OperationEstimationCalculator>().As<IOperationEstimationCalculator>().SingleInstance();
+         builder.RegisterType<InternetManager>().SingleInstance();
+
+         builder.RegisterType<DeviceRepository>().As<IDeviceRepository>().WithParameter(new TypedParameter(typeof(string), "Dorleren.Omt.Express.DeviceList")).SingleInstance();
+
+         builder.RegisterType<EulaServiceAgent>().As<IEulaServiceAgent>().SingleInstance();
+         builder.RegisterType<WebInstallHelper>();
+
+         builder.RegisterType<NotificationManager>().As<IStartable>().As<INotificationManager>().SingleInstance();
+
+         builder.RegisterType<SerializationHelper>().As<ISerializationHelper>().SingleInstance();
+         builder.RegisterType<NicknameUtil>().SingleInstance();
+
+         // View models are registered as themselves and per-dependency. Only the SingleInstance
+         // registrations below make a view model shared.
+         builder.RegisterTypes(uiTypes)
+            .Where(t => t.IsSubclassOf(typeof(ViewModelBase)) || t.Name.EndsWith("ViewModel"));
+         builder.RegisterTypes(uiTypes)
+            .Where(t => t.IsAssignableTo<ICompletable>())
+            .AsImplementedInterfaces();
+         
+         // Each pod type is registered keyed by its own Type and also as the interface, so callers
+         // can resolve a specific pod or enumerate all of them.
+         builder.RegisterTypes(uiTypes)
+            .Where(i => typeof(IPrimaryPod).IsAssignableFrom(i))
+            .Keyed<IPrimaryPod>(i => i)
+            .As<IPrimaryPod>();
+
+         builder.RegisterTypes(uiTypes)
+            .Where(i => typeof(ISecondaryPod).IsAssignableFrom(i))
+            .Keyed<ISecondaryPod>(i => i)
+            .As<ISecondaryPod>();
+
+         builder.RegisterType<DeviceHubViewModel>().SingleInstance();
+         builder.RegisterType<NavigationBarViewModel>().SingleInstance();
+         builder.RegisterType<NotificationViewModel>().SingleInstance();
+
+         builder.RegisterType<UtilitiesTabViewModel>().Keyed<IManagementTab>(ManageTabs.Utilities);
+         builder.RegisterType<GeneralInfoTabViewModel>().Keyed<IManagementTab>(ManageTabs.Info);
+         builder.RegisterType<ManualsTabViewModel>().Keyed<IManagementTab>(ManageTabs.Manuals);
+         builder.RegisterType<MarineDevicesTabViewModel>().Keyed<IManagementTab>(ManageTabs.MarineDevices);
+         builder.RegisterType<MarineUtilitiesTabViewModel>().Keyed<IManagementTab>(ManageTabs.MarineUtilities);
+         builder.RegisterType<MarineManualsTabViewModel>().Keyed<IManagementTab>(ManageTabs.MarineManuals);
+
+         builder.RegisterType<PrivacyTabViewModel>().Keyed<IManagementTab>(ManageTabs.Privacy);
+
+         builder.RegisterType<MarineDeviceViewProvider>();
+         builder.RegisterType<StandardDeviceViewProvider>();
+         builder.RegisterType<UnsupportedDeviceViewProvider>();
+         builder.RegisterType<MarineCardViewProvider>();
+         builder.RegisterType<AntDeviceViewProvider>();
+         builder.RegisterType<DlcCompatibleDeviceViewProvider>();
+         builder.RegisterType<AoemDeviceViewProvider>();
+
+         // be sure to use the messenger provided by ViewModelLocator for MVVM Light NuGet package.
+         builder.Register<IMessenger>(c => Messenger.Default).SingleInstance();
+
+         builder.RegisterType<FileUtil>().AsImplementedInterfaces().SingleInstance();
+
+         builder.Register(x => Settings.Default).As<ApplicationSettingsBase>();
+
+         builder.RegisterType<LinkProcess>().AsImplementedInterfaces();
+         builder.RegisterType<IqInstallHelper>().AsImplementedInterfaces();
+         builder.RegisterType<ErrorDialogHelper>().AsImplementedInterfaces();
+         builder.RegisterType<SoundPlayer>().AsImplementedInterfaces();
+         builder.RegisterType<ClientSyncHelper>().AsImplementedInterfaces();
+         builder.RegisterType<InstallLauncher>().AsImplementedInterfaces().SingleInstance();
+         builder.RegisterType<WhiteLabelCheckoutWizardViewModel>().AsImplementedInterfaces();
+         builder.RegisterType<UpdateChecker>().AsImplementedInterfaces().SingleInstance();
+
+         builder.RegisterModule<DetectionModule>();
+         builder.RegisterModule<AddVesselModule>();
+         builder.RegisterModule<UpdateWizardModule>();
+         builder.RegisterModule<MarineModule>();
+         builder.RegisterModule<DlcInstallModule>();
+
+         builder.RegisterType<AlreadyPurchasedViewModel>().Keyed<IModalCompletable<WhiteLabelCheckoutConfig>>("WhiteLabelCheckoutStepUnassociatedPurchases");
+         builder.RegisterType<CheckOutViewModel>().Keyed<IModalCompletable<WhiteLabelCheckoutConfig>>("WhiteLabelCheckoutStepCheckOut");
+         builder.RegisterType<ConfirmationViewModel>().Keyed<IModalCompletable<WhiteLabelCheckoutConfig>>("WhiteLabelCheckoutStepReceipt");
+         builder.RegisterType<OrderCanceledViewModel>().Keyed<IModalCompletable<WhiteLabelCheckoutConfig>>("WhiteLabelCheckoutStepCanceled");
+         builder.RegisterType<DeviceCommunicationHelper>();
+         builder.RegisterType<WavHelper>().SingleInstance();
+
+         builder.RegisterType<SubscriptionHandler>().AsImplementedInterfaces().SingleInstance();
+
+         builder.RegisterType<ImageManager>();
+         builder.RegisterType<ConsentManager>().AsImplementedInterfaces();
+
+         builder.RegisterType<UpdatableSdCardRepo>().AsSelf().SingleInstance().As<IStartable>();
+         builder.RegisterType<UpdatableSdCardLinkPodViewModel>();
+
+         builder.RegisterType<VelopackUpdateManager>().SingleInstance();
+         //allows MD to resolve
+         builder.RegisterInstance(telemetry).AsImplementedInterfaces();
+
+         return builder;
       }
    }
 }
