@@ -107,7 +107,7 @@ namespace Stubs.WebServer
                     return (200, new Dictionary<string, object> { ["updates"] = Software().Where(s => Get(s, "marine") is true).Select(SoftwareUpdate).ToList() });
                 case "omt/unit-service/units/{id}/display-info":
                     var unit = Unit(id);
-                    return unit == null ? NotFound($"unit {id}") : (200, new Dictionary<string, object> { ["deviceModel"] = Get(unit, "deviceModel"), ["serialNumber"] = Get(unit, "serialNumber") });
+                    return unit == null ? NotFound($"unit {id}") : (200, new Dictionary<string, object> { ["deviceModel"] = Get(unit, "deviceModel"), ["serialNumber"] = Get(unit, "serialNumber"), ["connectSupport"] = Get(unit, "connectSupport") ?? "None" });
                 case "omt/unit-service/units/{id}/manuals":
                     return Unit(id) == null ? NotFound($"unit {id}") : (200, ((Get(Unit(id), "manuals") as List<object>) ?? new List<object>())
                         .OfType<Dictionary<string, object>>().Select(m => new Dictionary<string, object> { ["name"] = Get(m, "name"), ["url"] = BaseUrl + Get(m, "url") }).ToList());

@@ -23,7 +23,7 @@ namespace Tests.Express
     /// <summary>
     /// The device hub through the container that App builds (<see cref="AppContainer"/>), with a virtual device attached.
     /// Under Mono only the program's types that load without WPF are registered, and App's own WPF registrations are not
-    /// made: the navigation is recorded instead of opening windows.
+    /// made: the navigation opens no windows.
     /// </summary>
     [Collection(nameof(DeviceServiceTests.VirtualDevicesPath))]
     public class DeviceHubTests : IClassFixture<StandInServerFixture>, IDisposable
@@ -31,7 +31,6 @@ namespace Tests.Express
         /// <summary>The unit that the stand-in server's data lists (units.json).</summary>
         private const uint HubUnit = 3987654321;
 
-        private readonly NavigationRecorder _navigation = new NavigationRecorder();
         private readonly IContainer _container;
 
         public DeviceHubTests(StandInServerFixture fixture)
@@ -50,7 +49,7 @@ namespace Tests.Express
 
             var builder = AppContainer.CreateBuilderAsync(Guid.NewGuid(), Dorleren.Omt.Service.Settings.ApplicationSettings.Get(),
                 new global::Services.Analytics.AppInsightsAnalytics(Guid.NewGuid(), Guid.NewGuid()), types).GetAwaiter().GetResult();
-            builder.RegisterInstance((INavigationService)_navigation.GetTransparentProxy());
+            builder.RegisterInstance((INavigationService)new NoWindowNavigation().GetTransparentProxy());
             // The window that Windows sends device messages to does not exist here.
             builder.RegisterInstance<global::DeviceManagement.Detection.IWindowEventProvider>(new DeviceServiceTests.NoWindowEvents());
             _container = builder.Build();
@@ -143,21 +142,55 @@ namespace Tests.Express
             }
         }
 
-        /// <summary>Records the navigation that a view model asks for; each call returns its type's default.</summary>
-        private sealed class NavigationRecorder : RealProxy
+        [Fact]
+        public async Task AConnectDevicesWifiPageWithNoSignedInAccountAsksForAnAccount()
         {
-            public NavigationRecorder()
+            var device = await AddAttachedDeviceAsync(_container.Resolve<IDeviceRepository>());
+            // The stand-in lists the unit as a Connect device (units.json) and signs no one in.
+            _container.Resolve<ActiveItem>().Device = device;
+            var page = _container.BeginDeviceScope(device.Device).Resolve<Dorleren.Omt.Express.UI.Wifi.ManageWifiViewModel>();
+            await page.WifiLoadingTask.Completion;
+
+            // The page offers its sign-in and create-account commands instead of the device's networks.
+            Assert.Equal(Dorleren.Omt.Express.UI.Wifi.ManageWifiState.NoAccount, page.State);
+        }
+
+        [Fact]
+        public async Task ManualProxySettingsSavedOnTheSettingsPageBecomeTheProxyOfOutgoingRequests()
+        {
+            var page = _container.Resolve<Dorleren.Omt.Express.UI.Settings.ProxyViewModel>();
+            page.SelectedProxyOption = Dorleren.Omt.Service.Configuration.ProxyOption.Manual;
+            page.Server = "proxy.example";
+            page.Port = 8080;
+            var before = System.Net.WebRequest.DefaultWebProxy;
+            try
+            {
+                await page.SaveSettingsAsync();
+
+                Assert.Equal(new Uri("http://proxy.example:8080/"), System.Net.WebRequest.DefaultWebProxy.GetProxy(new Uri("http://services.example/")));
+                Assert.Equal(Dorleren.Omt.Service.Configuration.ProxyOption.Manual, Dorleren.Omt.Service.Settings.ApplicationSettings.Get().ProxySettings.ProxyOption);
+            }
+            finally
+            {
+                System.Net.WebRequest.DefaultWebProxy = before;
+                var settings = Dorleren.Omt.Service.Settings.ApplicationSettings.Get();
+                settings.ProxySettings = null;
+                settings.Save();
+            }
+        }
+
+        /// <summary>The navigation that a view model asks for opens no window here: each call returns its type's default.</summary>
+        private sealed class NoWindowNavigation : RealProxy
+        {
+            public NoWindowNavigation()
                 : base(typeof(INavigationService))
             {
             }
-
-            public List<string> Calls { get; } = new List<string>();
 
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
                 var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                Calls.Add(call.MethodName);
                 var result = returnType == typeof(Task<bool>) ? Task.FromResult(false) : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }

@@ -760,6 +760,7 @@ namespace Dorleren.Omt.Express
          builder.Register<IMessenger>(c => Messenger.Default).SingleInstance();
 
          builder.RegisterType<FileUtil>().AsImplementedInterfaces().SingleInstance();
+         builder.RegisterType<ProxyHelper>().As<IProxyHelper>().SingleInstance();
 
          builder.Register(x => Settings.Default).As<ApplicationSettingsBase>();
 
