@@ -11,7 +11,7 @@
 // chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
 // (the consent texts by consent type), files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
-// sent twice is reported a duplicate; map activations unlock nothing (nothing is paid).
+// sent twice is reported a duplicate; map and Gemini section activations unlock nothing (nothing is paid).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -135,6 +135,9 @@ namespace Stubs.WebServer
                 case "omt/map-update-service/units/{id}/activations":
                     // Nothing is paid here, so an activation unlocks nothing.
                     return (200, new Dictionary<string, object>());
+                case "omt/gemini-service/units/{id}/activations":
+                    // Gemini map sections: likewise unpaid, no contents unlocked.
+                    return (200, new Dictionary<string, object> { ["contentsUnlocks"] = new List<object>() });
                 case "omt/upload-config-service/units/{id}/settings":
                     return Unit(id) == null ? NotFound($"unit {id}") : (200, UploadSettings(Unit(id)));
                 case "sync/upload-service/upload":

@@ -54,8 +54,14 @@ namespace Networking.Omt.Dto.Gemini
         public long SizeInBytes { get; set; }
     }
 
+    /// <summary>
+    /// The map sections offered for a device, of one or more releases, and the hosts their
+    /// deliverables' relative URLs are downloaded from.
+    /// </summary>
     public class GetUpdatesResponse
     {
+        public List<GeminiMapSection> Sections { get; set; }
+        public DownloadHosts DownloadHosts { get; set; }
     }
 }
 
