@@ -121,10 +121,10 @@ namespace Tests.Express
         /// <summary>
         /// The hub's and the main window's view models cannot be made under Mono (the hub's constructor lets WPF bind its
         /// list across threads; the main window's view model holds a WPF window state, so its class cannot be laid out and
-        /// its constructor is named here): every argument they take resolves.
+        /// its constructor is named here), nor what opens the main window: every argument they take resolves.
         /// </summary>
         [Fact]
-        public void TheMainWindowAndHubViewModelsArgumentsResolve()
+        public void TheArgumentsOfTheMainWindowTheHubTheTrayAndTheMessageHandlerResolve()
         {
             Assert.True(_container.IsRegistered<DeviceHubViewModel>());
             var mainWindowArguments = new[]
@@ -136,7 +136,12 @@ namespace Tests.Express
                 typeof(Dorleren.Omt.Service.Download.IDownloadService), typeof(global::Networking.DorlerenEnvironment), typeof(global::Services.ISubscriptionService),
                 typeof(global::DeviceManagement.IDeviceService), typeof(global::Operations.DeviceHttpRequestOperation.Factory)
             };
-            foreach (var type in typeof(DeviceHubViewModel).GetConstructors().Single().GetParameters().Select(p => p.ParameterType).Concat(mainWindowArguments))
+            // App's tray icon and message handler, which it starts with the container, also take the main window's factory.
+            var startedWithTheWindow = new[] { typeof(DeviceHubViewModel), typeof(MessageHandler), Type.GetType("Dorleren.Omt.Express.TrayManager, express", true) }
+                .SelectMany(t => t.GetConstructors(BindingFlags.Public | BindingFlags.Instance).Single().GetParameters())
+                .Select(p => p.ParameterType)
+                .Where(t => t.Name != "Func`1" || t.GetGenericArguments()[0].Name != "MainWindow");
+            foreach (var type in startedWithTheWindow.Concat(mainWindowArguments))
             {
                 Assert.NotNull(_container.Resolve(type));
             }
