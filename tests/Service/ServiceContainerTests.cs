@@ -26,7 +26,7 @@ namespace Tests.Service
     /// module pointed at the stand-in server and the registrations App adds beside them; the devices are virtual ones.
     /// </summary>
     [Collection(nameof(DeviceServiceTests.VirtualDevicesPath))]
-    public class ServiceContainerTests : IClassFixture<StandInServerFixture>, IDisposable
+    public partial class ServiceContainerTests : IClassFixture<StandInServerFixture>, IDisposable
     {
         /// <summary>The unit that the stand-in server's data lists (units.json, software.json).</summary>
         private const uint ListedUnit = 3987654321;

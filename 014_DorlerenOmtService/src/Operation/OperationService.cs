@@ -231,14 +231,17 @@ namespace Dorleren.Omt.Service.Operation
             }
         }
 
-        // The operations these calls name are still left out of the build (see the project's waiting list), or are not in
-        // this version at all (asset collection upload, local media enumeration).
+        public StartOperationResponse StartGartavikSoftwareUpdate(GartavikUpdateSoftwareRequest request) =>
+            Start(request?.Device, Create<GartavikSoftwareOperationRequest, GartavikUpdateSoftwareOperation>(new GartavikSoftwareOperationRequest(request, m_progress)));
 
-        public StartOperationResponse StartGartavikSoftwareUpdate(GartavikUpdateSoftwareRequest request) => throw Missing(nameof(GartavikUpdateSoftwareRequest));
+        public StartOperationResponse StartImportantSoftwareUpdate(UpdateImportantSoftwareRequest request) =>
+            Start(request?.Device, Create<ImportantSoftwareOperationRequest, UpdateImportantSofwareOperation>(new ImportantSoftwareOperationRequest(
+                request.Device, request.Updates, null, m_progress, request.FailOnDisconnectedDevice, request.IsAutomatic)));
 
-        public StartOperationResponse StartImportantSoftwareUpdate(UpdateImportantSoftwareRequest request) => throw Missing(nameof(UpdateImportantSoftwareRequest));
+        public void ContinueImportantSoftwareUpdate(ContinueUpdateImportantSoftwareRequest request) =>
+            m_operationManager.Continue<ContinueUpdateImportantSoftwareRequest, UpdateImportantSoftwareResponse>(request.Token, request);
 
-        public void ContinueImportantSoftwareUpdate(ContinueUpdateImportantSoftwareRequest request) => throw Missing(nameof(UpdateImportantSoftwareRequest));
+        // No operation in this version uploads an asset collection, and nothing calls this.
 
 
         public StartOperationResponse StartSyncDownload(SyncRequest request) => StartSyncDownload(request.Device, new SyncDownloadOperationRequest(request, null));
