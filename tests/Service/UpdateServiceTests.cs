@@ -34,7 +34,7 @@ namespace Tests.Service
         [Fact]
         public async Task TheSoftwareNewerThanTheDevicesIsListedWithItsDownloadAndAnUnknownUnitHasNone()
         {
-            var service = new UpdateService(_fixture.Container.Resolve<IDeviceSoftware>());
+            var service = new UpdateService(_fixture.Container.Resolve<IDeviceSoftware>(), _fixture.Container.Resolve<System.Func<global::Networking.UnitId, global::Networking.ITServices.IAppServices>>());
 
             var listed = await service.GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = Device(3987654321, "006-B3113-00", "2.50") });
             var unknown = await service.GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = Device(42, "006-B3113-00", "2.50") });

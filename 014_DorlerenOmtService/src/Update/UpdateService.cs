@@ -9,10 +9,12 @@ using Dorleren.Omt.Service.Update.Software;
 using Dorleren.Omt.Service.Update.Application;
 using Dorleren.Omt.Service.Update.Language;
 using Networking;
+using Networking.ITServices;
 using Networking.Omt;
 using Networking.Omt.Dto.DeviceSoftware;
 using DeviceManagement;
 using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
+using InstalledIqApp = Dorleren.Omt.Device.DataTypes.InstalledIqApp;
 using SoftwareUpdateOption = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.SoftwareUpdate.SoftwareUpdateOption;
 using ChangeSeverity = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.SoftwareUpdate.ChangeSeverity;
 using UrlDto = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.MapUpdate.UrlDto;
@@ -27,11 +29,13 @@ namespace Dorleren.Omt.Service.Update
     public class UpdateService : IUpdateService
     {
         private readonly IDeviceSoftware m_deviceSoftware;
+        private readonly Func<UnitId, IAppServices> m_appServices;
         private bool m_backgroundDownloadAllowed = true;
 
-        public UpdateService(IDeviceSoftware deviceSoftware)
+        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices)
         {
             m_deviceSoftware = deviceSoftware ?? throw new ArgumentNullException(nameof(deviceSoftware));
+            m_appServices = appServices ?? throw new ArgumentNullException(nameof(appServices));
         }
 
         public async Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request)
@@ -57,7 +61,17 @@ namespace Dorleren.Omt.Service.Update
 
         public Task<ConnectQueueResponse> GetConnectQueueAsync(IDevice device) => throw Missing("the Connect queue");
 
-        public Task<IqItemsResponse> GetConnectIqUpdatesAsync(IDevice device) => throw Missing("Connect IQ updates");
+        /// <summary>
+        /// The unit's store apps whose latest version is newer than the one installed on the device (the apps that its
+        /// detection read; none when it read none).
+        /// </summary>
+        public async Task<IqItemsResponse> GetConnectIqUpdatesAsync(IDevice device)
+        {
+            var installed = (device ?? throw new ArgumentNullException(nameof(device))).InstalledIqApps ?? new InstalledIqApp[0];
+            var apps = await m_appServices(new UnitId(device.UnitID)).GetConnectIqItemsAsync().ConfigureAwait(false);
+            var updates = apps.Where(a => installed.Any(i => i.AppId == a.AppId && i.Version < a.LatestInternalVersionNumber));
+            return new IqItemsResponse(updates.Select(a => a.AsConnectIqItem()), DateTime.Now);
+        }
 
         public Task<SetAutoDownloadResponse> SetAutoDownloadAsync(SetAutoDownloadRequest request) => throw Missing("automatic downloads");
 
