@@ -10,7 +10,8 @@
 // offers: partNumber, displayName, mapType, majorVersion, minorVersion, file), charts.json (the
 // chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
-// (the consent texts by consent type), files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
+// (the consent texts by consent type), gemini.json (the Gemini map sections offered per device part number:
+// mapImagePartNumber, regionPartNumber, contentType, productGroupCode/Name, majorVersion, minorVersion, file, replaces), files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
 // sent twice is reported a duplicate; map and Gemini section activations unlock nothing (nothing is paid).
 using System;
 using System.Collections.Generic;
@@ -135,6 +136,8 @@ namespace Stubs.WebServer
                 case "omt/map-update-service/units/{id}/activations":
                     // Nothing is paid here, so an activation unlocks nothing.
                     return (200, new Dictionary<string, object>());
+                case "omt/gemini-service/units/{id}/updates":
+                    return (200, GeminiUpdates(body));
                 case "omt/gemini-service/units/{id}/activations":
                     // Gemini map sections: likewise unpaid, no contents unlocked.
                     return (200, new Dictionary<string, object> { ["contentsUnlocks"] = new List<object>() });
@@ -239,6 +242,44 @@ namespace Stubs.WebServer
                 };
             }).ToList();
             return new Dictionary<string, object> { ["maps"] = maps, ["bundledMaps"] = new List<object>() };
+        }
+
+        /// <summary>
+        /// The Gemini map sections listed for the part number of the device description (GDXML) that the request
+        /// sends, each a reinstall when the description lists its map image among its update files; downloaded from here.
+        /// </summary>
+        private object GeminiUpdates(string body)
+        {
+            var deviceXml = (string)Get((Json.Parse(body) as Dictionary<string, object>) ?? new Dictionary<string, object>(), "deviceXml") ?? string.Empty;
+            // The model's part number comes first, then those of the update files.
+            var partNumbers = System.Text.RegularExpressions.Regex.Matches(deviceXml, "<PartNumber>([^<]*)</PartNumber>").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).ToList();
+            var sections = Data("gemini.json").Where(s => string.Equals((string)Get(s, "devicePartNumber"), partNumbers.FirstOrDefault(), StringComparison.OrdinalIgnoreCase)).Select(s =>
+            {
+                var file = Path.Combine(_dataFolder, "files", (string)Get(s, "file"));
+                var url = "files/" + Uri.EscapeDataString(Path.GetFileName(file));
+                // The primary deliverable is relative to the download hosts; the same file is also given as a whole URL.
+                var deliverables = new[] { (url, "Primary"), (BaseUrl + url, "Url") }.Select(d => new Dictionary<string, object>
+                {
+                    ["url"] = d.Item1, ["type"] = d.Item2, ["md5"] = Md5(file), ["sizeInBytes"] = new FileInfo(file).Length
+                }).ToList();
+                return new Dictionary<string, object>
+                {
+                    ["partNumber"] = Get(s, "mapImagePartNumber"),
+                    ["identifier"] = new Dictionary<string, object> { ["mapImagePartNumber"] = Get(s, "mapImagePartNumber"), ["regionPartNumber"] = Get(s, "regionPartNumber") },
+                    ["contentType"] = Get(s, "contentType"),
+                    ["release"] = new Dictionary<string, object> { ["productGroupCode"] = Get(s, "productGroupCode"), ["productGroupName"] = Get(s, "productGroupName"), ["majorVersion"] = Get(s, "majorVersion"), ["minorVersion"] = Get(s, "minorVersion") },
+                    ["isReinstall"] = partNumbers.Skip(1).Contains((string)Get(s, "mapImagePartNumber")),
+                    ["deliverables"] = deliverables,
+                    ["additionalContents"] = new List<object>(),
+                    ["contentsToReplace"] = ((Get(s, "replaces") as List<object>) ?? new List<object>()).Select(p => new Dictionary<string, object> { ["partNumber"] = p }).ToList(),
+                    ["eulaUrls"] = new List<object>()
+                };
+            }).ToList();
+            return new Dictionary<string, object>
+            {
+                ["sections"] = sections,
+                ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() }
+            };
         }
 
         /// <summary>

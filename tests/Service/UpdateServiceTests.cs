@@ -15,6 +15,7 @@ namespace Tests.Service
     /// <summary>
     /// The update service against the stand-in server, whose data lists software for the unit 3987654321.
     /// </summary>
+    [Collection(nameof(Tests.DeviceManagement.DeviceServiceTests.VirtualDevicesPath))]
     public class UpdateServiceTests : IClassFixture<StandInServerFixture>
     {
         private readonly StandInServerFixture _fixture;
@@ -34,7 +35,8 @@ namespace Tests.Service
         [Fact]
         public async Task TheSoftwareNewerThanTheDevicesIsListedWithItsDownloadAndAnUnknownUnitHasNone()
         {
-            var service = new UpdateService(_fixture.Container.Resolve<IDeviceSoftware>(), _fixture.Container.Resolve<System.Func<global::Networking.UnitId, global::Networking.ITServices.IAppServices>>());
+            using var container = ServiceContainerTests.BuildContainer();
+            var service = container.Resolve<IUpdateService>();
 
             var listed = await service.GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = Device(3987654321, "006-B3113-00", "2.50") });
             var unknown = await service.GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = Device(42, "006-B3113-00", "2.50") });

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Dorleren.Omt.Service.Update.AutoCheck;
@@ -8,10 +9,13 @@ using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
 using Dorleren.Omt.Service.Update.Application;
 using Dorleren.Omt.Service.Update.Language;
+using Dorleren.Omt.Service.Update.Map.Gemini;
+using Dorleren.Omt.Device.DataTypes;
 using Networking;
 using Networking.ITServices;
 using Networking.Omt;
 using Networking.Omt.Dto.DeviceSoftware;
+using Networking.Omt.Dto.Gemini;
 using DeviceManagement;
 using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
 using InstalledIqApp = Dorleren.Omt.Device.DataTypes.InstalledIqApp;
@@ -31,11 +35,18 @@ namespace Dorleren.Omt.Service.Update
         private readonly IDeviceSoftware m_deviceSoftware;
         private readonly Func<UnitId, IAppServices> m_appServices;
         private bool m_backgroundDownloadAllowed = true;
+        private readonly Func<UnitId, IGemini> m_gemini;
+        private readonly Device.IDeviceService m_deviceService;
 
-        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices)
+        /// <summary>The device data store that the operations record their completed updates in.</summary>
+        private const string CompletedUpdatesStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates";
+
+        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService)
         {
             m_deviceSoftware = deviceSoftware ?? throw new ArgumentNullException(nameof(deviceSoftware));
             m_appServices = appServices ?? throw new ArgumentNullException(nameof(appServices));
+            m_gemini = gemini ?? throw new ArgumentNullException(nameof(gemini));
+            m_deviceService = deviceService ?? throw new ArgumentNullException(nameof(deviceService));
         }
 
         public async Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request)
@@ -77,11 +88,42 @@ namespace Dorleren.Omt.Service.Update
 
         public Task<CompletedDownloadResponse> GetCompletedDownloadsAsync(CompletedDownloadRequest request) => throw Missing("completed map downloads");
 
-        public Task<GeminiMapUpdateResponse> GetGeminiMapUpdatesAsync(GeminiMapUpdateRequest request, IAppConfig appConfig, IDeviceManager dmDeviceManager) => throw Missing("Gemini map updates");
+        /// <summary>
+        /// The Gemini service's sections for the device (its description as the device manager reads it now, else as
+        /// it was read at connection), one update per release; a release all of whose sections are installed is a reinstall.
+        /// </summary>
+        public async Task<GeminiMapUpdateResponse> GetGeminiMapUpdatesAsync(GeminiMapUpdateRequest request, IAppConfig appConfig, IDeviceManager dmDeviceManager)
+        {
+            var device = request?.Device ?? throw new ArgumentNullException(nameof(request));
+            var deviceXml = dmDeviceManager == null ? device.DeviceXml : (await dmDeviceManager.GetXmlDeviceAsync().ConfigureAwait(false)).ToString();
+            var response = await m_gemini(new UnitId(device.UnitID)).GetUpdatesAsync(deviceXml, request.Locale).ConfigureAwait(false);
+            var hosts = response.DownloadHosts;
+            var downloadHosts = new Download.DownloadHosts(ToUri(hosts?.ForegroundPrimaryHost), ToUri(hosts?.BackgroundPrimaryHost), hosts?.FailoverHosts?.Select(ToUri));
+            var updates = (response.Sections ?? new List<GeminiMapSection>())
+                .GroupBy(s => (s.Release.ProductGroupCode, s.Release.MajorVersion, s.Release.MinorVersion))
+                .Select(g => new GeminiMapUpdate(g.First().Release, g.ToList(), downloadHosts, new List<GeminiFileToRemove>(), new List<string>(), null, device.GetXmlCreationTime(), response))
+                .ToList();
+            return new GeminiMapUpdateResponse(updates.Where(u => u.IsUpdate).ToList(), updates.Where(u => u.IsReinstall).ToList());
+        }
 
-        public Task SetCompletedGeminiUpdatesAsync(SetCompletedGeminiUpdatesRequest request) => throw Missing("Gemini map updates");
+        /// <summary>
+        /// Records the installed sections as completed map updates in the device's completed updates store.
+        /// </summary>
+        public async Task SetCompletedGeminiUpdatesAsync(SetCompletedGeminiUpdatesRequest request)
+        {
+            var device = request?.Device ?? throw new ArgumentNullException(nameof(request));
+            var stored = await m_deviceService.GetDataStoreAsync(new Device.GetDataStoreRequest { Device = device, DataStoreId = CompletedUpdatesStoreId }).ConfigureAwait(false);
+            var keys = request.Sections.Select(s => (IUpdateKey)new UpdateKey(UpdateType.Map, s.Identifier.MapImagePartNumber)).ToList();
+            await m_deviceService.SetPerConnectionDataAsync(new Device.SetPerConnectionDataRequest
+            {
+                Device = device,
+                DataStore = Utility.DataStores.CreateCompletedUpdatesStore(new Device.DataStore(stored.DataStore), keys, null)
+            }, CompletedUpdatesStoreId).ConfigureAwait(false);
+        }
 
         public Task<bool> HasUnappliedPrimaryFirmwareUpdateAsync(IDevice device) => throw Missing("the applied firmware record");
+
+        private static Uri ToUri(string url) => Uri.TryCreate(url, UriKind.Absolute, out var uri) ? uri : null;
 
         private static NotSupportedException Missing(string what) => new NotSupportedException($"Not in this build: {what}.");
 
