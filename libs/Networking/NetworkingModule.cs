@@ -59,6 +59,7 @@ namespace Networking
             builder.RegisterType<MarineSubscriptionService>().As<IMarineSubscriptionService>();
             builder.RegisterType<SdCardUpdateService>().As<ISdCardUpdateService>();
             builder.RegisterType<Gemini>().As<IGemini>();
+            builder.RegisterType<GarageService>().As<IGarageService>();
             builder.RegisterType<AppConfigService>().As<IAppConfig>();
             builder.RegisterType<UploadConfigService>().As<IUploadConfigService>();
 

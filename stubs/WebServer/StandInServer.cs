@@ -11,7 +11,9 @@
 // chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
 // (the consent texts by consent type), gemini.json (the Gemini map sections offered per device part number:
-// mapImagePartNumber, regionPartNumber, contentType, productGroupCode/Name, majorVersion, minorVersion, file, replaces), files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
+// mapImagePartNumber, regionPartNumber, contentType, productGroupCode/Name, majorVersion, minorVersion, file, replaces),
+// garage.json (the garage's collections, vehicles and voices by kind: id, displayName, description, file, image,
+// previews, collectionItemIds), files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
 // sent twice is reported a duplicate; map and Gemini section activations unlock nothing (nothing is paid).
 using System;
 using System.Collections.Generic;
@@ -136,6 +138,10 @@ namespace Stubs.WebServer
                 case "omt/map-update-service/units/{id}/activations":
                     // Nothing is paid here, so an activation unlocks nothing.
                     return (200, new Dictionary<string, object>());
+                case "omt/garage-service/collections":
+                case "omt/garage-service/vehicles":
+                case "omt/garage-service/voices":
+                    return (200, GarageContent(path[2]));
                 case "omt/gemini-service/units/{id}/updates":
                     return (200, GeminiUpdates(body));
                 case "omt/gemini-service/units/{id}/activations":
@@ -280,6 +286,29 @@ namespace Stubs.WebServer
                 ["sections"] = sections,
                 ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() }
             };
+        }
+
+        /// <summary>
+        /// The garage's content of one kind (garage.json), each item's file, image and previews served from here.
+        /// </summary>
+        private object GarageContent(string kind)
+        {
+            var garage = Json.ReadFile(Path.Combine(_dataFolder, "garage.json")) as Dictionary<string, object>;
+            return ((garage != null ? Get(garage, kind) as List<object> : null) ?? new List<object>()).OfType<Dictionary<string, object>>().Select(item =>
+            {
+                var content = item.Where(p => p.Key != "file" && p.Key != "image" && p.Key != "previews").ToDictionary(p => p.Key, p => p.Value);
+                content["imageUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(item, "image"));
+                content["previewUrls"] = ((Get(item, "previews") as List<object>) ?? new List<object>()).Select(p => BaseUrl + "files/" + Uri.EscapeDataString((string)p)).ToList();
+                if (Get(item, "file") is string name)
+                {
+                    var file = Path.Combine(_dataFolder, "files", name);
+                    content["downloadUrl"] = BaseUrl + "files/" + Uri.EscapeDataString(name);
+                    content["downloadMd5"] = Md5(file);
+                    content["fileSize"] = new FileInfo(file).Length;
+                }
+
+                return content;
+            }).ToList();
         }
 
         /// <summary>

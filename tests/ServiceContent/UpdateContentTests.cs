@@ -6,6 +6,7 @@ using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Update;
+using Dorleren.Omt.Service.Update.Garage;
 using Dorleren.Omt.Service.Update.Map;
 using Tests.DeviceManagement;
 using Tests.DeviceXmlUtil;
@@ -60,6 +61,22 @@ namespace Tests.ServiceContent
             await service.SetCompletedGeminiUpdatesAsync(new SetCompletedGeminiUpdatesRequest { Device = device, Sections = update.Sections });
             var store = await _container.Resolve<IDeviceService>().GetDataStoreAsync(new GetDataStoreRequest { Device = device, DataStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates" });
             Assert.Contains(new UpdateKey(UpdateType.Map, "010-G0001-00").Id, store.DataStore.GetStringList("CompletedUpdates"));
+        }
+
+        [Fact]
+        public async Task TheGaragesVehicleAndVoiceComeWithTheirDownloads_AndTheCollectionWithTheItemsItBundles()
+        {
+            var garage = await _container.Resolve<IUpdateService>().GetGarageContentAsync();
+
+            var vehicle = Assert.Single(garage.Vehicles);
+            var voice = Assert.Single(garage.Voices);
+            var collection = Assert.Single(garage.Collections);
+            Assert.Equal(GarageContentType.Vehicle, vehicle.ContentType);
+            Assert.Equal("Stand-in Camper", vehicle.DisplayName);
+            Assert.Equal("/files/camper.srf", vehicle.DeliverablePathAndQuery.ToString());
+            Assert.Equal(new FileInfo(Path.Combine(_fixture.DataFolder, "files", "camper.srf")).Length, vehicle.Size);
+            Assert.Equal("Voices", voice.DataTypeName);
+            Assert.Equal(new[] { vehicle, voice }, collection.RelatedUpdates);
         }
     }
 }

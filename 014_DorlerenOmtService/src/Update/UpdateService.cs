@@ -37,16 +37,18 @@ namespace Dorleren.Omt.Service.Update
         private bool m_backgroundDownloadAllowed = true;
         private readonly Func<UnitId, IGemini> m_gemini;
         private readonly Device.IDeviceService m_deviceService;
+        private readonly IGarageService m_garageService;
 
         /// <summary>The device data store that the operations record their completed updates in.</summary>
         private const string CompletedUpdatesStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates";
 
-        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService)
+        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService)
         {
             m_deviceSoftware = deviceSoftware ?? throw new ArgumentNullException(nameof(deviceSoftware));
             m_appServices = appServices ?? throw new ArgumentNullException(nameof(appServices));
             m_gemini = gemini ?? throw new ArgumentNullException(nameof(gemini));
             m_deviceService = deviceService ?? throw new ArgumentNullException(nameof(deviceService));
+            m_garageService = garageService ?? throw new ArgumentNullException(nameof(garageService));
         }
 
         public async Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request)
@@ -68,7 +70,17 @@ namespace Dorleren.Omt.Service.Update
 
         public Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request) => throw Missing("language packs");
 
-        public Task<Garage.GarageUpdateResponse> GetGarageContentAsync() => throw Missing("garage content");
+        /// <summary>
+        /// The garage's collections, vehicles and voices, each collection with the vehicles and voices it bundles.
+        /// </summary>
+        public async Task<Garage.GarageUpdateResponse> GetGarageContentAsync()
+        {
+            var collections = (await m_garageService.GetCollectionsAsync().ConfigureAwait(false)).Select(Garage.GarageUpdate.FromJson).Where(u => u != null).ToList();
+            var vehicles = (await m_garageService.GetVehiclesAsync().ConfigureAwait(false)).Select(Garage.GarageUpdate.FromJson).Where(u => u != null).ToList<Garage.IGarageUpdate>();
+            var voices = (await m_garageService.GetVoicesAsync().ConfigureAwait(false)).Select(Garage.GarageUpdate.FromJson).Where(u => u != null).ToList<Garage.IGarageUpdate>();
+            collections.ForEach(c => Garage.GarageUpdate.AddRelatedUpdates(c, vehicles, voices));
+            return new Garage.GarageUpdateResponse(collections.ToList<Garage.IGarageUpdate>(), vehicles, voices, DateTime.Now);
+        }
 
         public Task<ConnectQueueResponse> GetConnectQueueAsync(IDevice device) => throw Missing("the Connect queue");
 
