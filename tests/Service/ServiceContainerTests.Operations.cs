@@ -5,7 +5,9 @@ using System.Threading.Tasks;
 using Autofac;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Service.Device;
+using Dorleren.Omt.Service.Media;
 using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.Media;
 using Dorleren.Omt.Service.Operation.Software;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Map;
@@ -53,6 +55,85 @@ namespace Tests.Service
 
             Assert.True(await _container.Resolve<IOperationManager>().GetTask<bool>(token));
             Assert.Equal(new[] { 35000L }, InstalledFirmware(device));
+        }
+
+        /// <summary>A short silent PCM wave file with the given tags.</summary>
+        private static string WriteWave(string folder, string name, string title, string genre)
+        {
+            var path = Path.Combine(folder, name);
+            using (var writer = new BinaryWriter(File.Create(path)))
+            {
+                writer.Write(System.Text.Encoding.ASCII.GetBytes("RIFF"));
+                writer.Write(36 + 8000);
+                writer.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
+                writer.Write(16);
+                writer.Write((short)1);
+                writer.Write((short)1);
+                writer.Write(8000);
+                writer.Write(8000);
+                writer.Write((short)1);
+                writer.Write((short)8);
+                writer.Write(System.Text.Encoding.ASCII.GetBytes("data"));
+                writer.Write(8000);
+                writer.Write(new byte[8000]);
+            }
+
+            using (var file = TagLib.File.Create(path))
+            {
+                file.Tag.Title = title;
+                file.Tag.Genres = new[] { genre };
+                file.Save();
+            }
+
+            return path;
+        }
+
+        [Fact]
+        public async Task TheComputersMusicFoldersAreReadAsTracksPodcastsAndTheirPlaylists()
+        {
+            var device = await AttachListedDeviceAsync();
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "music-" + System.Guid.NewGuid().ToString("N"))).FullName;
+            var song = WriteWave(folder, "song.wav", "A Song", "Rock");
+            WriteWave(Directory.CreateDirectory(Path.Combine(folder, "shows")).FullName, "show.wav", "A Show", "Podcast");
+            File.WriteAllLines(Path.Combine(folder, "mix.m3u"), new[] { "#EXTM3U", "song.wav", "gone.wav" });
+            File.WriteAllText(Path.Combine(folder, "notes.txt"), "not music");
+            var operations = _container.Resolve<IOperationService>();
+
+            var token = operations.StartLocalMediaEnumeration(new MediaUpdateRequest { Device = device, Media = new MediaIndex(), DefaultMediaFolders = new List<string> { folder } }).Token;
+            var media = (await operations.GetLocalMediaEnumerationResponseAsync(new OperationRequest { Token = token })).SuccessfulMedia;
+
+            var track = Assert.Single(media.Tracks);
+            Assert.Equal("A Song", track.Name);
+            Assert.Equal(new FileInfo(song).Length, track.FileSize);
+            Assert.Equal("A Show", Assert.Single(media.Podcasts).Name);
+            Assert.Empty(media.AudioBooks);
+            Assert.Equal("mix", Assert.Single(media.Playlists).Title);
+            Assert.Same(track, Assert.Single(media.Playlists[0].Tracks));
+        }
+
+        [Fact]
+        public async Task AnITunesLibraryGivesItsTracksOnThisComputerAndItsOwnPlaylists()
+        {
+            var device = await AttachListedDeviceAsync();
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "itunes-" + System.Guid.NewGuid().ToString("N"))).FullName;
+            var song = WriteWave(folder, "song.wav", "Tagged", "Rock");
+            string Track(int id, string location) => $"<key>{id}</key><dict><key>Track ID</key><integer>{id}</integer><key>Name</key><string>Listed</string>" +
+                $"<key>Genre</key><string>Audiobooks</string><key>Total Time</key><integer>500</integer><key>Location</key><string>{location}</string></dict>";
+            string List(string name, string flag) => $"<dict><key>Name</key><string>{name}</string>{flag}<key>Playlist Items</key><array>" +
+                "<dict><key>Track ID</key><integer>1</integer></dict><dict><key>Track ID</key><integer>2</integer></dict></array></dict>";
+            var xml = Path.Combine(folder, "library.xml");
+            File.WriteAllText(xml, "<?xml version=\"1.0\"?><!DOCTYPE plist PUBLIC \"-//Apple Computer//DTD PLIST 1.0//EN\" \"http://www.apple.com/DTDs/PropertyList-1.0.dtd\">" +
+                "<plist version=\"1.0\"><dict><key>Tracks</key><dict>" + Track(1, new System.Uri(song).AbsoluteUri) + Track(2, new System.Uri(Path.Combine(folder, "gone.wav")).AbsoluteUri) +
+                "</dict><key>Playlists</key><array>" + List("Library", "<key>Master</key><true/>") + List("Bedtime", "") + "</array></dict></plist>");
+            var operations = _container.Resolve<IOperationService>();
+
+            var token = operations.StartLocalMediaEnumeration(new MediaUpdateRequest { Device = device, Media = new MediaIndex(), ITunesLibraryXmlLocation = xml }).Token;
+            var media = (await operations.GetLocalMediaEnumerationResponseAsync(new OperationRequest { Token = token })).SuccessfulMedia;
+
+            var book = Assert.Single(media.AudioBooks);
+            Assert.Equal(("Listed", 1, 500.0), (book.Title, book.ITunesTrackId, book.Duration.TotalMilliseconds));
+            Assert.Empty(media.Tracks);
+            Assert.Equal(new[] { "bedtime" }, media.Playlists.Select(p => p.Title));
         }
     }
 }

@@ -241,16 +241,15 @@ namespace Dorleren.Omt.Service.Operation
         public void ContinueImportantSoftwareUpdate(ContinueUpdateImportantSoftwareRequest request) =>
             m_operationManager.Continue<ContinueUpdateImportantSoftwareRequest, UpdateImportantSoftwareResponse>(request.Token, request);
 
-        // No operation in this version uploads an asset collection, and nothing calls this.
-
-
         public StartOperationResponse StartSyncDownload(SyncRequest request) => StartSyncDownload(request.Device, new SyncDownloadOperationRequest(request, null));
 
+        // No operation in this version uploads an asset collection, and nothing calls this.
         public StartOperationResponse StartAssetCollectionUpload(SyncRequest request) => throw Missing("an asset collection operation");
 
         public StartOperationResponse StartInstallIqApp(InstallIqItemRequest request) => StartSyncDownload(request.Device, new SyncDownloadOperationRequest(request, null));
 
-        public StartOperationResponse StartLocalMediaEnumeration(MediaUpdateRequest request) => throw Missing("a local media enumeration operation");
+        public StartOperationResponse StartLocalMediaEnumeration(MediaUpdateRequest request) =>
+            Start(request?.Device, Create<MediaOperationRequest, EnumerateLocalMediaOperation>(new MediaOperationRequest(request, m_progress)));
 
         private static NotSupportedException Missing(string operation) => new NotSupportedException($"Not in this build: {operation}.");
 
