@@ -19,9 +19,9 @@ namespace Tests.Service
     /// <summary>The operations that the update wizards start through the operation service, on the listed virtual device.</summary>
     public partial class ServiceContainerTests
     {
-        private async Task<(IDetailedDevice Device, ISoftwareUpdate Update)> ListedDeviceAndItsUpdateAsync()
+        private async Task<(IDetailedDevice Device, ISoftwareUpdate Update)> ListedDeviceAndItsUpdateAsync(params (string Path, long Size)[] files)
         {
-            var device = await AttachListedDeviceAsync();
+            var device = await AttachListedDeviceAsync(files);
             return (device, (await _container.Resolve<IUpdateService>().GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = device })).Updates.Single());
         }
 
@@ -33,15 +33,21 @@ namespace Tests.Service
         }
 
         [Fact]
-        public async Task TheImportantSoftwareUpdateInstallsThePrimaryFirmwareAndCompletes()
+        public async Task AnImportantUpdateThatDoesNotFitAsksToDeleteActivitiesAndOnceAllowedInstallsTheFirmware()
         {
-            var (device, update) = await ListedDeviceAndItsUpdateAsync();
+            // An old activity fills the device's 1 GiB but for less than the update needs.
+            var activity = Path.Combine("Dorleren", "Activity", "old.fit");
+            var (device, update) = await ListedDeviceAndItsUpdateAsync((activity, (1L << 30) - 20000));
             var operations = _container.Resolve<IOperationService>();
 
             var token = operations.StartImportantSoftwareUpdate(new UpdateImportantSoftwareRequest { Device = device, Updates = new List<ISoftwareUpdate> { update }, FailOnDisconnectedDevice = true }).Token;
-            var response = await operations.GetImportantSoftwareResultAsync(new OperationRequest { Token = token });
+            var asked = await operations.GetImportantSoftwareResultAsync(new OperationRequest { Token = token });
+            operations.ContinueImportantSoftwareUpdate(ContinueUpdateImportantSoftwareRequest.CreateDeleteActivitiesRequest(token));
+            var done = await operations.GetImportantSoftwareResultAsync(new OperationRequest { Token = token });
 
-            Assert.Equal(UpdateSoftwareStatus.Complete, response.UpdateStatus);
+            Assert.Equal(UpdateSoftwareStatus.ConfirmActivityDelete, asked.UpdateStatus);
+            Assert.Equal(UpdateSoftwareStatus.Complete, done.UpdateStatus);
+            Assert.False(_container.Resolve<IDeviceIO>().FileExistsInternal(device.MountPoint, activity));
             Assert.Equal(new[] { 35000L }, InstalledFirmware(device));
         }
 
