@@ -142,6 +142,8 @@ namespace Stubs.WebServer
                 case "omt/garage-service/vehicles":
                 case "omt/garage-service/voices":
                     return (200, GarageContent(path[2]));
+                case "web-install/map-update":
+                    return (200, ExternalMapUpdate(body));
                 case "omt/gemini-service/units/{id}/updates":
                     return (200, GeminiUpdates(body));
                 case "omt/gemini-service/units/{id}/activations":
@@ -285,6 +287,42 @@ namespace Stubs.WebServer
             {
                 ["sections"] = sections,
                 ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() }
+            };
+        }
+
+        /// <summary>
+        /// A web install's map update endpoint: the first map that maps.json lists for the part number of the device
+        /// description (GDXML) that the request sends, with its download details (its file, downloaded from here); an
+        /// empty answer when none is listed.
+        /// </summary>
+        private object ExternalMapUpdate(string body)
+        {
+            var deviceXml = (string)Get((Json.Parse(body) as Dictionary<string, object>) ?? new Dictionary<string, object>(), "deviceXml") ?? string.Empty;
+            var partNumber = System.Text.RegularExpressions.Regex.Match(deviceXml, "<PartNumber>([^<]*)</PartNumber>").Groups[1].Value;
+            var map = Data("maps.json").FirstOrDefault(m => string.Equals((string)Get(m, "partNumber"), partNumber, StringComparison.OrdinalIgnoreCase));
+            if (map == null)
+            {
+                return new Dictionary<string, object>();
+            }
+
+            var file = Path.Combine(_dataFolder, "files", (string)Get(map, "file"));
+            var url = new Dictionary<string, object> { ["url"] = "files/" + Uri.EscapeDataString(Path.GetFileName(file)), ["type"] = "Delivery", ["isRelative"] = true, ["md5"] = Md5(file), ["size"] = new FileInfo(file).Length };
+            return new Dictionary<string, object>
+            {
+                ["mapUpdateInfo"] = new Dictionary<string, object>
+                {
+                    ["partNumber"] = Get(map, "file"), ["displayName"] = Get(map, "displayName"), ["productGroup"] = Get(map, "mapType"),
+                    ["majorVersion"] = Get(map, "majorVersion"), ["minorVersion"] = Get(map, "minorVersion"), ["updateType"] = "Onetime"
+                },
+                ["downloadDetails"] = new Dictionary<string, object>
+                {
+                    ["availableContents"] = new List<object>
+                    {
+                        new Dictionary<string, object> { ["partNumber"] = Get(map, "file"), ["displayName"] = Get(map, "displayName"), ["sizeInBytes"] = new FileInfo(file).Length, ["urls"] = new List<object> { url } }
+                    },
+                    ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() },
+                    ["filesToRemove"] = new List<object>()
+                }
             };
         }
 

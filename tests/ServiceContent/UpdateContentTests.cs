@@ -17,8 +17,8 @@ using Xunit;
 namespace Tests.ServiceContent
 {
     /// <summary>
-    /// The update service's Gemini map, external map and garage content, from the container as the program builds it,
-    /// against the stand-in server's data (gemini.json).
+    /// The update service's Gemini map updates and garage content, from the container as the program builds it,
+    /// against the stand-in server's data (gemini.json, garage.json).
     /// </summary>
     [Collection(nameof(DeviceServiceTests.VirtualDevicesPath))]
     public class UpdateContentTests : IClassFixture<StandInServerFixture>, IDisposable

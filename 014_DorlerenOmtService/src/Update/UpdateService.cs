@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Dorleren.Omt.Service.Update.AutoCheck;
 using Dorleren.Omt.Service.Update.Connect;
@@ -38,17 +39,19 @@ namespace Dorleren.Omt.Service.Update
         private readonly Func<UnitId, IGemini> m_gemini;
         private readonly Device.IDeviceService m_deviceService;
         private readonly IGarageService m_garageService;
+        private readonly HttpClient m_httpClient;
 
         /// <summary>The device data store that the operations record their completed updates in.</summary>
         private const string CompletedUpdatesStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates";
 
-        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService)
+        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService, HttpClient httpClient)
         {
             m_deviceSoftware = deviceSoftware ?? throw new ArgumentNullException(nameof(deviceSoftware));
             m_appServices = appServices ?? throw new ArgumentNullException(nameof(appServices));
             m_gemini = gemini ?? throw new ArgumentNullException(nameof(gemini));
             m_deviceService = deviceService ?? throw new ArgumentNullException(nameof(deviceService));
             m_garageService = garageService ?? throw new ArgumentNullException(nameof(garageService));
+            m_httpClient = httpClient ?? throw new ArgumentNullException(nameof(httpClient));
         }
 
         public async Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request)
@@ -64,7 +67,20 @@ namespace Dorleren.Omt.Service.Update
         // The update kinds below have no service client in this build.
         public Task<MapUpdateResponse> GetMapUpdatesAsync(MapUpdateRequest request) => throw Missing("map updates");
 
-        public Task<ExternalMapUpdateResponse> GetExternalMapUpdatesAsync(ExternalMapUpdateRequest request) => throw Missing("external map updates");
+        /// <summary>
+        /// The map update that a web install's endpoint offers the device: the device description and locale are posted
+        /// to it, and its answer (the update and its download details) is made a detailed map update; null when it offers none.
+        /// </summary>
+        public async Task<ExternalMapUpdateResponse> GetExternalMapUpdatesAsync(ExternalMapUpdateRequest request)
+        {
+            var device = request?.Device ?? throw new ArgumentNullException(nameof(request));
+            var response = await m_httpClient.PostAsJsonAsync(request.MapUpdateUri, new { deviceXml = device.DeviceXml, locale = request.Locale }).ConfigureAwait(false);
+            response.EnsureSuccessStatusCode();
+            var external = Newtonsoft.Json.JsonConvert.DeserializeObject<GetExternalMapResponse>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+            var update = external?.MapUpdateInfo == null || external.DownloadDetails == null ? null
+                : DetailedMapUpdate.Create(new PreloadedMapUpdate(external.MapUpdateInfo), external.DownloadDetails, request.Locale, external.MapUpdateInfo.DisplayName, device.DataTypes["NMaps"].Any());
+            return update == null ? null : new ExternalMapUpdateResponse(update);
+        }
 
         public Task<GetApplicationUpdateResponse> GetApplicationUpdateAsync(GetApplicationUpdateRequest request) => throw Missing("application updates");
 
