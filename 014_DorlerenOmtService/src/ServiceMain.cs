@@ -72,6 +72,7 @@ namespace Dorleren.Omt.Service
             builder.RegisterType<ImageBuilder>().As<IImageBuilder>().SingleInstance();
             builder.RegisterType<DeviceIO>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<XmlHacksClient>().As<IXmlHacks>();
+            builder.RegisterType<Update.Connect.ConnectQueueClient>();
             // DeviceIO reaches devices through the agent factory; ANT devices through one ANT manager, whose pass keys
             // are where MigrateAntPasskeys puts them.
             var applicationName = Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName);

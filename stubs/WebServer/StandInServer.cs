@@ -8,7 +8,8 @@
 // productName, dataType (the device XML's data type that says where it goes), isPrimaryFirmware, severity, releaseNotes, file (a primary
 // firmware file is wrapped as the software update strips it), marine), maps.json (the maps it
 // offers: partNumber, displayName, mapType, majorVersion, minorVersion, file), charts.json (the
-// chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId),
+// chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId), messages.json (the
+// Connect queue per unitId: device messages, given only to a request with a bearer token, which only a test's own sign-in adds),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
 // (the consent texts by consent type), gemini.json (the Gemini map sections offered per device part number:
 // mapImagePartNumber, regionPartNumber, contentType, productGroupCode/Name, majorVersion, minorVersion, file, replaces),
@@ -87,7 +88,7 @@ namespace Stubs.WebServer
                     requestBody = reader.ReadToEnd();
                 }
 
-                var (status, body) = Route(context.Request.HttpMethod, path, context.Request.QueryString, requestBody);
+                var (status, body) = Route(context.Request.HttpMethod, path, context.Request.QueryString, requestBody, context.Request.Headers["Authorization"] != null);
                 Send(response, status, Json.Write(body));
             }
             catch (Exception ex)
@@ -96,7 +97,7 @@ namespace Stubs.WebServer
             }
         }
 
-        private (int Status, object Body) Route(string method, string[] path, System.Collections.Specialized.NameValueCollection query, string body)
+        private (int Status, object Body) Route(string method, string[] path, System.Collections.Specialized.NameValueCollection query, string body, bool signedIn)
         {
             // The segment after a collection's name is an id: units/3987654321, gmas/ABC, orders/12.
             var isId = path.Select((segment, i) => i > 1 && IdCollections.Contains(path[i - 1])).ToArray();
@@ -159,6 +160,10 @@ namespace Stubs.WebServer
                     // The texts of a consent are no one's account data: served from consents.json by type.
                     var consents = Json.ReadFile(Path.Combine(_dataFolder, "consents.json")) as Dictionary<string, object>;
                     return consents != null && consents.TryGetValue(id, out var content) ? (200, content) : NotFound($"consent {id}");
+                case "connect/device-service/devices/{id}/messages" when signedIn:
+                    // The Connect queue: only a caller that a test signed in gets it; any other gets the 401 below.
+                    var queue = (Json.ReadFile(Path.Combine(_dataFolder, "messages.json")) as Dictionary<string, object>)?.Where(p => p.Key == id).Select(p => p.Value).FirstOrDefault();
+                    return (200, new Dictionary<string, object> { ["serviceHost"] = BaseUrl, ["messages"] = queue ?? new List<object>() });
                 case "omt/app-config":
                     return (200, Json.ReadFile(Path.Combine(_dataFolder, "app-config.json")) ?? new List<object>());
             }

@@ -7,7 +7,10 @@ using Autofac;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.Detection.DotNet;
+using Dorleren.Omt.Service.Faults;
 using Dorleren.Omt.Service.Update;
+using Networking;
+using Networking.Auth;
 using TELDARIO.Proto.ConnectIQInstalledApps;
 using Tests.DeviceManagement;
 using Tests.Networking;
@@ -83,6 +86,23 @@ namespace Tests.Service
             Assert.Equal(new Guid("a1000000-0000-0000-0000-000000000001"), app.AppId);
             Assert.Equal(12u, app.LatestInternalVersionNumber);
             Assert.Equal("Stand-in Weather", app.DisplayName);
+        }
+
+        [Fact]
+        public async Task TheConnectQueueIsRefusedWithNoAccountAndListsTheUnitsItemOnceSignedIn()
+        {
+            var device = DetectDevice();
+            var service = _container.Resolve<IUpdateService>();
+
+            await Assert.ThrowsAsync<UnauthorizedException>(() => service.GetConnectQueueAsync(device));
+
+            // The test's own sign-in for the unit (the stand-in's messages.json queues one workout for it).
+            _container.Resolve<IAuthManager>().AddNewAuth(new UnitId(ListedUnit), new ConnectAuth { AccessToken = "test" }, null);
+            var item = Assert.Single((await service.GetConnectQueueAsync(device)).Queue);
+            Assert.Equal(1001, item.MessageId);
+            Assert.Equal("FIT_TYPE_5", item.DeviceDataType);
+            Assert.Equal("Tempo Run", item.DisplayName);
+            Assert.False(item.IsUrlAbsolute);
         }
     }
 }

@@ -12,7 +12,10 @@ using Dorleren.Omt.Service.Update.Application;
 using Dorleren.Omt.Service.Update.Language;
 using Dorleren.Omt.Service.Update.Map.Gemini;
 using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Service.Operation.Sync.Download;
+using Dorleren.Omt.Service.Shared.Net;
 using Networking;
+using Networking.Connect;
 using Networking.ITServices;
 using Networking.Omt;
 using Networking.Omt.Dto.DeviceSoftware;
@@ -35,6 +38,7 @@ namespace Dorleren.Omt.Service.Update
     {
         private readonly IDeviceSoftware m_deviceSoftware;
         private readonly Func<UnitId, IAppServices> m_appServices;
+        private readonly Func<UnitId, ConnectQueueClient> m_connectQueue;
         private bool m_backgroundDownloadAllowed = true;
         private readonly Func<UnitId, IGemini> m_gemini;
         private readonly Device.IDeviceService m_deviceService;
@@ -44,7 +48,7 @@ namespace Dorleren.Omt.Service.Update
         /// <summary>The device data store that the operations record their completed updates in.</summary>
         private const string CompletedUpdatesStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates";
 
-        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService, HttpClient httpClient)
+        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService, HttpClient httpClient, Func<UnitId, ConnectQueueClient> connectQueue)
         {
             m_deviceSoftware = deviceSoftware ?? throw new ArgumentNullException(nameof(deviceSoftware));
             m_appServices = appServices ?? throw new ArgumentNullException(nameof(appServices));
@@ -52,6 +56,7 @@ namespace Dorleren.Omt.Service.Update
             m_deviceService = deviceService ?? throw new ArgumentNullException(nameof(deviceService));
             m_garageService = garageService ?? throw new ArgumentNullException(nameof(garageService));
             m_httpClient = httpClient ?? throw new ArgumentNullException(nameof(httpClient));
+            m_connectQueue = connectQueue ?? throw new ArgumentNullException(nameof(connectQueue));
         }
 
         public async Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request)
@@ -98,7 +103,25 @@ namespace Dorleren.Omt.Service.Update
             return new Garage.GarageUpdateResponse(collections.ToList<Garage.IGarageUpdate>(), vehicles, voices, DateTime.Now);
         }
 
-        public Task<ConnectQueueResponse> GetConnectQueueAsync(IDevice device) => throw Missing("the Connect queue");
+        /// <summary>
+        /// The items that Connect queued for the device's unit; a refused sign-in throws UnauthorizedException (or
+        /// ComputerTimeException when the computer's clock is far from the server's).
+        /// </summary>
+        public async Task<ConnectQueueResponse> GetConnectQueueAsync(IDevice device)
+        {
+            DeviceMessagesResponse messages;
+            try
+            {
+                messages = await m_connectQueue(new UnitId(device.UnitID)).GetDeviceMessagesAsync().ConfigureAwait(false);
+            }
+            catch (HttpRequestManagerException ex)
+            {
+                ex.Response.EnsureAuthorized();
+                throw;
+            }
+
+            return new ConnectQueueResponse(messages?.Messages?.Select(m => m.ToConnectQueueItem()), DateTime.Now);
+        }
 
         /// <summary>
         /// The unit's store apps whose latest version is newer than the one installed on the device (the apps that its
