@@ -132,8 +132,14 @@ namespace Dorleren.Omt.Service.Operation
         public void ContinueMapUpdate(ContinueUpdateMapRequest request) =>
             m_operationManager.Continue<ContinueUpdateMapRequest, UpdateMapResponse>(request.Token, request);
 
-        public StartOperationResponse StartGeminiMapUpdate(UpdateGeminiMapRequest request) =>
-            Start(request?.Device, Create<GeminiMapOperationRequest, UpdateGeminiMapOperation>(new GeminiMapOperationRequest(request, m_progress, null)));
+        public StartOperationResponse StartGeminiMapUpdate(UpdateGeminiMapRequest request)
+        {
+            // The Gemini service activates the sections for the unit: the operation runs in the device's scope, which ends with it.
+            var deviceScope = m_scope.BeginDeviceScope(request.Device);
+            var operation = deviceScope.Resolve<Func<GeminiMapOperationRequest, UpdateGeminiMapOperation>>()(new GeminiMapOperationRequest(request, m_progress, null));
+            operation.WhenCompleteAsync().ContinueWith(_ => deviceScope.Dispose());
+            return Start(request.Device, operation);
+        }
 
         public StartOperationResponse StartGolfPreparation(GolfPreparationRequest request) =>
             Start(request?.Device, Create<PrepareGolfOperationRequest, PrepareGolfMapsOperation>(new PrepareGolfOperationRequest(request.Device, request.AvailableUpdates, m_progress)));
