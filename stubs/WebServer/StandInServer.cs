@@ -7,7 +7,8 @@
 // serialNumber, manuals with urls relative to the server, uploads: the FIT data type names its sync uploads), software.json (the software it offers: partNumber, version,
 // productName, dataType (the device XML's data type that says where it goes), isPrimaryFirmware, severity, releaseNotes, file (a primary
 // firmware file is wrapped as the software update strips it), marine), maps.json (the maps it
-// offers: partNumber, displayName, mapType, majorVersion, minorVersion, file), charts.json (the
+// offers: partNumber (of the device), mapPartNumber, contentType (the device's data type for it), displayName, mapType,
+// majorVersion, minorVersion, file), charts.json (the
 // chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId), messages.json (the
 // Connect queue per unitId: device messages, given only to a request with a bearer token, which only a test's own sign-in adds),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
@@ -136,6 +137,8 @@ namespace Stubs.WebServer
                     return chart == null ? NotFound($"card {id}") : (200, chart);
                 case "geolocation/geolocation":
                     return (200, new Dictionary<string, object> { ["country"] = "US" });
+                case "omt/map-update-service/units/{id}/updates":
+                    return (200, UnitMapUpdates(Unit(id)));
                 case "omt/map-update-service/units/{id}/activations":
                     // Nothing is paid here, so an activation unlocks nothing.
                     return (200, new Dictionary<string, object>());
@@ -352,6 +355,40 @@ namespace Stubs.WebServer
 
                 return content;
             }).ToList();
+        }
+
+        /// <summary>
+        /// The map updates of a unit: the maps listed for its part number, each with its one content to download
+        /// from here; none for a unit the data does not list.
+        /// </summary>
+        private object UnitMapUpdates(Dictionary<string, object> unit)
+        {
+            var updates = Data("maps.json").Where(m => unit != null && string.Equals((string)Get(m, "partNumber"), (string)Get(unit, "partNumber"), StringComparison.OrdinalIgnoreCase)).Select(m =>
+            {
+                var file = Path.Combine(_dataFolder, "files", (string)Get(m, "file"));
+                var url = new Dictionary<string, object> { ["url"] = "files/" + Uri.EscapeDataString(Path.GetFileName(file)), ["type"] = "Delivery", ["isRelative"] = true, ["md5"] = Md5(file), ["size"] = new FileInfo(file).Length };
+                return new Dictionary<string, object>
+                {
+                    ["mapUpdateInfo"] = new Dictionary<string, object>
+                    {
+                        ["partNumber"] = Get(m, "mapPartNumber"), ["displayName"] = Get(m, "displayName"), ["productGroup"] = Get(m, "displayName"),
+                        ["majorVersion"] = Get(m, "majorVersion"), ["minorVersion"] = Get(m, "minorVersion")
+                    },
+                    ["downloadDetails"] = new Dictionary<string, object>
+                    {
+                        ["availableContents"] = new List<object>
+                        {
+                            new Dictionary<string, object>
+                            {
+                                ["partNumber"] = Get(m, "mapPartNumber"), ["displayName"] = Get(m, "displayName"), ["contentType"] = Get(m, "contentType"),
+                                ["isRecommended"] = true, ["sizeInBytes"] = new FileInfo(file).Length, ["urls"] = new List<object> { url }
+                            }
+                        },
+                        ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() }
+                    }
+                };
+            }).ToList();
+            return new Dictionary<string, object> { ["updates"] = updates };
         }
 
         /// <summary>

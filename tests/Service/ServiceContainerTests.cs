@@ -37,7 +37,8 @@ namespace Tests.Service
                 "<Location><Path>Dorleren/Activity</Path><FileExtension>FIT</FileExtension></Location><TransferDirection>OutputFromUnit</TransferDirection></File></DataType>" +
                 "<DataType><Name>Trips</Name>" + TripsFile("OutputFromUnit") + TripsFile("InputToUnit") + "</DataType>" +
                 "<DataType><Name>FirmwareUpdate</Name><File><Specification><Identifier>GCD</Identifier></Specification>" +
-                "<Location><Path>Dorleren/Updates</Path><FileExtension>GCD</FileExtension></Location><TransferDirection>InputToUnit</TransferDirection></File></DataType><UpdateFile>");
+                "<Location><Path>Dorleren/Updates</Path><FileExtension>GCD</FileExtension></Location><TransferDirection>InputToUnit</TransferDirection></File></DataType><UpdateFile>")
+            .Replace("</UpdateFile>", "<Path>Dorleren/Updates</Path><FileName>GUPDATE.GCD</FileName></UpdateFile>");
 
         /// <summary>The trips database as a data type file that supports backup, in the given direction.</summary>
         private static string TripsFile(string direction) =>
@@ -152,6 +153,11 @@ namespace Tests.Service
             var installed = io.EnumerateInternal(device.MountPoint, System.IO.Path.Combine("Dorleren", "Updates"), false).ToList();
             Assert.Equal("GUPDATE.GCD", System.IO.Path.GetFileName(Assert.Single(installed)));
             Assert.Equal(35000, io.FileSizeInternal(device.MountPoint, installed[0]));
+
+            // Written where the device takes its firmware, it waits there until the device applies (and removes) it.
+            Assert.True(await _container.Resolve<IUpdateService>().HasUnappliedPrimaryFirmwareUpdateAsync(device));
+            io.DeleteFileInternal(device.MountPoint, installed[0]);
+            Assert.False(await _container.Resolve<IUpdateService>().HasUnappliedPrimaryFirmwareUpdateAsync(device));
         }
 
         [Fact]

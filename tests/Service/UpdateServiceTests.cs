@@ -4,6 +4,7 @@ using Autofac;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Service.Update;
+using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
 using Networking.Omt;
 using Tests.DeviceXmlUtil;
@@ -13,7 +14,7 @@ using Xunit;
 namespace Tests.Service
 {
     /// <summary>
-    /// The update service against the stand-in server, whose data lists software for the unit 3987654321.
+    /// The update service against the stand-in server, whose data lists software and a map for the unit 3987654321.
     /// </summary>
     [Collection(nameof(Tests.DeviceManagement.DeviceServiceTests.VirtualDevicesPath))]
     public class UpdateServiceTests : IClassFixture<StandInServerFixture>
@@ -46,6 +47,25 @@ namespace Tests.Service
             Assert.Equal("2.70", update.Version);
             Assert.True(update.IsPrimaryFirmware);
             Assert.EndsWith("GUPDATE.GCD", update.Downloadable.DeliverablePathAndQuery.ToString());
+            Assert.Empty(unknown.Updates);
+        }
+
+        [Fact]
+        public async Task TheMapUpdateListedForTheUnitComesWithItsContentToDownloadAndAnUnknownUnitHasNone()
+        {
+            using var container = ServiceContainerTests.BuildContainer();
+            var service = container.Resolve<IUpdateService>();
+
+            var listed = await service.GetMapUpdatesAsync(new MapUpdateRequest { Device = Device(3987654321, "006-B3113-00", "2.50"), Locale = "en-US" });
+            var unknown = await service.GetMapUpdatesAsync(new MapUpdateRequest { Device = Device(42, "006-B3113-00", "2.50"), Locale = "en-US" });
+
+            var map = Assert.Single(listed.Updates).DeviceMapUpdate;
+            Assert.Equal("Stand-in TopoActive Europe", map.DisplayName);
+            Assert.Equal(new UpdateKey(UpdateType.Map, "Stand-in TopoActive Europe", 2025, 20), map.UpdateKey);
+            var content = map.Recommended();
+            Assert.Equal("010-S0001-00", content.PartNumber);
+            Assert.EndsWith("gmap3d.img", content.Downloadable.DeliverablePathAndQuery.ToString());
+            Assert.Empty(listed.Reinstalls);
             Assert.Empty(unknown.Updates);
         }
     }

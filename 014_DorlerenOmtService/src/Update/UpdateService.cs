@@ -21,6 +21,7 @@ using Networking.Omt;
 using Networking.Omt.Dto.DeviceSoftware;
 using Networking.Omt.Dto.Gemini;
 using DeviceManagement;
+using Dorleren.Omt.Device.IO;
 using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
 using InstalledIqApp = Dorleren.Omt.Device.DataTypes.InstalledIqApp;
 using SoftwareUpdateOption = Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.SoftwareUpdate.SoftwareUpdateOption;
@@ -44,11 +45,14 @@ namespace Dorleren.Omt.Service.Update
         private readonly Device.IDeviceService m_deviceService;
         private readonly IGarageService m_garageService;
         private readonly HttpClient m_httpClient;
+        private readonly IDeviceIO m_deviceIO;
+        private readonly Func<Func<DeviceXmlUtil.XmlDevice>, IMapUpdateService> m_mapUpdateService;
 
         /// <summary>The device data store that the operations record their completed updates in.</summary>
         private const string CompletedUpdatesStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates";
 
-        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService, HttpClient httpClient, Func<UnitId, ConnectQueueClient> connectQueue)
+        public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService, HttpClient httpClient, Func<UnitId, ConnectQueueClient> connectQueue,
+            IDeviceIO deviceIO, Func<Func<DeviceXmlUtil.XmlDevice>, IMapUpdateService> mapUpdateService)
         {
             m_deviceSoftware = deviceSoftware ?? throw new ArgumentNullException(nameof(deviceSoftware));
             m_appServices = appServices ?? throw new ArgumentNullException(nameof(appServices));
@@ -57,6 +61,8 @@ namespace Dorleren.Omt.Service.Update
             m_garageService = garageService ?? throw new ArgumentNullException(nameof(garageService));
             m_httpClient = httpClient ?? throw new ArgumentNullException(nameof(httpClient));
             m_connectQueue = connectQueue ?? throw new ArgumentNullException(nameof(connectQueue));
+            m_deviceIO = deviceIO ?? throw new ArgumentNullException(nameof(deviceIO));
+            m_mapUpdateService = mapUpdateService ?? throw new ArgumentNullException(nameof(mapUpdateService));
         }
 
         public async Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request)
@@ -69,8 +75,21 @@ namespace Dorleren.Omt.Service.Update
 
         public void SetBackgroundDownloadPermission(bool shouldDownload) => m_backgroundDownloadAllowed = shouldDownload;
 
-        // The update kinds below have no service client in this build.
-        public Task<MapUpdateResponse> GetMapUpdatesAsync(MapUpdateRequest request) => throw Missing("map updates");
+        /// <summary>
+        /// Asks the map update service for the device's map updates and hands each on as a detailed map update (one
+        /// that can't be parsed is left out), its reinstalls apart.
+        /// </summary>
+        public async Task<MapUpdateResponse> GetMapUpdatesAsync(MapUpdateRequest request)
+        {
+            var device = request?.Device ?? throw new ArgumentNullException(nameof(request));
+            var xmlDevice = device.XmlDevice;
+            var response = await m_mapUpdateService(() => xmlDevice).GetMapUpdatesAsync(request.Locale).ConfigureAwait(false);
+            var updates = (response?.Updates ?? Enumerable.Empty<Networking.Omt.Dto.MapUpdateService.MapUpdateDetails>())
+                .Select(u => DetailedMapUpdate.Create(new PreloadedMapUpdate(u.MapUpdateInfo), u.DownloadDetails, request.Locale, u.MapUpdateInfo.DisplayName, device.DataTypes["NMaps"].Any()))
+                .Where(u => u != null).ToList();
+            return new MapUpdateResponse(updates.Where(u => !u.HasReinstall()), updates.Where(u => u.HasReinstall()),
+                response?.PurchasableProducts?.Select(p => new PurchasableProduct(p)), DateTime.Now);
+        }
 
         /// <summary>
         /// The map update that a web install's endpoint offers the device: the device description and locale are posted
@@ -87,6 +106,7 @@ namespace Dorleren.Omt.Service.Update
             return update == null ? null : new ExternalMapUpdateResponse(update);
         }
 
+        // The update kinds below have no service client in this build.
         public Task<GetApplicationUpdateResponse> GetApplicationUpdateAsync(GetApplicationUpdateRequest request) => throw Missing("application updates");
 
         public Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request) => throw Missing("language packs");
@@ -172,7 +192,12 @@ namespace Dorleren.Omt.Service.Update
             }, CompletedUpdatesStoreId).ConfigureAwait(false);
         }
 
-        public Task<bool> HasUnappliedPrimaryFirmwareUpdateAsync(IDevice device) => throw Missing("the applied firmware record");
+        /// <summary>
+        /// True while a primary firmware file is still where the device takes it (the update file that its description
+        /// names for its own part number); the device removes that file when it applies it on restart.
+        /// </summary>
+        public Task<bool> HasUnappliedPrimaryFirmwareUpdateAsync(IDevice device) => Task.Run(() => device.UpdateFiles[device.FirmwarePartNumber]
+            .Select(file => file.BuildFullPath()).Any(path => path != null && m_deviceIO.FileExistsInternal(device.MountPoint, path)));
 
         private static Uri ToUri(string url) => Uri.TryCreate(url, UriKind.Absolute, out var uri) ? uri : null;
 

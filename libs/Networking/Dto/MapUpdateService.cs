@@ -70,4 +70,20 @@ namespace Networking.Omt.Dto.MapUpdateService
         public DownloadHosts DownloadHosts { get; set; }
         public List<ContentToRemove> FilesToRemove { get; set; }
     }
+
+    /// <summary>
+    /// The map updates that a device description has, each with the details of its download, and
+    /// the map products that the device could buy.
+    /// </summary>
+    public class MapUpdatesResponse
+    {
+        public List<MapUpdateDetails> Updates { get; set; }
+        public List<PurchasableProduct> PurchasableProducts { get; set; }
+    }
+
+    public class MapUpdateDetails
+    {
+        public MapUpdateInfo MapUpdateInfo { get; set; }
+        public DownloadedDetailsResponse DownloadDetails { get; set; }
+    }
 }

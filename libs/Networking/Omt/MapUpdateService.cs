@@ -8,10 +8,15 @@ using RestSharp;
 namespace Networking.Omt
 {
     /// <summary>
-    /// Activation of a map update for the device that a device description (GDXML) describes.
+    /// The map updates of the device that a device description (GDXML) describes, and their activation.
     /// </summary>
     public interface IMapUpdateService
     {
+        /// <summary>
+        /// The map updates that the device has, named in the locale given.
+        /// </summary>
+        Task<MapUpdatesResponse> GetMapUpdatesAsync(string locale);
+
         /// <summary>
         /// Asks for the unlocks of the map update and the part numbers given; answers the
         /// service's JSON as it came.
@@ -27,6 +32,12 @@ namespace Networking.Omt
             : base(clientInfo)
         {
             _device = device;
+        }
+
+        public Task<MapUpdatesResponse> GetMapUpdatesAsync(string locale)
+        {
+            var device = _device();
+            return PostAsync<MapUpdatesResponse>($"map-update-service/units/{device.Id}/updates", new { locale, deviceXml = device.ToString() });
         }
 
         public async Task<string> ActivateMapUpdate(MapUpdateInfo mapUpdateInfo, List<string> partNumbers)
