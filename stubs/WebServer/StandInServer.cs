@@ -11,6 +11,7 @@
 // majorVersion, minorVersion, file), charts.json (the
 // chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId), messages.json (the
 // Connect queue per unitId: device messages, given only to a request with a bearer token, which only a test's own sign-in adds),
+// applications.json (this program's own releases: applicationName, version, isRequiredUpdate, canInstallSilently, file),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
 // (the consent texts by consent type), gemini.json (the Gemini map sections offered per device part number:
 // mapImagePartNumber, regionPartNumber, contentType, productGroupCode/Name, majorVersion, minorVersion, file, replaces),
@@ -34,7 +35,7 @@ namespace Stubs.WebServer
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, string> _orders = new Dictionary<string, string>();
         private readonly HashSet<string> _uploads = new HashSet<string>();
-        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users", "consents" };
+        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users", "consents", "applications" };
 
         public StandInServer(string dataFolder, int port)
         {
@@ -167,6 +168,8 @@ namespace Stubs.WebServer
                     // The Connect queue: only a caller that a test signed in gets it; any other gets the 401 below.
                     var queue = (Json.ReadFile(Path.Combine(_dataFolder, "messages.json")) as Dictionary<string, object>)?.Where(p => p.Key == id).Select(p => p.Value).FirstOrDefault();
                     return (200, new Dictionary<string, object> { ["serviceHost"] = BaseUrl, ["messages"] = queue ?? new List<object>() });
+                case "omt/application-service/applications/{id}/updates":
+                    return (200, ApplicationUpdate(id, query["version"]));
                 case "omt/app-config":
                     return (200, Json.ReadFile(Path.Combine(_dataFolder, "app-config.json")) ?? new List<object>());
             }
@@ -198,6 +201,29 @@ namespace Stubs.WebServer
             }
 
             return new Dictionary<string, object> { ["updates"] = updates };
+        }
+
+        /// <summary>
+        /// The newest release of the application (applications.json) above the version it runs, with its file to download
+        /// from here; null when it runs the newest.
+        /// </summary>
+        private object ApplicationUpdate(string applicationName, string version)
+        {
+            var release = Data("applications.json").Where(a => (string)Get(a, "applicationName") == applicationName && ParseVersion((string)Get(a, "version")) > ParseVersion(version))
+                .OrderByDescending(a => ParseVersion((string)Get(a, "version"))).FirstOrDefault();
+            if (release == null)
+            {
+                return null;
+            }
+
+            var file = Path.Combine(_dataFolder, "files", (string)Get(release, "file"));
+            return new Dictionary<string, object>
+            {
+                ["versionNumber"] = Get(release, "version"),
+                ["isRequiredUpdate"] = Get(release, "isRequiredUpdate") ?? false,
+                ["canInstallSilently"] = Get(release, "canInstallSilently") ?? false,
+                ["fileUrl"] = new Dictionary<string, object> { ["url"] = BaseUrl + "files/" + Uri.EscapeDataString(Path.GetFileName(file)), ["isRelative"] = false, ["md5"] = Md5(file), ["size"] = new FileInfo(file).Length }
+            };
         }
 
         private object SoftwareUpdate(Dictionary<string, object> software)

@@ -40,6 +40,7 @@ namespace Dorleren.Omt.Service.Update
         private readonly IDeviceSoftware m_deviceSoftware;
         private readonly Func<UnitId, IAppServices> m_appServices;
         private readonly Func<UnitId, ConnectQueueClient> m_connectQueue;
+        private readonly IApplicationService m_applicationService;
         private bool m_backgroundDownloadAllowed = true;
         private readonly Func<UnitId, IGemini> m_gemini;
         private readonly Device.IDeviceService m_deviceService;
@@ -52,7 +53,7 @@ namespace Dorleren.Omt.Service.Update
         private const string CompletedUpdatesStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates";
 
         public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService, HttpClient httpClient, Func<UnitId, ConnectQueueClient> connectQueue,
-            IDeviceIO deviceIO, Func<Func<DeviceXmlUtil.XmlDevice>, IMapUpdateService> mapUpdateService)
+            IDeviceIO deviceIO, Func<Func<DeviceXmlUtil.XmlDevice>, IMapUpdateService> mapUpdateService, IApplicationService applicationService)
         {
             m_deviceSoftware = deviceSoftware ?? throw new ArgumentNullException(nameof(deviceSoftware));
             m_appServices = appServices ?? throw new ArgumentNullException(nameof(appServices));
@@ -63,6 +64,7 @@ namespace Dorleren.Omt.Service.Update
             m_connectQueue = connectQueue ?? throw new ArgumentNullException(nameof(connectQueue));
             m_deviceIO = deviceIO ?? throw new ArgumentNullException(nameof(deviceIO));
             m_mapUpdateService = mapUpdateService ?? throw new ArgumentNullException(nameof(mapUpdateService));
+            m_applicationService = applicationService ?? throw new ArgumentNullException(nameof(applicationService));
         }
 
         public async Task<SoftwareUpdateResponse> GetSoftwareUpdatesAsync(SoftwareUpdateRequest request)
@@ -106,9 +108,17 @@ namespace Dorleren.Omt.Service.Update
             return update == null ? null : new ExternalMapUpdateResponse(update);
         }
 
-        // The update kinds below have no service client in this build.
-        public Task<GetApplicationUpdateResponse> GetApplicationUpdateAsync(GetApplicationUpdateRequest request) => throw Missing("application updates");
+        /// <summary>
+        /// This program's update above the version it runs, as the application service offers it (none when it offers none).
+        /// </summary>
+        public async Task<GetApplicationUpdateResponse> GetApplicationUpdateAsync(GetApplicationUpdateRequest request)
+        {
+            var update = await m_applicationService.GetApplicationUpdateAsync(request.ApplicationName, request.Version, request.Locale).ConfigureAwait(false);
+            return new GetApplicationUpdateResponse(update?.FileUrl == null ? null
+                : new ApplicationUpdate(update, request.ApplicationName, new Uri(new Uri(LegacyOverrides.OmtBaseUrl), update.FileUrl.Url).ToString()));
+        }
 
+        // The update kinds below have no service client in this build.
         public Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request) => throw Missing("language packs");
 
         /// <summary>
