@@ -5,7 +5,7 @@
 //
 // Data folder: units.json (the units it knows: unitId, partNumber, softwareVersion, deviceModel,
 // serialNumber, manuals with urls relative to the server, uploads: the FIT data type names its sync uploads), software.json (the software it offers: partNumber, version,
-// productName, dataType (the device XML's data type that says where it goes), isPrimaryFirmware, severity, releaseNotes, file (a primary
+// productName, dataType (the device XML's data type that says where it goes), locale (a language's software: its language pack), isPrimaryFirmware, severity, releaseNotes, file (a primary
 // firmware file is wrapped as the software update strips it), marine), maps.json (the maps it
 // offers: partNumber (of the device), mapPartNumber, contentType (the device's data type for it), displayName, mapType,
 // majorVersion, minorVersion, file), charts.json (the
@@ -238,6 +238,7 @@ namespace Stubs.WebServer
                 ["displayVersion"] = Get(software, "version"),
                 ["productName"] = Get(software, "productName"),
                 ["dataType"] = Get(software, "dataType"),
+                ["locale"] = Get(software, "locale"),
                 ["isPrimaryFirmware"] = Get(software, "isPrimaryFirmware") ?? false,
                 ["severity"] = Get(software, "severity"),
                 ["releaseNotes"] = Get(software, "releaseNotes") ?? new List<object>(),

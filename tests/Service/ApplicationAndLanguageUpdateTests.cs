@@ -1,7 +1,11 @@
 using System.Threading.Tasks;
 using Autofac;
+using Dorleren.Omt.Device.DataTypes;
+using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Application;
+using Dorleren.Omt.Service.Update.Language;
+using Tests.DeviceXmlUtil;
 using Tests.DeviceManagement;
 using Tests.Networking;
 using Xunit;
@@ -32,6 +36,21 @@ namespace Tests.Service
             Assert.False(older.Update.IsRequiredUpdate);
             Assert.EndsWith("/files/ExpressSetup.txt", older.Update.Downloadable.DeliverablePathAndQuery.ToString());
             Assert.Null(newest.Update);
+        }
+
+        [Fact]
+        public async Task TheSoftwareForOneLanguageIsOfferedAsThatLanguagesPack()
+        {
+            // The stand-in offers this unit's part number one software update with the locale "de".
+            var xml = DeviceXmlSample.Xml.Replace("3912345678", "3987650002").Replace("006-B1234-00", "006-B4000-00").Replace("<SoftwareVersion>520<", "<SoftwareVersion>3.00<");
+            var device = new DorlerenDevice(global::DeviceXmlUtil.Serializer.Deserialize(xml), null, 1, 1, new MassStorageMountPoint(3987650002, "/", null, null));
+            using var container = ServiceContainerTests.BuildContainer();
+
+            var packs = await container.Resolve<IUpdateService>().GetLanguagePacksAsync(new LanguagePackRequest(device, "de-DE"));
+
+            var pack = Assert.Single(packs.Updates);
+            Assert.Equal("de", pack.DisplayName);
+            Assert.Equal("3.10", Assert.Single(pack.SoftwareUpdates).Version);
         }
     }
 }

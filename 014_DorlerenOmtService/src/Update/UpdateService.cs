@@ -118,8 +118,18 @@ namespace Dorleren.Omt.Service.Update
                 : new ApplicationUpdate(update, request.ApplicationName, new Uri(new Uri(LegacyOverrides.OmtBaseUrl), update.FileUrl.Url).ToString()));
         }
 
+        /// <summary>
+        /// The device's software updates that are for one language (those with a locale), each language's as one language
+        /// pack named by its locale.
+        /// </summary>
+        public async Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request)
+        {
+            var software = await GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = request.Device, Locale = request.Locale, CacheLevel = request.CacheLevel }).ConfigureAwait(false);
+            var packs = software.Updates.Where(u => !string.IsNullOrWhiteSpace(u.Locale)).GroupBy(u => u.Locale).Select(g => new LanguagePackUpdate(g.Key, g, null));
+            return new LanguagePackResponse(packs, DateTime.Now);
+        }
+
         // The update kinds below have no service client in this build.
-        public Task<LanguagePackResponse> GetLanguagePacksAsync(LanguagePackRequest request) => throw Missing("language packs");
 
         /// <summary>
         /// The garage's collections, vehicles and voices, each collection with the vehicles and voices it bundles.
