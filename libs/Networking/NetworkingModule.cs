@@ -42,6 +42,8 @@ namespace Networking
             builder.Register(c => LegacyOverrides.DorlerenEnvironment).As<DorlerenEnvironment>();
             builder.RegisterType<AuthManager>().As<IAuthManager>().As<IAuthDataProvider>().SingleInstance();
             builder.RegisterGeneric(typeof(Optional<>));
+            // The Connect account signed in for the unit of the scope, if any (the ticket exchange adds it to the auth manager).
+            builder.Register(c => new Optional<Connect.Dto.UserProfileService.ConnectAccount>(c.Resolve<IAuthDataProvider>().GetConnectAccount(c.ResolveOptional<UnitId>())));
             builder.RegisterType<TicketExchanger>().As<ITicketExchanger>();
             builder.RegisterType<SsoRequests>().As<ISsoRequests>();
             builder.Register(c => new DownloadManager.DownloadManager(DownloadClient)).As<DownloadManager.IDownloadManager>();

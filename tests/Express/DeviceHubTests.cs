@@ -153,11 +153,17 @@ namespace Tests.Express
             var device = await AddAttachedDeviceAsync(_container.Resolve<IDeviceRepository>());
             // The stand-in lists the unit as a Connect device (units.json) and signs no one in.
             _container.Resolve<ActiveItem>().Device = device;
-            var page = _container.BeginDeviceScope(device.Device).Resolve<Dorleren.Omt.Express.UI.Wifi.ManageWifiViewModel>();
+            var scope = _container.BeginDeviceScope(device.Device);
+            var page = scope.Resolve<Dorleren.Omt.Express.UI.Wifi.ManageWifiViewModel>();
             await page.WifiLoadingTask.Completion;
 
             // The page offers its sign-in and create-account commands instead of the device's networks.
             Assert.Equal(Dorleren.Omt.Express.UI.Wifi.ManageWifiState.NoAccount, page.State);
+
+            // Once the ticket exchange has signed an account in for the unit, the pages made for it are given it.
+            var account = new global::Networking.Connect.Dto.UserProfileService.ConnectAccount();
+            _container.Resolve<global::Networking.IAuthManager>().AddNewAuth(new global::Networking.UnitId(HubUnit), null, account);
+            Assert.Same(account, scope.Resolve<global::Networking.Optional<global::Networking.Connect.Dto.UserProfileService.ConnectAccount>>().Value);
         }
 
         [Fact]
