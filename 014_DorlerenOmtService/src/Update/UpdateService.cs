@@ -129,8 +129,6 @@ namespace Dorleren.Omt.Service.Update
             return new LanguagePackResponse(packs, DateTime.Now);
         }
 
-        // The update kinds below have no service client in this build.
-
         /// <summary>
         /// The garage's collections, vehicles and voices, each collection with the vehicles and voices it bundles.
         /// </summary>
@@ -175,6 +173,7 @@ namespace Dorleren.Omt.Service.Update
             return new IqItemsResponse(updates.Select(a => a.AsConnectIqItem()), DateTime.Now);
         }
 
+        // The update kinds below have no service client in this build.
         public Task<SetAutoDownloadResponse> SetAutoDownloadAsync(SetAutoDownloadRequest request) => throw Missing("automatic downloads");
 
         public Task<CompletedDownloadResponse> GetCompletedDownloadsAsync(CompletedDownloadRequest request) => throw Missing("completed map downloads");
