@@ -72,7 +72,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
                 var software = all
                     ? m_updateService.GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = device.Device, Locale = locale, CacheLevel = request.CacheLevel })
                     : Task.FromResult(new SoftwareUpdateResponse(null, null, null, DateTime.Now));
-                var connectQueue = all ? m_updateService.GetConnectQueueAsync(device.Device) : Task.FromResult<ConnectQueueResponse>(null);
+                var connectQueue = all ? GetConnectQueueAsync(device.Device) : Task.FromResult<ConnectQueueResponse>(null);
                 var iqItems = all ? m_updateService.GetConnectIqUpdatesAsync(device.Device) : Task.FromResult<IqItemsResponse>(null);
                 await Task.WhenAll(maps, universalMaps, dlc, software, connectQueue, iqItems);
                 token.ThrowIfCancellationRequested();
@@ -89,6 +89,21 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
             finally
             {
                 IsPerformingForegroundCheck = false;
+            }
+        }
+
+        /// <summary>
+        /// Connect refuses the queue to a device with no signed-in account: the check goes on without it.
+        /// </summary>
+        private async Task<ConnectQueueResponse> GetConnectQueueAsync(Dorleren.Omt.Device.DataTypes.IDevice device)
+        {
+            try
+            {
+                return await m_updateService.GetConnectQueueAsync(device);
+            }
+            catch (Service.Faults.UnauthorizedException)
+            {
+                return null;
             }
         }
 
