@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Autofac;
@@ -27,16 +29,30 @@ namespace Tests.Service
     {
         private const uint ListedUnit = 3987654321;
 
-        private readonly IContainer _container = ServiceContainerTests.BuildContainer();
         private readonly string _drive = Path.Combine(Path.GetTempPath(), "connect-updates-" + Guid.NewGuid().ToString("N"));
+        private readonly IContainer _container;
 
         public ConnectUpdatesTests(StandInServerFixture fixture)
         {
+            // A virtual device's files hold no bytes: the device managers that the service gets read those that the drive folder holds from there.
+            var builder = ServiceContainerTests.CreateBuilder();
+            builder.RegisterDecorator<global::DeviceManagement.IDeviceService>((c, p, service) => Intercepted<global::DeviceManagement.IDeviceService>.Create(service, nameof(service.GetManager), args =>
+            {
+                var manager = service.GetManager((global::DeviceManagement.IDevice)args[0]);
+                return manager == null ? null : Intercepted<global::DeviceManagement.IDeviceManager>.Create(manager, nameof(manager.OpenReadAsync), a => File.Exists(Path.Combine(_drive, (string)a[0]))
+                    ? Task.FromResult<Stream>(File.OpenRead(Path.Combine(_drive, (string)a[0]))) : manager.OpenReadAsync((string)a[0], (global::DeviceManagement.StorageLocation)a[1]));
+            }));
+            _container = builder.Build();
         }
 
         public void Dispose()
         {
             _container.Dispose();
+            foreach (var file in Directory.GetFiles(DeviceServiceTests.VirtualDevicesPath, "connect.*").Append(Path.Combine(DeviceServiceTests.VirtualDevicesPath, ListedUnit + ".json")))
+            {
+                File.Delete(file);
+            }
+
             if (Directory.Exists(_drive))
             {
                 Directory.Delete(_drive, true);
@@ -54,7 +70,7 @@ namespace Tests.Service
                 new XElement(ns + "Model", new XElement(ns + "PartNumber", "006-B3113-00"), new XElement(ns + "SoftwareVersion", "2.50"), new XElement(ns + "Description", "Watch")),
                 new XElement(ns + "Id", ListedUnit),
                 new XElement(ns + "MassStorageMode", new XElement(ns + "DataType", new XElement(ns + "Name", "IQAppsConfiguration"),
-                    new XElement(ns + "File", new XElement(ns + "Location", new XElement(ns + "Path", "Dorleren/Apps"), new XElement(ns + "BaseName", "Installed"), new XElement(ns + "FileExtension", "PRG")),
+                    new XElement(ns + "File", new XElement(ns + "Specification", new XElement(ns + "Identifier", "PRG")), new XElement(ns + "Location", new XElement(ns + "Path", "Dorleren/Apps"), new XElement(ns + "BaseName", "Installed"), new XElement(ns + "FileExtension", "PRG")),
                         new XElement(ns + "TransferDirection", "OutputFromUnit")))));
             xml.Save(Path.Combine(_drive, "Dorleren", "DorlerenDevice.xml"));
 
@@ -80,12 +96,24 @@ namespace Tests.Service
             // The stand-in's store has the weather app at version 12 and the face at 3.
             var device = DetectDevice(("a1000000-0000-0000-0000-000000000001", 10), ("a1000000-0000-0000-0000-000000000002", 3));
 
-            var updates = await _container.Resolve<IUpdateService>().GetConnectIqUpdatesAsync(device);
+            // The same device plugged in (a virtual device whose installed apps file its drive holds), as the device service loads it.
+            DeviceServiceTests.WriteVirtualDevice("connect", File.ReadAllText(Path.Combine(_drive, "Dorleren", "DorlerenDevice.xml")), ListedUnit, (Path.Combine("Dorleren", "Apps", "Installed.PRG"), 1));
+            await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
+            IDevice plugged = null;
+            for (var i = 0; i < 100 && plugged == null; i++)
+            {
+                await Task.Delay(50);
+                plugged = await _container.Resolve<Dorleren.Omt.Service.Device.IDeviceService>().GetAttachedDeviceAsync(ListedUnit);
+            }
 
-            var app = Assert.Single(updates.Apps);
-            Assert.Equal(new Guid("a1000000-0000-0000-0000-000000000001"), app.AppId);
-            Assert.Equal(12u, app.LatestInternalVersionNumber);
-            Assert.Equal("Stand-in Weather", app.DisplayName);
+            Assert.Equal(2, plugged.InstalledIqApps.Count);
+            foreach (var updates in new[] { await _container.Resolve<IUpdateService>().GetConnectIqUpdatesAsync(device), await _container.Resolve<IUpdateService>().GetConnectIqUpdatesAsync(plugged) })
+            {
+                var app = Assert.Single(updates.Apps);
+                Assert.Equal(new Guid("a1000000-0000-0000-0000-000000000001"), app.AppId);
+                Assert.Equal(12u, app.LatestInternalVersionNumber);
+                Assert.Equal("Stand-in Weather", app.DisplayName);
+            }
         }
 
         [Fact]
@@ -103,6 +131,35 @@ namespace Tests.Service
             Assert.Equal("FIT_TYPE_5", item.DeviceDataType);
             Assert.Equal("Tempo Run", item.DisplayName);
             Assert.False(item.IsUrlAbsolute);
+        }
+
+        /// <summary>An interface's calls go to an instance of it, but those of the named method to a replacement; it casts as the instance does.</summary>
+        private sealed class Intercepted<T> : RealProxy, System.Runtime.Remoting.IRemotingTypeInfo
+        {
+            private readonly T _instance;
+            private readonly string _method;
+            private readonly Func<object[], object> _replacement;
+
+            private Intercepted(T instance, string method, Func<object[], object> replacement)
+                : base(typeof(T))
+            {
+                _instance = instance;
+                _method = method;
+                _replacement = replacement;
+            }
+
+            public string TypeName { get; set; }
+
+            public bool CanCastTo(Type type, object proxy) => type.IsInstanceOfType(_instance);
+
+            public static T Create(T instance, string method, Func<object[], object> replacement) => (T)new Intercepted<T>(instance, method, replacement).GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var result = call.MethodName == _method ? _replacement(call.Args) : call.MethodBase.Invoke(_instance, call.Args);
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
         }
     }
 }

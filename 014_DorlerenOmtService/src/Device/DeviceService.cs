@@ -361,7 +361,12 @@ namespace Dorleren.Omt.Service.Device
                     var deviceManager = _deviceService.GetManager(nativeDevice);
                     var xmlDevice = await _deviceService.GetXmlDeviceAsync(nativeDevice);
                     var dfi = await deviceManager.GetDeviceFitInfoAsync();
-                    var device = new DorlerenDevice(xmlDevice, dfi, info.ManufacturerID, info.DeviceType, info.MountPoint);
+                    // The installed Connect IQ apps come from the file that the device sends out, read as detection reads it.
+                    var iqAppsPath = xmlDevice.GetDataTypePath(DeviceDataType.IqAppsConfiguration, TransferDirection.OutputFromUnit);
+                    var installedIqApps = iqAppsPath != null && await deviceManager.FileExistsAsync(iqAppsPath)
+                        ? Dorleren.Omt.Device.Detection.DotNet.StandardDeviceReader.CreateMtpDevice(XElement.Parse(xmlDevice.ToString()), await deviceManager.OpenReadAsync(iqAppsPath)).GetInstalledIqApps()
+                        : null;
+                    var device = new DorlerenDevice(xmlDevice, dfi, info.ManufacturerID, info.DeviceType, info.MountPoint, installedIqApps);
 
                     // For these two firmware part numbers an empty data type list is replaced with
                     // the built-in default description.

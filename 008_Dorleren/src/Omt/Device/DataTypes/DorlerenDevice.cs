@@ -414,9 +414,9 @@ namespace Dorleren.Omt.Device.DataTypes
 
         /// <summary>
         /// Builds the device from its device XML and the FIT information that DeviceManagement reads
-        /// from it (null when the device gives none), with the manufacturer and device type known for it.
+        /// from it (null when the device gives none), with the manufacturer, device type and installed Connect IQ apps known for it.
         /// </summary>
-        public DorlerenDevice(DeviceXmlUtil.XmlDevice xmlDevice, DeviceManagement.Fit.IDeviceFitInfo fitInfo, ushort manufacturerId, ushort deviceType, IMountPoint mountPoint)
+        public DorlerenDevice(DeviceXmlUtil.XmlDevice xmlDevice, DeviceManagement.Fit.IDeviceFitInfo fitInfo, ushort manufacturerId, ushort deviceType, IMountPoint mountPoint, ReadOnlyCollection<InstalledIqApp> installedIqApps = null)
         {
             if (xmlDevice == null)
                 throw new ArgumentNullException("xmlDevice");
@@ -433,6 +433,7 @@ namespace Dorleren.Omt.Device.DataTypes
             m_activeVoices = new ReadOnlyCollection<string>(new List<string>());
             m_unlockCodes = new ReadOnlyCollection<string>(new List<string>());
             m_oemVolumes = new ReadOnlyCollection<OEMVolume>(new List<OEMVolume>());
+            m_installedIqApps = installedIqApps ?? new ReadOnlyCollection<InstalledIqApp>(new List<InstalledIqApp>());
             m_dataTypes = (from dataType in xmlDevice.MassStorageMode.DataTypes.Values
                            from file in dataType.Files
                            select new DeviceDataType(dataType.Name, file.Location.Path, file.Location.BaseName, file.Location.FileExtension, file.Location.ExternalPath,
