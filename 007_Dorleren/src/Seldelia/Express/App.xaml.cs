@@ -769,6 +769,7 @@ namespace Dorleren.Omt.Express
          builder.RegisterType<ErrorDialogHelper>().AsImplementedInterfaces();
          builder.RegisterType<SoundPlayer>().AsImplementedInterfaces();
          builder.RegisterType<ClientSyncHelper>().AsImplementedInterfaces();
+         builder.RegisterType<SyncNotificationHelper>().SingleInstance();
          builder.RegisterType<InstallLauncher>().AsImplementedInterfaces().SingleInstance();
          builder.RegisterType<WhiteLabelCheckoutWizardViewModel>().AsImplementedInterfaces();
          builder.RegisterType<UpdateChecker>().AsImplementedInterfaces().SingleInstance();
