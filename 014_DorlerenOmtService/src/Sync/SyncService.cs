@@ -133,6 +133,9 @@ namespace Dorleren.Omt.Service.Sync
             try
             {
                 await m_operationService.WhenCompleteAsync(new OperationsRequest { Tokens = tokens }).ConfigureAwait(false);
+                var settings = await Settings.SettingsManager.GetAsync<Settings.DeviceSettings>(device.UnitID).ConfigureAwait(false);
+                settings.LastSyncTime = DateTime.Now;
+                await Settings.SettingsManager.SetAsync(settings).ConfigureAwait(false);
                 result = new SyncResult(null);
             }
             catch (Exception e)
