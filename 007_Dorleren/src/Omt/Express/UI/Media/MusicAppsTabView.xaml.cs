@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Dorleren.Omt.Express.UI.Media
+{
+    public partial class MusicAppsTabView : UserControl
+    {
+        public MusicAppsTabView()
+        {
+            InitializeComponent();
+        }
+    }
+}
