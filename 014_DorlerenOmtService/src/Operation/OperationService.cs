@@ -63,14 +63,9 @@ namespace Dorleren.Omt.Service.Operation
         public StartOperationResponse StartSoftwareUpdate(UpdateSoftwareRequest request) =>
             Start(request?.Device, Create<SoftwareOperationRequest, UpdateSoftwareOperation>(new SoftwareOperationRequest(request, null, m_progress)));
 
-        public StartOperationResponse StartSyncUpload(SyncRequest request)
-        {
-            // The upload reads the unit's upload settings: it runs in the device's scope, which ends with it.
-            var deviceScope = m_scope.BeginDeviceScope(request.Device);
-            var operation = deviceScope.Resolve<Func<SyncUploadOperationRequest, SyncUploadOperation>>()(new SyncUploadOperationRequest(request, null));
-            operation.WhenCompleteAsync().ContinueWith(_ => deviceScope.Dispose());
-            return Start(request.Device, operation);
-        }
+        // The upload reads the unit's upload settings: it runs in the device's scope.
+        public StartOperationResponse StartSyncUpload(SyncRequest request) =>
+            Start(request.Device, CreateInDeviceScope<SyncUploadOperationRequest, SyncUploadOperation>(request.Device, new SyncUploadOperationRequest(request, null)));
 
         public StartOperationResponse StartSyncTrueUp(SyncRequest request)
         {
@@ -132,14 +127,9 @@ namespace Dorleren.Omt.Service.Operation
         public void ContinueMapUpdate(ContinueUpdateMapRequest request) =>
             m_operationManager.Continue<ContinueUpdateMapRequest, UpdateMapResponse>(request.Token, request);
 
-        public StartOperationResponse StartGeminiMapUpdate(UpdateGeminiMapRequest request)
-        {
-            // The Gemini service activates the sections for the unit: the operation runs in the device's scope, which ends with it.
-            var deviceScope = m_scope.BeginDeviceScope(request.Device);
-            var operation = deviceScope.Resolve<Func<GeminiMapOperationRequest, UpdateGeminiMapOperation>>()(new GeminiMapOperationRequest(request, m_progress, null));
-            operation.WhenCompleteAsync().ContinueWith(_ => deviceScope.Dispose());
-            return Start(request.Device, operation);
-        }
+        // The Gemini service activates the sections for the unit: the operation runs in the device's scope.
+        public StartOperationResponse StartGeminiMapUpdate(UpdateGeminiMapRequest request) =>
+            Start(request.Device, CreateInDeviceScope<GeminiMapOperationRequest, UpdateGeminiMapOperation>(request.Device, new GeminiMapOperationRequest(request, m_progress, null)));
 
         public StartOperationResponse StartGolfPreparation(GolfPreparationRequest request) =>
             Start(request?.Device, Create<PrepareGolfOperationRequest, PrepareGolfMapsOperation>(new PrepareGolfOperationRequest(request.Device, request.AvailableUpdates, m_progress)));
@@ -269,6 +259,15 @@ namespace Dorleren.Omt.Service.Operation
         }
 
         private TOperation Create<TRequest, TOperation>(TRequest request) => m_scope.Resolve<Func<TRequest, TOperation>>()(request);
+
+        /// <summary>Creates the operation in the device's scope (its unit and device), which ends with the operation.</summary>
+        private TOperation CreateInDeviceScope<TRequest, TOperation>(IDevice device, TRequest request) where TOperation : IOperation
+        {
+            var deviceScope = m_scope.BeginDeviceScope(device);
+            var operation = deviceScope.Resolve<Func<TRequest, TOperation>>()(request);
+            operation.WhenCompleteAsync().ContinueWith(_ => deviceScope.Dispose());
+            return operation;
+        }
 
         private StartOperationResponse Start<TResult>(IDevice device, IOperation<TResult> operation)
         {

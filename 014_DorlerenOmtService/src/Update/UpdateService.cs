@@ -49,9 +49,6 @@ namespace Dorleren.Omt.Service.Update
         private readonly IDeviceIO m_deviceIO;
         private readonly Func<Func<DeviceXmlUtil.XmlDevice>, IMapUpdateService> m_mapUpdateService;
 
-        /// <summary>The device data store that the operations record their completed updates in.</summary>
-        private const string CompletedUpdatesStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates";
-
         public UpdateService(IDeviceSoftware deviceSoftware, Func<UnitId, IAppServices> appServices, Func<UnitId, IGemini> gemini, Device.IDeviceService deviceService, IGarageService garageService, HttpClient httpClient, Func<UnitId, ConnectQueueClient> connectQueue,
             IDeviceIO deviceIO, Func<Func<DeviceXmlUtil.XmlDevice>, IMapUpdateService> mapUpdateService, IApplicationService applicationService)
         {
@@ -87,7 +84,7 @@ namespace Dorleren.Omt.Service.Update
             var xmlDevice = device.XmlDevice;
             var response = await m_mapUpdateService(() => xmlDevice).GetMapUpdatesAsync(request.Locale).ConfigureAwait(false);
             var updates = (response?.Updates ?? Enumerable.Empty<Networking.Omt.Dto.MapUpdateService.MapUpdateDetails>())
-                .Select(u => DetailedMapUpdate.Create(new PreloadedMapUpdate(u.MapUpdateInfo), u.DownloadDetails, request.Locale, u.MapUpdateInfo.DisplayName, device.DataTypes["NMaps"].Any()))
+                .Select(u => ToDetailedMapUpdate(u.MapUpdateInfo, u.DownloadDetails, request.Locale, device))
                 .Where(u => u != null).ToList();
             return new MapUpdateResponse(updates.Where(u => !u.HasReinstall()), updates.Where(u => u.HasReinstall()),
                 response?.PurchasableProducts?.Select(p => new PurchasableProduct(p)), DateTime.Now);
@@ -104,7 +101,7 @@ namespace Dorleren.Omt.Service.Update
             response.EnsureSuccessStatusCode();
             var external = Newtonsoft.Json.JsonConvert.DeserializeObject<GetExternalMapResponse>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
             var update = external?.MapUpdateInfo == null || external.DownloadDetails == null ? null
-                : DetailedMapUpdate.Create(new PreloadedMapUpdate(external.MapUpdateInfo), external.DownloadDetails, request.Locale, external.MapUpdateInfo.DisplayName, device.DataTypes["NMaps"].Any());
+                : ToDetailedMapUpdate(external.MapUpdateInfo, external.DownloadDetails, request.Locale, device);
             return update == null ? null : new ExternalMapUpdateResponse(update);
         }
 
@@ -173,11 +170,6 @@ namespace Dorleren.Omt.Service.Update
             return new IqItemsResponse(updates.Select(a => a.AsConnectIqItem()), DateTime.Now);
         }
 
-        // The update kinds below have no service client in this build.
-        public Task<SetAutoDownloadResponse> SetAutoDownloadAsync(SetAutoDownloadRequest request) => throw Missing("automatic downloads");
-
-        public Task<CompletedDownloadResponse> GetCompletedDownloadsAsync(CompletedDownloadRequest request) => throw Missing("completed map downloads");
-
         /// <summary>
         /// The Gemini service's sections for the device (its description as the device manager reads it now, else as
         /// it was read at connection), one update per release; a release all of whose sections are installed is a reinstall.
@@ -202,13 +194,13 @@ namespace Dorleren.Omt.Service.Update
         public async Task SetCompletedGeminiUpdatesAsync(SetCompletedGeminiUpdatesRequest request)
         {
             var device = request?.Device ?? throw new ArgumentNullException(nameof(request));
-            var stored = await m_deviceService.GetDataStoreAsync(new Device.GetDataStoreRequest { Device = device, DataStoreId = CompletedUpdatesStoreId }).ConfigureAwait(false);
+            var stored = await m_deviceService.GetDataStoreAsync(new Device.GetDataStoreRequest { Device = device, DataStoreId = Shared.Device.DeviceConstants.CompletedUpdatesDataStoreId }).ConfigureAwait(false);
             var keys = request.Sections.Select(s => (IUpdateKey)new UpdateKey(UpdateType.Map, s.Identifier.MapImagePartNumber)).ToList();
             await m_deviceService.SetPerConnectionDataAsync(new Device.SetPerConnectionDataRequest
             {
                 Device = device,
                 DataStore = Utility.DataStores.CreateCompletedUpdatesStore(new Device.DataStore(stored.DataStore), keys, null)
-            }, CompletedUpdatesStoreId).ConfigureAwait(false);
+            }, Shared.Device.DeviceConstants.CompletedUpdatesDataStoreId).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -217,6 +209,15 @@ namespace Dorleren.Omt.Service.Update
         /// </summary>
         public Task<bool> HasUnappliedPrimaryFirmwareUpdateAsync(IDevice device) => Task.Run(() => device.UpdateFiles[device.FirmwarePartNumber]
             .Select(file => file.BuildFullPath()).Any(path => path != null && m_deviceIO.FileExistsInternal(device.MountPoint, path)));
+
+        // The update kinds below have no service client in this build.
+        public Task<SetAutoDownloadResponse> SetAutoDownloadAsync(SetAutoDownloadRequest request) => throw Missing("automatic downloads");
+
+        public Task<CompletedDownloadResponse> GetCompletedDownloadsAsync(CompletedDownloadRequest request) => throw Missing("completed map downloads");
+
+        /// <summary>A map update and its download details as a detailed map update (null when they can't be parsed).</summary>
+        private static DetailedMapUpdate ToDetailedMapUpdate(Networking.Omt.Dto.MapUpdateService.MapUpdateInfo info, Networking.Omt.Dto.MapUpdateService.DownloadedDetailsResponse details, string locale, IDevice device) =>
+            DetailedMapUpdate.Create(new PreloadedMapUpdate(info), details, locale, info.DisplayName, device.DataTypes["NMaps"].Any());
 
         private static Uri ToUri(string url) => Uri.TryCreate(url, UriKind.Absolute, out var uri) ? uri : null;
 
