@@ -71,8 +71,9 @@ namespace Dorleren.Omt.Service.Operation.Wifi
             foreach (var dataType in device.DataTypes["WiFiConfiguration"])
             {
                 cancelToken.ThrowIfCancellationRequested();
-                // A type carrying both flags is read only as InputToUnit. If several entries match the
-                // same direction, the last one read wins.
+                // The file written to the unit (InputToUnit) is the pending list; the unit's own report
+                // (OutputFromUnit) is the processed one. A type carrying both flags is read only as
+                // InputToUnit. If several entries match the same direction, the last one read wins.
                 if (dataType.TransferDirection.HasFlag(TransferDirectionType.InputToUnit))
                 {
                     // Copying is reported once, even when both files are read.
@@ -80,7 +81,7 @@ namespace Dorleren.Omt.Service.Operation.Wifi
                     {
                         m_status.SetPhase(Phase.Copying).ReportTo(m_progress);
                     }
-                    processedWifiData = await ReadFileAsync(dataType, device).ConfigureAwait(false);
+                    pendingWifiData = await ReadFileAsync(dataType, device).ConfigureAwait(false);
                 }
                 else if (dataType.TransferDirection.HasFlag(TransferDirectionType.OutputFromUnit))
                 {
@@ -88,7 +89,7 @@ namespace Dorleren.Omt.Service.Operation.Wifi
                     {
                         m_status.SetPhase(Phase.Copying).ReportTo(m_progress);
                     }
-                    pendingWifiData = await ReadFileAsync(dataType, device).ConfigureAwait(false);
+                    processedWifiData = await ReadFileAsync(dataType, device).ConfigureAwait(false);
                 }
             }
 
