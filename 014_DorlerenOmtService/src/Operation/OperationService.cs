@@ -121,7 +121,8 @@ namespace Dorleren.Omt.Service.Operation
                 Start(request.Device, backup);
             }
 
-            return Start(request.Device, Create<MapOperationRequest, UpdateMapOperation>(new MapOperationRequest(request, backup?.WhenCompleteAsync(), backup, null, m_progress)));
+            // The map rules ask the unit service for the unit's display info: the operation runs in the device's scope.
+            return Start(request.Device, CreateInDeviceScope<MapOperationRequest, UpdateMapOperation>(request.Device, new MapOperationRequest(request, backup?.WhenCompleteAsync(), backup, null, m_progress)));
         }
 
         public void ContinueMapUpdate(ContinueUpdateMapRequest request) =>

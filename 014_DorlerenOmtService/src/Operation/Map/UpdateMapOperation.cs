@@ -11,6 +11,7 @@ using Dorleren.Omt.Service.Operation.Map.Rules;
 using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Shared.Analytics;
 using Dorleren.Omt.Service.Shared.IO;
+using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Util.Progress;
 using NLog;
 
@@ -79,7 +80,9 @@ namespace Dorleren.Omt.Service.Operation.Map
 
         private async Task<UpdateMapResponse> InstallAsync(CancellationToken cancelToken)
         {
-            var content = m_request.MapUpdate.AllContent.FirstOrDefault(x => x.PartNumber == m_request.PartNumber)
+            // A request that names no part number (the wizard names one only to change region) installs the recommended map.
+            var content = (m_request.PartNumber == null ? m_request.MapUpdate.Recommended()
+                    : m_request.MapUpdate.AllContent.FirstOrDefault(x => x.PartNumber == m_request.PartNumber))
                 ?? throw new InvalidMapInstallException($"The map update holds no map {m_request.PartNumber}.");
             var projection = await m_projector.ProjectMapAsync(m_request.MapUpdate, m_request.Device, m_deviceIO, content, null);
 
@@ -107,7 +110,7 @@ namespace Dorleren.Omt.Service.Operation.Map
                     throw new InvalidMapInstallException($"No place on device {m_request.Device.UnitID} holds map {content.PartNumber}.");
 
                 Logger.Info("Map {0} waits for {1} prerequisites.", content.PartNumber, prerequisites.Count);
-                return new UpdateMapResponse(Token, m_request.PartNumber, prerequisites);
+                return new UpdateMapResponse(Token, content.PartNumber, prerequisites);
             }
 
             var progress = new Progress<ITransferProgress>(p =>
@@ -148,7 +151,7 @@ namespace Dorleren.Omt.Service.Operation.Map
             UpdateDotTxt.BuildForGartavik(m_request, m_fileUtil, transfers);
             m_deviceIO.TransferFiles(mountPoint, transfers, null);
             Logger.Info("Map {0} installed on device {1}.", content.PartNumber, m_request.Device.UnitID);
-            return new UpdateMapResponse(Token, m_request.PartNumber);
+            return new UpdateMapResponse(Token, content.PartNumber);
         }
 
         private static IEnumerable<TransferObject> UnlockTransfers(IEnumerable<Unlock> unlocks, string partNumber, string contentPath,

@@ -64,6 +64,11 @@ namespace Dorleren.Omt.Device.IO.DotNet.MassStorage
             string root = GetRoot(storageLocation);
             string folder = GetFullPath(storageLocation, path);
             var option = recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+            // A folder that the device lacks holds nothing (the map projection lists Demo and Tutorials on every device).
+            if (!Directory.Exists(folder))
+            {
+                return new List<string>();
+            }
             var entries = directories ? Directory.EnumerateDirectories(folder, "*", option) : Directory.EnumerateFiles(folder, "*", option);
             return entries.Select(x => x.Substring(root.Length).TrimStart(Path.DirectorySeparatorChar)).ToList();
         }
