@@ -171,9 +171,9 @@ namespace Dorleren.Omt.Service
             builder.RegisterType<ConsentService>().AsImplementedInterfaces();
             builder.RegisterType<Configuration.ConfigurationService>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<Shared.Encryption.EncryptionService>().AsImplementedInterfaces().SingleInstance();
-            // Migrates what the older core service left in its folder (devices, settings) once the container starts.
+            // Migrates what the older Express program left in its folder (GDXML, SSO, its settings file) once the container starts.
             builder.RegisterType<Migration.MigrationService>().AsImplementedInterfaces().SingleInstance()
-                .WithParameter(new TypedParameter(typeof(string), Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Dorleren", "CoreService")));
+                .WithParameter(new TypedParameter(typeof(string), Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Dorleren", "Express")));
          
 
             builder.RegisterModule(new NetModule(clientId, sessionId.ToString()));
@@ -199,7 +199,7 @@ namespace Dorleren.Omt.Service
 
         /// <summary>
         /// Migrates all antkey.bins from the old location and filenames.
-        /// This migrates from C:\ProgramData\Dorleren\DorlerenExpress\Passkeys to:
+        /// This migrates from C:\ProgramData\Dorleren\CoreService\Passkeys (NonVol) to:
         /// C:\Users\{user}\AppData\Local\Dorleren\DorlerenExpress
         /// </summary>
         public static void MigrateAntPasskeys()
