@@ -132,11 +132,32 @@ namespace Dorleren.Omt.Service.Sync
             SyncResult result;
             try
             {
-                await m_operationService.WhenCompleteAsync(new OperationsRequest { Tokens = tokens }).ConfigureAwait(false);
-                var settings = await Settings.SettingsManager.GetAsync<Settings.DeviceSettings>(device.UnitID).ConfigureAwait(false);
-                settings.LastSyncTime = DateTime.Now;
-                await Settings.SettingsManager.SetAsync(settings).ConfigureAwait(false);
-                result = new SyncResult(null);
+                // Each part (the upload first, the download last) is awaited on its own, so the result names the part that failed.
+                var failures = new List<(int Part, Exception Error)>();
+                for (var part = 0; part < tokens.Count; part++)
+                {
+                    try
+                    {
+                        await m_operationService.WhenCompleteAsync(new OperationsRequest(tokens[part])).ConfigureAwait(false);
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.Warn(e, "Sync of device {0} failed", device.UnitID);
+                        failures.Add((part, e));
+                    }
+                }
+
+                if (failures.Any())
+                {
+                    result = new SyncResult(ToSyncError(failures, tokens.Count));
+                }
+                else
+                {
+                    var settings = await Settings.SettingsManager.GetAsync<Settings.DeviceSettings>(device.UnitID).ConfigureAwait(false);
+                    settings.LastSyncTime = DateTime.Now;
+                    await Settings.SettingsManager.SetAsync(settings).ConfigureAwait(false);
+                    result = new SyncResult(null);
+                }
             }
             catch (Exception e)
             {
@@ -146,6 +167,29 @@ namespace Dorleren.Omt.Service.Sync
 
             Notify(l => l.SyncComplete(device.UnitID, SyncType.Full, result));
             m_subService.Publish(new SyncCompleteMessage(result.Error == null, device));
+        }
+
+        /// <summary>
+        /// The fault that the tray and the dashboard read: UnauthorizedFault when Connect refused every part for want of
+        /// an account; else the first failed part's, by its error (the computer's clock, a Connect IQ install, the
+        /// true-up) or by the part (the upload's or the download's; a software update's is Other).
+        /// </summary>
+        private static SyncError ToSyncError(List<(int Part, Exception Error)> failures, int parts)
+        {
+            if (failures.Count == parts && failures.All(f => f.Error is Faults.UnauthorizedException))
+            {
+                return SyncError.UnauthorizedFault;
+            }
+
+            var (part, error) = failures[0];
+            switch (error)
+            {
+                case Faults.ComputerTimeException _: return SyncError.ComputerTimeFault;
+                case ConnectIq.IqInstallException _: return SyncError.IqInstallFault;
+                case SyncTrueUpException _: return SyncError.SyncTrueUpFault;
+            }
+
+            return part == 0 ? SyncError.SyncUploadFault : part == parts - 1 ? SyncError.SyncDownloadFault : SyncError.Other;
         }
 
         private async Task OnDeviceConnectionChangedAsync(DeviceConnectionChangedMessage message)
