@@ -94,11 +94,10 @@ namespace LegacyApplicationsUninstaller
                     // Capacity 39 holds a braced product code of 38 characters plus the
                     // terminating null that MsiEnumRelatedProducts writes.
                     var sb = new System.Text.StringBuilder(39);
-                    // The index advances after every call, including after an uninstall, so a
-                    // product removed mid-loop may shift the enumeration and be skipped; the loop
-                    // stops on the first nonzero result, which covers both "no more items" and any
-                    // error.
-                    for (int iIndex = 0; 0 == MsiEnumRelatedProducts(relatedApp.UpgradeCode, 0, iIndex++, sb); )
+                    // The index stays 0: each removal moves the next related product into the
+                    // first place, so every one is removed. The loop stops on the first nonzero
+                    // result, which covers both "no more items" and any error.
+                    while (0 == MsiEnumRelatedProducts(relatedApp.UpgradeCode, 0, 0, sb))
                     {
                         File.AppendAllText(m_logFile, "\nRemoving product " + sb.ToString());
                         // Remove the product
