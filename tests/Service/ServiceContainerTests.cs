@@ -165,7 +165,8 @@ namespace Tests.Service
         {
             var activities = System.IO.Path.Combine("Dorleren", "Activity");
             var device = await AttachListedDeviceAsync((System.IO.Path.Combine(activities, "first.fit"), 100), (System.IO.Path.Combine(activities, "second.fit"), 200));
-            var cache = System.IO.Path.Combine(Dorleren.Omt.Service.Util.NonVol.GetDevicePath(ListedUnit), "Sync");
+            // Where the clear upload cache dialog looks for the device's upload history.
+            var cache = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Dorleren", "CoreService", "Devices", ListedUnit.ToString(), "Sync");
             if (System.IO.Directory.Exists(cache))
             {
                 System.IO.Directory.Delete(cache, true);
