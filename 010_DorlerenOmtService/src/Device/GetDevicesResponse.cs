@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 
 namespace Dorleren.Omt.Service.Device
@@ -8,9 +9,14 @@ namespace Dorleren.Omt.Service.Device
    /// <summary>
    /// The response contract from the GetDevices method in the DeviceService.
    /// </summary>
+   [DataContract]
+   [KnownType(typeof(DorlerenDevice))]
+   [KnownType(typeof(DetailedDevice))]
    public class GetDevicesResponse
    {
+      [DataMember(Order = 0, Name = "Devices")]
       private readonly List<IDevice> m_devices;
+      [DataMember(Order = 1, Name = "DeviceListId")]
       private readonly string m_deviceListId;
 
       /// <summary>The list of devices detected. These will be detailed DorlerenDevices</summary>

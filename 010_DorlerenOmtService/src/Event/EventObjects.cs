@@ -3,12 +3,10 @@ using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Event
 {
-    /// <summary>
-    /// Plain message types, not data contracts, so they do not travel through DataContract
-    /// serialization.
-    /// </summary>
+    [DataContract]
     public class SubmitLogsResponse
     {
+        [DataMember(Order = 0, Name = "HasLogsToSubmit")]
         private readonly bool m_hasLogsToSubmit;
         public bool HasLogsToSubmit { get { return m_hasLogsToSubmit; } }
 

@@ -50,8 +50,11 @@ namespace Dorleren.Omt.Service.Operation
         }
     }
 
+    [DataContract]
+    [KnownType(typeof(ReadOnlyOperationStatus))]
     public class GetAllOperationStatusesResponse
     {
+        [DataMember(Order = 0, Name = "Statuses")]
         private readonly List<IOperationStatus> m_statuses;
 
         public IReadOnlyCollection<IOperationStatus> Statuses
@@ -74,8 +77,11 @@ namespace Dorleren.Omt.Service.Operation
         public List<OperationToken> Tokens { get; set; }
     }
 
+    [DataContract]
+    [KnownType(typeof(ReadOnlyOperationStatus))]
     public class GetOperationStatusesResponse
     {
+        [DataMember(Order = 0, Name = "OperationStatuses")]
         private readonly List<IOperationStatus> m_operationStatuses; 
 
         /// <summary>
@@ -94,8 +100,10 @@ namespace Dorleren.Omt.Service.Operation
         }
     }
 
+    [DataContract]
     public class GetOperationQueueStatusResponse
     {
+        [DataMember(Order = 0, Name = "RunningOperations")]
         private readonly List<OperationToken> m_runningOperations;
 
         public IEnumerable<OperationToken> RunningOperations
@@ -118,8 +126,10 @@ namespace Dorleren.Omt.Service.Operation
         public OperationToken Token { get; set; }
     }
 
+    [DataContract]
     public class StartOperationResponse
     {
+        [DataMember(Order = 0, Name = "Token")]
         private readonly OperationToken m_token;
 
         public OperationToken Token
