@@ -1,12 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 
 namespace Dorleren.Omt.Service.Device
 {
+  [DataContract]
+  [KnownType(typeof(DorlerenDevice))]
+  [KnownType(typeof(DetailedDevice))]
   public  class AddDeviceResponse
     {
+        [DataMember(Order = 0, Name = "Devices")]
         private readonly List<IDevice> m_devices;
         public IReadOnlyList<IDevice> Devices
         {
@@ -16,6 +21,7 @@ namespace Dorleren.Omt.Service.Device
                     }
         }
 
+        [DataMember(Order = 1, Name = "DeviceListId")]
         private readonly string m_deviceListId;
         public string DeviceListId { get { return m_deviceListId; } }
 

@@ -1,13 +1,17 @@
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// Devices that were found, plus the ids that were not.
     /// </summary>
+    [DataContract]
     public class DeviceDisplayInfoResponse
     {
+        [DataMember(Order = 0, Name = "DisplayDevices")]
         private readonly List<DisplayDevice> m_displayDevices;
+        [DataMember(Order = 1, Name = "FailedDevices")]
         private readonly List<long> m_failedDevices;
 
         /// <summary>

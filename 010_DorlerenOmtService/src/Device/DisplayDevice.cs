@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using Networking.Omt.Dto.UnitService;
 
 namespace Dorleren.Omt.Service.Device
@@ -6,17 +7,28 @@ namespace Dorleren.Omt.Service.Device
     /// <summary>
     /// Display details for one unit. All values are set once in the constructor and never changed.
     /// </summary>
+    [DataContract]
     public class DisplayDevice
     {
+        [DataMember(Order = 0, Name = "UnitId")]
         private long m_unitId;
+        [DataMember(Order = 1, Name = "Model")]
         private string m_model;
+        [DataMember(Order = 2, Name = "MarketSegment")]
         private MarketSegment m_marketSegment;
+        [DataMember(Order = 3, Name = "ImageUri")]
         private Uri m_imageUri;
+        [DataMember(Order = 4, Name = "SupportUri")]
         private Uri m_supportUri;
+        [DataMember(Order = 5, Name = "Serial")]
         private string m_serial;
+        [DataMember(Order = 6, Name = "MapStorageLocation")]
         private MapStorageLocation m_mapStorageLocation;
+        [DataMember(Order = 7, Name = "ExpansionType")]
         private ExpansionType m_expansionType;
+        [DataMember(Order = 8, Name = "IsGemini")]
         private bool m_isGemini;
+        [DataMember(Order = 9, Name = "NeedsUpdateTxt")]
         private bool m_needsUpdateTxt;
 
         /// <summary>

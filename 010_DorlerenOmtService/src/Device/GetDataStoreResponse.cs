@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 
 namespace Dorleren.Omt.Service.Device
@@ -6,10 +7,17 @@ namespace Dorleren.Omt.Service.Device
    /// <summary>
    /// The response contract from the GetDataStore method in the DeviceService.
    /// </summary>
+   [DataContract]
+   [KnownType(typeof(DorlerenDevice))]
+   [KnownType(typeof(DetailedDevice))]
+   [KnownType(typeof(DataStore))]
    public class GetDataStoreResponse
    {
+      [DataMember(Order = 0, Name = "Device")]
       private readonly IDevice m_device;
+      [DataMember(Order = 1, Name = "DataStoreId")]
       private readonly string m_dataStoreId;
+      [DataMember(Order = 2, Name = "DataStore")]
       private readonly IDataStore m_dataStore;
 
       /// <summary>Device object</summary>

@@ -1,15 +1,22 @@
+using System.Runtime.Serialization;
+
 namespace Dorleren.Omt.Service.Device
 {
    /// <summary>
    /// The response from GetDetailedDeviceInformation
    /// </summary>
+   [DataContract]
+   [KnownType(typeof(DetailedDeviceInfo))]
+   [KnownType(typeof(DetailedDevice))]
    public class GetDetailedDeviceInfoResponse
    {
       /// <summary>
       /// The device may be null because the constructor does not check it.
       /// </summary>
+      [DataMember(Order = 0, Name = "Device")]
       private readonly IDetailedDeviceInfo m_device;
 
+      [DataMember(Order = 1, Name = "IsConnectAvailable")]
       private readonly bool m_isConnectAvailable;
       /// <summary>The DetailedDevice which was found.</summary>
       public IDetailedDeviceInfo Device

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 
 namespace Dorleren.Omt.Service.Device
@@ -6,8 +7,11 @@ namespace Dorleren.Omt.Service.Device
    /// <summary>
    /// The response from ReadDevice.
    /// </summary>
+   [DataContract]
+   [KnownType(typeof(DetailedDevice))]
    public class ReadDeviceResponse
    {
+      [DataMember(Order = 0, Name = "Device")]
       private readonly IDetailedDevice m_device;
 
       // ReSharper disable once UnusedMember.Global

@@ -2,16 +2,22 @@ using Dorleren.Omt.Device.DataTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// Contains the Response information after attempting to remove device by Device List ID
     /// </summary>
+    [DataContract]
+    [KnownType(typeof(DorlerenDevice))]
+    [KnownType(typeof(DetailedDevice))]
     public class RemoveDeviceResponse
     {
+        [DataMember(Order = 0, Name = "Devices")]
         private readonly List<IDevice> m_devices;
 
+        [DataMember(Order = 1, Name = "DeviceListId")]
         private readonly string m_deviceListId;
 
         public IReadOnlyList<IDevice> Devices

@@ -1,26 +1,34 @@
 using Dorleren.Omt.Device.DataTypes;
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// Response to saving a <see cref="IDataStore"/> to a <see cref="IDevice"/>
     /// </summary>
+    [DataContract]
+    [KnownType(typeof(DorlerenDevice))]
+    [KnownType(typeof(DetailedDevice))]
+    [KnownType(typeof(DataStore))]
     public class SetDataStoreResponse
     {
         /// <summary>
         /// Device the data store was saved to
         /// </summary>
+        [DataMember(Order = 0, Name = "Device")]
         private readonly IDevice m_device;
 
         /// <summary>
         /// Id of the data store that was saved to the <see cref="IDevice"/>
         /// </summary>
+        [DataMember(Order = 1, Name = "DataStoreId")]
         private readonly string m_dataStoreId;
 
         /// <summary>
         /// Data store that was saved to the <see cref="IDevice"/>
         /// </summary>
+        [DataMember(Order = 2, Name = "DataStore")]
         private readonly IDataStore m_dataStore;
 
         /// <summary>

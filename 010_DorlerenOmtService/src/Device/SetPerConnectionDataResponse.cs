@@ -1,13 +1,17 @@
 using Dorleren.Omt.Device.DataTypes;
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Device
 {
   /// <summary>
   /// Immutable result carrying the data store set for one connection.
   /// </summary>
+  [DataContract]
+  [KnownType(typeof(DataStore))]
   public  class SetPerConnectionDataResponse
     {
+        [DataMember(Order = 0, Name = "DataStore")]
         private readonly IDataStore m_dataStore;
 
         public IDataStore DataStore { get { return m_dataStore; } }

@@ -1,23 +1,29 @@
+using System.Runtime.Serialization;
+
 namespace Dorleren.Omt.Service.Device
 {
     /// <summary>
     /// Response to a subscription to an <see cref="IDevice"/>
     /// </summary>
+    [DataContract]
     public class WhenSdAttachedResponse
     {
         /// <summary>
         /// Boolean for if the sd is locked or not
         /// </summary>
+        [DataMember(Order = 0, Name = "IsLocked")]
         private readonly bool m_isLocked;
 
         /// <summary>
         /// Free space of the device
         /// </summary>
+        [DataMember(Order = 1, Name = "FreeSpace")]
         private readonly long m_freeSpace;
 
         /// <summary>
         /// Total space aboard the device
         /// </summary>
+        [DataMember(Order = 2, Name = "TotalSpace")]
         private readonly long m_totalSpace;
 
         /// <summary>

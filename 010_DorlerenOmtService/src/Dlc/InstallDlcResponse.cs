@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Operation.Map;
@@ -9,9 +10,12 @@ namespace Dorleren.Omt.Service.Dlc
     /// <summary>
     /// Represents a response to a <see cref="InstallDlcRequest"/>
     /// </summary>
+    [DataContract]
     public class InstallDlcResponse : IContinuableResult
     {
+        [DataMember(Order = 0, Name = "Prerequisites")]
         private readonly List<Prerequisite> m_prerequisites;
+        [DataMember(Order = 1, Name = "Token")]
         private readonly OperationToken m_token;
 
         /// <summary>

@@ -1,8 +1,13 @@
+using System.Runtime.Serialization;
+
 namespace Dorleren.Omt.Service.Download
 {
+    [DataContract]
     public class DownloadScheduleRequest
     {
+        [DataMember(Order = 0, Name = "Schedule")]
         private readonly bool[][] m_schedule;
+        [DataMember(Order = 1, Name = "StartOfWeekOffset")]
         private readonly int m_startOfWeekOffset;
 
         public bool[][] Schedule

@@ -1,13 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Hunting
 {
     /// <summary>
     /// Hunting audio query response.
     /// </summary>
+    [DataContract]
     public class EnumerateAudioResponse
     {
+        [DataMember(Order = 0, Name = "Files")]
         private readonly List<AudioFile> m_files;
 
         public IReadOnlyList<AudioFile> Files

@@ -1,12 +1,15 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Hunting
 {
     /// <summary>
     /// Response result for write audio request.
     /// </summary>
+    [DataContract]
     public class WriteAudioResponse
     {
+        [DataMember(Order = 0, Name = "AudioFile")]
         private readonly AudioFile m_audioFile;
         public AudioFile AudioFile
         {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Service.Device;
 
 namespace Dorleren.Omt.Service.Marine
@@ -7,9 +8,12 @@ namespace Dorleren.Omt.Service.Marine
     /// <summary>
     /// Represents the response when continue chart install.
     /// </summary>
+    [DataContract]
     public class ChartInstallResponse
     {
+        [DataMember(Order = 0, Name = "ProductName")]
         private readonly string m_productName;
+        [DataMember(Order = 1, Name = "UnlockedDevices")]
         private List<DisplayDevice> m_unlockedDevices;
 
         public string ProductName

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 
 namespace Dorleren.Omt.Service.Operation
@@ -8,6 +9,7 @@ namespace Dorleren.Omt.Service.Operation
     /// <summary>
     /// Sync details response.
     /// </summary>
+    [DataContract]
     public class GetSyncDetailsResponse
     {
         /// <summary>
@@ -23,6 +25,7 @@ namespace Dorleren.Omt.Service.Operation
         /// Readonly and set only by the constructor, so the timestamp cannot change after the
         /// response is built.
         /// </summary>
+        [DataMember(Order = 0, Name = "LastSyncTimestamp")]
         private readonly DateTime m_lastSyncTimestamp;
 
         /// <summary>

@@ -1,15 +1,20 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation
 {
+    [DataContract]
     public class Unlock
     {
+        [DataMember(Order = 0, Name = "Key")]
         private readonly string m_key;
+        [DataMember(Order = 1, Name = "UnlockCode")]
         private readonly string m_unlockCode;
         /// <summary>
         /// Gma is stored and returned as the same array, so a change to it by the caller shows
         /// through here.
         /// </summary>
+        [DataMember(Order = 2, Name = "Gma")]
         private readonly byte[] m_gma;
 
         public string Key

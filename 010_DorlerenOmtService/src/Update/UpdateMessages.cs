@@ -8,8 +8,10 @@ using Networking.Omt.Dto.Gemini;
 
 namespace Dorleren.Omt.Service.Update
 {
+    [DataContract]
     public class CompletedDownloadResponse
     {
+        [DataMember(Order = 0, Name = "CompletedBytes")]
         private readonly long m_completedBytes;
         public long CompletedBytes { get { return m_completedBytes; } }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common;
 using NLog;
 
@@ -10,6 +11,7 @@ namespace Dorleren.Omt.Service.Download
     /// Ordered host lists for foreground and background downloads. Index 0 is the primary host and
     /// the rest are failovers in the order given.
     /// </summary>
+    [DataContract]
     public class DownloadHosts : IDownloadHosts
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
@@ -92,7 +94,9 @@ namespace Dorleren.Omt.Service.Download
             return null;
         }
 
+        [DataMember(Order = 0, Name = "ForegroundHosts")]
         readonly List<Uri> m_foregroundHosts = new List<Uri>();
+        [DataMember(Order = 1, Name = "BackgroundHosts")]
         readonly List<Uri> m_backgroundHosts = new List<Uri>();
 
         public DownloadHosts(Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common.DownloadHosts hosts)

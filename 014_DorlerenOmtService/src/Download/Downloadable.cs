@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.MapUpdate;
 using Dorleren.Omt.Service.Update;
@@ -11,16 +12,26 @@ namespace Dorleren.Omt.Service.Download
     /// Describes one file to fetch. The deliverable path is always kept relative, and the host part
     /// lives in DownloadHosts, so the same path can be tried against failover hosts.
     /// </summary>
+    [DataContract]
+    [KnownType(typeof(DownloadHosts))]
+    [KnownType(typeof(UpdateKey))]
     public class Downloadable : IDownloadable
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
+        [DataMember(Order = 0, Name = "DownloadKey")]
         private readonly string m_downloadKey;
+        [DataMember(Order = 1, Name = "UpdateKey")]
         private readonly IUpdateKey m_updateKey;
+        [DataMember(Order = 2, Name = "DeliverablePathAndQuery")]
         private readonly Uri m_deliverablePathAndQuery;
+        [DataMember(Order = 3, Name = "ManifestUrl")]
         private readonly Uri m_manifestUrl;
+        [DataMember(Order = 4, Name = "DeliverableMd5")]
         private readonly string m_deliverableMd5;
+        [DataMember(Order = 5, Name = "Size")]
         private readonly long? m_size;
+        [DataMember(Order = 6, Name = "DownloadHosts")]
         private readonly IDownloadHosts m_downloadHosts;
 
         public string DownloadKey

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Service.ConnectIq;
 using Dorleren.Omt.Service.Update.ConnectIq;
@@ -15,8 +16,12 @@ namespace Dorleren.Omt.Service.Operation.ConnnectIq
         public OAuthData OAuthData { get; set; }
     }
 
+    [DataContract]
+    [KnownType(typeof(DorlerenDevice))]
+    [KnownType(typeof(Dorleren.Omt.Service.Device.DetailedDevice))]
     public class GetInstalledIqItemsRequest
     {
+        [DataMember(Order = 0, Name = "Device")]
         public IDevice Device { get; set; }
     }
 

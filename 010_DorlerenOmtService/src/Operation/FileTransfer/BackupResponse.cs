@@ -1,8 +1,11 @@
+using System.Runtime.Serialization;
+
 namespace Dorleren.Omt.Service.Operation.FileTransfer
 {
     /// <summary>
     /// Holds a response detail for a device backup request.
     /// </summary>
+    [DataContract]
     public class BackupResponse
     {
         /// <summary>
@@ -12,6 +15,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get{ return m_performedBackup; }
         }
+        [DataMember(Order = 0, Name = "PerformedBackup")]
         private readonly bool m_performedBackup;
 
         /// <summary>

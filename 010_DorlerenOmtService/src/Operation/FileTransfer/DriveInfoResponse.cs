@@ -1,8 +1,11 @@
+using System.Runtime.Serialization;
+
 namespace Dorleren.Omt.Service.Operation.FileTransfer
 {
     /// <summary>
     /// Holds information describing the drive capacity and filesystems for the selected device
     /// </summary>
+    [DataContract]
     public class DriveInfoResponse
     {
         /// <summary>
@@ -12,6 +15,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get { return m_internalFreeSpace; }
         }
+        [DataMember(Order = 0, Name = "InternalFreeSpace")]
         private readonly long m_internalFreeSpace;
 
 
@@ -22,6 +26,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get { return m_internalCapacity; }
         }
+        [DataMember(Order = 1, Name = "InternalCapacity")]
         private readonly long m_internalCapacity;
 
 
@@ -32,6 +37,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get { return m_sdFreeSpace; }
         }
+        [DataMember(Order = 2, Name = "SdFreeSpace")]
         private readonly long m_sdFreeSpace;
 
 
@@ -42,6 +48,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get { return m_sdCapacity; }
         }
+        [DataMember(Order = 3, Name = "SdCapacity")]
         private readonly long m_sdCapacity;
 
         /// <summary>
@@ -51,6 +58,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get { return m_isSdLocked; }
         }
+        [DataMember(Order = 4, Name = "IsSdLocked")]
         private readonly bool m_isSdLocked;
 
         /// <summary>
@@ -60,6 +68,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get { return m_mediaFreeSpace; }
         }
+        [DataMember(Order = 5, Name = "MediaFreeSpace")]
         private readonly long m_mediaFreeSpace;
 
 
@@ -70,6 +79,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get { return m_mediaCapacity; }
         }
+        [DataMember(Order = 6, Name = "MediaCapacity")]
         private readonly long m_mediaCapacity;
 
 
@@ -82,6 +92,7 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         {
             get{ return m_mediaDorlerenDirSize; }
         }
+        [DataMember(Order = 7, Name = "MediaDorlerenDirSize")]
         private readonly long m_mediaDorlerenDirSize;
 
         /// <summary>

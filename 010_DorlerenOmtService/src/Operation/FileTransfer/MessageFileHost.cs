@@ -1,5 +1,6 @@
 using Dorleren.Omt.Service.Device;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.FileTransfer
 {
@@ -13,8 +14,11 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         public List<DataDestination> DataDestinations { get; set; }
     }
 
+    [DataContract]
+    [KnownType(typeof(DetailedDevice))]
     public class DriveInfoRequest
     {
+        [DataMember(Order = 0, Name = "Device")]
         public IDetailedDevice Device { get; set; }
     }
 }

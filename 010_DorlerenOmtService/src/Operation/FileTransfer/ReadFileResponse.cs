@@ -1,22 +1,26 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.FileTransfer
 {
     /// <summary>
     /// Holds a response for reading a device file.
     /// </summary>
+    [DataContract]
     public class ReadFileResponse
     {
         /// <summary>
         /// The file contents
         /// </summary>
         public byte[] Data { get { return m_data; } }
+        [DataMember(Order = 0, Name = "Data")]
         private readonly byte[] m_data;
 
         /// <summary>
         /// The last write time.
         /// </summary>
         public DateTime TimeStamp { get { return m_timeStamp; } }
+        [DataMember(Order = 1, Name = "TimeStamp")]
         private readonly DateTime m_timeStamp;
 
         /// <summary>

@@ -10,11 +10,19 @@ namespace Dorleren.Omt.Service.Operation.Garage
     /// <summary>
     /// Collections, vehicles and voices are prepared together for a single device.
     /// </summary>
+    [DataContract]
+    [KnownType(typeof(DorlerenDevice))]
+    [KnownType(typeof(DetailedDevice))]
+    [KnownType(typeof(GarageUpdate))]
     public class PrepareGarageRequest
     {
+        [DataMember(Order = 0, Name = "Device")]
         public IDevice Device { get; set; }
+        [DataMember(Order = 1, Name = "Collections")]
         public List<IGarageUpdate> Collections { get; set; }
+        [DataMember(Order = 2, Name = "Vehicles")]
         public List<IGarageUpdate> Vehicles { get; set; }
+        [DataMember(Order = 3, Name = "Voices")]
         public List<IGarageUpdate> Voices { get; set; }
     }
 
@@ -22,10 +30,14 @@ namespace Dorleren.Omt.Service.Operation.Garage
     /// KnownType lets UpdateKey instances be serialized where IUpdateKey is declared.
     /// </summary>
     [KnownType(typeof(UpdateKey))]
+    [DataContract]
     public class PrepareGarageResponse
     {
+        [DataMember(Order = 0, Name = "Collections")]
         private readonly List<IUpdateKey> m_collections;
+        [DataMember(Order = 1, Name = "Vehicles")]
         private readonly List<IUpdateKey> m_vehicles;
+        [DataMember(Order = 2, Name = "Voices")]
         private readonly List<IUpdateKey> m_voices;
 
         public IReadOnlyList<IUpdateKey> InstalledCollections => m_collections.AsReadOnly();
@@ -44,9 +56,15 @@ namespace Dorleren.Omt.Service.Operation.Garage
         }
     }
 
+    [DataContract]
+    [KnownType(typeof(DorlerenDevice))]
+    [KnownType(typeof(DetailedDevice))]
+    [KnownType(typeof(GarageUpdate))]
     public class InstallGarageRequest
     {
+        [DataMember(Order = 0, Name = "Device")]
         public IDevice Device { get; set; }
+        [DataMember(Order = 1, Name = "Update")]
         public IGarageUpdate Update { get; set; }
     }
 }

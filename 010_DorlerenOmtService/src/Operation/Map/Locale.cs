@@ -1,11 +1,16 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.Map
 {
+    [DataContract]
     public class Locale
     {
+        [DataMember(Order = 0, Name = "LocaleCode")]
         private readonly string m_localeCode;
+        [DataMember(Order = 1, Name = "Size")]
         private readonly long m_size;
+        [DataMember(Order = 2, Name = "SupportsAsr")]
         private readonly bool m_supportsAsr;
 
         public string LocaleCode => m_localeCode;

@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.Map
 {
+    [DataContract]
     public class UpdateMapResponse : IContinuableResult
     {
+        [DataMember(Order = 0, Name = "Prerequisites")]
         private readonly List<Prerequisite> m_prerequisites;
+        [DataMember(Order = 1, Name = "Token")]
         private readonly OperationToken m_token;
+        [DataMember(Order = 2, Name = "PartNumber")]
         private readonly string m_partNumber;
 
         /// <summary>

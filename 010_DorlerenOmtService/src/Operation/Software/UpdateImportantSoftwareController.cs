@@ -9,26 +9,32 @@ namespace Dorleren.Omt.Service.Operation.Software
     /// Represents a request to do a software update operation on an OMT device.
     /// </summary>
     [KnownType(typeof(DetailedDevice))]
+    [DataContract]
+    [KnownType(typeof(SoftwareUpdate))]
     public class UpdateImportantSoftwareRequest
     {
+        [DataMember(Order = 0, Name = "Device")]
         public IDetailedDevice Device { get; set; }
 
         /// <summary>
         /// The software to install. This must not be null. The first update in the
         /// list should be either a change mode or OTA. 
         /// </summary>
+        [DataMember(Order = 1, Name = "Updates")]
         public List<ISoftwareUpdate> Updates { get; set; }
 
         /// <summary>
         /// Whether the entire operation should fail if the device is missing
         /// an expected file.
         /// </summary>
+        [DataMember(Order = 2, Name = "FailOnDisconnectedDevice")]
         public bool FailOnDisconnectedDevice { get; set; }
 
         /// <summary>
         /// Whether the update is automatic or otherwise downloaded in the background and prepared to be installed
         /// at a later date.
         /// </summary>
+        [DataMember(Order = 3, Name = "IsAutomatic")]
         public bool IsAutomatic { get; set; }
     }
 
@@ -36,11 +42,16 @@ namespace Dorleren.Omt.Service.Operation.Software
     /// Result of an important-software update step; anything other than Complete means the flow is
     /// still waiting to go on.
     /// </summary>
+    [DataContract]
     public class UpdateImportantSoftwareResponse : IContinuableResult
     {
+        [DataMember(Order = 0, Name = "Status")]
         private readonly UpdateSoftwareStatus m_status;
+        [DataMember(Order = 1, Name = "Token")]
         private readonly OperationToken m_token;
+        [DataMember(Order = 2, Name = "TotalRequiredSpace")]
         private readonly long m_totalRequiredSpace;
+        [DataMember(Order = 3, Name = "TotalExpectedFreeSpace")]
         private readonly long m_totalExpectedFreeSpace;
 
         /// <summary>

@@ -1,10 +1,15 @@
+using System.Runtime.Serialization;
+
 namespace Dorleren.Omt.Service.Update.Application
 {
     /// <summary>
     /// A response for a <see cref="GetApplicationUpdateRequest"/>
     /// </summary>
+    [DataContract]
+    [KnownType(typeof(ApplicationUpdate))]
     public class GetApplicationUpdateResponse
     {
+        [DataMember(Order = 0, Name = "Update")]
         private readonly IApplicationUpdate m_update;
 
         /// <summary>

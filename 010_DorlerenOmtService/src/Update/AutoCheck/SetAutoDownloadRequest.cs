@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 
 namespace Dorleren.Omt.Service.Update.AutoCheck
@@ -21,12 +22,17 @@ namespace Dorleren.Omt.Service.Update.AutoCheck
     /// <summary>
     /// Response payload for auto setting a device's ability to auto-download updates
     /// </summary>
+    [DataContract]
+    [KnownType(typeof(DorlerenDevice))]
+    [KnownType(typeof(Dorleren.Omt.Service.Device.DetailedDevice))]
     public class SetAutoDownloadResponse
     {
+        [DataMember(Order = 0, Name = "Device")]
         private readonly IDevice m_device;
         /// <summary>
         /// Stored as given; no time zone conversion is done.
         /// </summary>
+        [DataMember(Order = 1, Name = "NextScheduledCheck")]
         private readonly System.DateTime m_nextScheduledCheck;
 
         /// <summary>

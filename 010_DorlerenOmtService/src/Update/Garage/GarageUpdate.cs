@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Service.Download;
 using NLog;
 using OmtGarage = Dorleren.Omt.Services.Garage.GarageApi.Dto;
@@ -12,10 +13,17 @@ namespace Dorleren.Omt.Service.Update.Garage
 	/// content item; the key, checksum, size and URLs are fixed at construction and never change
 	/// afterwards.
 	/// </summary>
+	[DataContract]
+	[KnownType(typeof(GarageUpdate))]
+	[KnownType(typeof(UpdateKey))]
+	[KnownType(typeof(DownloadHosts))]
 	public class GarageUpdate : IGarageUpdate
 	{
+	    [DataMember(Order = 0, Name = "PreviewUrls")]
 	    private readonly List<Uri> m_previewUrls = new List<Uri>();
+	    [DataMember(Order = 1, Name = "RelatedUpdates")]
 	    private readonly List<IGarageUpdate> m_relatedUpdates = new List<IGarageUpdate>();
+	    [DataMember(Order = 2, Name = "RelatedIds")]
 	    private readonly List<int> m_relatedIds = new List<int>();
 
 	    /// <summary>
@@ -32,6 +40,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_updateKey; }
 	    }
 
+	    [DataMember(Order = 3, Name = "UpdateKey")]
 	    private readonly IUpdateKey m_updateKey;
 
 	    /// <summary>
@@ -47,6 +56,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_id; }
 	    }
 
+	    [DataMember(Order = 4, Name = "Id")]
 	    private readonly int m_id;
 
 	    public GarageContentType ContentType
@@ -54,6 +64,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_contentType; }
 	    }
 
+	    [DataMember(Order = 5, Name = "ContentType")]
 	    private readonly GarageContentType m_contentType;
 
 	    public string DisplayName
@@ -61,6 +72,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_displayName; }
 	    }
 
+	    [DataMember(Order = 6, Name = "DisplayName")]
 	    private readonly string m_displayName;
 
 	    public string Description
@@ -68,6 +80,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_description; }
 	    }
 
+	    [DataMember(Order = 7, Name = "Description")]
 	    private readonly string m_description;
 
 	    public string LongDescription
@@ -75,6 +88,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_longDescription; }
 	    }
 
+	    [DataMember(Order = 8, Name = "LongDescription")]
 	    private readonly string m_longDescription;
 
 	    public Uri ManifestUrl
@@ -89,6 +103,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_size; }
 	    }
 
+	    [DataMember(Order = 9, Name = "Size")]
 	    private readonly long? m_size;
 
 	    public string Md5
@@ -96,6 +111,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_md5; }
 	    }
 
+	    [DataMember(Order = 10, Name = "Md5")]
 	    private readonly string m_md5;
 
 	    public string DeliverableMd5
@@ -108,6 +124,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_imageUrl; }
 	    }
 
+	    [DataMember(Order = 11, Name = "ImageUrl")]
 	    private readonly Uri m_imageUrl;
 
 	    public IList<Uri> PreviewUrls
@@ -122,6 +139,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_downloadHosts; }
 	    }
 
+	    [DataMember(Order = 12, Name = "DownloadHosts")]
 	    private readonly IDownloadHosts m_downloadHosts;
 
         public Uri RelativeUrl
@@ -129,6 +147,7 @@ namespace Dorleren.Omt.Service.Update.Garage
 	        get { return m_relativeUrl; }
 	    }
 
+        [DataMember(Order = 13, Name = "RelativeUrl")]
         private readonly Uri m_relativeUrl;
 
 	    public Uri DeliverablePathAndQuery

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Update.Garage
 {
@@ -7,11 +8,17 @@ namespace Dorleren.Omt.Service.Update.Garage
     /// Holds the collection, vehicle and voice results of one Garage request and the time they were
     /// fetched.
     /// </summary>
+    [DataContract]
+    [KnownType(typeof(GarageUpdate))]
     public class GarageUpdateResponse
     {
+        [DataMember(Order = 0, Name = "TimeStamp")]
         private readonly DateTime m_timeStamp;
+        [DataMember(Order = 1, Name = "Collections")]
         private readonly List<IGarageUpdate> m_collections = new List<IGarageUpdate>();
+        [DataMember(Order = 2, Name = "Vehicles")]
         private readonly List<IGarageUpdate> m_vehicles = new List<IGarageUpdate>();
+        [DataMember(Order = 3, Name = "Voices")]
         private readonly List<IGarageUpdate> m_voices = new List<IGarageUpdate>();
         public IList<IGarageUpdate> Collections { get { return m_collections.AsReadOnly(); } }
         public IList<IGarageUpdate> Vehicles { get { return m_vehicles.AsReadOnly(); } }

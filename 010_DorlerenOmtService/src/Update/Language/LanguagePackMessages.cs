@@ -1,21 +1,28 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Utility;
 
 namespace Dorleren.Omt.Service.Update.Language
 {
+    [DataContract]
+    [KnownType(typeof(DorlerenDevice))]
+    [KnownType(typeof(Dorleren.Omt.Service.Device.DetailedDevice))]
     public class LanguagePackRequest
     {
+        [DataMember(Order = 0, Name = "Device")]
         private readonly IDevice m_device;
 
+        [DataMember(Order = 1, Name = "Locale")]
         private readonly string m_locale;
 
         /// <summary>
         /// Set only in the constructor.
         /// </summary>
+        [DataMember(Order = 2, Name = "CacheLevel")]
         private RequestCacheLevel m_cacheLevel;
 
         public IDevice Device { get { return m_device; } }
@@ -40,11 +47,14 @@ namespace Dorleren.Omt.Service.Update.Language
     /// multiple in 1 response since the response can contain all languages base map
     /// languages and the update makes use of a proper locale filter.
     /// </summary>
+    [DataContract]
     public class LanguagePackResponse
     {
+        [DataMember(Order = 0, Name = "Updates")]
         private readonly List<LanguagePackUpdate> m_updates;
         public IReadOnlyList<LanguagePackUpdate> Updates { get { return m_updates.AsReadOnly(); } }
 
+        [DataMember(Order = 1, Name = "TimeStamp")]
         private readonly DateTime m_timeStamp;
         public DateTime TimeStamp { get { return m_timeStamp; } }
 

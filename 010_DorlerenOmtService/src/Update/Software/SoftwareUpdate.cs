@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.SoftwareUpdate;
@@ -13,40 +14,60 @@ namespace Dorleren.Omt.Service.Update.Software
     /// Device software or firmware update built from a service option; all values are fixed at
     /// construction.
     /// </summary>
+    [DataContract]
+    [KnownType(typeof(UpdateKey))]
+    [KnownType(typeof(Downloadable))]
+    [KnownType(typeof(Map.AdditionalContent))]
     public class SoftwareUpdate : ISoftwareUpdate
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
+        [DataMember(Order = 0, Name = "UpdateKey")]
         private readonly IUpdateKey m_updateKey;
 
+        [DataMember(Order = 1, Name = "ChangeSeverity")]
         private readonly SoftwareChangeSeverity m_changeSeverity;
 
+        [DataMember(Order = 2, Name = "ChangeList")]
         private readonly List<string> m_changeList;
 
+        [DataMember(Order = 3, Name = "DisplayName")]
         private readonly string m_displayName;
 
+        [DataMember(Order = 4, Name = "EulaUrls")]
         private readonly List<System.Uri> m_eulaUrls = new List<System.Uri>();
 
+        [DataMember(Order = 5, Name = "IsPrimaryFirmware")]
         private readonly bool m_isPrimaryFirmware;
 
+        [DataMember(Order = 6, Name = "IsRecommended")]
         private readonly bool m_isRecommended;
 
+        [DataMember(Order = 7, Name = "IsReinstall")]
         private readonly bool m_isReinstall;
 
+        [DataMember(Order = 8, Name = "IsRestartRequired")]
         private readonly bool m_isRestartRequired;
 
+        [DataMember(Order = 9, Name = "Locale")]
         private readonly string m_locale;
 
+        [DataMember(Order = 10, Name = "PartNumber")]
         private readonly string m_partNumber;
 
+        [DataMember(Order = 11, Name = "Version")]
         private readonly string m_version;
 
+        [DataMember(Order = 12, Name = "Downloadable")]
         private readonly IDownloadable m_downloadable;
 
+        [DataMember(Order = 13, Name = "FilePathOnUnit")]
         private readonly string m_filePathOnUnit;
 
+        [DataMember(Order = 14, Name = "DataType")]
         private readonly string m_dataType;
 
+        [DataMember(Order = 15, Name = "InstallationOrder")]
         private readonly int m_installationOrder;
 
         public IUpdateKey UpdateKey { get { return m_updateKey; } }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
 using Dorleren.Omt.Device.IO;
@@ -13,8 +14,12 @@ using NLog;
 
 namespace Dorleren.Omt.Service.Operation.Device
 {
+  [DataContract]
+  [KnownType(typeof(DorlerenDevice))]
+  [KnownType(typeof(DetailedDevice))]
   public class RemountDeviceRequest
   {
+    [DataMember(Order = 0, Name = "Device")]
     public IDevice Device { get; set; }
   }
 
@@ -22,10 +27,14 @@ namespace Dorleren.Omt.Service.Operation.Device
   /// Outcome of a remount attempt; a not-attached or unsupported device is reported here as data,
   /// not as an exception.
   /// </summary>
+  [DataContract]
   public class RemountDeviceResponse
   {
+    [DataMember(Order = 0, Name = "IsAttached")]
     private readonly bool m_isAttached;
+    [DataMember(Order = 1, Name = "SupportsRemount")]
     private readonly bool m_supportsRemount;
+    [DataMember(Order = 2, Name = "IsSuccessful")]
     private readonly bool m_isSuccessful;
 
     public bool IsAttached => m_isAttached;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.Map
 {
@@ -7,14 +8,22 @@ namespace Dorleren.Omt.Service.Operation.Map
     /// An immutable condition the user must satisfy before the install continues. Only the fields
     /// relevant to its type are filled, and the rest stay zero or empty.
     /// </summary>
+    [DataContract]
     public class Prerequisite
     {
+        [DataMember(Order = 0, Name = "PrerequisiteType")]
         private readonly PrerequisiteType m_prerequisiteType;
+        [DataMember(Order = 1, Name = "MinSize")]
         private readonly long m_minSize;
+        [DataMember(Order = 2, Name = "MaxSize")]
         private readonly long m_maxSize;
+        [DataMember(Order = 3, Name = "Locales")]
         private readonly List<Locale> m_locales;
+        [DataMember(Order = 4, Name = "AvailableRegionPartNumbers")]
         private readonly List<string> m_availableRegionPartNumbers;
+        [DataMember(Order = 5, Name = "Size")]
         private readonly long m_size;
+        [DataMember(Order = 6, Name = "SizeToRemove")]
         private readonly long m_sizeToRemove;
 
         public PrerequisiteType PrerequisiteType => m_prerequisiteType;

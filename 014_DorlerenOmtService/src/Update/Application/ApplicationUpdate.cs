@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Service.Download;
 using Networking.Omt.Dto.ApplicationService;
 
@@ -8,6 +9,10 @@ namespace Dorleren.Omt.Service.Update.Application
 	/// Application update built from the service response; the download link comes from
 	/// absoluteUrl, not from the response URL.
 	/// </summary>
+	[DataContract]
+	[KnownType(typeof(UpdateKey))]
+	[KnownType(typeof(Downloadable))]
+	[KnownType(typeof(Map.AdditionalContent))]
 	public class ApplicationUpdate : IApplicationUpdate, IUpdate
 	{
 		public ApplicationUpdate(ApplicationUpdateResponse response, string appName, string absoluteUrl)
@@ -68,14 +73,22 @@ namespace Dorleren.Omt.Service.Update.Application
 			get { return m_downloadable; }
 		}
 
+		[DataMember(Order = 0, Name = "UpdateKey")]
 		private readonly IUpdateKey m_updateKey;
 
+		[DataMember(Order = 1, Name = "ApplicationName")]
 		private readonly string m_applicationName;
+		[DataMember(Order = 2, Name = "NewVersionNumber")]
 		private readonly string m_newVersionNumber;
+		[DataMember(Order = 3, Name = "IsRequired")]
 		private readonly bool m_isRequired;
+		[DataMember(Order = 4, Name = "CanInstallSilently")]
 		private readonly bool m_canInstallSilently;
+		[DataMember(Order = 5, Name = "FileName")]
 		private readonly string m_fileName;
+		[DataMember(Order = 6, Name = "AbsoluteUrl")]
 		private readonly string m_absoluteUrl;
+		[DataMember(Order = 7, Name = "Downloadable")]
 		private readonly IDownloadable m_downloadable;
 	}
 }

@@ -1,7 +1,10 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Update.Connect
 {
+	[DataContract]
+	[KnownType(typeof(UpdateKey))]
 	public class ConnectQueueItem : IConnectQueueItem, IUpdate
 	{
 		/// <summary>
@@ -27,24 +30,34 @@ namespace Dorleren.Omt.Service.Update.Connect
 			UpdateKey = new UpdateKey(UpdateType.ConnectItem, updateKeyValue);
 		}
 
+		[field: DataMember(Order = 0, Name = "UpdateKey")]
 		public IUpdateKey UpdateKey { get; }
 
+		[field: DataMember(Order = 1, Name = "DisplayName")]
 		public string DisplayName { get; }
 
+		[field: DataMember(Order = 2, Name = "MessageId")]
 		public long MessageId { get; }
 
+		[field: DataMember(Order = 3, Name = "DeviceDataType")]
 		public string DeviceDataType { get; }
 
+		[field: DataMember(Order = 4, Name = "MessageUrl")]
 		public string MessageUrl { get; }
 
+		[field: DataMember(Order = 5, Name = "IsUrlAbsolute")]
 		public bool IsUrlAbsolute { get; }
 
+		[field: DataMember(Order = 6, Name = "Size")]
 		public long Size { get; }
 
+		[field: DataMember(Order = 7, Name = "IqAppId")]
 		public string IqAppId { get; }
 
+		[field: DataMember(Order = 8, Name = "MessageType")]
 		public string MessageType { get; }
 
+		[field: DataMember(Order = 9, Name = "IsProtectedApp")]
 		public bool IsProtectedApp { get; }
 	}
 }

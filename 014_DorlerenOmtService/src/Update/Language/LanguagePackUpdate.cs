@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
 
@@ -10,6 +11,10 @@ namespace Dorleren.Omt.Service.Update.Language
 	/// Language pack update built from a display name plus its software images and additional
 	/// content; both lists are copied, so later changes to the caller's sequences do not show here.
 	/// </summary>
+	[DataContract]
+	[KnownType(typeof(UpdateKey))]
+	[KnownType(typeof(SoftwareUpdate))]
+	[KnownType(typeof(AdditionalContent))]
 	public class LanguagePackUpdate : IUpdate, ILicensed
 	{
 		public LanguagePackUpdate(string displayName,
@@ -57,10 +62,15 @@ namespace Dorleren.Omt.Service.Update.Language
 			get { return m_additions.AsReadOnly(); }
 		}
 
+		[DataMember(Order = 0, Name = "UpdateKey")]
 		private readonly IUpdateKey m_updateKey;
+		[DataMember(Order = 1, Name = "DisplayName")]
 		private readonly string m_displayName;
+		[DataMember(Order = 2, Name = "EulaUrls")]
 		private readonly List<Uri> m_eulaUrls;
+		[DataMember(Order = 3, Name = "SoftwareUpdates")]
 		private readonly List<ISoftwareUpdate> m_softwareUpdates;
+		[DataMember(Order = 4, Name = "Additions")]
 		private readonly List<IAdditionalContent> m_additions;
 
 		/// <summary>

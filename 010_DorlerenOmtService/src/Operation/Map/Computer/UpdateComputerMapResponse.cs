@@ -1,14 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.Map.Computer
 {
+    [DataContract]
     public class UpdateComputerMapResponse
     {
+        [DataMember(Order = 0, Name = "BundleName")]
         private readonly string m_bundleName;
+        [DataMember(Order = 1, Name = "MsiPath")]
         private readonly string m_msiPath;
+        [DataMember(Order = 2, Name = "TdbPath")]
         private readonly string m_tdbPath;
+        [DataMember(Order = 3, Name = "Unlocks")]
         private readonly List<Unlock> m_unlocks;
 
         public string BundleName => m_bundleName;

@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.Map.Golf
 {
+    [DataContract]
     public class ContinueGolfPreparationRequest
     {
+        [DataMember(Order = 0, Name = "Token")]
         private readonly OperationToken m_token;
+        [DataMember(Order = 1, Name = "UpdatesToRemove")]
         private readonly List<GolfMapUpdateLite> m_updatesToRemove;
 
         public OperationToken Token => m_token;

@@ -1,15 +1,22 @@
 using Dorleren.Omt.Service.Update.Map;
 using System;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.Map.Golf
 {
+    [DataContract]
     public class GolfMapUpdateLite
     {
+        [DataMember(Order = 0, Name = "DisplayName")]
         private readonly string m_displayName;
+        [DataMember(Order = 1, Name = "PartNumber")]
         private readonly string m_partNumber;
+        [DataMember(Order = 2, Name = "Size")]
         private readonly long m_size;
+        [DataMember(Order = 3, Name = "PreviewImageUrl")]
         private readonly Uri m_previewImageUrl;
+        [DataMember(Order = 4, Name = "PartNumberToReplace")]
         private readonly string m_partNumberToReplace;
 
         public string DisplayName => m_displayName;

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Operation.Map.Golf
 {
+    [DataContract]
     public class GolfPreparationResult : IContinuableResult
     {
         [DefaultValue(Status.Unknown)]
@@ -16,9 +18,13 @@ namespace Dorleren.Omt.Service.Operation.Map.Golf
             MapsDoNotFit
         }
 
+        [DataMember(Order = 0, Name = "Status")]
         private readonly Status m_status;
+        [DataMember(Order = 1, Name = "ExpectedFreeSpace")]
         private readonly long m_expectedFreeSpace;
+        [DataMember(Order = 2, Name = "MapOptions")]
         private readonly List<GolfMapUpdateLite> m_mapOptions;
+        [DataMember(Order = 3, Name = "Token")]
         private readonly OperationToken m_token;
 
         public Status UpdateStatus => m_status;

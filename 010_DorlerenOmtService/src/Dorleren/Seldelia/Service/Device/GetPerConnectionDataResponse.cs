@@ -1,9 +1,13 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Device
 {
+    [DataContract]
+    [KnownType(typeof(DataStore))]
     public class GetPerConnectionDataResponse
     {
+        [DataMember(Order = 0, Name = "DataStore")]
         private readonly IDataStore m_dataStore;
         public IDataStore DataStore => m_dataStore;
 
