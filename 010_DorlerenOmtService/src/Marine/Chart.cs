@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using Dorleren.Omt.Service.Update;
 
 namespace Dorleren.Omt.Service.Marine
@@ -6,20 +7,26 @@ namespace Dorleren.Omt.Service.Marine
     /// <summary>
     /// Defines a representation of a Chart.
     /// </summary>
+    [DataContract]
     public class Chart : IUpdate, IChartInfo
     {
         /// <summary>
         /// Identity and version properties forward to this info, which the constructor requires, so
         /// reading them never fails for a missing info.
         /// </summary>
+        [DataMember(Order = 0, Name = "ChartInfo")]
         private readonly ChartInfo m_chartInfo;
         /// <summary>
         /// Null when the chart has no update. The display name, description and coverage image may
         /// also be null.
         /// </summary>
+        [DataMember(Order = 1, Name = "Update")]
         private readonly ChartUpdate m_update;        
+        [DataMember(Order = 2, Name = "DisplayName")]
         private readonly string m_displayName;
+        [DataMember(Order = 3, Name = "ShortDescription")]
         private readonly string m_shortDescription;
+        [DataMember(Order = 4, Name = "CoverageImageUrl")]
         private readonly Uri m_coverageImageUrl;
 
         public ChartUpdate Update

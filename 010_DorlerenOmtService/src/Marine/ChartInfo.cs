@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using Dorleren.Omt.Service.Update;
 
 namespace Dorleren.Omt.Service.Marine
@@ -5,13 +6,20 @@ namespace Dorleren.Omt.Service.Marine
     /// <summary>
     /// Represents version and unique identification information for a chart.
     /// </summary>
+    [DataContract]
     public class ChartInfo : IChartInfo
     {
+        [DataMember(Order = 0, Name = "DownloadPartNumber")]
         private readonly string m_downloadPartNumber;
+        [DataMember(Order = 1, Name = "SellableChartRegionId")]
         private readonly string m_sellableChartRegionId;
+        [DataMember(Order = 2, Name = "MajorVersion")]
         private readonly int m_majorVersion;
+        [DataMember(Order = 3, Name = "MinorVersion")]
         private readonly int m_minorVersion;
+        [DataMember(Order = 4, Name = "UpdateKey")]
         private readonly UpdateKey m_updateKey;
+        [DataMember(Order = 5, Name = "GroupCode")]
         private readonly string m_groupCode;
 
         public string SellableChartRegionId

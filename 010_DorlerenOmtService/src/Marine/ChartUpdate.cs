@@ -1,22 +1,27 @@
 using Dorleren.Omt.Service.Update;
 using System;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Marine
 {
     /// <summary>
     /// Represents a chart update.
     /// </summary>
+    [DataContract]
     public class ChartUpdate : IChartInfo
     {
         /// <summary>
         /// Every IChartInfo member forwards to this info, so an update reports the same identity
         /// and versions as the ChartInfo it was built from.
         /// </summary>
+        [DataMember(Order = 0, Name = "ChartInfo")]
         private readonly ChartInfo m_chartInfo;        
+        [DataMember(Order = 1, Name = "IsFree")]
         private readonly bool m_isFree;
         /// <summary>
         /// Null for every paid update, and for free updates created without an end date.
         /// </summary>
+        [DataMember(Order = 2, Name = "FreeExpiration")]
         private readonly DateTime? m_freeExpiration;
 
         public bool IsFree

@@ -1,19 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Dorleren.Omt.Service.Marine
 {
     /// <summary>
     /// Represents the response to a request for charts.
     /// </summary>
+    [DataContract]
     public class ChartsResponse
     {
+        [DataMember(Order = 0, Name = "Charts")]
         private readonly List<Chart> m_charts;
+        [DataMember(Order = 1, Name = "AccountStatus")]
         private readonly CustomerAccountStatus m_accountStatus;
         /// <summary>
         /// Null when no timestamp is given; nothing here forces its Kind to UTC.
         /// </summary>
+        [DataMember(Order = 2, Name = "UtcTimestamp")]
         private readonly DateTime? m_utcTimestamp;
 
         public IReadOnlyList<Chart> Charts

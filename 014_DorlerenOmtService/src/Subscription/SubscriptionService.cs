@@ -47,8 +47,13 @@ namespace Dorleren.Omt.Service.Subscription
             }
         }
 
+        /// <summary>
+        /// In process the client is kept as given; called over WCF, the caller's callback channel
+        /// is kept instead, since the client object itself does not travel.
+        /// </summary>
         public void Subscribe(ISubscriptionServiceCallback client)
         {
+            client = OperationContext.Current?.GetCallbackChannel<ISubscriptionServiceCallback>() ?? client;
             lock (m_lock)
             {
                 // Duplicate subscriptions are ignored, so each client gets each message once.

@@ -46,7 +46,8 @@ namespace Dorleren.Omt.Express.Handlers
             Initialization = Task.Run(() =>
             {
                 var factory = new DuplexChannelFactory<ISubscriptionService>(new InstanceContext(this), SubscriptionEndpoint);
-                factory.CreateChannel().Subscribe(this);
+                // The service keeps this channel's callback, which calls this handler; the handler itself does not travel.
+                factory.CreateChannel().Subscribe(null);
             });
             return Initialization;
         }
