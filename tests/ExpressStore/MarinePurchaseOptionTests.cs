@@ -25,6 +25,8 @@ namespace Tests.ExpressStore
             Assert.Equal(string.Empty, free.OriginalPrice);
 
             var paid = new MarinePurchaseOptionModel(CreateChart(false));
+            // The pricing prompt is the resx text; a missing text would show nothing.
+            Assert.NotEmpty(paid.Price ?? string.Empty);
             Assert.Equal(Resx.SeePricing, paid.Price);
             Assert.False(paid.HasPrice);
 
