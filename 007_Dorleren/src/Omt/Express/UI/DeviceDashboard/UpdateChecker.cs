@@ -68,7 +68,10 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
                 var all = request.UpdateCheckType == UpdateCheckType.All;
                 var maps = m_updateService.GetMapUpdatesAsync(new MapUpdateRequest { Device = device.Device, Locale = locale, CacheLevel = request.CacheLevel });
                 var universalMaps = m_universalMaps.GetUpdatesAsync(new GetUpdatesRequest(device.Device.DeviceXml, new UpdateOptions(MapGroupingMode.Product, MapExtractionOption.Files)));
-                var dlc = m_dlcService.GetSafetyCameraUpdatesAsync(new GetDlcUpdatesRequest { Device = device.Device, Locale = locale, CacheLevel = request.CacheLevel });
+                // Only a device that takes safety cameras is asked for them; the others have no DLC updates.
+                var dlc = device.SupportedDlcCategories.HasFlag(Models.DlcCategory.SafetyCamera)
+                    ? m_dlcService.GetSafetyCameraUpdatesAsync(new GetDlcUpdatesRequest { Device = device.Device, Locale = locale, CacheLevel = request.CacheLevel })
+                    : Task.FromResult(new GetDlcUpdatesResponse(null, null));
                 var software = all
                     ? m_updateService.GetSoftwareUpdatesAsync(new SoftwareUpdateRequest { Device = device.Device, Locale = locale, CacheLevel = request.CacheLevel })
                     : Task.FromResult(new SoftwareUpdateResponse(null, null, null, DateTime.Now));
