@@ -13,6 +13,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
     /// </summary>
     public class NicknameViewModel : Completable<bool>, IDisposable
     {
+        private readonly IClientDevice m_device;
         private readonly NicknameEntryViewModel m_nameEntryVm;
 
         public INameEntryViewModel NameEntryVM => m_nameEntryVm;
@@ -31,6 +32,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                 throw new ArgumentNullException(nameof(nameEntryFactory));
             }
 
+            m_device = device;
             m_nameEntryVm = nameEntryFactory(device);
             NextCommand = new AsyncCommand(SaveAsync);
         }
@@ -44,6 +46,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice
         {
             if (await m_nameEntryVm.SaveNickname(isAddDeviceFlow: true) == SaveNicknameResponse.Success)
             {
+                // In the add flow the entry leaves the name to the wizard: the pending device takes it before it is added.
+                m_device.FriendlyName = m_nameEntryVm.Nickname;
                 OnCompleted(true);
             }
         }
