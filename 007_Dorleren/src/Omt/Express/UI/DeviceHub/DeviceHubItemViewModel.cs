@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -77,9 +78,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
         /// <summary>
         /// For stick devices this reads the cached stick flag, which is false until the first
-        /// status query completes.
+        /// status query completes; for the others, the USB state that the device service last
+        /// reported for the unit.
         /// </summary>
-        public bool IsConnected => Device.IsAnt() ? IsAntConnected : Device.IsConnected();
+        public bool IsConnected => Device.IsAnt() ? IsAntConnected : m_isUsbConnected;
 
         public MarketSegment MarketSegment => Device.Capabilities.MarketSegment;
 
@@ -96,7 +98,9 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         private readonly IDeviceService m_deviceService;
         private readonly ISubscriptionService _subscriptionService;
         private readonly ConnectAccount _connectAccount;
+        private readonly Service.Subscription.ISubService m_subService;
         private bool m_isAntConnected;
+        private bool m_isUsbConnected;
         
         public DeviceHubItemViewModel(
             IClientDevice clientDevice,
@@ -109,7 +113,8 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
                 removeDeviceViewModelFactory,
             Func<IClientDevice, EditNicknameViewModel> editNicknameViewModelFactory,
             Func<IClientDevice, Consent.Revoke.RevokeConsentPrimaryViewModel> revokeConsentPrimaryViewModelFactory,
-            Func<IClientDevice, DeviceHubItemBadgeViewModel> badgeViewModelFactory)
+            Func<IClientDevice, DeviceHubItemBadgeViewModel> badgeViewModelFactory,
+            Service.Subscription.ISubService subService)
         {
             Device = clientDevice ?? throw new ArgumentNullException(nameof(clientDevice));
             m_navigationService = navigationService ?? throw new ArgumentNullException(nameof(navigationService));
@@ -136,6 +141,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             // keeps it current afterwards. Whichever finishes last sets the flag.
             _ = new TaskAdapter(GetAntStickStatusAsync());
             _subscriptionService.Subscribe<DeviceManagement.Messages.AntStickStatusChangedMessage>(OnAntStickStatusChangedMessage);
+            // The device is a snapshot of when it was read: its USB state follows the device service's attach and detach.
+            m_isUsbConnected = Device.IsConnected();
+            m_subService = subService ?? throw new ArgumentNullException(nameof(subService));
+            m_subService.Subscribe<Service.Subscription.DeviceConnectionChangedMessage>(OnDeviceConnectionChangedMessage);
         }
         /// <summary>
         /// This undoes the message subscription so the bus no longer holds this item. It also
@@ -144,6 +153,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         public void Dispose()
         {
             _subscriptionService.Unsubscribe<DeviceManagement.Messages.AntStickStatusChangedMessage>(OnAntStickStatusChangedMessage);
+            m_subService.Unsubscribe<Service.Subscription.DeviceConnectionChangedMessage>(OnDeviceConnectionChangedMessage);
             DeviceHubItemBadgeViewModel.Dispose();
         }
 
@@ -197,6 +207,25 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         private void OnAntStickStatusChangedMessage(DeviceManagement.Messages.AntStickStatusChangedMessage message)
         {
             IsAntConnected = message.AntStickStatus == DeviceManagement.Ant.AntStickStatus.Connected;
+        }
+
+        private void OnDeviceConnectionChangedMessage(Service.Subscription.DeviceConnectionChangedMessage message)
+        {
+            if (message.Attached.Any(x => x.UnitID == Device.UnitId))
+            {
+                m_isUsbConnected = true;
+            }
+            else if (message.Detached.Any(x => x.UnitID == Device.UnitId))
+            {
+                m_isUsbConnected = false;
+            }
+            else
+            {
+                return;
+            }
+
+            RaisePropertyChanged(() => IsConnected);
+            RaisePropertyChanged(() => ConnectionStatusToolTip);
         }
 
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
