@@ -10,6 +10,7 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Operation;
 using Dorleren.Omt.Service.Operation.ConnnectIq;
 using Dorleren.Omt.Service.Shared.Locale;
+using Dorleren.Omt.Service.Shared.Net;
 using Dorleren.Omt.Service.Update.ConnectIq;
 using Networking.ITServices;
 using Networking.ITServices.Dto;
@@ -58,22 +59,26 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
             var supportsGlances = device.SupportsCiqGlances;
 
             IEnumerable<IIqItem> apps;
+            IEnumerable<AppStoreImage> appImages;
             try
             {
                 var items = await appServices.GetConnectIqItemsAsync();
                 // The list is materialized once because the Any, All and First lookups below scan
                 // it repeatedly.
                 apps = items.Select(i => i.AsConnectIqItem()).ToList();
+                var appIds = apps.Select(i => i.AppId).ToArray();
+                appImages = await appServices.GetAppStoreImages(appIds);
             }
             catch (Exception ex)
             {
                 Logger.Error(ex, "Unable to get CIQ items from Connect.");
+                // A refused sign-in reaches the caller as the service layer raises it
+                // (UnauthorizedException, or ComputerTimeException for a wrong computer clock).
+                (ex as Networking.RestRequestException)?.Response.EnsureAuthorized();
                 // Rethrow keeps the original stack; callers get no partial list.
                 throw;
             }
 
-            var appIds = apps.Select(i => i.AppId).ToArray();
-            var appImages = await appServices.GetAppStoreImages(appIds);
             // ToDictionary throws ArgumentException if the image service returns the same AppId
             // twice.
             var imageDict = appImages.ToDictionary(i => i.AppId, i => i);
