@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Service.Device;
 using IDevice = Dorleren.Omt.Device.DataTypes.IDevice;
@@ -13,12 +16,22 @@ namespace Dorleren.Omt.Express.Repositories
 {
     /// <summary>
     /// The user's devices: a device list that the service keeps under this repository's id, and
-    /// each device's settings in the service's data store of that device.
+    /// each device's settings and details (as last read) in the service's data store of that device.
     /// </summary>
     public class DeviceRepository : IDeviceRepository
     {
         private const string SettingsDataStoreId = "Dorleren.Omt.Express.DeviceSettings";
         private const string SettingsKey = "Settings";
+        private const string DeviceKey = "Device";
+
+        private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
+
+        /// <summary>
+        /// A device's details as the service's data contract writes them; its manuals are a list behind a read-only
+        /// collection.
+        /// </summary>
+        private static readonly DataContractSerializer DeviceSerializer =
+            new DataContractSerializer(typeof(DetailedDevice), new[] { typeof(List<Service.Utility.IHyperlink>) });
 
         private readonly IDeviceService m_deviceService;
         private readonly string m_deviceListId;
@@ -64,8 +77,24 @@ namespace Dorleren.Omt.Express.Repositories
                 var devices = new List<IClientDevice>();
                 foreach (var device in list.Devices)
                 {
-                    var details = await m_deviceService.GetDeviceDetailsAsync(new GetDetailedDeviceRequest { Device = device, Locale = locale });
-                    devices.Add(new ClientDevice(details.Device, await ReadSettingsAsync(device)));
+                    var store = (await m_deviceService.GetDataStoreAsync(new GetDataStoreRequest { Device = device, DataStoreId = SettingsDataStoreId }))?.DataStore;
+                    // An attached device comes as the service read it, the others as last saved here. A device saved
+                    // without its details is looked up; one whose lookup fails is left out and the others stay listed.
+                    var detailed = device as IDetailedDevice ?? ReadDevice(store, device);
+                    if (detailed == null)
+                    {
+                        try
+                        {
+                            detailed = (await m_deviceService.GetDeviceDetailsAsync(new GetDetailedDeviceRequest { Device = device, Locale = locale })).Device;
+                        }
+                        catch (Exception e)
+                        {
+                            Logger.Warn(e, $"Could not read the details of device {device.UnitID}.");
+                            continue;
+                        }
+                    }
+
+                    devices.Add(new ClientDevice(detailed, ReadSettings(store)));
                 }
 
                 return devices;
@@ -76,18 +105,46 @@ namespace Dorleren.Omt.Express.Repositories
             }
         }
 
-        private async Task<IDeviceSettings> ReadSettingsAsync(IDevice device)
+        private static IDeviceSettings ReadSettings(IDataStore store)
         {
-            var store = await m_deviceService.GetDataStoreAsync(new GetDataStoreRequest { Device = device, DataStoreId = SettingsDataStoreId });
             string json = null;
-            store?.DataStore?.Strings.TryGetValue(SettingsKey, out json);
+            store?.Strings.TryGetValue(SettingsKey, out json);
             return json == null ? new DeviceSettings() : JsonConvert.DeserializeObject<DeviceSettings>(json);
+        }
+
+        /// <summary>
+        /// The device's details as they were saved, on the listed device (which holds its present mount point).
+        /// </summary>
+        private static IDetailedDevice ReadDevice(IDataStore store, IDevice device)
+        {
+            string xml = null;
+            if (store?.Strings.TryGetValue(DeviceKey, out xml) != true)
+            {
+                return null;
+            }
+
+            using (var reader = XmlReader.Create(new StringReader(xml)))
+            {
+                var saved = (DetailedDevice)DeviceSerializer.ReadObject(reader);
+                return new DetailedDevice(device, saved, new Capabilities(device, saved.Capabilities));
+            }
         }
 
         private Task SaveSettingsAsync(IClientDevice device)
         {
             var store = new DataStore();
             store.AddString(SettingsKey, JsonConvert.SerializeObject(device.Settings));
+            if (device.Device is DetailedDevice detailed)
+            {
+                var xml = new StringWriter();
+                using (var writer = XmlWriter.Create(xml))
+                {
+                    DeviceSerializer.WriteObject(writer, detailed);
+                }
+
+                store.AddString(DeviceKey, xml.ToString());
+            }
+
             return m_deviceService.SetDataStoreAsync(new SetDataStoreRequest { Device = device.Device, DataStoreId = SettingsDataStoreId, DataStore = store });
         }
     }
