@@ -21,7 +21,7 @@ using Xunit;
 namespace Tests.Express
 {
     /// <summary>
-    /// The device hub through the container that App builds (<see cref="AppContainer"/>), with a virtual device attached.
+    /// The device hub and the screens a listed device opens, through the container that App builds (<see cref="AppContainer"/>), with a virtual device attached.
     /// Under Mono only the program's types that load without WPF are registered, and App's own WPF registrations are not
     /// made: the navigation opens no windows.
     /// </summary>
@@ -80,8 +80,17 @@ namespace Tests.Express
         /// <summary>Connects the listed unit as a virtual device and adds it to the device list, as adding a device does.</summary>
         private async Task<IClientDevice> AddAttachedDeviceAsync(IDeviceRepository repository)
         {
+            await repository.AddDeviceAsync(new ClientDevice(await AttachAsync(), new DeviceSettings { RegistrationEmail = "owner@example.com" }));
+            return (await repository.GetAllDevicesAsync()).Single(d => d.UnitId == HubUnit);
+        }
+
+        /// <summary>Connects the listed unit as a virtual device, as the device service reads it.</summary>
+        private async Task<IDetailedDevice> AttachAsync()
+        {
             await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
-            DeviceServiceTests.WriteVirtualDevice("hub", DeviceXmlSample.Xml.Replace("3912345678", HubUnit.ToString()).Replace("006-B1234-00", "006-B3113-00"), HubUnit);
+            // The unit is a Connect IQ watch (the stand-in lists apps for it).
+            DeviceServiceTests.WriteVirtualDevice("hub", DeviceXmlSample.Xml.Replace("3912345678", HubUnit.ToString()).Replace("006-B1234-00", "006-B3113-00")
+                .Replace("</Extensions>", @"<IQAppExt xmlns=""http://www.dorleren.com/xmlschemas/IqExt/v1""><MaxApps>16</MaxApps></IQAppExt></Extensions>"), HubUnit);
             IDetailedDevice attached = null;
             for (var i = 0; i < 100 && attached == null; i++)
             {
@@ -90,8 +99,7 @@ namespace Tests.Express
             }
 
             Assert.NotNull(attached);
-            await repository.AddDeviceAsync(new ClientDevice(attached, new DeviceSettings { RegistrationEmail = "owner@example.com" }));
-            return (await repository.GetAllDevicesAsync()).Single(d => d.UnitId == HubUnit);
+            return attached;
         }
 
         /// <summary>The hub's item for a listed device, made in the device's scope as the hub makes it.</summary>
@@ -145,6 +153,91 @@ namespace Tests.Express
             {
                 Assert.NotNull(_container.Resolve(type));
             }
+        }
+
+        [Fact]
+        public async Task AHubItemFollowsTheUsbStateOfItsUnit()
+        {
+            var item = CreateHubItem(await AddAttachedDeviceAsync(_container.Resolve<IDeviceRepository>()));
+            Assert.True(item.IsConnected);
+
+            await DeviceServiceTests.DisconnectAsync("hub");
+            for (var i = 0; i < 100 && item.IsConnected; i++)
+            {
+                await Task.Delay(50);
+            }
+
+            Assert.False(item.IsConnected);
+            Assert.Equal(Dorleren.Omt.Express.Properties.Resources.UsbDisconnected, item.ConnectionStatusToolTip);
+        }
+
+        [Fact]
+        public async Task AListedDeviceIsReadFromDiskWhenTheUnitServiceDoesNotAnswerForIt()
+        {
+            var repository = _container.Resolve<IDeviceRepository>();
+            await AddAttachedDeviceAsync(repository);
+            await DeviceServiceTests.DisconnectAsync("hub");
+            for (var i = 0; i < 100 && await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(HubUnit) != null; i++)
+            {
+                await Task.Delay(50);
+            }
+
+            // The unit service no longer answers (as with no network, or a unit it does not know).
+            Environment.SetEnvironmentVariable("OmtBaseUrl", Environment.GetEnvironmentVariable(global::Networking.LegacyOverrides.ServicesBaseUrlVariable) + "gone/");
+            try
+            {
+                var listed = (await repository.GetAllDevicesAsync()).Single(d => d.UnitId == HubUnit);
+                Assert.Equal("owner@example.com", listed.Settings.RegistrationEmail);
+                Assert.Equal("SI" + HubUnit, listed.Device.SerialNumber);
+                Assert.False(listed.IsConnected());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("OmtBaseUrl", null);
+            }
+        }
+
+        [Fact]
+        public async Task TheUpdateCheckOfADeviceThatTakesNoDlcListsItsOtherUpdates()
+        {
+            var device = await AddAttachedDeviceAsync(_container.Resolve<IDeviceRepository>());
+            Assert.Equal(DlcCategory.None, device.SupportedDlcCategories);
+
+            var result = await _container.Resolve<Dorleren.Omt.Express.UI.DeviceDashboard.IUpdateChecker>().CheckForUpdatesAsync(
+                new Dorleren.Omt.Express.UI.DeviceDashboard.UpdateCheckRequest(device, Dorleren.Omt.Service.Utility.RequestCacheLevel.NoCache, false), default);
+
+            Assert.NotNull(result.SoftwareUpdateResponse);
+            Assert.Empty(result.DlcUpdatesResponse.SafetyCameraUpdates);
+        }
+
+        [Fact]
+        public async Task TheNicknameGivenInTheAddDeviceWizardNamesTheAddedDevice()
+        {
+            var pending = _container.Resolve<PendingItem>();
+            pending.Device = new ClientDevice(await AttachAsync(), new DeviceSettings());
+            var step = (Dorleren.Omt.Express.UI.AddDevice.NicknameViewModel)_container.ResolveKeyed<Dorleren.Omt.Express.Wizard.Completable<bool>>(
+                Dorleren.Omt.Express.UI.AddDevice.AddDeviceViewModel.StepNickname);
+            step.NameEntryVM.Nickname = "Trail Buddy ";
+
+            // The step's Next command (WPF's CommandManager does not run here), then the wizard's end adds the pending device.
+            await (Task)step.GetType().GetMethod("SaveAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(step, new object[] { default(System.Threading.CancellationToken) });
+            var repository = _container.Resolve<IDeviceRepository>();
+            await repository.AddDeviceAsync(pending.Device);
+
+            Assert.Equal("Trail Buddy", (await repository.ReadDeviceAsync(HubUnit)).FriendlyName);
+            pending.Device = null;
+        }
+
+        [Fact]
+        public async Task AConnectIqAppListRefusedForWantOfASignInAsksForOne()
+        {
+            var device = await AddAttachedDeviceAsync(_container.Resolve<IDeviceRepository>());
+            var scope = _container.BeginDeviceScope(device.Device);
+
+            // The music apps tab's load: with no signed-in account the Connect IQ app services answer 401.
+            await Assert.ThrowsAsync<Dorleren.Omt.Service.Faults.UnauthorizedException>(() => Dorleren.Omt.Express.UI.Store.ConnectIq.ManageAppsHelper.GetConnectIqItemsAsync(
+                new Dorleren.Omt.Service.Operation.ConnnectIq.GetInstalledIqItemsResponse(null, null, null), device,
+                scope.Resolve<global::Networking.ITServices.IAppServices>(), (item, installed) => null, scope.Resolve<System.Net.Http.HttpMessageHandler>()));
         }
 
         [Fact]
