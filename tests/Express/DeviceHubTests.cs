@@ -116,6 +116,10 @@ namespace Tests.Express
             var listed = await AddAttachedDeviceAsync(repository);
 
             Assert.Equal("owner@example.com", listed.Settings.RegistrationEmail);
+            // The tray reads the registration from the repository's data store (its sync error notification).
+            var trayStore = await _container.Resolve<Dorleren.Omt.Service.Device.IDeviceService>().GetDataStoreAsync(new Dorleren.Omt.Service.Device.GetDataStoreRequest
+                { Device = listed.Device, DataStoreId = "Dorleren.Omt.Express.Repositories.DeviceRepository" });
+            Assert.Equal("owner@example.com", trayStore.DataStore.GetString("RegistrationEmail"));
             Assert.Equal(HubUnit, Assert.Single(changes).Find(HubUnit).UnitId);
             var item = CreateHubItem(listed);
             Assert.Equal(HubUnit.ToString(), item.ItemId);

@@ -20,7 +20,8 @@ namespace Dorleren.Omt.Express.Repositories
     /// </summary>
     public class DeviceRepository : IDeviceRepository
     {
-        private const string SettingsDataStoreId = "Dorleren.Omt.Express.DeviceSettings";
+        // The tray reads a device's registration from this store (RegistrationEmail, RegistrationUserName).
+        private const string SettingsDataStoreId = Service.Shared.Device.DeviceConstants.DeviceRepositoryDataStoreId;
         private const string SettingsKey = "Settings";
         private const string DeviceKey = "Device";
 
@@ -134,6 +135,8 @@ namespace Dorleren.Omt.Express.Repositories
         {
             var store = new DataStore();
             store.AddString(SettingsKey, JsonConvert.SerializeObject(device.Settings));
+            store.AddString(nameof(IDeviceSettings.RegistrationEmail), device.Settings.RegistrationEmail);
+            store.AddString(nameof(IDeviceSettings.RegistrationUserName), device.Settings.RegistrationUserName);
             if (device.Device is DetailedDevice detailed)
             {
                 var xml = new StringWriter();
