@@ -1,23 +1,38 @@
-// Stand-in for the maker's web servers (OMT, Connect, IT services, SSO, geolocation, downloads):
-// listens on 127.0.0.1 and computes each answer from the data folder it is given. No sign-in is
-// ever made (every sign-in call answers 401, no account), shop orders stay unpaid, and a path it
-// does not know answers 404.
+// Stand-in for the maker's web servers (OMT, Connect, IT services, SSO, geolocation, GCS, downloads):
+// listens on 127.0.0.1 and computes each answer from the data folder it is given. Sign-in is a stand-in:
+// the sign-in page is not rebuilt, and the ticket exchange answers the tokens of the account in
+// accounts.json for that account's ticket only (401 for any other); that account's bearer token opens
+// the Connect, IT and customer routes (401 without it). Shop orders stay unpaid, nothing unlocks for
+// them, and a path it does not know answers 404.
 //
 // Data folder: units.json (the units it knows: unitId, partNumber, softwareVersion, deviceModel,
-// serialNumber, manuals with urls relative to the server, uploads: the FIT data type names its sync uploads), software.json (the software it offers: partNumber, version,
+// serialNumber, segmentType, supportPage, manuals with urls relative to the server, uploads: the FIT data type names its sync uploads,
+// dlc: the part numbers of the content that came with the unit), software.json (the software it offers: partNumber, version,
 // productName, dataType (the device XML's data type that says where it goes), locale (a language's software: its language pack), isPrimaryFirmware, severity, releaseNotes, file (a primary
 // firmware file is wrapped as the software update strips it), marine), maps.json (the maps it
 // offers: partNumber (of the device), mapPartNumber, contentType (the device's data type for it), displayName, mapType,
 // majorVersion, minorVersion, file), charts.json (the
-// chart cards it knows: gma, identifier, name), apps.json (the Connect IQ apps queued per unitId), messages.json (the
-// Connect queue per unitId: device messages, given only to a request with a bearer token, which only a test's own sign-in adds),
-// applications.json (this program's own releases: applicationName, version, isRequiredUpdate, canInstallSilently, file),
+// marine charts it knows, each on its card: gma, identifier (the sellable chart region), name, groupCode, majorVersion, minorVersion,
+// downloadPartNumber, shortDescription, update (a newer release: majorVersion, minorVersion, downloadPartNumber, isFree), images
+// (partNumber, file, preview)), apps.json (the Connect IQ store apps per unitId, each with its file and icon), messages.json (the
+// Connect queue per unitId: messageId, messageType, deviceXmlDataType, name, file; given only with the account's token),
+// accounts.json (the stand-in account: email, password, ticket, userId, customerId, username, countryCode, accessToken,
+// refreshToken, wifiOAuth, consents (state by consent type), charts (the sellable chart regions it
+// holds), subscriptions (scrId, name, expires)), backups.json (the Connect backups: deviceBackupId, partNumber, date, files
+// (dataType, name, file)), dlc.json (downloadable content: partNumber, name, description, productType, isTrial, devices (the device
+// part numbers it suits), regions (contentPartNumber, regionId, file)), prices.json (the shop's price list: partNumber, listPrice,
+// salePrice), notifications.json (this program's notifications: type, level, title, message, linkText, linkUrl, unitId),
+// app-config.json (the feature rules: name, value), applications.json (this program's own releases: applicationName, version,
+// isRequiredUpdate, canInstallSilently, file),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
 // (the consent texts by consent type), gemini.json (the Gemini map sections offered per device part number:
 // mapImagePartNumber, regionPartNumber, contentType, productGroupCode/Name, majorVersion, minorVersion, file, replaces),
 // garage.json (the garage's collections, vehicles and voices by kind: id, displayName, description, file, image,
-// previews, collectionItemIds), files/ (the files it serves under /files/). Uploads are kept by content while it runs, so a file
-// sent twice is reported a duplicate; map and Gemini section activations unlock nothing (nothing is paid).
+// previews, collectionItemIds), files/ (the files it serves under /files/; ephemeris-sony.bin and ephemeris-mtk.bin are the
+// ephemeris of each GPS chip). What the account does while it runs is kept in memory: consents granted or revoked, units
+// registered, files queued (a backup's restore, a Connect IQ install) and acknowledged, backups deleted. Uploads are kept by
+// content while it runs, so a file sent twice is reported a duplicate; map and Gemini section activations unlock nothing (nothing
+// is paid), and the stand-in issues no unlock codes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +50,18 @@ namespace Stubs.WebServer
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, string> _orders = new Dictionary<string, string>();
         private readonly HashSet<string> _uploads = new HashSet<string>();
-        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users", "consents", "applications" };
+        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users", "consents", "applications", "messages", "message", "backups", "files" };
+
+        // What the account does while the server runs (guarded by _state): consent states by "email/type", units registered as
+        // "email/unitId", password challenge tokens not yet used, files queued (each with its unitId), messages acknowledged.
+        private readonly object _state = new object();
+        private readonly Dictionary<string, string> _consents = new Dictionary<string, string>();
+        private readonly HashSet<string> _registered = new HashSet<string>();
+        private readonly HashSet<string> _challengeTokens = new HashSet<string>();
+        private readonly List<Dictionary<string, object>> _queued = new List<Dictionary<string, object>>();
+        private readonly HashSet<string> _acknowledged = new HashSet<string>();
+        private readonly HashSet<string> _deletedBackups = new HashSet<string>();
+        private int _lastMessageId = 5000;
 
         public StandInServer(string dataFolder, int port)
         {
@@ -90,7 +116,13 @@ namespace Stubs.WebServer
                     requestBody = reader.ReadToEnd();
                 }
 
-                var (status, body) = Route(context.Request.HttpMethod, path, context.Request.QueryString, requestBody, context.Request.Headers["Authorization"] != null);
+                var (status, body) = Route(context.Request.HttpMethod, path, context.Request.QueryString, requestBody, SignedInAccount(context.Request.Headers["Authorization"]));
+                if (body is FileInfo file)
+                {
+                    SendFile(context, file.FullName);
+                    return;
+                }
+
                 Send(response, status, Json.Write(body));
             }
             catch (Exception ex)
@@ -99,12 +131,14 @@ namespace Stubs.WebServer
             }
         }
 
-        private (int Status, object Body) Route(string method, string[] path, System.Collections.Specialized.NameValueCollection query, string body, bool signedIn)
+        private (int Status, object Body) Route(string method, string[] path, System.Collections.Specialized.NameValueCollection query, string body, Dictionary<string, object> account)
         {
             // The segment after a collection's name is an id: units/3987654321, gmas/ABC, orders/12.
             var isId = path.Select((segment, i) => i > 1 && IdCollections.Contains(path[i - 1])).ToArray();
             var route = string.Join("/", path.Skip(1).Select((segment, i) => isId[i + 1] ? "{id}" : segment));
-            var id = path.Where((segment, i) => isId[i]).FirstOrDefault();
+            var ids = path.Where((segment, i) => isId[i]).ToArray();
+            var id = ids.FirstOrDefault();
+            var signedIn = account != null;
             switch (path[0] + "/" + route)
             {
                 case "omt/device-software/units/{id}/updates":
@@ -112,13 +146,12 @@ namespace Stubs.WebServer
                 case "omt/device-software/marine":
                     return (200, new Dictionary<string, object> { ["updates"] = Software().Where(s => Get(s, "marine") is true).Select(SoftwareUpdate).ToList() });
                 case "omt/unit-service/units/{id}/display-info":
-                    var unit = Unit(id);
-                    return unit == null ? NotFound($"unit {id}") : (200, new Dictionary<string, object> { ["deviceModel"] = Get(unit, "deviceModel"), ["serialNumber"] = Get(unit, "serialNumber"), ["connectSupport"] = Get(unit, "connectSupport") ?? "None" });
+                    return Unit(id) == null ? NotFound($"unit {id}") : (200, DisplayInfo(Unit(id)));
                 case "omt/unit-service/units/{id}/manuals":
                     return Unit(id) == null ? NotFound($"unit {id}") : (200, ((Get(Unit(id), "manuals") as List<object>) ?? new List<object>())
                         .OfType<Dictionary<string, object>>().Select(m => new Dictionary<string, object> { ["name"] = Get(m, "name"), ["url"] = BaseUrl + Get(m, "url") }).ToList());
                 case "it/connect-iq/units/{id}/apps":
-                    return (200, (Json.ReadFile(Path.Combine(_dataFolder, "apps.json")) as Dictionary<string, object>)?.Where(p => p.Key == id).Select(p => p.Value).FirstOrDefault() ?? new List<object>());
+                    return (200, UnitApps(id));
                 case "omt/shop-service/orders":
                     var orderId = Guid.NewGuid().ToString("N");
                     lock (_orders) _orders[orderId] = "NEW";
@@ -131,6 +164,8 @@ namespace Stubs.WebServer
                             ? (200, new Dictionary<string, object> { ["orderId"] = id, ["orderStatus"] = state, ["scrIds"] = new List<object>() })
                             : NotFound($"order {id}");
                     }
+                case "omt/shop-service/prices":
+                    return Price(body);
                 case "omt/universal-maps/updates":
                     return (200, MapUpdates(body));
                 case "omt/marine-chart-service/gmas/{id}":
@@ -154,33 +189,559 @@ namespace Stubs.WebServer
                 case "omt/gemini-service/units/{id}/activations":
                     // Gemini map sections: likewise unpaid, no contents unlocked.
                     return (200, new Dictionary<string, object> { ["contentsUnlocks"] = new List<object>() });
+                case "omt/dlc-service/units/{id}/compatible-products":
+                case "omt/dlc-service/units/{id}/products":
+                case "omt/dlc-service/units/{id}/safety-cameras":
+                case "omt/dlc-service/units/{id}/download-details":
+                    return Unit(id) == null ? NotFound($"unit {id}") : (200, Dlc(Unit(id), path[4], (query["partNumbers"] ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)));
                 case "omt/upload-config-service/units/{id}/settings":
                     return Unit(id) == null ? NotFound($"unit {id}") : (200, UploadSettings(Unit(id)));
                 case "sync/upload-service/upload":
                     return Upload(body);
                 case "omt/application-service/error-reports":
                     return ErrorReport(body);
+                case "omt/application-service/notifications":
+                    var unitIds = (query["unitIds"] ?? string.Empty).Split(',');
+                    return (200, Data("notifications.json").Where(n => Get(n, "unitId") == null || unitIds.Contains(Text(Get(n, "unitId")))).ToList());
                 case "connect/consent-service/consents/{id}/content":
                     // The texts of a consent are no one's account data: served from consents.json by type.
                     var consents = Json.ReadFile(Path.Combine(_dataFolder, "consents.json")) as Dictionary<string, object>;
                     return consents != null && consents.TryGetValue(id, out var content) ? (200, content) : NotFound($"consent {id}");
-                case "connect/device-service/devices/{id}/messages" when signedIn:
-                    // The Connect queue: only a caller that a test signed in gets it; any other gets the 401 below.
-                    var queue = (Json.ReadFile(Path.Combine(_dataFolder, "messages.json")) as Dictionary<string, object>)?.Where(p => p.Key == id).Select(p => p.Value).FirstOrDefault();
-                    return (200, new Dictionary<string, object> { ["serviceHost"] = BaseUrl, ["messages"] = queue ?? new List<object>() });
                 case "omt/application-service/applications/{id}/updates":
                     return (200, ApplicationUpdate(id, query["version"]));
                 case "omt/app-config":
                     return (200, Json.ReadFile(Path.Combine(_dataFolder, "app-config.json")) ?? new List<object>());
+                case "gcs/ephemeris/sony":
+                case "gcs/ephemeris/mtk":
+                    // Each GPS chip's ephemeris file.
+                    var ephemeris = new FileInfo(Path.Combine(_dataFolder, "files", $"ephemeris-{path[2]}.bin"));
+                    return ephemeris.Exists ? (200, (object)ephemeris) : NotFound(ephemeris.Name);
+                case "sso/oauth/connect-token":
+                case "sso/oauth/it-token":
+                case "sso/oauth/di-token":
+                    return TicketExchange(path[2], body);
             }
 
-            // Sign-in, account and purchase calls: no account is signed in here.
-            if (path[0] == "sso" || route.Contains("customer") || path[0] == "connect" || path[0] == "it")
+            if (signedIn)
+            {
+                var answer = AccountRoute(method, path[0] + "/" + route, ids, query, body, account);
+                if (answer.Status != 0)
+                {
+                    return answer;
+                }
+            }
+
+            // Account, customer and purchase calls without the stand-in account's token, and a ticket that is not its ticket.
+            if (path[0] == "sso" || route.Contains("customer") || route.StartsWith("marine-") || path[0] == "connect" || path[0] == "it" || path[0] == "sync")
             {
                 return (401, new Dictionary<string, object> { ["error"] = "no account is signed in" });
             }
 
             return NotFound(method + " /" + string.Join("/", path));
+        }
+
+        /// <summary>
+        /// The routes that the stand-in account's token opens; status 0 for a path that is none of them.
+        /// </summary>
+        private (int Status, object Body) AccountRoute(string method, string route, string[] ids, System.Collections.Specialized.NameValueCollection query, string body, Dictionary<string, object> account)
+        {
+            var id = ids.FirstOrDefault();
+            var request = string.IsNullOrWhiteSpace(body) ? new Dictionary<string, object>() : Json.Parse(body);
+            var email = (string)Get(account, "email");
+            switch (method + " " + route)
+            {
+                case "GET connect/userprofile-service/account":
+                    return (200, new Dictionary<string, object> { ["userId"] = Get(account, "userId"), ["dorlerenGuid"] = Get(account, "customerId"), ["username"] = Get(account, "username"), ["email"] = email });
+                case "GET connect/userprofile-service/userprofile/location":
+                    return (200, new Dictionary<string, object> { ["countryCode"] = Get(account, "countryCode") });
+                case "GET connect/userprofile-service/userprofile/user-settings":
+                    return (200, new Dictionary<string, object> { ["userSettings"] = new Dictionary<string, object>() });
+                case "PUT connect/userprofile-service/userprofile/timezone":
+                    return (200, new Dictionary<string, object>());
+                case "GET it/customer-service/customer":
+                    return (200, new Dictionary<string, object> { ["userName"] = Get(account, "username"), ["primaryEmailAddress"] = new Dictionary<string, object> { ["emailAddress"] = email } });
+                case "POST it/account-process-service/password-check":
+                    // A right password gets a token that a consent change asking for it may carry once.
+                    string token = null;
+                    if ((string)Get((Dictionary<string, object>)request, "password") == (string)Get(account, "password"))
+                    {
+                        token = Guid.NewGuid().ToString("N");
+                        lock (_state) _challengeTokens.Add(token);
+                    }
+
+                    return (200, new Dictionary<string, object> { ["token"] = token });
+                case "GET connect/consent-service/consents/{id}":
+                    return ConsentTypes().Contains(id) ? (200, new Dictionary<string, object> { ["state"] = ConsentState(account, id) }) : NotFound($"consent {id}");
+                case "PUT connect/consent-service/consents/{id}":
+                    return SetConsent(email, id, (Dictionary<string, object>)request);
+                case "POST connect/device-service/devices/{id}/registration":
+                    return Register(account, Unit(id));
+                case "GET connect/device-service/users/{id}/primary-training-device":
+                    return Text(Get(account, "userId")) != id ? NotFound($"user {id}") : (200, new Dictionary<string, object>
+                    {
+                        ["primaryTrainingDevice"] = new Dictionary<string, object> { ["deviceId"] = null },
+                        ["primaryTrainingDevices"] = new Dictionary<string, object> { ["deviceWeights"] = new List<object>() },
+                        ["wearableDevices"] = new Dictionary<string, object> { ["deviceWeights"] = new List<object>() },
+                        ["registeredDevices"] = AccountUnits(account).Select(u => new Dictionary<string, object> { ["unitId"] = Get(u, "unitId"), ["productDisplayName"] = Get(u, "deviceModel"), ["primaryActivityTrackerIndicator"] = false }).ToList()
+                    });
+                case "GET connect/device-service/devices/{id}/messages":
+                    // The Connect queue of the unit: its files in messages.json and those queued while running, less those acknowledged.
+                    return (200, new Dictionary<string, object> { ["serviceHost"] = BaseUrl, ["messages"] = Queue(id).Select(m => DeviceMessage(id, m)).ToList() });
+                case "DELETE connect/device-service/devices/{id}/messages/{id}":
+                case "DELETE connect/device-service/devicemessage/message/{id}":
+                    var messageId = ids.Last();
+                    lock (_state)
+                    {
+                        _acknowledged.Add(messageId);
+                    }
+
+                    return (200, new Dictionary<string, object>());
+                case "GET sync/download-service/files/{id}":
+                    // A queued file, until it is acknowledged.
+                    var message = Queue(null).FirstOrDefault(m => Text(Get(m, "messageId")) == id);
+                    return message == null ? NotFound($"message {id}") : (200, new FileInfo(Path.Combine(_dataFolder, "files", (string)Get(message, "file"))));
+                case "GET connect/device-backup-service/devices/{id}/summary":
+                    return (200, Backups(Unit(id)).Any());
+                case "GET connect/device-backup-service/devices/{id}/backups":
+                    return (200, Backups(Unit(id)).Select(b => new Dictionary<string, object> { ["deviceBackupId"] = Get(b, "deviceBackupId"), ["date"] = Get(b, "date") }).ToList());
+                case "POST connect/device-backup-service/devices/{id}/restores":
+                    return Restore(id, (string)Get((Dictionary<string, object>)request, "deviceBackupId"));
+                case "DELETE connect/device-backup-service/devices/{id}/backups/{id}":
+                    if (!Backups(Unit(id)).Any(b => (string)Get(b, "deviceBackupId") == ids[1]))
+                    {
+                        return NotFound($"backup {ids[1]}");
+                    }
+
+                    lock (_state) _deletedBackups.Add(ids[1]);
+                    return (200, new Dictionary<string, object>());
+                case "POST it/connect-iq/units/{id}/installs":
+                    return (200, ((List<object>)request).OfType<Dictionary<string, object>>().Select(app => InstallApp(id, (string)Get(app, "appId"))).ToList());
+                case "POST it/connect-iq/app-images":
+                    var apps = ((Json.ReadFile(Path.Combine(_dataFolder, "apps.json")) as Dictionary<string, object>) ?? new Dictionary<string, object>()).Values.OfType<List<object>>().SelectMany(l => l).OfType<Dictionary<string, object>>().ToList();
+                    return (200, ((List<object>)request).OfType<string>().Select(appId => apps.FirstOrDefault(a => string.Equals((string)Get(a, "appId"), appId, StringComparison.OrdinalIgnoreCase)))
+                        .Where(a => a != null && Get(a, "icon") != null).Select(a => new Dictionary<string, object> { ["appId"] = Get(a, "appId"), ["iconUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(a, "icon")) }).ToList());
+                case "GET omt/marine-chart-service/customer/charts":
+                    return (200, CustomerCharts(account));
+                case "GET omt/marine-subscription-service/customer/subscriptions":
+                    var marineDevice = MarineUnits(account).Any();
+                    return (200, new Dictionary<string, object>
+                    {
+                        ["charts"] = ((Get(account, "subscriptions") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>().Select(s => new Dictionary<string, object>
+                        {
+                            ["scrId"] = Get(s, "scrId"), ["name"] = Get(s, "name"), ["eulas"] = new List<object>(), ["compatibleDeviceRegistered"] = marineDevice, ["subscriptionExpirationDate"] = Get(s, "expires")
+                        }).ToList()
+                    });
+                case "GET omt/marine-account-service/customer/devices":
+                    // The account's marine units, by market segment.
+                    return (200, MarineUnits(account).GroupBy(u => (string)Get(u, "segmentType")).Select(g => new Dictionary<string, object>
+                    {
+                        ["name"] = g.Key, ["devices"] = g.Select(u => new Dictionary<string, object> { ["unitId"] = Get(u, "unitId"), ["deviceModel"] = Get(u, "deviceModel") }).ToList()
+                    }).ToList());
+                case "POST omt/marine-account-service/customer/devices":
+                    return (200, ((List<object>)request).Select(Text).Select(unit =>
+                    {
+                        var known = Unit(unit) != null;
+                        if (known)
+                        {
+                            lock (_state) _registered.Add(email + "/" + unit);
+                        }
+
+                        return new Dictionary<string, object> { ["unitId"] = unit, ["statusCode"] = known ? "Registered" : "NotFound" };
+                    }).ToList());
+                case "GET omt/marine-chart-service/charts/{id}/unlocks":
+                case "GET omt/marine-chart-service/charts/{id}/manifest":
+                    return ChartContent(account, id, route.EndsWith("manifest"));
+            }
+
+            return (0, null);
+        }
+
+        /// <summary>
+        /// The account (accounts.json) whose token the request carries as its bearer token; null for none.
+        /// </summary>
+        private Dictionary<string, object> SignedInAccount(string authorization) =>
+            authorization == null ? null : Data("accounts.json").FirstOrDefault(a => authorization == "Bearer " + Get(a, "accessToken"));
+
+        private static Dictionary<string, object> Request(string body) =>
+            (string.IsNullOrWhiteSpace(body) ? null : Json.Parse(body) as Dictionary<string, object>) ?? new Dictionary<string, object>();
+
+        /// <summary>
+        /// The ticket exchange: for the ticket that the account's sign-in page hands back (accounts.json), the account's tokens
+        /// of the kind asked (a Connect or device-identity sign-in, or the IT one with the account's customer id), good for an
+        /// hour; 401 for any other ticket.
+        /// </summary>
+        private (int, object) TicketExchange(string kind, string body)
+        {
+            var ticket = (string)Get(Request(body), "ticket");
+            var account = Data("accounts.json").FirstOrDefault(a => ticket != null && (string)Get(a, "ticket") == ticket);
+            if (account == null)
+            {
+                return (401, new Dictionary<string, object> { ["error"] = "ticket not accepted" });
+            }
+
+            var auth = new Dictionary<string, object> { ["accessToken"] = Get(account, "accessToken"), ["expiresAt"] = DateTime.UtcNow.AddHours(1).ToString("o") };
+            auth[kind == "it-token" ? "customerId" : "refreshToken"] = Get(account, kind == "it-token" ? "customerId" : "refreshToken");
+            return (200, auth);
+        }
+
+        /// <summary>
+        /// What the unit service shows of a unit: its model, serial number and Connect support, and its market segment and
+        /// support page (relative to the server) where units.json gives them.
+        /// </summary>
+        private object DisplayInfo(Dictionary<string, object> unit)
+        {
+            var info = new Dictionary<string, object>
+            {
+                ["unitId"] = Get(unit, "unitId"), ["deviceModel"] = Get(unit, "deviceModel"), ["serialNumber"] = Get(unit, "serialNumber"), ["connectSupport"] = Get(unit, "connectSupport") ?? "None"
+            };
+            if (Get(unit, "segmentType") != null)
+            {
+                info["segmentType"] = Get(unit, "segmentType");
+            }
+
+            if (Get(unit, "supportPage") != null)
+            {
+                info["supportPageUrl"] = BaseUrl + Get(unit, "supportPage");
+            }
+
+            return info;
+        }
+
+        private List<object> UnitApps(string unitId) =>
+            (Json.ReadFile(Path.Combine(_dataFolder, "apps.json")) as Dictionary<string, object>)?.Where(p => p.Key == unitId).Select(p => p.Value).FirstOrDefault() as List<object> ?? new List<object>();
+
+        /// <summary>
+        /// The price list's prices of the product (prices.json) times the quantity, formatted for the request's locale; 404 for a
+        /// product the list lacks. A price is all it gives: an order made for it stays unpaid.
+        /// </summary>
+        private (int, object) Price(string body)
+        {
+            var request = Request(body);
+            var product = Get(request, "product") as Dictionary<string, object> ?? new Dictionary<string, object>();
+            var partNumber = (string)Get(product, "partNumber");
+            var entry = Data("prices.json").FirstOrDefault(p => (string)Get(p, "partNumber") == partNumber);
+            if (entry == null)
+            {
+                return NotFound($"price of {partNumber}");
+            }
+
+            var quantity = Convert.ToDouble(Get(product, "quantity") ?? 1.0);
+            var culture = System.Globalization.CultureInfo.CreateSpecificCulture(((string)Get(request, "locale") ?? "en-US").Replace('_', '-'));
+            Dictionary<string, object> Amount(object price) => price == null ? null : new Dictionary<string, object>
+            {
+                ["price"] = (double)price * quantity, ["formattedPrice"] = ((double)price * quantity).ToString("C", culture)
+            };
+            return (200, new Dictionary<string, object> { ["productPartNumber"] = partNumber, ["listPrice"] = Amount(Get(entry, "listPrice")), ["salePrice"] = Amount(Get(entry, "salePrice")) });
+        }
+
+        /// <summary>
+        /// The unit's downloadable content (dlc.json): the products that suit its part number (compatible-products; those asked
+        /// for when part numbers are given) and, of those, the ones that came with the unit (units.json's dlc; nothing bought here
+        /// is paid): as its active subscriptions and contents (products), as its safety camera updates (safety-cameras), and with
+        /// their downloads from here (download-details, those asked for).
+        /// </summary>
+        private object Dlc(Dictionary<string, object> unit, string kind, string[] partNumbers)
+        {
+            var suitable = Data("dlc.json").Where(p => ((Get(p, "devices") as List<object>) ?? new List<object>()).Contains(Get(unit, "partNumber"))).ToList();
+            var owned = suitable.Where(p => ((Get(unit, "dlc") as List<object>) ?? new List<object>()).Contains(Get(p, "partNumber"))).ToList();
+            bool IsSafetyCameras(Dictionary<string, object> product) => (string)Get(product, "productType") == "Safetycam";
+            bool IsTraffic(Dictionary<string, object> product) => ((string)Get(product, "productType"))?.EndsWith("TrafficSubscription") == true;
+            Dictionary<string, object> Details(Dictionary<string, object> product) => new Dictionary<string, object>
+            {
+                ["partNumber"] = Get(product, "partNumber"), ["name"] = Get(product, "name"), ["description"] = Get(product, "description"),
+                ["productType"] = Get(product, "productType"), ["isTrial"] = Get(product, "isTrial") ?? false
+            };
+            switch (kind)
+            {
+                case "compatible-products":
+                    return suitable.Where(p => partNumbers.Length == 0 || partNumbers.Contains((string)Get(p, "partNumber"))).Select(Details).ToList();
+                case "products":
+                    return new Dictionary<string, object>
+                    {
+                        ["downloadableContents"] = owned.Where(p => !IsSafetyCameras(p) && !IsTraffic(p)).Select(Details).ToList(),
+                        ["safetyCamerasSubscriptions"] = owned.Where(IsSafetyCameras).Select(p => new Dictionary<string, object> { ["productDetails"] = Details(p), ["status"] = "Active" }).ToList(),
+                        ["trafficSubscriptions"] = owned.Where(IsTraffic).Select(Details).ToList()
+                    };
+                case "safety-cameras":
+                    return owned.Where(IsSafetyCameras).Select(SafetyCameraUpdate).ToList();
+                default:
+                    var asked = owned.Where(p => partNumbers.Contains((string)Get(p, "partNumber"))).ToList();
+                    return new Dictionary<string, object>
+                    {
+                        ["safetyCameraUpdateDetails"] = asked.Where(IsSafetyCameras).Select(SafetyCameraUpdate).ToList(),
+                        ["downloadableContents"] = asked.Where(p => !IsSafetyCameras(p)).Select(p => new Dictionary<string, object>
+                        {
+                            ["partNumber"] = Get(p, "partNumber"), ["eulaUrls"] = new List<object>(),
+                            ["dlcDownloads"] = Regions(p).Select(r => new Dictionary<string, object>
+                            {
+                                ["partNumber"] = Get(r, "contentPartNumber"), ["downloadUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(r, "file")), ["sizeInBytes"] = DataFile(r).Length,
+                                ["md5"] = Md5(DataFile(r).FullName), ["contentTypes"] = new List<object>(), ["destinationFileName"] = Get(r, "file")
+                            }).ToList()
+                        }).ToList()
+                    };
+            }
+        }
+
+        private static IEnumerable<Dictionary<string, object>> Regions(Dictionary<string, object> product) => ((Get(product, "regions") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>();
+
+        private FileInfo DataFile(Dictionary<string, object> entry) => new FileInfo(Path.Combine(_dataFolder, "files", (string)Get(entry, "file")));
+
+        private object SafetyCameraUpdate(Dictionary<string, object> product) => new Dictionary<string, object>
+        {
+            ["partNumber"] = Get(product, "partNumber"), ["name"] = Get(product, "name"),
+            ["regionsUpdateDetails"] = Regions(product).Select(r => new Dictionary<string, object>
+            {
+                ["contentPartNumber"] = Get(r, "contentPartNumber"), ["regionId"] = Get(r, "regionId"), ["deviceNodes"] = new List<object>(), ["isReinstall"] = false,
+                ["tokenizedDownloadUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(r, "file")), ["sizeInBytes"] = DataFile(r).Length
+            }).ToList()
+        };
+
+        private IEnumerable<string> ConsentTypes() => ((Json.ReadFile(Path.Combine(_dataFolder, "consents.json")) as Dictionary<string, object>) ?? new Dictionary<string, object>()).Keys;
+
+        /// <summary>
+        /// The state of a consent of the account: as last granted or revoked while running, else as accounts.json gives it, else UNKNOWN.
+        /// </summary>
+        private string ConsentState(Dictionary<string, object> account, string type)
+        {
+            lock (_state)
+            {
+                return _consents.TryGetValue(Get(account, "email") + "/" + type, out var state) ? state
+                    : (string)Get((Get(account, "consents") as Dictionary<string, object>) ?? new Dictionary<string, object>(), type) ?? "UNKNOWN";
+            }
+        }
+
+        /// <summary>
+        /// Records a consent granted or revoked, so a later read shows it. A change carrying a password challenge token needs one
+        /// that the password check gave and that is not used yet (406 otherwise).
+        /// </summary>
+        private (int, object) SetConsent(string email, string type, Dictionary<string, object> request)
+        {
+            if (!ConsentTypes().Contains(type))
+            {
+                return NotFound($"consent {type}");
+            }
+
+            var token = (string)Get(request, "passwordChallengeToken");
+            var state = Get(request, "consented") is true ? "GRANTED" : "REVOKED";
+            lock (_state)
+            {
+                if (!string.IsNullOrEmpty(token) && !_challengeTokens.Remove(token))
+                {
+                    return (406, new Dictionary<string, object> { ["error"] = "password challenge not accepted" });
+                }
+
+                _consents[email + "/" + type] = state;
+            }
+
+            return (200, new Dictionary<string, object> { ["consentType"] = type, ["state"] = state });
+        }
+
+        /// <summary>
+        /// Registers a unit that units.json lists with the account, which lists it from then on; the answer names the unit by its
+        /// model and carries the account's Wi-Fi OAuth credentials.
+        /// </summary>
+        private (int, object) Register(Dictionary<string, object> account, Dictionary<string, object> unit)
+        {
+            if (unit == null)
+            {
+                return NotFound("unit");
+            }
+
+            lock (_state) _registered.Add(Get(account, "email") + "/" + Text(Get(unit, "unitId")));
+            var wifi = Get(account, "wifiOAuth") as Dictionary<string, object> ?? new Dictionary<string, object>();
+            return (200, new Dictionary<string, object>
+            {
+                ["consumer"] = Get(wifi, "consumer"), ["secret"] = Get(wifi, "secret"), ["oAuthToken"] = Get(wifi, "oauthToken"), ["oAuthTokenSecret"] = Get(wifi, "oauthTokenSecret"),
+                ["deviceStatus"] = "active", ["displayName"] = Get(unit, "deviceModel"), ["shortName"] = Get(unit, "deviceModel"), ["isHybrid"] = false
+            });
+        }
+
+        /// <summary>The units (units.json) registered to the account while the server runs.</summary>
+        private List<Dictionary<string, object>> AccountUnits(Dictionary<string, object> account)
+        {
+            lock (_state)
+            {
+                return Data("units.json").Where(u => _registered.Contains(Get(account, "email") + "/" + Text(Get(u, "unitId")))).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The files queued for a unit (for every unit when null): those messages.json lists and those queued while running,
+        /// each with its unitId, less those acknowledged.
+        /// </summary>
+        private List<Dictionary<string, object>> Queue(string unitId)
+        {
+            var listed = ((Json.ReadFile(Path.Combine(_dataFolder, "messages.json")) as Dictionary<string, object>) ?? new Dictionary<string, object>())
+                .SelectMany(p => ((p.Value as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>().Select(m => new Dictionary<string, object>(m, StringComparer.OrdinalIgnoreCase) { ["unitId"] = p.Key }));
+            lock (_state)
+            {
+                return listed.Concat(_queued).Where(m => (unitId == null || Text(Get(m, "unitId")) == unitId) && !_acknowledged.Contains(Text(Get(m, "messageId")))).ToList();
+            }
+        }
+
+        private void Enqueue(string unitId, string messageType, string dataType, object name, object file, Dictionary<string, object> app = null)
+        {
+            lock (_state)
+            {
+                _queued.Add(new Dictionary<string, object> { ["messageId"] = ++_lastMessageId, ["unitId"] = unitId, ["messageType"] = messageType, ["deviceXmlDataType"] = dataType, ["name"] = name, ["file"] = file, ["app"] = app });
+            }
+        }
+
+        /// <summary>
+        /// A queued file as the Connect queue lists it, to be downloaded from this server's sync route by its message id.
+        /// </summary>
+        private object DeviceMessage(string unitId, Dictionary<string, object> message)
+        {
+            var unit = Unit(unitId) ?? new Dictionary<string, object>();
+            var file = DataFile(message);
+            var metaData = new Dictionary<string, object>
+            {
+                ["fileType"] = file.Extension.TrimStart('.').ToUpperInvariant(), ["messageUrl"] = "download-service/files/" + Text(Get(message, "messageId")), ["absolute"] = false,
+                ["messageName"] = Get(message, "name"), ["priority"] = 1, ["metaDataId"] = Get(message, "messageId")
+            };
+            if (Get(message, "app") is Dictionary<string, object> app)
+            {
+                metaData["appDetails"] = new Dictionary<string, object> { ["id"] = Get(app, "appId"), ["type"] = Get(app, "type"), ["developerName"] = Get(app, "developerName"), ["appSize"] = file.Length };
+            }
+
+            return new Dictionary<string, object>
+            {
+                ["messageId"] = Get(message, "messageId"), ["messageType"] = Get(message, "messageType"), ["messageStatus"] = "new", ["deviceId"] = unitId, ["deviceName"] = Get(unit, "deviceModel"),
+                ["firmwareVersion"] = Get(unit, "softwareVersion"), ["wifiSetup"] = false, ["deviceXmlDataType"] = Get(message, "deviceXmlDataType"), ["metaData"] = metaData
+            };
+        }
+
+        /// <summary>The backups (backups.json) that suit the unit: those taken of its part number, less those deleted.</summary>
+        private List<Dictionary<string, object>> Backups(Dictionary<string, object> unit)
+        {
+            lock (_state)
+            {
+                return Data("backups.json").Where(b => unit != null && (string)Get(b, "partNumber") == (string)Get(unit, "partNumber") && !_deletedBackups.Contains((string)Get(b, "deviceBackupId"))).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Queues the files of a backup that suits the unit for it, each to its data type, for the next sync to deliver.
+        /// </summary>
+        private (int, object) Restore(string unitId, string backupId)
+        {
+            var backup = Backups(Unit(unitId)).FirstOrDefault(b => (string)Get(b, "deviceBackupId") == backupId);
+            if (backup == null)
+            {
+                return NotFound($"backup {backupId}");
+            }
+
+            foreach (var file in ((Get(backup, "files") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>())
+            {
+                Enqueue(unitId, "restore", (string)Get(file, "dataType"), Get(file, "name") ?? Get(file, "file"), Get(file, "file"));
+            }
+
+            return (200, new Dictionary<string, object> { ["deviceBackupId"] = backupId, ["unitId"] = unitId });
+        }
+
+        /// <summary>
+        /// Queues a store app's file for the unit, to the Connect IQ data type of the app's type; status 404 for an app that the
+        /// unit's store list (apps.json) lacks.
+        /// </summary>
+        private object InstallApp(string unitId, string appId)
+        {
+            var app = UnitApps(unitId).OfType<Dictionary<string, object>>().FirstOrDefault(a => string.Equals((string)Get(a, "appId"), appId, StringComparison.OrdinalIgnoreCase) && Get(a, "file") != null);
+            if (app != null)
+            {
+                Enqueue(unitId, "app", AppDataType((string)Get(app, "type")), Get(app, "name"), Get(app, "file"), app);
+            }
+
+            return new Dictionary<string, object> { ["appId"] = appId, ["status"] = app == null ? 404 : 200 };
+        }
+
+        private static string AppDataType(string type)
+        {
+            switch (type?.ToLowerInvariant())
+            {
+                case "watchface":
+                    return "IQWatchFaces";
+                case "widget":
+                    return "IQWidgets";
+                case "datafield":
+                    return "IQDataFields";
+                case "ciqaudiocontent":
+                    return "IQAudioContentApps";
+                default:
+                    return "IQWatchApps";
+            }
+        }
+
+        private IEnumerable<Dictionary<string, object>> HeldCharts(Dictionary<string, object> account) =>
+            Data("charts.json").Where(c => ((Get(account, "charts") as List<object>) ?? new List<object>()).Contains(Get(c, "identifier")));
+
+        private List<Dictionary<string, object>> MarineUnits(Dictionary<string, object> account) => AccountUnits(account).Where(u => (string)Get(u, "segmentType") == "Marine").ToList();
+
+        /// <summary>
+        /// The charts that the account holds (charts.json), compatible once a marine unit is registered to the account, which can
+        /// download from then on.
+        /// </summary>
+        private object CustomerCharts(Dictionary<string, object> account)
+        {
+            var hasMarineUnit = MarineUnits(account).Any();
+            var charts = HeldCharts(account).Select(c =>
+            {
+                var chart = new Dictionary<string, object>
+                {
+                    ["sellableChartRegionId"] = Get(c, "identifier"), ["groupCode"] = Get(c, "groupCode"), ["majorVersion"] = Get(c, "majorVersion"), ["minorVersion"] = Get(c, "minorVersion"),
+                    ["downloadPartNumber"] = Get(c, "downloadPartNumber"), ["productName"] = Get(c, "name"), ["shortDescription"] = Get(c, "shortDescription"), ["isCompatibleToAnyDeviceOnAccount"] = hasMarineUnit
+                };
+                if (Get(c, "update") is Dictionary<string, object> update)
+                {
+                    chart["update"] = new Dictionary<string, object>
+                    {
+                        ["sellableChartRegionId"] = Get(c, "identifier"), ["groupCode"] = Get(c, "groupCode"), ["majorVersion"] = Get(update, "majorVersion"), ["minorVersion"] = Get(update, "minorVersion"),
+                        ["downloadPartNumber"] = Get(update, "downloadPartNumber"), ["isFree"] = Get(update, "isFree") ?? false
+                    };
+                }
+
+                return chart;
+            }).ToList();
+            return new Dictionary<string, object>
+            {
+                ["charts"] = charts,
+                ["customerAccountStatus"] = new Dictionary<string, object> { ["statusCode"] = hasMarineUnit ? "Ok" : "RegisteredNoDevices", ["canDownload"] = hasMarineUnit },
+                ["utcTimeStamp"] = DateTime.UtcNow.ToString("o")
+            };
+        }
+
+        /// <summary>
+        /// A held chart's manifest (its images, downloaded from here) or its unlocks (its card's GMA and the account's marine
+        /// units, with no unlock code: the stand-in issues none); 403 for a chart the account does not hold.
+        /// </summary>
+        private (int, object) ChartContent(Dictionary<string, object> account, string regionId, bool manifest)
+        {
+            var chart = HeldCharts(account).FirstOrDefault(c => (string)Get(c, "identifier") == regionId);
+            if (chart == null)
+            {
+                return (403, new Dictionary<string, object> { ["error"] = $"chart {regionId} is not on the account" });
+            }
+
+            if (!manifest)
+            {
+                var gma = (string)Get(chart, "gma");
+                return (200, new Dictionary<string, object>
+                {
+                    ["gma"] = Convert.ToBase64String(Enumerable.Range(0, gma.Length / 2).Select(i => Convert.ToByte(gma.Substring(i * 2, 2), 16)).ToArray()),
+                    ["deviceUnlocks"] = MarineUnits(account).Select(u => new Dictionary<string, object> { ["unitId"] = Get(u, "unitId"), ["unlock"] = null }).ToList()
+                });
+            }
+
+            return (200, new Dictionary<string, object>
+            {
+                ["eulaUrls"] = new List<object>(), ["doesAccountSupportNMaps"] = false,
+                ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() },
+                ["images"] = ((Get(chart, "images") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>().Select(i => new Dictionary<string, object>
+                {
+                    ["partNumber"] = Get(i, "partNumber"), ["previewUrl"] = Get(i, "preview") == null ? null : BaseUrl + "files/" + Uri.EscapeDataString((string)Get(i, "preview")),
+                    ["contentDeliverable"] = new Dictionary<string, object> { ["downloadUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(i, "file")), ["md5"] = Md5(DataFile(i).FullName), ["sizeInBytes"] = DataFile(i).Length },
+                    ["additions"] = new List<object>()
+                }).ToList()
+            });
         }
 
         /// <summary>
@@ -480,12 +1041,14 @@ namespace Stubs.WebServer
             ((Json.ReadFile(Path.Combine(_dataFolder, file)) as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>();
 
         private Dictionary<string, object> Unit(string unitId) =>
-            Data("units.json").FirstOrDefault(u => Convert.ToString(Get(u, "unitId"), System.Globalization.CultureInfo.InvariantCulture) == unitId);
+            Data("units.json").FirstOrDefault(u => Text(Get(u, "unitId")) == unitId);
 
         private IEnumerable<Dictionary<string, object>> Software() => Data("software.json");
 
         private static object Get(Dictionary<string, object> values, string key) => values.TryGetValue(key, out var value) ? value : null;
 
+        /// <summary>A JSON value as the text of a path or query (a number without a fraction as an integer).</summary>
+        private static string Text(object value) => Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 
         private static Version ParseVersion(string text) => Version.TryParse(text, out var version) ? version : new Version(0, 0);
 

@@ -12,7 +12,6 @@ using Dorleren.Omt.Device.Detection.DotNet;
 using Dorleren.Omt.Service.Faults;
 using Dorleren.Omt.Service.Update;
 using Networking;
-using Networking.Auth;
 using TELDARIO.Proto.ConnectIQInstalledApps;
 using Tests.DeviceManagement;
 using Tests.Networking;
@@ -124,8 +123,9 @@ namespace Tests.Service
 
             await Assert.ThrowsAsync<UnauthorizedException>(() => service.GetConnectQueueAsync(device));
 
-            // The test's own sign-in for the unit (the stand-in's messages.json queues one workout for it).
-            _container.Resolve<IAuthManager>().AddNewAuth(new UnitId(ListedUnit), new ConnectAuth { AccessToken = "test" }, null);
+            // The stand-in account's sign-in for the unit, from the ticket its sign-in page hands back (messages.json queues one workout for the unit).
+            var auth = await _container.Resolve<global::Networking.OAuth.ITicketExchanger>().GetConnectAuthAsync(new global::Networking.OAuth.ServiceTicket("ST-stand-in-account", "https://sso.example/"));
+            _container.Resolve<IAuthManager>().AddNewAuth(new UnitId(ListedUnit), auth, null);
             var item = Assert.Single((await service.GetConnectQueueAsync(device)).Queue);
             Assert.Equal(1001, item.MessageId);
             Assert.Equal("FIT_TYPE_5", item.DeviceDataType);

@@ -48,9 +48,11 @@ namespace Tests.Service
             $"<TransferDirection>{direction}</TransferDirection></File>";
 
         private readonly IContainer _container;
+        private readonly StandInServerFixture _server;
 
         public ServiceContainerTests(StandInServerFixture fixture)
         {
+            _server = fixture;
             _container = BuildContainer();
         }
 
