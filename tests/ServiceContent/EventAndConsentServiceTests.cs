@@ -51,7 +51,8 @@ namespace Tests.ServiceContent
             var state = await consentService.GetConsentAsync(ConsentType.ConnectUpload, false);
 
             Assert.Equal("Upload your activities", content.Headline);
-            Assert.Equal("Activity upload", Assert.Single(content.Content).Headline);
+            // The opt-in and revoke dialog reads its first four parts.
+            Assert.Equal(4, content.Content.Length);
             Assert.Null(state);
         }
     }
