@@ -30,7 +30,7 @@
 // garage.json (the garage's collections, vehicles and voices by kind: id, displayName, description, file, image,
 // previews, collectionItemIds), files/ (the files it serves under /files/; ephemeris-sony.bin and ephemeris-mtk.bin are the
 // ephemeris of each GPS chip). What the account does while it runs is kept in memory: consents granted or revoked, units
-// registered, files queued (a backup's restore, a Connect IQ install) and acknowledged, backups deleted. Uploads are kept by
+// registered and named, files queued (a backup's restore, a Connect IQ install) and acknowledged, backups deleted. Uploads are kept by
 // content while it runs, so a file sent twice is reported a duplicate; map and Gemini section activations unlock nothing (nothing
 // is paid), and the stand-in issues no unlock codes.
 using System;
@@ -50,10 +50,11 @@ namespace Stubs.WebServer
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, string> _orders = new Dictionary<string, string>();
         private readonly HashSet<string> _uploads = new HashSet<string>();
-        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users", "consents", "applications", "messages", "message", "backups", "files" };
+        private static readonly HashSet<string> IdCollections = new HashSet<string> { "units", "gmas", "orders", "devices", "charts", "cards", "products", "users", "consents", "applications", "messages", "message", "backups", "files", "name" };
 
         // What the account does while the server runs (guarded by _state): consent states by "email/type", units registered as
-        // "email/unitId", password challenge tokens not yet used, files queued (each with its unitId), messages acknowledged.
+        // "email/unitId", password challenge tokens not yet used, files queued (each with its unitId), messages acknowledged,
+        // backups deleted, units' names in Connect by "email/unitId".
         private readonly object _state = new object();
         private readonly Dictionary<string, string> _consents = new Dictionary<string, string>();
         private readonly HashSet<string> _registered = new HashSet<string>();
@@ -61,6 +62,7 @@ namespace Stubs.WebServer
         private readonly List<Dictionary<string, object>> _queued = new List<Dictionary<string, object>>();
         private readonly HashSet<string> _acknowledged = new HashSet<string>();
         private readonly HashSet<string> _deletedBackups = new HashSet<string>();
+        private readonly Dictionary<string, string> _names = new Dictionary<string, string>();
         private int _lastMessageId = 5000;
 
         public StandInServer(string dataFolder, int port)
@@ -123,7 +125,8 @@ namespace Stubs.WebServer
                     return;
                 }
 
-                Send(response, status, Json.Write(body));
+                // A string answer is plain text (the unit's name in Connect); any other is JSON.
+                Send(response, status, body is string text ? text : Json.Write(body), body is string ? "text/plain" : "application/json");
             }
             catch (Exception ex)
             {
@@ -224,7 +227,7 @@ namespace Stubs.WebServer
 
             if (signedIn)
             {
-                var answer = AccountRoute(method, path[0] + "/" + route, ids, query, body, account);
+                var answer = AccountRoute(method, path[0] + "/" + route, ids, body, account);
                 if (answer.Status != 0)
                 {
                     return answer;
@@ -243,11 +246,16 @@ namespace Stubs.WebServer
         /// <summary>
         /// The routes that the stand-in account's token opens; status 0 for a path that is none of them.
         /// </summary>
-        private (int Status, object Body) AccountRoute(string method, string route, string[] ids, System.Collections.Specialized.NameValueCollection query, string body, Dictionary<string, object> account)
+        private (int Status, object Body) AccountRoute(string method, string route, string[] ids, string body, Dictionary<string, object> account)
         {
             var id = ids.FirstOrDefault();
             var request = string.IsNullOrWhiteSpace(body) ? new Dictionary<string, object>() : Json.Parse(body);
             var email = (string)Get(account, "email");
+            if (route.StartsWith("connect/device-service/deviceregistration/device/") && Unit(ids.LastOrDefault() ?? route.Split('/').Last()) is Dictionary<string, object> named)
+            {
+                return UnitName(account, named, method == "PUT" ? (string)Get((Dictionary<string, object>)request, "displayName") : null);
+            }
+
             switch (method + " " + route)
             {
                 case "GET connect/userprofile-service/account":
@@ -258,6 +266,10 @@ namespace Stubs.WebServer
                     return (200, new Dictionary<string, object> { ["userSettings"] = new Dictionary<string, object>() });
                 case "PUT connect/userprofile-service/userprofile/timezone":
                     return (200, new Dictionary<string, object>());
+                case "POST sso/sso/autologin":
+                case "POST sso/sso/autologin/connect":
+                    // The web pages are not rebuilt and hold no session to sign in to: a page opens at its own address.
+                    return (200, new Dictionary<string, object> { ["url"] = Get((Dictionary<string, object>)request, "url") });
                 case "GET it/customer-service/customer":
                     return (200, new Dictionary<string, object> { ["userName"] = Get(account, "username"), ["primaryEmailAddress"] = new Dictionary<string, object> { ["emailAddress"] = email } });
                 case "POST it/account-process-service/password-check":
@@ -554,6 +566,30 @@ namespace Stubs.WebServer
                 ["consumer"] = Get(wifi, "consumer"), ["secret"] = Get(wifi, "secret"), ["oAuthToken"] = Get(wifi, "oauthToken"), ["oAuthTokenSecret"] = Get(wifi, "oauthTokenSecret"),
                 ["deviceStatus"] = "active", ["displayName"] = Get(unit, "deviceModel"), ["shortName"] = Get(unit, "deviceModel"), ["isHybrid"] = false
             });
+        }
+
+        /// <summary>
+        /// The unit's name in Connect, as plain text: its model until one is set; setting a name that another of the account's
+        /// units has answers 409.
+        /// </summary>
+        private (int, object) UnitName(Dictionary<string, object> account, Dictionary<string, object> unit, string name)
+        {
+            var key = Get(account, "email") + "/" + Text(Get(unit, "unitId"));
+            lock (_state)
+            {
+                if (name == null)
+                {
+                    return (200, _names.TryGetValue(key, out var set) ? set : (string)Get(unit, "deviceModel"));
+                }
+
+                if (_names.Any(n => n.Key != key && n.Key.StartsWith(Get(account, "email") + "/") && n.Value == name))
+                {
+                    return (409, new Dictionary<string, object> { ["error"] = $"another unit is named {name}" });
+                }
+
+                _names[key] = name;
+                return (200, new Dictionary<string, object> { ["displayName"] = name });
+            }
         }
 
         /// <summary>The units (units.json) registered to the account while the server runs.</summary>
@@ -1094,11 +1130,11 @@ namespace Stubs.WebServer
             response.Close();
         }
 
-        private static void Send(HttpListenerResponse response, int status, string json)
+        private static void Send(HttpListenerResponse response, int status, string json, string contentType = "application/json")
         {
             var bytes = Encoding.UTF8.GetBytes(json);
             response.StatusCode = status;
-            response.ContentType = "application/json";
+            response.ContentType = contentType;
             response.ContentLength64 = bytes.Length;
             response.OutputStream.Write(bytes, 0, bytes.Length);
             response.Close();
