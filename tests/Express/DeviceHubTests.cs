@@ -181,7 +181,7 @@ namespace Tests.Express
             var repository = _container.Resolve<IDeviceRepository>();
             await AddAttachedDeviceAsync(repository);
             await DeviceServiceTests.DisconnectAsync("hub");
-            for (var i = 0; i < 100 && await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(HubUnit) != null; i++)
+            for (var i = 0; i < 100 && (await _container.Resolve<IDeviceService>().GetAttachedDevicesAsync()).Any(d => d.UnitID == HubUnit); i++)
             {
                 await Task.Delay(50);
             }
