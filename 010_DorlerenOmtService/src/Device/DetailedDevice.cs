@@ -17,6 +17,7 @@ namespace Dorleren.Omt.Service.Device
    /// </summary>
    [DataContract]
    [KnownType(typeof(Hyperlink))]
+   [KnownType(typeof(List<IHyperlink>))]
    [KnownType(typeof(Capabilities))]
    [KnownType(typeof(DorlerenDevice))]
    [KnownType(typeof(DeviceDetails))]
