@@ -4,7 +4,6 @@ using System.ServiceProcess;
 using Autofac;
 using Dorleren.Omt.Service.Settings;
 using Dorleren.Omt.Service.Shared;
-using Dorleren.Omt.Service.Subscription;
 using Microsoft.Extensions.Logging;
 using Networking;
 using NLog.Extensions.Logging;
@@ -14,7 +13,7 @@ namespace Dorleren.Omt.Service
 {
     /// <summary>
     /// The Windows service that Program runs: it builds the service container as the program does
-    /// (ServiceMain's registrations, the networking module, the subscription service) and opens
+    /// (ServiceMain's registrations, the subscription service among them, and the networking module) and opens
     /// the WCF hosts of ServiceHostManager, whose endpoints come from App.config.
     /// </summary>
     public class DeviceInteractionService : ServiceBase
@@ -37,7 +36,6 @@ namespace Dorleren.Omt.Service
             var appSetting = SettingsManager.GetAsync<ApplicationSettings>().Result;
             builder.RegisterModule(NetworkingModule.GetInstance(appSetting.InstallationGuid, sessionId, m_clientId, Assembly.GetExecutingAssembly().GetName().Version,
                 "DORLEREN_EXPRESS", "EXPRESS_PC", loggerFactory, Overrides.DataCenterCountryCode).Result);
-            builder.RegisterType<SubscriptionService>().As<ISubscriptionService>().SingleInstance();
             // The device libraries' registrations, as App adds them beside ServiceMain's.
             builder.RegisterInstance(loggerFactory);
             builder.RegisterInstance(new AppInsightsAnalytics(appSetting.InstallationGuid, sessionId)).As<AnalyticsApi.IAnalyticsProvider>();

@@ -53,6 +53,9 @@ namespace Dorleren.Omt.Service
             builder.RegisterType<SubService>()
                 .AsImplementedInterfaces()
                 .SingleInstance();
+            // One subscription service hands SubService's messages on to its subscribers: the program's subscription
+            // handler in process, the tray over the service program's WCF host.
+            builder.RegisterType<SubscriptionService>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<SerializationHelper>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<FileUtil>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<FitParsingUtil>().AsImplementedInterfaces();

@@ -60,7 +60,7 @@ namespace Tests.ServiceWcf
         }
 
         [Fact]
-        public void SubscribingOverWcfDeliversAPublishedMessageToTheCallersCallback()
+        public void SubscribingOverWcfDeliversTheServicesMessageToTheCallersCallback()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -68,7 +68,8 @@ namespace Tests.ServiceWcf
             listener.Stop();
 
             // Hosted as ServiceHostManager hosts it: one instance, on the service program's binding.
-            var service = new SubscriptionService();
+            var subService = new SubService();
+            var service = new SubscriptionService(subService);
             var host = new ServiceHost(service);
             var binding = new NetTcpBinding(SecurityMode.None);
             host.AddServiceEndpoint(typeof(ISubscriptionService), binding, address);
@@ -83,10 +84,9 @@ namespace Tests.ServiceWcf
                 var channel = new DuplexChannelFactory<ISubscriptionService>(new InstanceContext(handler), binding, address).CreateChannel();
                 channel.Subscribe(null);
 
-                var message = (MessageContainer)FormatterServices.GetUninitializedObject(typeof(MessageContainer));
-                typeof(MessageContainer).GetProperty(nameof(MessageContainer.MessageType)).SetValue(message, (int)MessageType.SyncStarted);
-                typeof(MessageContainer).GetProperty(nameof(MessageContainer.Device)).SetValue(message, Device());
-                service.Publish(message);
+                // The service's own in-process message, handed on to the subscribers, with the device as the service holds it.
+                var device = new DetailedDevice(Device(), new DeviceDetails(), new Capabilities(Device(), new BasicCapabilities(global::Networking.Omt.Dto.UnitService.MarketSegment.Fitness, true, MountType.MassStorage)));
+                subService.Publish(new SyncStartedMessage(device));
 
                 Assert.True(received.Wait(TimeSpan.FromSeconds(10)));
                 Assert.Equal(3912345678u, syncing.UnitID);

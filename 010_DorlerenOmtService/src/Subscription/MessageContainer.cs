@@ -99,5 +99,24 @@ namespace Dorleren.Omt.Service.Subscription
             // for messages that carry no updates.
             Updates = new List<IUpdate>();
         }
+
+        /// <summary>
+        /// The container of a message that the service publishes in process, for its subscribers; null for a message
+        /// that has no MessageType.
+        /// </summary>
+        public static MessageContainer From(IMessage message)
+        {
+            switch (message)
+            {
+                case SyncStartedMessage m: return new MessageContainer { MessageType = (int)Subscription.MessageType.SyncStarted, Device = m.Device };
+                case SyncCompleteMessage m: return new MessageContainer { MessageType = (int)Subscription.MessageType.SyncCompleted, Device = m.Device, BoolMessage = m.Success, ErrorType = m.ErrorType ?? default };
+                case DeviceChangedMessage m: return new MessageContainer { MessageType = (int)Subscription.MessageType.DeviceChanged, Inserted = m.Inserted, Removed = m.Removed };
+                case DeviceConnectionChangedMessage m: return new MessageContainer { MessageType = (int)Subscription.MessageType.DeviceConnectionChanged, Attached = m.Attached, Detached = m.Detached };
+                case OperationStatusMessage m: return new MessageContainer { MessageType = (int)Subscription.MessageType.OperationStatus, OperationStatus = m.OperationStatus };
+                case NewAntDataMessage m: return new MessageContainer { MessageType = (int)Subscription.MessageType.NewAntDataDetected, Device = m.Device };
+                case AccountAddedMessage m: return new MessageContainer { MessageType = (int)Subscription.MessageType.AccountAdded, Account = m.Account };
+                default: return null;
+            }
+        }
     }
 }

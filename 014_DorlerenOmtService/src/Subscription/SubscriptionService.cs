@@ -20,6 +20,19 @@ namespace Dorleren.Omt.Service.Subscription
         private readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
         /// <summary>
+        /// The messages that the service publishes in process and that have a MessageType reach the subscribers too.
+        /// </summary>
+        public SubscriptionService(ISubService subService)
+        {
+            subService.Subscribe<IMessage>(message =>
+            {
+                var container = MessageContainer.From(message);
+                if (container != null)
+                    Publish(container);
+            });
+        }
+
+        /// <summary>
         /// Delivers the message to every subscriber; a failing callback is logged and skipped so
         /// the rest still receive it.
         /// </summary>
