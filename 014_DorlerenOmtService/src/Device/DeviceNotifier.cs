@@ -78,8 +78,8 @@ namespace Dorleren.Omt.Service.Device
                 }
                 catch (Exception e)
                 {
-                    // Where no window system runs (no display) there is no window for device messages; the
-                    // device watchers that need none report the devices then.
+                    // Where no window system runs (no display) there is no window for device messages: the
+                    // handle task fails, so the device watcher that waits for it reports no devices.
                     NLog.LogManager.GetCurrentClassLogger().Warn(e, "The device notifier window could not be created.");
                     _handleTcs.TrySetException(e);
                 }
