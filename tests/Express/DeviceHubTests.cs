@@ -257,10 +257,15 @@ namespace Tests.Express
             // The page offers its sign-in and create-account commands instead of the device's networks.
             Assert.Equal(Dorleren.Omt.Express.UI.Wifi.ManageWifiState.NoAccount, page.State);
 
-            // Once the ticket exchange has signed an account in for the unit, the pages made for it are given it.
-            var account = new global::Networking.Connect.Dto.UserProfileService.ConnectAccount();
-            _container.Resolve<global::Networking.IAuthManager>().AddNewAuth(new global::Networking.UnitId(HubUnit), null, account);
-            Assert.Same(account, scope.Resolve<global::Networking.Optional<global::Networking.Connect.Dto.UserProfileService.ConnectAccount>>().Value);
+            // Once the stand-in account is signed in for the unit (its sign-in page hands its ticket to the exchanger), the pages made for it are given it.
+            var signIn = await scope.Resolve<Dorleren.Omt.Express.UI.Sso.ConnectTicketExchanger>().ExchangeTicketAsync(
+                new global::Networking.OAuth.ServiceTicket("ST-stand-in-account", "https://sso.example/"), false);
+            Assert.True(signIn.IsComplete);
+            Assert.Equal("standin@example.com", scope.Resolve<global::Networking.Optional<global::Networking.Connect.Dto.UserProfileService.ConnectAccount>>().Value.Email);
+            // The Wi-Fi page that the sign-in leads to, given the sign-in's Wi-Fi credentials, leaves the account prompt.
+            page = scope.Resolve<Dorleren.Omt.Express.UI.Wifi.ManageWifiViewModel.AddWizardFactory>()(null, signIn.WifiOAuth, null, false);
+            await page.WifiLoadingTask.Completion;
+            Assert.NotEqual(Dorleren.Omt.Express.UI.Wifi.ManageWifiState.NoAccount, page.State);
         }
 
         [Fact]
