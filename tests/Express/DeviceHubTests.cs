@@ -257,9 +257,11 @@ namespace Tests.Express
             // The page offers its sign-in and create-account commands instead of the device's networks.
             Assert.Equal(Dorleren.Omt.Express.UI.Wifi.ManageWifiState.NoAccount, page.State);
 
+            // A ticket that the sign-in service refuses signs no one in.
+            var exchanger = scope.Resolve<Dorleren.Omt.Express.UI.Sso.ConnectTicketExchanger>();
+            Assert.Null(await exchanger.ExchangeTicketAsync(new global::Networking.OAuth.ServiceTicket("ST-refused", "https://sso.example/"), false));
             // Once the stand-in account is signed in for the unit (its sign-in page hands its ticket to the exchanger), the pages made for it are given it.
-            var signIn = await scope.Resolve<Dorleren.Omt.Express.UI.Sso.ConnectTicketExchanger>().ExchangeTicketAsync(
-                new global::Networking.OAuth.ServiceTicket("ST-stand-in-account", "https://sso.example/"), false);
+            var signIn = await exchanger.ExchangeTicketAsync(new global::Networking.OAuth.ServiceTicket("ST-stand-in-account", "https://sso.example/"), false);
             Assert.True(signIn.IsComplete);
             Assert.Equal("standin@example.com", scope.Resolve<global::Networking.Optional<global::Networking.Connect.Dto.UserProfileService.ConnectAccount>>().Value.Email);
             // The Wi-Fi page that the sign-in leads to, given the sign-in's Wi-Fi credentials, leaves the account prompt.

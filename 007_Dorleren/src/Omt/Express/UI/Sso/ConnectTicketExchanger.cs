@@ -123,6 +123,11 @@ namespace Dorleren.Omt.Express.UI.Sso
                 // before any auth has been stored.
                 auth = await m_ticketExchanger.GetConnectAuthAsync(ticket);
             }
+            catch (RestRequestException ex) when (ex.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+            {
+                // The sign-in service refuses the ticket as the networking library answers a refusal.
+                return null;
+            }
             catch (UnauthorizedException ex)
             {
                 // A message is shown only for the two migration states. Any other status returns
