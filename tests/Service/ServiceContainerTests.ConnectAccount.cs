@@ -34,21 +34,6 @@ namespace Tests.Service
         private async Task SignInAsync(UnitId unitId) =>
             _container.Resolve<IAuthManager>().AddNewAuth(unitId, await _container.Resolve<ITicketExchanger>().GetConnectAuthAsync(AccountTicket), null);
 
-        /// <summary>Connects a unit as a virtual device of the given XML and waits for the device service to attach it.</summary>
-        private async Task<IDetailedDevice> AttachAsync(uint unit, string xml)
-        {
-            await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
-            DeviceServiceTests.WriteVirtualDevice("service", xml, unit);
-            IDetailedDevice device = null;
-            for (var i = 0; i < 100 && device == null; i++)
-            {
-                await Task.Delay(50);
-                device = await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(unit);
-            }
-
-            return device;
-        }
-
         [Fact]
         public async Task ASignedInSyncDeliversTheQueuedWorkoutAndARestoredBackupAndAcknowledgesThem()
         {

@@ -40,14 +40,7 @@ namespace Tests.Service
             var usb = Activator.CreateInstance(service.GetType().Assembly.GetType("DeviceManagement.Ums.UmsDevice", true), drive, "WATCH",
                 $"USB#VID_091E&PID_0003#{ListedUnit}", global::DeviceManagement.DeviceType.UMS, DateTime.Now);
             await (Task)service.GetType().GetMethod("HandleDeviceConnectionAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, new[] { usb });
-            IDetailedDevice device = null;
-            for (var i = 0; i < 100 && device == null; i++)
-            {
-                await Task.Delay(50);
-                device = await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(ListedUnit);
-            }
-
-            return (device, drive);
+            return (await WaitForAttachedDeviceAsync(ListedUnit), drive);
         }
 
         [Fact]

@@ -87,16 +87,25 @@ namespace Tests.Service
         }
 
         /// <summary>Connects the listed unit as a virtual device holding the given files and waits for the device service to attach it.</summary>
-        private async Task<IDetailedDevice> AttachListedDeviceAsync(params (string Path, long Size)[] files)
+        private Task<IDetailedDevice> AttachListedDeviceAsync(params (string Path, long Size)[] files) => AttachAsync(ListedUnit, ListedDeviceXml, files);
+
+        /// <summary>Connects a unit as a virtual device of the given XML holding the given files and waits for the device service to attach it.</summary>
+        private async Task<IDetailedDevice> AttachAsync(uint unit, string xml, params (string Path, long Size)[] files)
         {
             await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
-            DeviceServiceTests.WriteVirtualDevice("service", ListedDeviceXml, ListedUnit, files);
+            DeviceServiceTests.WriteVirtualDevice("service", xml, unit, files);
+            return await WaitForAttachedDeviceAsync(unit);
+        }
+
+        /// <summary>The unit's device once the device service has attached it (null if it does not within five seconds).</summary>
+        private async Task<IDetailedDevice> WaitForAttachedDeviceAsync(uint unit)
+        {
             var devices = _container.Resolve<IDeviceService>();
             IDetailedDevice device = null;
             for (var i = 0; i < 100 && device == null; i++)
             {
                 await Task.Delay(50);
-                device = await devices.GetAttachedDeviceAsync(ListedUnit);
+                device = await devices.GetAttachedDeviceAsync(unit);
             }
 
             return device;
@@ -129,7 +138,7 @@ namespace Tests.Service
 
             // The device goes away between the update check and the install.
             await DeviceServiceTests.DisconnectAsync("service");
-            for (var i = 0; i < 100 && await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(ListedUnit) != null; i++)
+            for (var i = 0; i < 100 && (await _container.Resolve<IDeviceService>().GetAttachedDevicesAsync()).Any(d => d.UnitID == ListedUnit); i++)
             {
                 await Task.Delay(50);
             }
