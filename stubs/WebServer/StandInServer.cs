@@ -331,7 +331,7 @@ namespace Stubs.WebServer
                 case "POST it/connect-iq/app-images":
                     var apps = ((Json.ReadFile(Path.Combine(_dataFolder, "apps.json")) as Dictionary<string, object>) ?? new Dictionary<string, object>()).Values.OfType<List<object>>().SelectMany(l => l).OfType<Dictionary<string, object>>().ToList();
                     return (200, ((List<object>)request).OfType<string>().Select(appId => apps.FirstOrDefault(a => string.Equals((string)Get(a, "appId"), appId, StringComparison.OrdinalIgnoreCase)))
-                        .Where(a => a != null && Get(a, "icon") != null).Select(a => new Dictionary<string, object> { ["appId"] = Get(a, "appId"), ["iconUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(a, "icon")) }).ToList());
+                        .Where(a => a != null && Get(a, "icon") != null).Select(a => new Dictionary<string, object> { ["appId"] = Get(a, "appId"), ["iconUrl"] = FileUrl((string)Get(a, "icon")) }).ToList());
                 case "GET omt/marine-chart-service/customer/charts":
                     return (200, CustomerCharts(account));
                 case "GET omt/marine-subscription-service/customer/subscriptions":
@@ -486,7 +486,7 @@ namespace Stubs.WebServer
                             ["partNumber"] = Get(p, "partNumber"), ["eulaUrls"] = new List<object>(),
                             ["dlcDownloads"] = Regions(p).Select(r => new Dictionary<string, object>
                             {
-                                ["partNumber"] = Get(r, "contentPartNumber"), ["downloadUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(r, "file")), ["sizeInBytes"] = DataFile(r).Length,
+                                ["partNumber"] = Get(r, "contentPartNumber"), ["downloadUrl"] = FileUrl((string)Get(r, "file")), ["sizeInBytes"] = DataFile(r).Length,
                                 ["md5"] = Md5(DataFile(r).FullName), ["contentTypes"] = new List<object>(), ["destinationFileName"] = Get(r, "file")
                             }).ToList()
                         }).ToList()
@@ -496,6 +496,9 @@ namespace Stubs.WebServer
 
         private static IEnumerable<Dictionary<string, object>> Regions(Dictionary<string, object> product) => ((Get(product, "regions") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>();
 
+        /// <summary>The address at which this server serves a file of its files folder.</summary>
+        private string FileUrl(string name) => BaseUrl + "files/" + Uri.EscapeDataString(name);
+
         private FileInfo DataFile(Dictionary<string, object> entry) => new FileInfo(Path.Combine(_dataFolder, "files", (string)Get(entry, "file")));
 
         private object SafetyCameraUpdate(Dictionary<string, object> product) => new Dictionary<string, object>
@@ -504,7 +507,7 @@ namespace Stubs.WebServer
             ["regionsUpdateDetails"] = Regions(product).Select(r => new Dictionary<string, object>
             {
                 ["contentPartNumber"] = Get(r, "contentPartNumber"), ["regionId"] = Get(r, "regionId"), ["deviceNodes"] = new List<object>(), ["isReinstall"] = false,
-                ["tokenizedDownloadUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(r, "file")), ["sizeInBytes"] = DataFile(r).Length
+                ["tokenizedDownloadUrl"] = FileUrl((string)Get(r, "file")), ["sizeInBytes"] = DataFile(r).Length
             }).ToList()
         };
 
@@ -773,8 +776,8 @@ namespace Stubs.WebServer
                 ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() },
                 ["images"] = ((Get(chart, "images") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>().Select(i => new Dictionary<string, object>
                 {
-                    ["partNumber"] = Get(i, "partNumber"), ["previewUrl"] = Get(i, "preview") == null ? null : BaseUrl + "files/" + Uri.EscapeDataString((string)Get(i, "preview")),
-                    ["contentDeliverable"] = new Dictionary<string, object> { ["downloadUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(i, "file")), ["md5"] = Md5(DataFile(i).FullName), ["sizeInBytes"] = DataFile(i).Length },
+                    ["partNumber"] = Get(i, "partNumber"), ["previewUrl"] = Get(i, "preview") == null ? null : FileUrl((string)Get(i, "preview")),
+                    ["contentDeliverable"] = new Dictionary<string, object> { ["downloadUrl"] = FileUrl((string)Get(i, "file")), ["md5"] = Md5(DataFile(i).FullName), ["sizeInBytes"] = DataFile(i).Length },
                     ["additions"] = new List<object>()
                 }).ToList()
             });
@@ -819,14 +822,14 @@ namespace Stubs.WebServer
                 ["versionNumber"] = Get(release, "version"),
                 ["isRequiredUpdate"] = Get(release, "isRequiredUpdate") ?? false,
                 ["canInstallSilently"] = Get(release, "canInstallSilently") ?? false,
-                ["fileUrl"] = new Dictionary<string, object> { ["url"] = BaseUrl + "files/" + Uri.EscapeDataString(Path.GetFileName(file)), ["isRelative"] = false, ["md5"] = Md5(file), ["size"] = new FileInfo(file).Length }
+                ["fileUrl"] = new Dictionary<string, object> { ["url"] = FileUrl(Path.GetFileName(file)), ["isRelative"] = false, ["md5"] = Md5(file), ["size"] = new FileInfo(file).Length }
             };
         }
 
         private object SoftwareUpdate(Dictionary<string, object> software)
         {
             var file = Path.Combine(_dataFolder, "files", (string)Get(software, "file"));
-            var url = BaseUrl + "files/" + Uri.EscapeDataString(Path.GetFileName(file));
+            var url = FileUrl(Path.GetFileName(file));
             return new Dictionary<string, object>
             {
                 ["partNumber"] = Get(software, "partNumber"),
@@ -967,12 +970,12 @@ namespace Stubs.WebServer
             return ((garage != null ? Get(garage, kind) as List<object> : null) ?? new List<object>()).OfType<Dictionary<string, object>>().Select(item =>
             {
                 var content = item.Where(p => p.Key != "file" && p.Key != "image" && p.Key != "previews").ToDictionary(p => p.Key, p => p.Value);
-                content["imageUrl"] = BaseUrl + "files/" + Uri.EscapeDataString((string)Get(item, "image"));
-                content["previewUrls"] = ((Get(item, "previews") as List<object>) ?? new List<object>()).Select(p => BaseUrl + "files/" + Uri.EscapeDataString((string)p)).ToList();
+                content["imageUrl"] = FileUrl((string)Get(item, "image"));
+                content["previewUrls"] = ((Get(item, "previews") as List<object>) ?? new List<object>()).Select(p => FileUrl((string)p)).ToList();
                 if (Get(item, "file") is string name)
                 {
                     var file = Path.Combine(_dataFolder, "files", name);
-                    content["downloadUrl"] = BaseUrl + "files/" + Uri.EscapeDataString(name);
+                    content["downloadUrl"] = FileUrl(name);
                     content["downloadMd5"] = Md5(file);
                     content["fileSize"] = new FileInfo(file).Length;
                 }
