@@ -21,7 +21,7 @@
 // holds), subscriptions (scrId, name, expires)), backups.json (the Connect backups: deviceBackupId, partNumber, date, files
 // (dataType, name, file)), dlc.json (downloadable content: partNumber, name, description, productType, isTrial, devices (the device
 // part numbers it suits), regions (contentPartNumber, regionId, file)), prices.json (the shop's price list: partNumber, listPrice,
-// salePrice), notifications.json (this program's notifications: type, level, title, message, linkText, linkUrl, unitId),
+// salePrice), countries.json (the countries the shop sells in: name, locale), notifications.json (this program's notifications: type, level, title, message, linkText, linkUrl, unitId),
 // app-config.json (the feature rules: name, value), applications.json (this program's own releases: applicationName, version,
 // isRequiredUpdate, canInstallSilently, file),
 // error-report-codes.json (the reference codes support gave out for a log collection), consents.json
@@ -169,6 +169,8 @@ namespace Stubs.WebServer
                     }
                 case "omt/shop-service/prices":
                     return Price(body);
+                case "omt/shop-service/countries":
+                    return (200, Data("countries.json").ToList());
                 case "omt/universal-maps/updates":
                     return (200, MapUpdates(body));
                 case "omt/marine-chart-service/gmas/{id}":

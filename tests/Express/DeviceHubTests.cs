@@ -294,19 +294,55 @@ namespace Tests.Express
             }
         }
 
-        /// <summary>The navigation that a view model asks for opens no window here: each call returns its type's default.</summary>
+        [Fact]
+        public async Task ANewMarineCustomerSignedInOnTheAddVesselAccountStepCompletesItWithANewAccount()
+        {
+            // The stand-in account's customer (accounts.json), for whom no marine account is kept here yet.
+            var customer = new Guid("5a7d3e10-0000-4000-8000-000000000001");
+            var accounts = _container.Resolve<Dorleren.Omt.Service.Account.IAccountService>();
+            if (await accounts.GetAccountAsync(new global::Networking.CustomerGuid(customer)) != null)
+            {
+                await accounts.RemoveAccountAsync(customer.ToString());
+            }
+
+            // The sign-in page hands the account's tickets to the widget, which exchanges them (closing its window needs WPF).
+            var ticket = new global::Networking.OAuth.ServiceTicket("ST-stand-in-account", "https://sso.example/");
+            var signIn = new NoWindowNavigation(widget =>
+            {
+                ((Task)widget.GetType().GetMethod("OnTicketsReceivedAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(widget, new object[] { new[] { ticket, ticket } })).Wait();
+                return ((Dorleren.Omt.Express.UI.Marine.MarineSsoWidgetViewModel)widget).Result;
+            });
+            var step = _container.Resolve<Dorleren.Omt.Express.UI.AddVessel.MarineAccountViewModel>(new TypedParameter(typeof(INavigationService), signIn.GetTransparentProxy()));
+            await Task.Run(() => (Task)step.GetType().GetMethod("SignInAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(step, new object[] { default(System.Threading.CancellationToken) }));
+
+            Assert.True(step.IsCompleted);
+            Assert.Equal(customer.ToString(), step.Account.CustomerGuid);
+            Assert.False(step.VesselAlreadyExists);
+
+            // The settings step that the wizard makes next for the account it passes on offers the shop's countries, the culture's chosen.
+            _container.Resolve<PendingItem>().Account = step.Account;
+            var settings = _container.Resolve<Func<global::Networking.CustomerGuid, Dorleren.Omt.Express.UI.AddVessel.AddVesselSettingsViewModel>>()(new global::Networking.CustomerGuid(customer));
+            await settings.LoadCountriesTask.Completion;
+            Assert.Equal("en-US", settings.SelectedCountry.Locale);
+        }
+
+        /// <summary>The navigation that a view model asks for opens no window here: each call returns its type's default or, for a modal, the answer given.</summary>
         private sealed class NoWindowNavigation : RealProxy
         {
-            public NoWindowNavigation()
+            private readonly Func<object, object> _showModal;
+
+            public NoWindowNavigation(Func<object, object> showModal = null)
                 : base(typeof(INavigationService))
             {
+                _showModal = showModal;
             }
 
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
                 var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = returnType == typeof(Task<bool>) ? Task.FromResult(false) : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                var result = _showModal != null && call.MethodName == nameof(INavigationService.ShowModal) && call.ArgCount > 0 ? _showModal(call.Args[0])
+                    : returnType == typeof(Task<bool>) ? Task.FromResult(false) : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }

@@ -71,8 +71,8 @@ namespace Dorleren.Omt.Express.UI.AddVessel
 
         private async Task LoadCountriesAsync()
         {
-            // The account's country is chosen first, else the one of the current culture.
-            var locale = m_account?.Country?.Locale ?? CultureInfo.CurrentCulture.Name;
+            // The account's country is chosen first, else (none, or a new account's empty one) the one of the current culture.
+            var locale = string.IsNullOrEmpty(m_account?.Country?.Locale) ? CultureInfo.CurrentCulture.Name : m_account.Country.Locale;
             Countries = await m_shopService.GetWhiteLabelCheckoutCountriesAsync();
             SelectedCountry = Countries.FirstOrDefault(x => x.Locale == locale.Replace('_', '-'));
         }

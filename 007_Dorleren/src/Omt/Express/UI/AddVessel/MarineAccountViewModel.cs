@@ -59,7 +59,7 @@ namespace Dorleren.Omt.Express.UI.AddVessel
             var account = await m_accountService.GetAccountAsync(customerGuid);
             var unitId = m_pendingItem.Device?.UnitId;
             VesselAlreadyExists = account != null && unitId.HasValue && account.Devices.Contains(unitId.Value);
-            Account = account ?? new Account(customerGuid.Guid.ToString(), new uint[0], null, null);
+            Account = account ?? new Account(customerGuid.Guid.ToString(), null, string.Empty, new Service.WhiteLabelCheckout.Country("", ""));
             OnCompleted();
         }
     }
