@@ -177,9 +177,13 @@ namespace Dorleren.Connect.IQ.Serialization
 
         private void Write(object obj)
         {
-            // Order matters only for boxed types; a null item reaches the final branch, where
-            // calling GetType on it throws.
-            if (obj is bool)
+            // Order matters only for boxed types; a null item is written as the null type
+            // code alone.
+            if (obj == null)
+            {
+                m_dataWriter.Write(TypeNull);
+            }
+            else if (obj is bool)
             {
                 AddBool(Convert.ToBoolean(obj));
             }
