@@ -35,15 +35,15 @@ namespace DeviceManagement.Ant
             if (pairingBit.HasValue)
             {
                 deviceParams.SetPairingBit(pairingBit.Value);
-                // The mask bit is set from the same value as the parameter, so a false value
-                // clears the mask bit as well.
-                deviceMask.SetPairingBit(pairingBit.Value);
+                // The mask bit is always set, so the bit is compared whichever value is
+                // requested.
+                deviceMask.SetPairingBit(true);
             }
 
             if (newDataBit.HasValue)
             {
                 deviceParams.SetDataAvailableBit(newDataBit.Value);
-                deviceMask.SetDataAvailableBit(newDataBit.Value);
+                deviceMask.SetDataAvailableBit(true);
             }
 
             DeviceParams = deviceParams;
