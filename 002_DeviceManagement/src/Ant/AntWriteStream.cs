@@ -13,6 +13,7 @@ namespace DeviceManagement.Ant
         private readonly string _path;
         private readonly ulong _size;
         private readonly FileIndex _index;
+        private bool _uploaded;
 
         public AntWriteStream(AntManager antManager, AntFSDevice device, string path, ulong size, FileIndex index)
         {
@@ -35,12 +36,18 @@ namespace DeviceManagement.Ant
 
         private void WriteAntBytes()
         {
-            // If the writes never reach the size, or overshoot it, nothing is uploaded and no
-            // error is raised.
-            if (Length != (long) _size)
+            // Writing past the declared size is an error; a short file is reported when the stream is disposed.
+            if (Length > (long) _size)
+            {
+                throw new IOException("More bytes were written than the declared file size.");
+            }
+
+            if (_uploaded || Length != (long) _size)
             {
                 return;
             }
+
+            _uploaded = true;
 
             // ToArray copies the whole buffer, so peak memory is about twice the file size.
             var response = _antManager.Upload(_device.UnitId, _index, _path, ToArray());
@@ -49,6 +56,27 @@ namespace DeviceManagement.Ant
                 // A null command id is passed because an upload is not a command pipe message.
                 throw new AntResponseException("Error during write stage of file upload.", _device.UnitId,
                     null, response);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            try
+            {
+                if (disposing && !_uploaded)
+                {
+                    if (Length < (long) _size)
+                    {
+                        throw new IOException("Fewer bytes were written than the declared file size.");
+                    }
+
+                    WriteAntBytes();
+                }
+            }
+            finally
+            {
+                _uploaded = true;
+                base.Dispose(disposing);
             }
         }
     }
