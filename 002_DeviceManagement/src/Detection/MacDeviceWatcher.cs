@@ -91,6 +91,7 @@ namespace DeviceManagement.Detection
                 Changed(disk.DangerousGetHandle(), IntPtr.Zero, IntPtr.Zero);
             }
 
+            _handleEvents = true;
             _eventThread = new Thread(HandleEvents);
             _eventThread.Start();
         }
@@ -122,7 +123,6 @@ namespace DeviceManagement.Detection
                     , HotplugFlag.Enumerate, -1, -1, -1, _callbackFunc, default, out _hotplugCallbackHandle)
                 .ThrowOnError();
 
-            _handleEvents = true;
             while (_handleEvents)
             {
                 var flags = !_handleEvents ? 1 : 0;
@@ -346,7 +346,10 @@ namespace DeviceManagement.Detection
                     , DateTime.UtcNow);
 
                 // A new mount at the same path replaces the earlier entry.
-                _connectedVolumes[volume] = device;
+                lock (_connectedVolumes)
+                {
+                    _connectedVolumes[volume] = device;
+                }
                 // Raised on the thread pool, unlike USB events, which fire on the libusb event
                 // thread.
                 Task.Run(() => DeviceConnected?.Invoke(device));
@@ -355,10 +358,13 @@ namespace DeviceManagement.Detection
 
         private void OnVolumeDisconnected(string volume)
         {
-            if (_connectedVolumes.TryGetValue(volume, out var device))
+            lock (_connectedVolumes)
             {
-                _connectedVolumes.Remove(volume);
-                Task.Run(() => DeviceDisconnected?.Invoke(device));
+                if (_connectedVolumes.TryGetValue(volume, out var device))
+                {
+                    _connectedVolumes.Remove(volume);
+                    Task.Run(() => DeviceDisconnected?.Invoke(device));
+                }
             }
         }
     }
