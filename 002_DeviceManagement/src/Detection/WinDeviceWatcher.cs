@@ -104,7 +104,7 @@ namespace DeviceManagement.Detection
             // Get current list of connected devices
             try
             {
-                SHChangeNotifyEntry notifyentry = default;
+                SHChangeNotifyEntry notifyentry = new SHChangeNotifyEntry { fRecursive = true };
                 var flags = SHCNRF_SOURCE.SHCNRF_ShellLevel | SHCNRF_SOURCE.SHCNRF_NewDelivery;
                 var events = SHCNE_ID.SHCNE_MEDIAINSERTED | SHCNE_ID.SHCNE_MEDIAREMOVED | SHCNE_ID.SHCNE_DRIVEREMOVED |
                              SHCNE_ID.SHCNE_DRIVEADD;
