@@ -400,6 +400,7 @@ namespace DeviceManagement
 
 												try
 												{
+													var registered = false;
 													await Task.Delay(TimeSpan.FromSeconds(5));
 
 													// Retries while the callback returns false or throws
@@ -436,6 +437,7 @@ namespace DeviceManagement
 																{
 																	_logger.LogTrace($"Device does not support remounting. ({winDevice.Id})");
 																	await NotifyDeviceConnectedAsync(winDevice, mgr);
+																	registered = true;
 																	return true;
 																}
 															}
@@ -445,6 +447,9 @@ namespace DeviceManagement
 
 															return false;
 														});
+
+													if (!registered)
+														mgr.Dispose();
 												}
 												catch (Exception ex)
 												{
@@ -618,12 +623,15 @@ namespace DeviceManagement
 		}
 
 		/// <summary>
-		/// _connectedDevices is a set of messages, so a repeat connect with a new message object
-		/// adds another entry. _deviceManagers is overwritten by key.
+		/// A repeat connect of an equal device keeps the earlier message entry and disposes the
+		/// earlier manager. _deviceManagers is overwritten by key.
 		/// </summary>
 		private void NotifyDeviceConnected(uint unitId, IDevice device, IDeviceManager deviceManager)
 		{
             var deviceConnectedMessage = new DeviceConnectedMessage(device, unitId);
+
+            if (_deviceManagers.TryGetValue(device, out var oldManager) && !ReferenceEquals(oldManager, deviceManager))
+                (oldManager as IDisposable)?.Dispose();
 
             _connectedDevices.Add(deviceConnectedMessage);
             _deviceManagers[device] = deviceManager;
