@@ -155,10 +155,18 @@ namespace DeviceManagement.LibMtp
                             // as the parent id for the root.
                             fileT->parent_id = parent.Id == 0 ? uint.MaxValue : parent.Id;
 
-                            Mtp.LIBMTP_Send_File_From_File_Descriptor(_handle, serverPipe.SafePipeHandle.DangerousGetHandle().ToInt32(), fileT, null, IntPtr.Zero);
+                            var result = Mtp.LIBMTP_Send_File_From_File_Descriptor(_handle, serverPipe.SafePipeHandle.DangerousGetHandle().ToInt32(), fileT, null, IntPtr.Zero);
 
                             // Dispose server pipe so that Read operations to client pipe end immediately
                             serverPipe.Dispose();
+
+                            if (result == 0)
+                            {
+                                using (_lock.Lock())
+                                {
+                                    parent.Children[filename] = new MtpNode(fileT->item_id, parent.Id, parent.StorageId, filename, Path.Combine(parent.Path, filename), size, fileT->filetype);
+                                }
+                            }
                         }
                         finally
                         {
@@ -212,10 +220,8 @@ namespace DeviceManagement.LibMtp
             using (await _lock.LockAsync())
             {
                 var node = FindNode(path, storageLocation);
-                var paths = node?.Children
-                    .Where(i => i.Value.FileType != FileType.LIBMTP_FILETYPE_FOLDER)
-                    .Select(i => i.Value.Path);
-                return paths ?? Enumerable.Empty<string>();
+                var paths = node == null ? Enumerable.Empty<string>() : EnumerateFilePaths(node, recursive);
+                return paths;
             }
         }
 
@@ -481,6 +487,24 @@ namespace DeviceManagement.LibMtp
             node.Enumerated = true;
         }
 
+        private List<string> EnumerateFilePaths(MtpNode node, bool recursive)
+        {
+            var paths = new List<string>();
+            foreach (var child in node.Children.Values)
+            {
+                if (child.FileType != FileType.LIBMTP_FILETYPE_FOLDER)
+                {
+                    paths.Add(child.Path);
+                }
+                else if (recursive)
+                {
+                    EnumerateNode(child);
+                    paths.AddRange(EnumerateFilePaths(child, true));
+                }
+            }
+            return paths;
+        }
+
         private Stream OpenRead(uint fileId)
         {
             // Create pipe
@@ -524,6 +548,8 @@ namespace DeviceManagement.LibMtp
                 }
 
                 var id = Mtp.LIBMTP_Create_Folder(_handle, segment, root.Id, root.StorageId);
+                if (id == 0)
+                    throw new LibMtpException("Failed to create " + path, _handle);
                 var node = new MtpNode(id, root.Id, root.StorageId, segment, currentPath, 0, FileType.LIBMTP_FILETYPE_FOLDER);
                 // The new folder is added to the cache straight away so later lookups find it
                 // without listing the parent again.
