@@ -24,6 +24,7 @@ namespace DeviceManagement.Mac
         }
 
         [DllImport("CoreFoundation.framework/CoreFoundation", EntryPoint = "CFBooleanGetValue")]
+        [return: MarshalAs(UnmanagedType.I1)]
         private static extern bool CFBooleanGetValue(CFObject cfBool);
 
         public bool Value => _value.Value;
