@@ -427,7 +427,7 @@ internal abstract class RenbeDexDeviceManagerBase : IDeviceManager, IRenbeDexDev
             {
                 // A suffix that is not numeric or is above 65535 throws here.
                 var region = Convert.ToUInt16(pathParts[0].Replace("FIRMWARE_", string.Empty));
-                isSuccess = InstallFirmware(Link, tmpFile, (uint)stream.Length, region, static (value, total) => { });
+                isSuccess = InstallFirmware(Link, tmpFile, (uint)new FileInfo(tmpFile).Length, region, static (value, total) => { });
             }
             else if (pathParts[0].Equals("Workouts", StringComparison.InvariantCultureIgnoreCase))
             {
