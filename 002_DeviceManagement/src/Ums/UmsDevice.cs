@@ -39,6 +39,6 @@ internal class UmsDevice : Device
 
 	public override int GetHashCode()
 	{
-		return HashCode.Combine(Volume, base.GetHashCode());
+		return HashCode.Combine(Volume is null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(Volume), base.GetHashCode());
 	}
 }
