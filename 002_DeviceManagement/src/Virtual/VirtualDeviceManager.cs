@@ -133,7 +133,7 @@ internal sealed class VirtualDeviceManager : IDeviceManager
                 throw new DirectoryNotFoundException(relativePath);
             }
 
-            return this.EnumerateChildren(folder, recursive).OfType<VirtualFolder>().Select(i => i.FullPath);
+            return this.EnumerateChildren(folder, recursive).OfType<VirtualFolder>().Select(i => i.FullPath).ToList();
         }
     }
 
@@ -153,7 +153,7 @@ internal sealed class VirtualDeviceManager : IDeviceManager
                 throw new DirectoryNotFoundException(relativePath);
             }
 
-            return this.EnumerateChildren(folder, recursive).OfType<VirtualFile>().Select(i => i.FullPath);
+            return this.EnumerateChildren(folder, recursive).OfType<VirtualFile>().Select(i => i.FullPath).ToList();
         }
     }
 
@@ -236,7 +236,7 @@ internal sealed class VirtualDeviceManager : IDeviceManager
             var parent = rootFolder;
             // Every segment but the last is a folder and is created if missing. An existing file
             // with a folder's name makes the cast throw.
-            var dirs = relativePath.Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).SkipLast();
+            var dirs = relativePath.TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).SkipLast();
             foreach (var dir in dirs)
             {
                 if (parent.Children.TryGetValue(dir, out var child))
