@@ -47,7 +47,7 @@ internal sealed class VirtualDeviceWatcher : IDeviceWatcher
 
 		_fsw.EnableRaisingEvents = true;
 
-		var files = Directory.EnumerateFiles(VirtualDevicesPath, "*.vgd");
+		var files = Directory.EnumerateFiles(VirtualDevicesPath, "*.vgd", SearchOption.AllDirectories);
 		foreach (var file in files)
 		{
 			// Files found at startup get DateTime.MinValue as mount time, while later changes get
@@ -79,6 +79,7 @@ internal sealed class VirtualDeviceWatcher : IDeviceWatcher
 	/// </summary>
 	private void HandleDeviceConnection(string vgdPath, DateTime mountTime)
 	{
+		lock (_devices)
 		try
 		{
 			var vgd = JsonConvert.DeserializeObject<VirtualDorlerenDevice>(File.ReadAllText(vgdPath));
