@@ -146,8 +146,8 @@ namespace DeviceManagement.WinMtp.ComWrappers
                 return null;
             }
 
-            // Allocates a zero-length block and frees it in finally on every path.
-            IntPtr ioBuf = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(0);
+            // Allocates a block of dataSize bytes and frees it in finally on every path.
+            IntPtr ioBuf = System.Runtime.InteropServices.Marshal.AllocCoTaskMem((int)dataSize);
             try
             {
                 inParams.SetCommand(PropertyKey.WPD_COMMAND_READ_DATA);
