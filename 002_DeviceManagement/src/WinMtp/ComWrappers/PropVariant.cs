@@ -42,7 +42,7 @@ public struct PropVariant
                 this._uintVal = number;
                 break;
             case WpdErrorCode errorCode:
-                this._varType = (ushort)VarEnum.VT_UI4;
+                this._varType = (ushort)VarEnum.VT_ERROR;
                 this._uintVal = (uint)errorCode;
                 break;
             default:
