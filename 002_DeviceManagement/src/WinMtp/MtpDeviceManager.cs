@@ -379,12 +379,12 @@ namespace DeviceManagement.WinMtp
          try
          {
             DateTimeOffset now = DateTimeOffset.Now;
-            // The offset is built by hand as ±HHMM, and the time is formatted in UTC with that
+            // The offset is built by hand as ±HHMM, and the time is formatted as local time with that
             // offset appended. Example: UTC+01:30 gives "+0130".
             var sb = string.Format("{0:+00;-00}{1:D2}", now.Offset.Hours, now.Offset.Minutes);
             // ToString takes the offset digits as literal format digits. A 0 in them outputs the
             // literal digit 0.
-            string timeString = now.UtcDateTime.ToString("yyyyMMddTHHmmss.f" + sb);
+            string timeString = now.DateTime.ToString("yyyyMMddTHHmmss.f" + sb);
             using var values = new PortableDeviceValues();
             values.SetStringValue(PropertyKey.WPD_DEVICE_DATETIME, timeString);
             using PortableDeviceValues res = PortableDevice.Properties.SetValues("DEVICE", values.Values);
