@@ -175,10 +175,10 @@ namespace DeviceManagement.WinMtp.Music
 
         public async Task DeleteMediaItemAsync(IMediaItem item)
         {
+            await _initialization;
             await MtpSemaphore.WaitAsync();
             try
             {
-                await _initialization;
                 Delete(item.Path, StorageLocation.Media);
                 // The file is deleted on the device first, so the cache entry is removed only if
                 // the device delete did not throw.
@@ -284,14 +284,13 @@ namespace DeviceManagement.WinMtp.Music
                 [0] = string.Empty
             };
 
-            // Groups are processed in ascending ParentHandle order so a parent's path is set
-            // before its children are combined with it; this holds only when a folder's handle is
-            // lower than its children's, otherwise the lookup of the parent path throws.
+            // Groups are processed in ascending ParentHandle order; a parent's path that is not
+            // set yet is resolved from its own parents first, so handle order does not matter.
             foreach (var handleObjects in mediaFolderCacheObjects.GroupBy(i => i.ParentHandle).OrderBy(i => i.Key))
             {
                 foreach (MtpDeviceCacheObject cacheObject in handleObjects)
                 {
-                    parentPaths[cacheObject.Handle] = Path.Combine(parentPaths[handleObjects.Key], cacheObject.Name);
+                    parentPaths[cacheObject.Handle] = Path.Combine(GetFolderPath(handleObjects.Key, parentPaths, mediaFolderCacheObjects), cacheObject.Name);
                 }
             }
             string podcastsPath = GetDataTypePath("MEDIA_PODCAST");
@@ -330,6 +329,17 @@ namespace DeviceManagement.WinMtp.Music
             }
 
             return cacheObjects;
+        }
+
+        private static string GetFolderPath(uint handle, Dictionary<uint, string> parentPaths, ImmutableHashSet<MtpDeviceCacheObject> folders)
+        {
+            if (!parentPaths.TryGetValue(handle, out string path))
+            {
+                MtpDeviceCacheObject folder = folders.First(i => i.Handle == handle);
+                path = Path.Combine(GetFolderPath(folder.ParentHandle, parentPaths, folders), folder.Name);
+                parentPaths[handle] = path;
+            }
+            return path;
         }
 
         private async Task PopulateMediaItemMetadata(ILiteCollection<MediaItem> collection)
