@@ -930,7 +930,7 @@ namespace Dorleren.Omt.Express.TrayApplication
                 GetDevicesRequest request = new GetDevicesRequest { DeviceListId = DeviceListId };
                 deviceResponse = await m_deviceService.GetDevicesAsync(request);
             }
-            catch (FaultException ex)
+            catch (Exception ex)
             {
                 Logger.Warn("There was an error checking if we should launch express for this device", ex);
                 return;
