@@ -346,7 +346,7 @@ namespace Dorleren.Omt.Service.Shared
 				return XmlOverrides[propertyName];
 			}
 
-            // The dictionary can be null when a registry response had no property sources.
+            // The dictionary can be null when the cache file held no overrides.
             if (s_datacenterOverridesDict?.ContainsKey(propertyName) == true)
             {
                 return s_datacenterOverridesDict[propertyName];
@@ -425,13 +425,13 @@ namespace Dorleren.Omt.Service.Shared
                         var response = await new HttpClient().SendAsync(request);
                         var jsonResponse = await response.Content.ReadAsStringAsync();
                         var serviceRegistry = JsonConvert.DeserializeObject<ServiceRegistry>(jsonResponse);
-                        // This assigns the shared dictionary even on an empty or failed response,
-                        // so a bad reply from the first server can null it out before the next
-                        // server is tried.
-                        s_datacenterOverridesDict = serviceRegistry?.Propertysources?.FirstOrDefault()?.DatacenterOverrides;
+                        // The shared dictionary is replaced only by a non-empty response, so an
+                        // empty or failed reply keeps the overrides already loaded.
+                        var fetchedOverrides = serviceRegistry?.Propertysources?.FirstOrDefault()?.DatacenterOverrides;
 
-                        if (s_datacenterOverridesDict?.Count > 0)
+                        if (fetchedOverrides?.Count > 0)
                         {
+                            s_datacenterOverridesDict = fetchedOverrides;
                             // The expiry is jittered to ExpireCacheDelay plus 1 to 7 days; with
                             // the default of 7 that gives 8 to 14 days. Random's upper bound is
                             // exclusive, so 8 is never drawn.
