@@ -7,6 +7,21 @@ namespace NETWORKLIST
     [ComImport, Guid("DCB00000-570F-4A9B-8D69-199FDBA5723B"), InterfaceType(ComInterfaceType.InterfaceIsDual)]
     public interface INetworkListManager
     {
+        [DispId(0x1)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        object GetNetworks([In] int Flags);
+
+        [DispId(0x2)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        object GetNetwork([In] System.Guid gdNetworkId);
+
+        [DispId(0x3)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        object GetNetworkConnections();
+
+        [DispId(0x4)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        object GetNetworkConnection([In] System.Guid gdNetworkConnectionId);
         /// <summary>
         /// The dispatch id must match on the getter as well as the property, or late-bound calls
         /// through the dual interface miss.
