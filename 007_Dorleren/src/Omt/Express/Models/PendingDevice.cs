@@ -97,8 +97,8 @@ namespace Dorleren.Omt.Express.Models
         }
 
         /// <summary>
-        /// async void because it is an event handler; only FaultException is caught, so other
-        /// failures from the details call are not handled here.
+        /// async void because it is an event handler; failures from the details call are
+        /// logged here.
         /// </summary>
         private async void SubscriptionHandlerOnDeviceChanged(object sender, DeviceChangedEventArgs e)
         {
@@ -133,7 +133,7 @@ namespace Dorleren.Omt.Express.Models
                         var detailedDeviceResponse = await m_deviceService.GetDeviceDetailsAsync(request);
                         device = detailedDeviceResponse.Device;
                     }
-                    catch (FaultException e1)
+                    catch (Exception e1)
                     {
                         Logger.Warn("Unable to get device details.", e1);
                     }
