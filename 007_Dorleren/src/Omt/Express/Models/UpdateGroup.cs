@@ -83,7 +83,7 @@ namespace Dorleren.Omt.Express.Models
                 var mapsAnyOrDefault = m_maps.Any(x => x.InstallOptions.HasFlag(InstallationOptions.Device));
                 var universalMapsAnyOrDefault = UniversalMaps.Any();
 
-                return mapsAnyOrDefault || universalMapsAnyOrDefault;
+                return mapsAnyOrDefault || universalMapsAnyOrDefault || GeminiMapUpdates.Any();
             }
         }
 
