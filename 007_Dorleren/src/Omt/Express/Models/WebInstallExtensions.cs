@@ -44,15 +44,9 @@ namespace Dorleren.Omt.Express.Models
         public static bool SupportsSdMapInstallations(this IDevice device)
         {
             //Legacy Edge handling. Some Edge devices have "NMaps" defined, even when they don't support SD Cards.
-            if (!device.DataTypes["NMaps"].Any() && !device.DataTypes["SupplementalMaps1"].Any())
-            {
-                // Without NMaps or SupplementalMaps1, SD support depends on any data type entry
-                // having a non-blank dtlx path.
-                return device.DataTypes.Any(x => x.Any(y => !string.IsNullOrWhiteSpace(y.DtlxFilePath)));
-            }
-
-            // Any NMaps or SupplementalMaps1 entry alone counts as SD-capable.
-            return true;
+            // So NMaps or SupplementalMaps1 entries alone do not count: SD support depends on any
+            // data type entry having a non-blank dtlx path.
+            return device.DataTypes.Any(x => x.Any(y => !string.IsNullOrWhiteSpace(y.DtlxFilePath)));
         }
     }
 }
