@@ -34,6 +34,7 @@ namespace Dorleren.Omt.Express
             // are never created and Dispose must tolerate nulls.
             try
             {
+                Directory.CreateDirectory(CsProxySupportPath);
                 EnsureProxyFolders();
             }
             catch (Exception ex)
@@ -42,9 +43,8 @@ namespace Dorleren.Omt.Express
                 return;
             }
 
-            // Runs after EnsureProxyFolders, which already enumerates this path and would throw if
-            // it were absent, so on a first run the return above is taken before this line is
-            // reached.
+            // Runs after EnsureProxyFolders, which enumerates this path; the path is created just
+            // before that call, so here it already exists.
             try
             {
                 Directory.CreateDirectory(CsProxySupportPath);
@@ -170,8 +170,12 @@ namespace Dorleren.Omt.Express
 
                 var sourceFilePath = Path.Combine(csFolderPath, "DorlerenDevice.xml");
                 var targetFilePath = Path.Combine(legacyFolderPath, "DorlerenDevice.xml");
-                // Throws if the service folder has no DorlerenDevice.xml yet, which aborts the
-                // loop for every later unit too.
+                // A unit whose service folder has no DorlerenDevice.xml yet is skipped until the
+                // file appears.
+                if (!File.Exists(sourceFilePath))
+                {
+                    continue;
+                }
                 File.Copy(sourceFilePath, targetFilePath);
             }
         }
