@@ -804,10 +804,19 @@ namespace Dorleren.Omt.Express
             {
                 return;
             }
-            var request = new GetDevicesRequest { DeviceListId = DeviceListId };
-            var devices = await m_deviceService.GetDevicesAsync(request);
-            // SingleOrDefault throws if the list holds two devices with this unit id.
-            var device = devices.Devices.SingleOrDefault(i => i.UnitID == unitId);
+            GetDevicesResponse devices;
+            try
+            {
+                var request = new GetDevicesRequest { DeviceListId = DeviceListId };
+                devices = await m_deviceService.GetDevicesAsync(request);
+            }
+            catch (Exception ex)
+            {
+                Logger.Warn(ex, "There was an error getting devices after sync");
+                return;
+            }
+            // If the list holds two devices with this unit id, the first one is used.
+            var device = devices.Devices.FirstOrDefault(i => i.UnitID == unitId);
 
             if (device == null)
             {
