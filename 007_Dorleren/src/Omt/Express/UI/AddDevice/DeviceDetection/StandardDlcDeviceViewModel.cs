@@ -177,29 +177,31 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
         }
 
         /// <summary>
-        /// Map updates win: when both endpoints are set, only the map endpoint is queried.
+        /// When both endpoints are set, both are queried together.
         /// </summary>
         private async Task<UpdateGroup> GetUpdateAsync(IClientDevice device)
         {
             Task<DeviceInstall> task = null;
+            Uri uri = null;
+            Uri uri2 = null;
             if (m_hasMapUpdates)
             {
-                Uri uri;
                 // A relative or malformed endpoint yields null instead of an exception.
                 if (!Uri.TryCreate(m_manifestDetails.MapUpdateEndpoint, UriKind.Absolute, out uri))
                 {
                     return null;
                 }
-                task = m_webInstallHelper.GetDeviceInstallAsync(device, uri, null);
             }
-            else if (m_hasDlcUpdates)
+            if (m_hasDlcUpdates)
             {
-                Uri uri2;
                 if (!Uri.TryCreate(m_manifestDetails.DlcEndpoint, UriKind.Absolute, out uri2))
                 {
                     return null;
                 }
-                task = m_webInstallHelper.GetDeviceInstallAsync(device, null, uri2);
+            }
+            if (uri != null || uri2 != null)
+            {
+                task = m_webInstallHelper.GetDeviceInstallAsync(device, uri, uri2);
             }
             if (task == null)
             {
