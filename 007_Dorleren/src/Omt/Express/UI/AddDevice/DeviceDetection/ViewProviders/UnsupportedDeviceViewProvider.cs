@@ -152,12 +152,20 @@ public class UnsupportedDeviceViewProvider : IDisposable
     private IEnumerable<UnsupportedDeviceViewModel> GetNewDeviceModels(IEnumerable<Omt.Service.Device.IDetailedDeviceInfo> devices)
     {
         List<UnsupportedDeviceViewModel> models = new List<UnsupportedDeviceViewModel>();
-        // Sorting on the negated flag puts legacy devices first, because false orders before true.
-        foreach (var device in devices.OrderBy(x => !x.Capabilities.IsLegacyDevice))
+        var supportedUnitIds = new HashSet<uint>();
+        // Sorting on the flag puts non-legacy devices first, because false orders before true.
+        foreach (var device in devices.OrderBy(x => x.Capabilities.IsLegacyDevice))
         {
+            if (!device.Capabilities.IsLegacyDevice && device.Capabilities.IsSupported)
+            {
+                supportedUnitIds.Add(device.UnitID);
+            }
+
             // If we get a legacy device, and there is not previously a non-legacy device for this unit id, it's
             // unsupported.
-            if (!device.Capabilities.IsSupported || device.Capabilities.IsLegacyDevice)
+            if (device.Capabilities.IsLegacyDevice
+                ? !supportedUnitIds.Contains(device.UnitID)
+                : !device.Capabilities.IsSupported)
             {
                 var newModel = m_deviceModelFactory(device);
                 models.Add(newModel);
