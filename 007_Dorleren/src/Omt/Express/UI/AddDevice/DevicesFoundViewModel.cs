@@ -355,6 +355,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                 (!m_navigationService.ShowModal(notConnectedVM, true)))
             {
                 Logger.Info("Device or ANT stick not connected, aborting add device.");
+                Activate();
                 return;
             }
 
