@@ -60,14 +60,14 @@ namespace Dorleren.Omt.Express.UI.AddDevice
             OldDevices = new List<ReplacementItem>();
             NextCommand = new RelayCommand<bool>(Next);
             // Runs after OldDevices is created, since it adds to that list; a null SimilarDevices
-            // list throws here in the foreach.
+            // list adds nothing.
             PopulateOldDevices(pendingItem.SimilarDevices);
         }
 
         private void PopulateOldDevices(List<IClientDevice> similarDevices)
         {
 
-            foreach (var device in similarDevices)
+            foreach (var device in similarDevices ?? Enumerable.Empty<IClientDevice>())
             {
                 var item = new ReplacementItem { Device = device, DisplayName = device.FriendlyName, IsSelected = false };
                 OldDevices.Add(item);
