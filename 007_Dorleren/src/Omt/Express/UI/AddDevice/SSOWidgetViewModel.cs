@@ -800,6 +800,11 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                     type = "retired";
                 }
 
+                if (!response.IsSuccessStatusCode && type != "UserHasAssociatedDeviceException" && type != "DeviceAssociatedWithOtherUserException" && type != "retired")
+                {
+                    response.EnsureSuccessStatusCode();
+                }
+
                 RegistrationOverrideOptions[] overrides = registerResponse == null || registerResponse.Error == null || registerResponse.Error.Overrides == null
                         ? new RegistrationOverrideOptions[0]
                         : registerResponse.Error.Overrides;
