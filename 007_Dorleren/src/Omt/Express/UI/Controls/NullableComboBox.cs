@@ -4,6 +4,7 @@ using System.Dynamic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace Dorleren.Omt.Express.UI.Controls
 {
@@ -75,12 +76,11 @@ namespace Dorleren.Omt.Express.UI.Controls
         private static IEnumerable GetModifiedItemsSource(IEnumerable enumerable, NullItem nullItem)
         {
             // The placeholder always comes first, ahead of the caller's items.
-            yield return nullItem;
-
-            foreach (var item in enumerable)
+            return new CompositeCollection
             {
-                yield return item;
-            }
+                nullItem,
+                new CollectionContainer { Collection = enumerable }
+            };
         }
 
         private static void OnNullableItemsSourcePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
@@ -99,7 +99,7 @@ namespace Dorleren.Omt.Express.UI.Controls
             var comboBox = (ComboBox)sender;
 
             // Reads back the placeholder from the wrapped source so setting null selects it.
-            var nullItem = comboBox.ItemsSource.Cast<object>().FirstOrDefault(x => x is NullItem);
+            var nullItem = comboBox.ItemsSource?.Cast<object>().FirstOrDefault(x => x is NullItem);
 
             comboBox.SelectedItem = e.NewValue ?? nullItem;
         }
