@@ -13,6 +13,15 @@ namespace Dorleren.Omt.Express.UI.Controls
         {
             LayoutUpdated += OnLayoutUpdated;
             Unloaded += OnUnloaded;
+            Loaded += OnLoaded;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            LayoutUpdated -= OnLayoutUpdated;
+            LayoutUpdated += OnLayoutUpdated;
+            Unloaded -= OnUnloaded;
+            Unloaded += OnUnloaded;
         }
 
         private void OnUnloaded(object sender, RoutedEventArgs e)
@@ -25,10 +34,10 @@ namespace Dorleren.Omt.Express.UI.Controls
         {
             var definedColumns = ColumnDefinitions.Count;
             // Columns come in Auto, Star, Auto... so n children need 2n-1 columns; 5 columns count
-            // as 2 children.
+            // as 3 children.
             if (ColumnDefinitions.Count > 1)
             {
-                definedColumns--;
+                definedColumns++;
                 definedColumns /= 2;
             }
 
