@@ -128,7 +128,7 @@ namespace Dorleren.Omt.Express.UI.Controls
                 // Setting SourceImage re-enters OnPropertyChanged, which subscribes again if the
                 // fallback is also downloading. A failing fallback then ends on an empty image
                 // rather than looping.
-                SourceImage = FallbackUri == null ? new BitmapImage() : new BitmapImage(FallbackUri);
+                SourceImage = FallbackUri == null || image.UriSource == FallbackUri ? new BitmapImage() : new BitmapImage(FallbackUri);
             }
         }
     }
