@@ -27,7 +27,7 @@ namespace Dorleren.Omt.Express.UI.Converters
         {
             // values[0] is a resource key; when no resource has that key, the key itself is used
             // as the format string.
-            var translationKey = (string)values[0];
+            if (!(values[0] is string translationKey) || values[1] == DependencyProperty.UnsetValue) return string.Empty;
             translationKey = Resources.ResourceManager.GetString(translationKey) ?? translationKey;
 
             // values[1] lists which details fill {0}, {1} and so on, in order; for example
