@@ -20,6 +20,8 @@ public abstract class DashboardViewModel : ViewModelBase, Notification.INotifica
   private readonly INavigationService _navigationService;
   private readonly IIndex<Type, ISecondaryPod> _secondaryPodIndex;
   private readonly IIndex<Type, IPrimaryPod>               _primaryPodIndex;
+  private readonly object _primaryPodsLock = new object();
+  private readonly object _secondaryPodsLock = new object();
 
   public ObservableCollection<IPrimaryPod>         PrimaryPods   { get; } = new ObservableCollection<IPrimaryPod>();
   public ObservableCollection<ISecondaryPod> SecondaryPods { get; } = new ObservableCollection<ISecondaryPod>();
@@ -34,8 +36,8 @@ public abstract class DashboardViewModel : ViewModelBase, Notification.INotifica
 
     // Registers a lock object per list so WPF bindings can read these lists when they change on
     // other threads.
-    BindingOperations.EnableCollectionSynchronization(PrimaryPods,   new object());
-    BindingOperations.EnableCollectionSynchronization(SecondaryPods, new object());
+    BindingOperations.EnableCollectionSynchronization(PrimaryPods,   _primaryPodsLock);
+    BindingOperations.EnableCollectionSynchronization(SecondaryPods, _secondaryPodsLock);
 
     _navigationService.CurrentPageChanged += OnNavigationServicePageChanged;
   }
@@ -57,11 +59,17 @@ public abstract class DashboardViewModel : ViewModelBase, Notification.INotifica
   {
     if (_primaryPodIndex.TryGetValue(type, out var primaryPod))
     {
-      PrimaryPods.Add(primaryPod);
+      lock (_primaryPodsLock)
+      {
+        PrimaryPods.Add(primaryPod);
+      }
     }
     else if (_secondaryPodIndex.TryGetValue(type, out var secondaryPod))
     {
-      SecondaryPods.Add(secondaryPod);
+      lock (_secondaryPodsLock)
+      {
+        SecondaryPods.Add(secondaryPod);
+      }
     }
   }
 
