@@ -127,8 +127,8 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             m_detectionVMFactory = detectionVMFactory ?? throw new ArgumentNullException(nameof(detectionVMFactory));
             _ssoRequests = ssoRequests;
 
-            // HasAccount is set once here from the injected account and is never reassigned later,
-            // so RefreshConnectStatus only re-raises its existing value.
+            // HasAccount is set here from the injected account and again after a successful sign-in;
+            // RefreshConnectStatus re-raises its current value.
             HasAccount = connectAccount.Value != null;
             m_createOrLogInToConnectAccountCommand =
                 new AsyncCommand<SsoConfig.SsoState>(CreateOrLogInToConnectAccountAsync);
@@ -267,6 +267,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
                 var deviceDashboardVm = m_navService.GoBackToDashboard() as DeviceDashboardViewModel;
                 deviceDashboardVm?.NavigateToManageDevice(new ManageDeviceConfig { TabToShow = ManageTabs.Info });
 
+                HasAccount = true;
                 await RefreshConnectStatus();
 
                 // Marked non-automatic because the user started it by linking the account.
