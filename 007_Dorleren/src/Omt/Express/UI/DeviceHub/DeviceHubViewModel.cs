@@ -113,17 +113,15 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             m_updatableSdCardRepo = updatableSdCardRepo;
             m_updatableSdCardHubItemFactory = updatableSdCardHubItemFactory;
 
-            // Loading starts before HubItems is assigned. The first await inside LoadHubAsync
-            // yields before the items are touched, so this relies on the lock or the repository
-            // not completing synchronously.
-            LoadingTask = new TaskAdapter(LoadHubAsync());
-
-            AddADeviceCommand = new RelayCommand(AddADevice);
-
             HubItems = new ObservableCollection<IHubItem>();
             // This allows the collection to be changed from background threads, such as the
             // handlers resumed after awaits or the memory card events, while WPF binds to it.
             BindingOperations.EnableCollectionSynchronization(HubItems, new object());
+
+            // Loading starts after HubItems is assigned, so it may complete synchronously.
+            LoadingTask = new TaskAdapter(LoadHubAsync());
+
+            AddADeviceCommand = new RelayCommand(AddADevice);
             m_deviceRepository.DevicesChanged += DeviceRepositoryOnDevicesChanged;
             m_navigationService.CurrentPageChanged += NavigationServiceOnCurrentPageChanged;
             m_subService.Subscribe<AccountAddedMessage>(OnAccountAddedMessage);
@@ -163,14 +161,16 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
                     AddDeviceHubItem(device);
                 }
 
-                // This passes the result straight to RemoveHubItem. An unknown UnitId yields null,
-                // and the scope lookup then throws.
+                // An unknown UnitId yields null, which is skipped.
                 foreach (var device in args.RemovedDevices)
                 {
                     var target = HubItems.OfType<DeviceHubItemViewModel>()
                                       .SingleOrDefault(i => i.Device.UnitId == device.UnitId);
 
-                    RemoveHubItem(target);
+                    if (target is not null)
+                    {
+                        RemoveHubItem(target);
+                    }
                 }
             }
         }
@@ -252,6 +252,18 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             using (await m_lock.LockAsync())
             {
                 m_notificationManager.ClearNotifications(DeviceHubNotifications);
+                foreach (var item in HubItems.ToList())
+                {
+                    if (m_hubItemScopes.ContainsKey(item))
+                    {
+                        RemoveHubItem(item);
+                    }
+                    else
+                    {
+                        HubItems.Remove(item);
+                        (item as IDisposable)?.Dispose();
+                    }
+                }
                 // Wrapping the load in the adapter lets a failure be read from IsFaulted instead
                 // of being thrown here. Items added before the fault stay in the list.
                 var adapter = new TaskAdapter(LoadHubItemsAsync());
