@@ -97,8 +97,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             m_updateChecker = updateChecker;
             m_navigationService = navigationService;
             // Not awaited: the constructor returns before the update check finishes. Until then
-            // the badge shows the default state. Only FaultException is caught inside. Any other
-            // failure stays in the returned task.
+            // the badge shows the default state. A failed update check is caught inside.
             InitializeHubItemBadgeAsync();
 
             // Attach the event handlers that are interested in updates to status.
@@ -445,10 +444,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
                 RefreshAvailableUpdates();
             }
-            catch (FaultException ex)
+            catch (Exception ex)
             {
-                // Only WCF faults are logged and swallowed. The badge keeps the count the helper
-                // already held.
+                // Any failure of the check (a WCF fault, no network, a timeout) is logged and swallowed. The badge keeps
+                // the count the helper already held.
                 Logger.Warn(string.Format("Failed initial update check for device {0}", Device.UnitId), ex);
             }
         }
