@@ -69,6 +69,7 @@ namespace Dorleren.Omt.Express.UI.Help
 
         public record SendLogsDevice(IDevice Key, XmlDevice Value);
         public ObservableCollection<SendLogsDevice> Devices { get; } = new ObservableCollection<SendLogsDevice>();
+        readonly object _devicesLock = new object();
 
         public SendLogsViewModel(
             global::Services.ISubscriptionService subscriptionService,
@@ -92,7 +93,7 @@ namespace Dorleren.Omt.Express.UI.Help
 
             // Allow the collection to be modified from non-dispatcher threads.
             //
-            BindingOperations.EnableCollectionSynchronization(Devices, new object());
+            BindingOperations.EnableCollectionSynchronization(Devices, _devicesLock);
             // Loading is fire-and-forget; an exception from GetDevicesAsync is never observed, and
             // devices reported by the connect handler meanwhile can appear in the list before or
             // beside the loaded ones.
@@ -179,7 +180,10 @@ namespace Dorleren.Omt.Express.UI.Help
                         continue;
                     }
 
-                    Devices.Add(new SendLogsDevice(device, msg));
+                    lock (_devicesLock)
+                    {
+                        Devices.Add(new SendLogsDevice(device, msg));
+                    }
                 }
                 catch (Exception e)
                 {
@@ -296,7 +300,10 @@ namespace Dorleren.Omt.Express.UI.Help
                     Logger.Warn($"Device connection detected but can't collect data from {msg.Device}");
                     return;
                 }
-                Devices.Add(new SendLogsDevice(msg.Device, deviceData));
+                lock (_devicesLock)
+                {
+                    Devices.Add(new SendLogsDevice(msg.Device, deviceData));
+                }
 
                 // synchronously update the UI so as to prevent users trying to export a file without listing the device.
                 this.RaisePropertyChanged(nameof(Devices));
@@ -316,6 +323,7 @@ namespace Dorleren.Omt.Express.UI.Help
                 SelectedDevice = null;
             }
 
+            lock (_devicesLock)
             {
                 var deviceToRemove = Devices.FirstOrDefault(i => i.Key == msg.Device);
                 if (deviceToRemove == null)
