@@ -684,11 +684,11 @@ namespace Dorleren.Omt.Express.UI.Navigation
                 if (!await m_activeItem.Device.IsCommunicationReadyAsync(m_deviceService) && !this.ShowModal<NotConnectedViewModel>())
                 {
                     // If the user dismisses the not-connected dialog, pages are popped until none
-                    // needing a device remain. GoBack throws if only such pages are left at the
-                    // root, and a page veto would repeat the loop.
-                    while (this.m_pageStack.Any(x => x.Page is IRequiresDeviceConnection))
+                    // needing a device remain, only the root is left, or a page vetoes leaving.
+                    while (this.m_pageStack.Count > 1 && this.m_pageStack.Any(x => x.Page is IRequiresDeviceConnection))
                     {
-                        this.GoBack();
+                        if (!this.GoBack())
+                            break;
                     }
                 }
             }
