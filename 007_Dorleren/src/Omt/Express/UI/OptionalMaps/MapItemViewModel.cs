@@ -63,6 +63,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                     RaisePropertyChanged(nameof(MapState));
                     RaisePropertyChanged(nameof(IsUpdateAvailable));
                     RaisePropertyChanged(nameof(IsChecked));
+                    RaisePropertyChanged(nameof(IsDisabled));
                 }
             }
         }
@@ -236,6 +237,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                 if (Set(ref _willUpdateCauseOversize, value))
                 {
                     RaisePropertyChanged(nameof(IsDisabled));
+                    RaisePropertyChanged(nameof(IsUpdateDisabled));
                 }
             }
         }
@@ -376,7 +378,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
             // The region can change only when the map is removable and has more than one install
             // option.
             CanChangeRegion = Map.CanUninstall && Map.InstallOptions.Length > 1;
-            HasPreviewUrl = string.IsNullOrWhiteSpace(InstallOption?.PreviewUrl);
+            HasPreviewUrl = !string.IsNullOrWhiteSpace(InstallOption?.PreviewUrl);
 
             OriginalStorageLocation = storageLocation;
             ChangeRegionCommand = new AsyncCommand(ChangeRegion);
