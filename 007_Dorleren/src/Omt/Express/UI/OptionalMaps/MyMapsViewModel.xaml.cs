@@ -374,6 +374,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
          // A null response means the server call failed and navigation has already gone back to
          // the dashboard, so nothing else is loaded.
          if (response == null) return;
+         ComputerMapItemViewModels.Clear();
          foreach (var i in response.BundledMaps)
          {
             ComputerMapItemViewModels.Add(_computerMapItemViewModelFactory(m_device.UnitId, i));
@@ -403,6 +404,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
          SelectedTab = MapTab.Internal;
          
          var countryCode = await m_geolocationRequests.GetGeolocationAsync();
+         var mapItems = new List<MapItemViewModel>();
          foreach (var map in response.Maps)
          {
             mapCategories.Add(map.MapType);
@@ -414,9 +416,10 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                // country, compared ignoring case.
                mapRestricted = countryCode.Equals(map.Restriction?.Country, StringComparison.OrdinalIgnoreCase);
             }
-            m_mapItems.Add(m_mapItemVMFactory(this, map, location, mapRestricted));
+            mapItems.Add(m_mapItemVMFactory(this, map, location, mapRestricted));
          }
 
+         m_mapItems = mapItems;
          MapCategories = mapCategories.OrderBy(i => i).Select(i => new MapTypeListItem(i)).ToList();
          SelectedMapCategory = MapCategories.FirstOrDefault();
          RaisePropertyChanged(nameof(ExistsPendingChanges));
