@@ -95,7 +95,8 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                 var commonAppDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                 BaseCampPath = PathUtil.SafeCombine(commonAppDataFolderPath, "Dorleren", "Maps");
             }
-            CanSelectBaseCampPath = false;
+            else
+                CanSelectBaseCampPath = false;
             ReinstallCommand = new RelayCommand(ReinstallMap);
             LearnAboutBaseCampCommand = new RelayCommand(LearnAboutBaseCamp);
         }
