@@ -253,7 +253,7 @@ namespace Dorleren.Omt.Express.UI.Sso
                             // After a declined tracker prompt, the training role can still move to
                             // this device, without a prompt, when it outweighs the current primary
                             // training device.
-                            if (wearableDevices.First(x => x.DeviceId == m_device.UnitId).PrimaryTrainingCapable && primaryTrainingDevices.First(x => x.DeviceId == primaryTrainingDevice.DeviceId).Weight < currentPtDeviceRank)
+                            if (wearableDevices.First(x => x.DeviceId == m_device.UnitId).PrimaryTrainingCapable && primaryTrainingDevices.FirstOrDefault(x => x.DeviceId == primaryTrainingDevice.DeviceId)?.Weight < currentPtDeviceRank)
                             {
                                 setAsPrimaryTraining = true;
                             }
@@ -611,7 +611,7 @@ namespace Dorleren.Omt.Express.UI.Sso
                     if (!m_navigationService.ShowModal(message, true, ModalType.Generic))
                     {
                         // User abandoned registration
-                        return new ConnectLoginResult(true, null, hasStoppedSetup: true, null, null, null);
+                        return new ConnectLoginResult(false, null, hasStoppedSetup: true, null, null, null);
                     }
                     await m_deviceService.FactoryResetAsync(m_device.Device);
                 }
