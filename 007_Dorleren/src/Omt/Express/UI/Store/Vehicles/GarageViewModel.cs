@@ -341,9 +341,9 @@ namespace Dorleren.Omt.Express.UI.Store.Vehicles
             // Set related updates to the given install state
             foreach( var update in garageUpdate.RelatedUpdates )
             {
-                // The search runs over the filtered GarageItems, so a related item hidden by the
-                // current filter is not found and keeps its old state.
-                var item = GarageItems.FirstOrDefault( x => x.Update.UpdateKey.Equals( update.UpdateKey ) );
+                // The search runs over all loaded items, so a related item hidden by the current
+                // filter is found as well.
+                var item = m_garageItems.FirstOrDefault( x => x.Update.UpdateKey.Equals( update.UpdateKey ) );
                 if( item != null )
                 {
                     // A related update that is not among the listed items is skipped.
