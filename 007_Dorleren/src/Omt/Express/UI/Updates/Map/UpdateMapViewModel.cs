@@ -444,7 +444,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Map {
       }
 
       // The entry is written even when the code is empty; the warnings above only log it.
-      xUnlockCode.Value = installDetails.UnlockCode;
+      xUnlockCode.Value = installDetails.UnlockCode ?? string.Empty;
       xDescription.Value = description;
 
       xUnlockRoot.Add(xUnlockCode);
