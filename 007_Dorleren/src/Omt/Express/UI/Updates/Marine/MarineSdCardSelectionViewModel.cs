@@ -157,9 +157,10 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
                 CanContinue = true;
 
                 // Picking the placeholder clears the earlier error state and leaves Continue
-                // enabled without any checks.
+                // disabled until a drive is picked.
                 if (_selectedItem.Equals(Properties.Resources.SelectDrive))
                 {
+                    CanContinue = false;
                     return;
                 }
 
