@@ -182,9 +182,11 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
             }
             else
             {
-                // Uses the customer GUID as the banner tag, which depends on m_account being set,
-                // so only the chart flow provides it.
-                var bannerMsg = NotificationBanner.CreateNotification(NotificationType.WorkStatus, NotificationDisplayType.Error, Resources.ErrorDownloadingChart, m_account.CustomerGuid);
+                // Uses the customer GUID as the banner tag when m_account is set, which only the
+                // chart flow provides; the other flows use the marine setup tag.
+                var bannerMsg = m_account != null
+                    ? NotificationBanner.CreateNotification(NotificationType.WorkStatus, NotificationDisplayType.Error, Resources.ErrorDownloadingChart, m_account.CustomerGuid)
+                    : NotificationBanner.CreateNotification(NotificationType.WorkStatus, NotificationDisplayType.Error, Resources.ErrorDownloadingChart, MarineUtils.GetMarineSetupTag("0"));
                 m_notifManager.AddNotification(bannerMsg);
                 m_navService.GoBackToType(NavigationArgs.NonUser, new[] { typeof(MarineDashboardViewModel), typeof(ChartsViewModel) });
             }
