@@ -69,21 +69,26 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
             try
             {
                 await Operation.Completion;
-                // A finished operation that neither completed nor carries an exception raises no
-                // outcome here.
+                // A finished operation that neither completed nor carries an exception is reported
+                // as aborted below.
                 if (Operation.Status == OperationStatus.Completed)
                 {
                     OnCompleted();
+                    return;
                 }
                 else if (Operation.Exception != null)
+                {
                     OnFailed(Operation.Exception);
+                    return;
+                }
             }
             catch (Exception e)
             {
                 OnFailed(e);
+                return;
             }
 
-            // Runs after every path, including completion and failure, not only cancellation.
+            // Runs only when the operation neither completed nor failed, such as after cancellation.
             OnAborted();
         }
     }
