@@ -273,8 +273,8 @@ namespace Dorleren.Omt.Express.UI.Updates
             _tokens = new List<OperationToken>();
             // The returned task is not awaited, so the constructor returns before any software,
             // sync or map operations have started. Steps and tokens fill in while the first await
-            // inside runs. An exception thrown after that await is left on the unobserved task and
-            // does not reach the caller.
+            // inside runs. An exception thrown during setup is logged and handled as a wizard
+            // failure, once the caller has shown the wizard, instead of reaching the caller.
             InitStepsAsync();
         }
 
@@ -601,6 +601,8 @@ namespace Dorleren.Omt.Express.UI.Updates
 
         private async Task InitStepsAsync()
         {
+            try
+            {
             // Software operations must be started and their tokens stored before map setup runs.
             // InitMapSteps reads _tokens to decide whether the first map carries a backup path.
             await this.InitSoftwareStepsAsync();
@@ -614,6 +616,13 @@ namespace Dorleren.Omt.Express.UI.Updates
             else
             {
                 this.InitMapSteps();
+            }
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e, "Update wizard setup failed");
+                await Task.Yield();
+                this.OnFailed(e);
             }
         }
 
