@@ -54,7 +54,6 @@ namespace Dorleren.Omt.Express.UI.Util
                 // is the only one holding errors.
                 if (forceErrorPopup || (m_shouldOpenFirstError && m_errors.Count == 1))
                 {
-                    m_errors[propertyName].Add(error);
                     RaiseErrorsChanged(propertyName, true);
                 }
                 else
