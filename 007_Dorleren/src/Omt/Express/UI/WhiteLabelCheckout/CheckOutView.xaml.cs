@@ -119,8 +119,11 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 
             var browser = view.ui_ChromiumWebBrowser;
             // Address was set to the blank page in the constructor, so this assignment applies
-            // only when Address is null.
-            browser.Address ??= url;
+            // only while Address is still null or that blank page.
+            if (browser.Address is null || browser.Address == InitialUrl)
+            {
+                browser.Address = url;
+            }
         }
     }
 }
