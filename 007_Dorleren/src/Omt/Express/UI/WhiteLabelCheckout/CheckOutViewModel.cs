@@ -85,21 +85,21 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             // Null promotion codes pass through as null rather than an empty list.
             var request = new ShellOrderRequest(_config.Locale, new[] { product }, _config.PromotionCodes?.ToList());
 
-            var response = await _shopService.CreateShellOrderAsync(request);
-
-            // Stored on the shared config so whoever receives it on completion knows which order
-            // was placed.
-            _config.OrderId = response.OrderId;
-
             try
             {
-                // Failures here cancel the checkout instead of leaving the view blank; failures
-                // from CreateShellOrderAsync above are not caught here.
+                var response = await _shopService.CreateShellOrderAsync(request);
+
+                // Stored on the shared config so whoever receives it on completion knows which order
+                // was placed.
+                _config.OrderId = response.OrderId;
+
+                // Failures here, from creating the order or from getting the link, cancel the
+                // checkout instead of leaving the view blank.
                 Url = (await _ssoRequests.GetAutoLoginUrlAsync(response.CheckoutUrl)).AbsoluteUri;
             }
             catch (Exception exception)
             {
-                Logger.Warn(exception, "Failed to get authenticated link.");
+                Logger.Warn(exception, "Failed to create order or get authenticated link.");
                 OnCanceled();
             }
         }
