@@ -441,9 +441,12 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
                     }
                 }
 
-                // The exception is rethrown so the polling policy retries, or so LoadingTask
-                // faults when it is called directly from LoadTask.
-                throw;
+                // An association failure is rethrown so the polling policy retries, or so
+                // LoadingTask faults when it is called directly from LoadTask.
+                if (!_wasActivationSuccessful)
+                {
+                    throw;
+                }
             }
         }
 
