@@ -566,7 +566,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
         /// <summary>
         /// The deletion is optimistic: the item is flagged and moved into the pending set before
         /// the save. If the save throws, both changes are rolled back. The stored access point
-        /// itself is not added back.
+        /// itself is added back as well.
         /// </summary>
         private async Task DeleteNetworkFromDeviceAsync(AccessPointItem item, CancellationToken token)
         {
@@ -615,6 +615,7 @@ namespace Dorleren.Omt.Express.UI.Wifi
                 Logger.Error(e, string.Empty);
                 item.Deleted = false;
                 m_deletedAccessPointItems.Remove(item);
+                m_wifiData.StoredAccessPoints.Add(item.StoredAccessPoint);
                 OnCommunicationFailure(m_device.IsAnt() && m_device.Capabilities.IsWifiScale);
                 return;
             }
