@@ -6,8 +6,13 @@ namespace Dorleren.Omt.Express.Util
     public class NativeMethods
     {
         //win32 api wrappers
-        [DllImport("user32")]
-        public static extern bool PostMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam, ref bool handled); //used when message is handled
+        [DllImport("user32", EntryPoint = "PostMessage")]
+        private static extern bool PostMessageNative(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam);
+
+        public static bool PostMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam, ref bool handled) //used when message is handled
+        {
+            return PostMessageNative(hwnd, msg, wparam, lparam);
+        }
 
         [DllImport("user32")]
         public static extern int RegisterWindowMessage(string message);
