@@ -149,11 +149,11 @@ namespace Dorleren.Omt.Service.Shared.Analytics
             }
 
             telemetry.HandledAt = ExceptionHandledAt.UserCode;
-            // The group is added to the caller's dictionary when one is passed, and Add throws if
-            // it already holds "Exception.Group".
+            // The group is added to a copy of the caller's dictionary when one is passed, and Add
+            // throws if it already holds "Exception.Group".
             if (!string.IsNullOrWhiteSpace(groupId))
             {
-                properties = properties ?? new Dictionary<string, string>();
+                properties = properties == null ? new Dictionary<string, string>() : new Dictionary<string, string>(properties);
                 properties.Add("Exception.Group", groupId);
             }
             telemetry.AddDevice(device);
