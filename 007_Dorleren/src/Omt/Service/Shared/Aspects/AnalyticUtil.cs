@@ -156,7 +156,7 @@ namespace Dorleren.Omt.Service.Shared.Aspects
 
         /// <summary>
         /// Walks up the type hierarchy and returns the non-public instance fields of the first type
-        /// that has any field assignable from T; returns empty when no type in the chain has one.
+        /// that has any field whose type is assignable to T; returns empty when no type in the chain has one.
         /// </summary>
         public static IEnumerable<FieldInfo> GetFieldInfos<T>(this Type type)
         {
@@ -165,7 +165,7 @@ namespace Dorleren.Omt.Service.Shared.Aspects
                 return Enumerable.Empty<FieldInfo>();
             }
             var fields = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-                .Where(x => x.FieldType.IsAssignableFrom(typeof(T)))
+                .Where(x => typeof(T).IsAssignableFrom(x.FieldType))
                 .ToList();
 
             if (!fields.Any())
