@@ -345,16 +345,17 @@ namespace Dorleren.Omt.Service.Shared.IO
             }
 
             string driveLetter;
+            DriveInfo info;
             try
             {
                 driveLetter = Path.GetPathRoot(path);
+                info = new DriveInfo(driveLetter);
             }
             catch (ArgumentException)
             {
                 return null;
             }
 
-            var info = new DriveInfo(driveLetter);
             // A drive that is not mounted or has no media yields null, so callers see null rather
             // than an exception from the size properties.
             if (!info.IsReady)
