@@ -76,7 +76,7 @@ namespace Dorleren.Omt.Service.Shared.Locale
 
                 // Falls back to the two-letter language, so "de_at" becomes "de"; a language
                 // absent from the table, or a null input, gives null.
-                if (fullLocale.Length > 2)
+                if (fullLocale.Length > 2 && fullLocale[2] == '_')
                 {
                     fullLocale = fullLocale.Substring(0, 2);
                     if (LocaleDisplayNames.ContainsKey(fullLocale))
