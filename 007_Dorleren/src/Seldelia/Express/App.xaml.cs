@@ -444,8 +444,8 @@ namespace Dorleren.Omt.Express
          Logger.Error(error, "Unhandled Exception");
 
          // The modal needs m_navigationService. An exception thrown before the container is
-         // resolved in Application_Startup reaches this line with a null service.
-         var response = m_navigationService.ShowModal<UnexpectedErrorViewModel, UnexpectedErrorModalResponse>();
+         // resolved in Application_Startup finds none and closes without it.
+         var response = m_navigationService?.ShowModal<UnexpectedErrorViewModel, UnexpectedErrorModalResponse>() ?? UnexpectedErrorModalResponse.Close;
 
          var sendLogs = false;
          var optionalMessage = string.Empty;
