@@ -155,7 +155,7 @@ namespace Dorleren.Omt.Express
                     else if (launchLink.Scheme == "garminexpress")
                     {
                         // The "launch" and "manifestupdate" hosts clear the busy flag when they
-                        // finish; any other host leaves the flag set.
+                        // finish; any other host clears it at once.
                         HandleExpressLaunchUri(launchLink);
                     }
                     else if ("basiclaunch" == launchLink.Scheme)
@@ -189,8 +189,11 @@ namespace Dorleren.Omt.Express
                     break;
                 case "manifestupdate":
                     // Only the "launch" and "manifestupdate" hosts are handled; any other host
-                    // falls through the switch without resetting the busy flag.
+                    // resets the busy flag in the default case.
                     HandleManifestUpdateUri(queryParams);
+                    break;
+                default:
+                    m_isRespondingToLaunchMessage = false;
                     break;
             }
         }
@@ -214,9 +217,14 @@ namespace Dorleren.Omt.Express
                 return;
             }
 
-            // Parsed outside the try below, so a value that is not a valid absolute URI throws
-            // here instead of reaching the error modal.
-            var manifestUrl = new Uri(manifestUrlParam);
+            // A value that is not a valid absolute URI shows the error modal and releases the
+            // busy flag before returning.
+            if (!Uri.TryCreate(manifestUrlParam, UriKind.Absolute, out var manifestUrl))
+            {
+                m_webInstallHelper.ShowGenericManifestErrorModal();
+                m_isRespondingToLaunchMessage = false;
+                return;
+            }
 
             DispatcherHelper.CheckBeginInvokeOnUI(async () =>
             {
