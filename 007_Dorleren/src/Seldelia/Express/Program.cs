@@ -245,8 +245,8 @@ namespace Dorleren.Omt.Express
         {
             try
             {
-                var overridesJson = File.ReadAllText(OverridesPath);
-                var overrides = JsonConvert.DeserializeObject<Overrides>(overridesJson);
+                var overridesJson = File.Exists(OverridesPath) ? File.ReadAllText(OverridesPath) : null;
+                var overrides = overridesJson != null ? JsonConvert.DeserializeObject<Overrides>(overridesJson) : null;
 
                 // Only an explicit true skips deletion; a missing or null value still deletes the
                 // data.
@@ -256,8 +256,8 @@ namespace Dorleren.Omt.Express
                     return;
                 }
 
-                // A missing or unreadable overrides file throws before this point, so in that case
-                // the data is not deleted.
+                // An unreadable overrides file throws before this point, so in that case the data
+                // is not deleted; a missing file still deletes the data.
                 DeleteDorlerenData();
             }
             catch (Exception ex)
