@@ -429,7 +429,7 @@ namespace Dorleren.Omt.Express.UI.AddVessel
             var locale = LocaleHelper.GetDorlerenLocale(false);
             // The chart content lookups are started before the vessel is added so they run
             // alongside it; they are awaited only after the add call returns.
-            var networkedGmaChartRequests = device.XmlDevice.Extensions?.RegisterExtension?.GMAs.Select(gma => _marineChartServiceFactory(null).GetGmaContentAsync(locale, gma)).ToList() ?? new List<Task<GmaContent>>();
+            var networkedGmaChartRequests = device.XmlDevice.Extensions?.RegisterExtension?.GMAs?.Select(gma => _marineChartServiceFactory(null).GetGmaContentAsync(locale, gma)).ToList() ?? new List<Task<GmaContent>>();
             var account = m_pendingItem.Account;
             AddVesselResponse addResponse = null;
             try
@@ -446,7 +446,7 @@ namespace Dorleren.Omt.Express.UI.AddVessel
 
             // Unit ids come from the device's registration extension, widened to long so ids
             // recovered from networked chart content can be merged into the same list.
-            var networkUnitIds = device.XmlDevice.Extensions?.RegisterExtension?.UnitIds.Select(i => (long)i).ToList() ?? new List<long>();
+            var networkUnitIds = device.XmlDevice.Extensions?.RegisterExtension?.UnitIds?.Select(i => (long)i).ToList() ?? new List<long>();
             var networkedGmas = new List<GmaContent>();
             try
             {
