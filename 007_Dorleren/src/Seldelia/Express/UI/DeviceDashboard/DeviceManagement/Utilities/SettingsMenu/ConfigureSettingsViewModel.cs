@@ -267,7 +267,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.Set
                     m_updateDataCancellationSource = new CancellationTokenSource();
 
                     m_device = updatedDevice;
-                    m_readSettingsTask = new TaskAdapter(ReadSettingsAsync(m_updateDataCancellationSource.Token));
+                    Set(() => ReadSettingsTask, ref m_readSettingsTask, new TaskAdapter(ReadSettingsAsync(m_updateDataCancellationSource.Token)));
                 }
             }
         }
