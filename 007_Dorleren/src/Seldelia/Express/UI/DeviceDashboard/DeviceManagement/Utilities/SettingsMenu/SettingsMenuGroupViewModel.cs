@@ -48,7 +48,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities.Set
         /// <summary>
         /// A value indicating whether this menu requires a device connection in order to read settings.
         /// </summary>
-        public bool ShouldConnectDevice => m_device == null || (m_menuGroup.ChildFields.Any() && !MenuFields.Any());
+        public bool ShouldConnectDevice => m_device == null || (m_menuGroup.ChildFields != null && m_menuGroup.ChildFields.Any() && !MenuFields.Any());
 
         /// <summary>
         /// The menu settings fields of this menu group.
