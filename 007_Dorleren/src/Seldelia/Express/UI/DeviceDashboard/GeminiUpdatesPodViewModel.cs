@@ -69,10 +69,10 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
                 {
                     title = Resources.CheckingForUpdates;
                 }
-                else if (m_geminiMapUpdates?.Count(x => x.IsUpdate) == 1)
+                else if (m_geminiMapUpdates?.Count(x => x.IsUpdate) >= 1)
                 {
-                    // This branch is taken only when exactly one entry is an update. Two or more
-                    // updates fall through to the no-updates text, the same as zero.
+                    // This branch is taken when at least one entry is an update. Zero updates
+                    // fall through to the no-updates text.
                     title = string.Format(Resources.UpdateAvailable, Resources.UpdateMap);
                 }
                 else
