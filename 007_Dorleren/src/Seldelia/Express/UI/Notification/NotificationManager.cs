@@ -103,11 +103,18 @@ namespace Dorleren.Omt.Express.UI.Notification
                 Devices = devices //this may be empty for consumers with no devices
             };
 
-            var notifications = await m_notificationService.GetNotificationsAsync(notificationRequest);
-            foreach (var notification in notifications)
+            try
             {
-                var notificationBanner = CreateInAppNotification(notification);
-                AddNotification(notificationBanner);
+                var notifications = await m_notificationService.GetNotificationsAsync(notificationRequest);
+                foreach (var notification in notifications)
+                {
+                    var notificationBanner = CreateInAppNotification(notification);
+                    AddNotification(notificationBanner);
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Warn(ex, "Could not load notifications");
             }
         }
 
