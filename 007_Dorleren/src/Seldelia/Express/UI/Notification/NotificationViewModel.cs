@@ -88,7 +88,7 @@ namespace Dorleren.Omt.Express.UI.Notification
          {
             // The link action captures the alert itself and runs when the user follows it, after
             // the dismissal.
-            var message = MessageViewModel.CreateSingleOptionMessage(alert.Title, alert.Message, Resources.CloseButtonText, alert.Link.DisplayText, () => alert.Link.NavigateToLink() );
+            var message = MessageViewModel.CreateSingleOptionMessage(alert.Title, alert.Message, Resources.CloseButtonText, alert.Link?.DisplayText, alert.Link == null ? null : () => alert.Link.NavigateToLink() );
             // The alert is dismissed before the modal opens, so the user sees it only once, as a
             // modal rather than a banner.
             m_notificationManager.DismissNotification(alert);
