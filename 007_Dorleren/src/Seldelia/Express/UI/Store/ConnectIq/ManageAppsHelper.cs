@@ -216,7 +216,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
             var installedSize = connectIqItems.Where(x => x.IsInstalled && !x.IqItem.IsPreLoaded)
                 .Sum(x => x.IqItem.Size);
 
-            var usedAmount = installedSize != null ? (long)installedSize : processingSize;
+            var usedAmount = (installedSize ?? 0) + processingSize;
             // Reaching the limit exactly is refused. For example, a size of 100 with 900 used
             // against an AppSpace of 1000 is rejected. A missing IQAppExt makes AppSpace 0, which
             // refuses everything.
