@@ -68,7 +68,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
             m_setting = setting;
 
             // Set selectedIndex, unless it is -1, then set it to 0.            
-            var selectedIndex = setting.ConfigOptions.ToList().IndexOf(setting.ConfigOptions.FirstOrDefault(x => x.Value.ToString().Equals(m_setting.Value.ToString())));
+            var selectedIndex = setting.ConfigOptions.ToList().IndexOf(setting.ConfigOptions.FirstOrDefault(x => x.Value.ToString().Equals(m_setting.Value?.ToString())));
             m_selectedOptionIndex = selectedIndex < 0 ? 0 : selectedIndex;
         }
 
