@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using GalaSoft.MvvmLight;
 using Dorleren.Omt.Express.Properties;
@@ -189,7 +190,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq.Settings
             else
             {
                 // All OK. Check max and min
-                double numericValueDouble = double.Parse(m_numericValue);
+                double numericValueDouble = double.Parse(m_numericValue.Replace(',', '.'), CultureInfo.InvariantCulture);
 
                 // The range set by the app is checked before the absolute limits, so its message
                 // takes priority.
