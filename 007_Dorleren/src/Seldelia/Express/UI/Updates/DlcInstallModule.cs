@@ -23,11 +23,12 @@ namespace Dorleren.Omt.Express.UI.Updates
 
             builder.Register<System.Func<IClientDevice, DlcOperationInfo>>(c =>
             {
+                var cc = c.Resolve<IComponentContext>();
                 return delegate(IClientDevice device)
                 {
                     // Looks up by the device's unit id, so two device objects with the same id
                     // share one entry.
-                    return this.GetInfo(device.UnitId, dlcOperations, c);
+                    return this.GetInfo(device.UnitId, dlcOperations, cc);
                 };
 
             });
