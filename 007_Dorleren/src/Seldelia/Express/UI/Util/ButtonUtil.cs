@@ -35,6 +35,18 @@ namespace Dorleren.Omt.Express.UI.Util
             var button = (Button)sender;
             button.Unloaded -= ButtonOnUnloaded;
             button.Click -= ButtonOnClick;
+            button.Loaded -= ButtonOnLoaded;
+            button.Loaded += ButtonOnLoaded;
+        }
+
+        private static void ButtonOnLoaded(object sender, RoutedEventArgs routedEventArgs)
+        {
+            var button = (Button)sender;
+            button.Loaded -= ButtonOnLoaded;
+            button.Unloaded -= ButtonOnUnloaded;
+            button.Unloaded += ButtonOnUnloaded;
+            button.Click -= ButtonOnClick;
+            button.Click += ButtonOnClick;
         }
 
         /// <summary>
