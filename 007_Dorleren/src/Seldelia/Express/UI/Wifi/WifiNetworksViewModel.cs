@@ -277,6 +277,10 @@ namespace Dorleren.Omt.Express.UI.Wifi
                     ssid = WifiNetworkDetailsVm.SelectedAccessPoint.ScannedAccessPoint.ssid,
                     mac_address = WifiNetworkDetailsVm.SelectedAccessPoint.ScannedAccessPoint.mac_address
                 };
+                if (WifiNetworkDetailsVm.SelectedAccessPoint.StoredAccessPoint != null)
+                {
+                    m_wifiData.StoredAccessPoints.Remove(WifiNetworkDetailsVm.SelectedAccessPoint.StoredAccessPoint);
+                }
             }
             else if (WifiNetworkDetailsVm.SelectedAccessPoint.StoredAccessPoint != null)
             {
