@@ -4,7 +4,11 @@ using System.Runtime.InteropServices;
 namespace Dorleren.Omt.Express.Util {
     public class ClientNativeMethods {
         [DllImport("user32", EntryPoint="PostMessage")]
-        public static extern bool PostMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam, ref bool handled);
+        private static extern bool PostMessageNative(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam);
+
+        public static bool PostMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam, ref bool handled) {
+            return PostMessageNative(hwnd, msg, wparam, lparam);
+        }
 
         [DllImport("user32", EntryPoint="RegisterWindowMessage")]
         public static extern int RegisterWindowMessage(string message);
