@@ -54,7 +54,11 @@ namespace Dorleren.Omt.Express.Util
             // are replaced.
             foreach (HtmlNode node in doc.SafeSelectNodes("//span | //label | //b | //i").Reverse())
             {
-                node.ParentNode.ReplaceChild(HtmlNode.CreateNode(node.InnerHtml), node);
+                foreach (HtmlNode child in node.ChildNodes.ToList())
+                {
+                    node.ParentNode.InsertBefore(child, node);
+                }
+                node.ParentNode.RemoveChild(node);
             }
 
             // Only blocks with their own direct text get surrounding newlines, which avoids blank
