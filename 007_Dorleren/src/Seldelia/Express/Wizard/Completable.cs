@@ -126,12 +126,14 @@ namespace Dorleren.Omt.Express.Wizard
                 {
                     // The dialog is queued on the current thread's dispatcher instead of shown
                     // inline, so this status handler returns before the modal runs.
+                    var viewModel = notConnectedViewModelFactory(false);
+                    m_notConnectedViewModel = viewModel;
                     System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                     {
-                        // The view model is assigned inside the queued action, so a status that
-                        // ends the wait before the action runs finds it still null and cannot
-                        // close a dialog that opens afterwards.
-                        m_notConnectedViewModel = notConnectedViewModelFactory(false);
+                        // The view model is assigned before the action is queued; if the wait
+                        // ended in the meantime it was cleared, and the dialog is not shown.
+                        if (m_notConnectedViewModel != viewModel)
+                            return;
 
                         // If the modal view fails, behave as we've been cancelled. That likely means a fatal connection error triggered shutdown
                         // or such.
