@@ -184,11 +184,24 @@ namespace Dorleren.Omt.Express.Wizard
         {
             // Values are matched by reference. When the same instance appears more than once, the
             // first found, in the search order above, is removed.
-            var node = FindAfterInTable(CurrentRowOrFirst, value);
+            var node = FindAfterInTable(CurrentRowOrFirst, value) ?? m_table.Select(column => FindAfterInRow(column.First, value)).FirstOrDefault(found => found != null);
 
-            // Removing the value at the current row leaves the navigation pointing at a node that
-            // is no longer in the list.
-            return node != null && node.List.Remove(value);
+            if (node == null)
+                return false;
+
+            // Removing the value at the current row moves the navigation back to the row before it
+            // (at the top of a column, to the previous column's last row, or to the start), so the
+            // row after it is still the next value. The only row of a column stays current, and the
+            // next value is then the first row of the following column.
+            if (node == m_currentRow && (node.Previous != null || node.Next != null))
+            {
+                m_currentRow = node.Previous ?? m_currentColumn.Previous?.Value.Last;
+                if (node.Previous == null)
+                    m_currentColumn = m_currentRow != null ? m_currentColumn.Previous : null;
+            }
+
+            node.List.Remove(node);
+            return true;
         }
 
         /// <summary>
@@ -198,12 +211,12 @@ namespace Dorleren.Omt.Express.Wizard
         {
             if (m_currentColumn == null || m_currentRow == null)
             {
-                // The first move only positions on the first value and returns true, even when the
+                // The first move only positions on the first value; it returns false when the
                 // table is empty.
                 m_currentColumn = m_table.First;
                 m_currentRow = m_currentColumn?.Value?.First;
 
-                return true;
+                return m_currentRow != null;
             }
             else
             {
