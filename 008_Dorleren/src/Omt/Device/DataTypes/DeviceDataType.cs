@@ -399,9 +399,9 @@ namespace Dorleren.Omt.Device.DataTypes
             // direction, spec or extensions count as equal, and GetHashCode keys on the same three
             // values to stay consistent.
             return other != null &&
-                   Name.Equals(other.Name) &&
-                   FilePath.Equals(other.FilePath) &&
-                   FileExtension.Equals(other.FileExtension);
+                   string.Equals(Name, other.Name) &&
+                   string.Equals(FilePath, other.FilePath) &&
+                   string.Equals(FileExtension, other.FileExtension);
         }
 
         /// <summary>
