@@ -141,7 +141,7 @@ namespace Dorleren.Omt.Device.DataTypes
             // Enum hashes equal their underlying value, so a MassStorage point (1) starts from 31
             // before the value and GUID hashes are added.
             return 31 * DeviceStorageType.GetHashCode() + Value.GetHashCode() 
-                + (VolumeGuid != null ? VolumeGuid.GetHashCode() : 0);
+                + (VolumeGuid != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(VolumeGuid) : 0);
         }
         #endregion
     }
