@@ -30,13 +30,14 @@ namespace Dorleren.Omt.Service.Account
     /// <summary>
     /// Represents a category which contains a list of registered devices
     /// </summary>
+    [DataContract(Name = "RegisteredDeviceCategory")]
     public class RegisteredDeviceCategory
     {
         /// <summary>
         /// Held privately so callers only reach the devices through the read-only Devices view; the
         /// category cannot be changed after construction.
         /// </summary>
-        private readonly List<RegisteredDevice> m_devices;
+        [DataMember(Order = 1, Name = "Devices")] private readonly List<RegisteredDevice> m_devices;
 
         /// <summary>
         /// Constructor
@@ -58,6 +59,7 @@ namespace Dorleren.Omt.Service.Account
         /// <summary>
         /// The specific name of the category (e.g. "Vehicles"). This name should be localized.
         /// </summary>
+        [DataMember(Order = 0)]
         public string CategoryName { get; private set; }
 
         /// <summary>
@@ -69,13 +71,14 @@ namespace Dorleren.Omt.Service.Account
     /// <summary>
     /// Response object for <see cref="IAccountService.GetRegisteredDevicesForCustomer"/> corresponding to the request object <see cref="GetRegisteredDevicesForCustomerRequest"/>
     /// </summary>
+    [DataContract(Name = "GetRegisteredDevicesForCustomerResponse")]
     public class GetRegisteredDevicesForCustomerResponse
     {
         /// <summary>
         /// Kept private and exposed only through the read-only DeviceCategories view, so the
         /// response cannot be changed after construction.
         /// </summary>
-        private readonly List<RegisteredDeviceCategory> m_deviceCategories;
+        [DataMember(Order = 0, Name = "DeviceCategories")] private readonly List<RegisteredDeviceCategory> m_deviceCategories;
 
         /// <summary>
         /// Constructor
