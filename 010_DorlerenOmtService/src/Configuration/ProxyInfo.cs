@@ -117,10 +117,13 @@ namespace Dorleren.Omt.Service.Configuration
 
                     try
                     {
-                        // A port of zero or less becomes -1, which UriBuilder treats as the
+                        // A port of zero or less keeps the port from the address, or the
                         // default port for the scheme. For example, "proxy.local" with 8080 gives
                         // a URI with host proxy.local and port 8080.
-                        builder.Port = port > 0 ? port : -1;
+                        if (port > 0)
+                        {
+                            builder.Port = port;
+                        }
                         // The Port setter or building the Uri throws when the host or port is
                         // invalid. That case returns null instead of a ProxyInfo, so callers must
                         // check the result.
