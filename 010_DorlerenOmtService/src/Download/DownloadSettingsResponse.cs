@@ -43,9 +43,8 @@ namespace Dorleren.Omt.Service.Download
                 throw new ArgumentException("schedule must be 7x24");
             }
 
-            // Values 0 through 5 are accepted and 6 is rejected, so the allowed range is narrower
-            // than the comment's listing by day.
-            if (startOfWeekOffset < 0 || startOfWeekOffset >= 6)
+            // Values 0 through 7 are accepted, matching the comment's listing by day.
+            if (startOfWeekOffset < 0 || startOfWeekOffset > 7)
             {
                 throw new ArgumentException("invalid start of week");
             }
