@@ -12,6 +12,7 @@ namespace Dorleren.Omt.Service.Marine
         /// A key or token used to identify the accounts to which the 
         /// charts will be cleared
         /// </summary>
+        [DataMember]
         public string CustomerGuid { get; set; }
     }
 }
