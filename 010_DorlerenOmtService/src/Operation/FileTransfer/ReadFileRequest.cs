@@ -15,11 +15,13 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
         /// <summary>
         /// The device from which to read the file.
         /// </summary>
+        [DataMember]
         public IDetailedDevice Device { get; set; }
         
         /// <summary>
         /// The source path of the file to read
         /// </summary>
+        [DataMember]
         public string SourcePath { get; set; }
     }
 }
