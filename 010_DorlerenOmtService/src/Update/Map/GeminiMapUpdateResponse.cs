@@ -7,9 +7,11 @@ namespace Dorleren.Omt.Service.Update.Map
     [DataContract]
     public class GeminiMapUpdateResponse
     {
+        [DataMember]
         private readonly List<GeminiMapUpdate> m_updates;
         public IReadOnlyList<GeminiMapUpdate> Updates { get { return m_updates.AsReadOnly (); } }
 
+        [DataMember]
         private readonly List<GeminiMapUpdate> m_reinstalls;
         public IReadOnlyList<GeminiMapUpdate> Reinstalls { get { return m_reinstalls.AsReadOnly (); } }
 
