@@ -233,7 +233,7 @@ namespace Dorleren.Omt.Service.Update.Map
                         break;
                     // Manifest
                     case Dorleren.Cartography.Services.Interface.ProtoBufService.Dto.Common.UrlTypeEnum.Manifest:
-                        if (!Uri.TryCreate(url.Url, UriKind.Absolute, out manifestUri))
+                        if (!Uri.TryCreate(url.Url, UriKind.RelativeOrAbsolute, out manifestUri))
                         {
                             Logger.Warn("Unable to create manifest from url: {0}", url.Url);
                             break;
