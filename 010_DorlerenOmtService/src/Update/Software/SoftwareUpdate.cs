@@ -232,7 +232,7 @@ namespace Dorleren.Omt.Service.Update.Software
             // language files ending in .lng or .ln2 are kept.
             if (capabilities.ConsumesSoftwareUpdates)
             {
-                var fileDeliverablePath = Downloadable.DeliverablePathAndQuery.ToString();
+                var fileDeliverablePath = Downloadable.DeliverablePathAndQuery.ToString().Split('?')[0];
                 var fileExtension = Path.GetExtension(fileDeliverablePath);
 
                 if (string.IsNullOrWhiteSpace(Locale))
