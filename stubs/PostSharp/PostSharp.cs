@@ -81,6 +81,7 @@ namespace PostSharp.Aspects
         public Arguments Arguments { get; }
         public object ReturnValue { get; set; }
         public Exception Exception { get; set; }
+        public object MethodExecutionTag { get; set; }
     }
 
     [Serializable]

@@ -24,7 +24,6 @@ namespace Dorleren.Omt.Service.Aspects
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private string m_methodName;
-        private string m_endpointName;
 
         /// <summary>
         /// Method executed at compile-time. This code is inserted in the
@@ -64,7 +63,7 @@ namespace Dorleren.Omt.Service.Aspects
 
             StringBuilder sb = new StringBuilder();
             // Falls back to "Type.Method" when no request URI can be found among the arguments.
-            m_endpointName = m_methodName;
+            var endpointName = m_methodName;
 
             // The doubled braces leave a literal {0} for NLog to fill with the operation text,
             // e.g. "Api.Get{0}: ..." becomes "Api.Get - /maps: ...".
@@ -81,12 +80,13 @@ namespace Dorleren.Omt.Service.Aspects
                     routeName = routeName.Remove(0, "/rce/protobufapi".Count());
                 }
 
-                m_endpointName = routeName;
-                operationMsg = $" - {m_endpointName}";
+                endpointName = routeName;
+                operationMsg = $" - {endpointName}";
             }
 
+            args.MethodExecutionTag = endpointName;
             Logger.Info(lookingForReplacementParameter, operationMsg);
-            sb.Append(m_endpointName + "(");
+            sb.Append(endpointName + "(");
 
             // Arguments and parameters share one index, in declaration order.
             for (var index = 0; index < arguments.Count; index++)
@@ -128,7 +128,7 @@ namespace Dorleren.Omt.Service.Aspects
                 // Caps the logged JSON at 9999 characters; shorter strings are kept whole.
                 var length = Math.Min(resultString.Count(), 9999);
                 resultString = resultString.Substring(0, length);
-                Logger.Debug(m_endpointName + ": " + resultString);
+                Logger.Debug((args.MethodExecutionTag as string ?? m_methodName) + ": " + resultString);
             }
         }
 
