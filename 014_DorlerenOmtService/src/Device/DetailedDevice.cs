@@ -128,7 +128,7 @@ namespace Dorleren.Omt.Service.Device
         public ILookup<string, DeviceUpdateFile> UpdateFiles => m_device.UpdateFiles;
 
         /// <inheritdoc />
-        public XmlDevice XmlDevice { get; }
+        public XmlDevice XmlDevice { get; private set; }
 
         /// <inheritdoc />
         public MapUpdateType MapUpdateType => m_deviceDetails.MapUpdateType;
@@ -163,6 +163,12 @@ namespace Dorleren.Omt.Service.Device
             // Parsed once here, so XmlDevice reflects the device XML at construction and does not
             // follow later changes to the device.
             XmlDevice = DeviceXmlUtil.Serializer.Deserialize(device.DeviceXml);
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            XmlDevice = DeviceXmlUtil.Serializer.Deserialize(m_device.DeviceXml);
         }
     }
 }
