@@ -54,7 +54,7 @@ namespace Dorleren.Omt.Service.Device.IO
                 {
                     // Some data types may not have a location which the service can access, so we just eat
                     // the exception and carry on.
-                    Logger.Warn(e, "Unable to enumerate internal folder: " + dataTypeFile.Location.Path);
+                    Logger.Warn(e, "Unable to enumerate internal folder: " + dataTypeFile.Location?.Path);
                 }
             }
 
