@@ -60,7 +60,7 @@ namespace Dorleren.Omt.Shared.Net
                 var refreshUri = new Uri(new Uri(Overrides.ITServicesBaseUrl), "/api/oauth/token");
                 var tokenRequest = new HttpRequestMessage(HttpMethod.Post, refreshUri);
 
-                tokenRequest.Content = new StringContent("grant_type=refresh_token&refresh_token=" + m_account.OAuthRefreshToken + "&client_id=DORLEREN_" + m_clientId);
+                tokenRequest.Content = new StringContent("grant_type=refresh_token&refresh_token=" + Uri.EscapeDataString(m_account.OAuthRefreshToken) + "&client_id=DORLEREN_" + m_clientId);
                 tokenRequest.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
                 // Sent through the inner handler rather than this one, so a 401 from the token
                 // endpoint cannot start another renewal.
@@ -77,13 +77,13 @@ namespace Dorleren.Omt.Shared.Net
 
                 // expires_in is taken as seconds from now in local time; 3600 gives an expiry one
                 // hour after this line runs.
-                DateTime expirationDate = DateTime.Now.Add(TimeSpan.FromSeconds(oauthToken.expires_in));
+                DateTime expirationDate = DateTime.Now.Add(TimeSpan.FromSeconds((double)oauthToken.expires_in));
                 UpdatedAccount = new Service.Account.Account(
                     m_account.CustomerGuid,
                     m_account.Email,
-                    oauthToken.access_token,
-                    oauthToken.refresh_token,
-                    oauthToken.token_type,
+                    (string)oauthToken.access_token,
+                    (string)oauthToken.refresh_token,
+                    (string)oauthToken.token_type,
                     expirationDate,
                     m_account.Devices,
                     m_account.VesselName,
