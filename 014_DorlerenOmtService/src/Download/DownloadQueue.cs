@@ -612,7 +612,7 @@ namespace Dorleren.Omt.Service.Download
         /// </summary>
         private void QueueLoop()
         {
-            while (m_pending.Count > 0 || m_running.Count > 0)
+            while (HasQueuedWork())
             {
                 try
                 {
@@ -626,8 +626,10 @@ namespace Dorleren.Omt.Service.Download
 
                     lock (m_locker)
                     {
-                        running = m_running.ToList();
+                        running = m_running.Concat(m_pending).ToList();
                         m_running.Clear();
+                        m_pending.Clear();
+                        m_thread = null;
                     }
 
                     foreach (var item in running)
@@ -639,6 +641,20 @@ namespace Dorleren.Omt.Service.Download
                 }
 
                 Thread.Sleep(LoopTick);
+            }
+        }
+
+        private bool HasQueuedWork()
+        {
+            lock (m_locker)
+            {
+                if (m_pending.Count > 0 || m_running.Count > 0)
+                {
+                    return true;
+                }
+
+                m_thread = null;
+                return false;
             }
         }
 
