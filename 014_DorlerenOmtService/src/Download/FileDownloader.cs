@@ -237,6 +237,8 @@ namespace Dorleren.Omt.Service.Download
       });
 
       var stopwatch = Stopwatch.StartNew();
+      try
+      {
       foreach (var download in downloadList)
       {
         // TryAdd ignores duplicate keys, so only the first downloadable with a given key is
@@ -251,7 +253,7 @@ namespace Dorleren.Omt.Service.Download
         if (download.ManifestUrl != null)
         {
           // The manifest is fetched inline, so its files are posted only after this await, and a
-          // failure here ends the loop before Complete is called.
+          // failure here ends the loop; the finally below still completes the block.
           var manifestDownloads = await m_httpClient.DownloadManifestAsync(download.ManifestUrl, download.AssociatedUpdateKey, download.DownloadHosts);
 
           foreach (var manifestDownload in manifestDownloads)
@@ -265,8 +267,6 @@ namespace Dorleren.Omt.Service.Download
         downloadBlock.Post((download, null));
       }
 
-      try
-      {
         // Complete must come after every Post; otherwise Completion never finishes.
         downloadBlock.Complete();
         await downloadBlock.Completion;
@@ -279,6 +279,11 @@ namespace Dorleren.Omt.Service.Download
       }
       finally
       {
+        downloadBlock.Complete();
+        downloadBlock.Completion.ContinueWith(
+          t => Logger.Debug(t.Exception, "FileDownloader - Download block ended with an error."),
+          TaskContinuationOptions.OnlyOnFaulted);
+
         // Clear the pending entries whether or not the downloads succeeded.
         foreach (var download in downloadList)
         {
@@ -346,7 +351,7 @@ namespace Dorleren.Omt.Service.Download
         catch (Exception e)
         {
           Logger.Error(e, $"RetryOnFault failed {i} times out of {maxTries}.");
-          if (i == maxTries)
+          if (i >= maxTries)
           {
             throw;
           }
