@@ -26,11 +26,12 @@ namespace Dorleren.Omt.Service.Download.Util
 
       public void Add(TKey key, TValue value)
       {
-         // If the key exists, the value goes into its existing bag in place. Duplicates are kept.
+         // If the key exists, the value goes into a copy of its existing bag. Duplicates are kept.
          m_lookup.AddOrUpdate(key, new ConcurrentBag<TValue> {value}, (k, v) =>
          {
-            v.Add(value);
-            return v;
+            var kept = new ConcurrentBag<TValue>(v);
+            kept.Add(value);
+            return kept;
          });
       }
 
@@ -58,12 +59,12 @@ namespace Dorleren.Omt.Service.Download.Util
          var newBag = new ConcurrentBag<TValue>();
          m_lookup.AddOrUpdate(key, newBag, (k, v) =>
          {
-            TValue item;
-            while (v.TryTake(out item))
+            var kept = new ConcurrentBag<TValue>();
+            foreach (var item in v)
             {
-               if (!Equals(item, value)) { newBag.Add(item); }
+               if (!Equals(item, value)) { kept.Add(item); }
             }
-            return newBag;
+            return kept;
          });
       }
 
