@@ -209,7 +209,8 @@ namespace Dorleren.Omt.Service.Hunting
                 serializer.WriteObject(stream,
                     audioFiles
                     .Where(x => !x.IsEmbedded)
-                    .Select(y => new HuntingAudioEntry(y.Identifier, y.FriendlyName, y.SlotNumber)));
+                    .Select(y => new HuntingAudioEntry(y.Identifier, y.FriendlyName, y.SlotNumber))
+                    .ToList());
                 contents = stream.ToArray();
             }
            
