@@ -220,7 +220,7 @@ namespace Dorleren.Omt.Service.Marine
             foreach (var image in chartImages)
             {
                 tasks.Add(DownloadAndTransferAsync(image.Deliverable, image.PartNumber, image.UpdateKey, projection, token));
-                foreach (var addition in image.Additions)
+                foreach (var addition in image.Additions ?? Enumerable.Empty<ChartAddition>())
                 {
                     tasks.Add(DownloadAndTransferAsync(addition, addition.PartNumber, addition.UpdateKey, projection, token));
                 }
