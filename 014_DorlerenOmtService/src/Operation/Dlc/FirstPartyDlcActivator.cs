@@ -67,8 +67,8 @@ namespace Dorleren.Omt.Service.Operation.Dlc
             foreach (var fileUnlock in serverUnlocks)
             {
                 // Part numbers match ignoring case; with duplicates the first local item wins, and
-                // a local item with a null part number would throw here.
-                var localItem = m_content?.FirstOrDefault(i => i.PartNumber.Equals(fileUnlock.PartNumber, StringComparison.InvariantCultureIgnoreCase));
+                // local items with a null part number are skipped.
+                var localItem = m_content?.FirstOrDefault(i => i.PartNumber != null && i.PartNumber.Equals(fileUnlock.PartNumber, StringComparison.InvariantCultureIgnoreCase));
                 if (localItem == null)
                 {
                     Logger.Info("Encountered unknown unlock. Skipping...");
