@@ -10,8 +10,10 @@ namespace Dorleren.Omt.Service.Operation.FileTransfer
     [KnownType(typeof(DetailedDevice))]
     public class ReadFileRequest
     {
+        [DataMember]
         public IDetailedDevice Device { get; set; }
 
+        [DataMember]
         public string SourcePath { get; set; }
     }
 }
