@@ -173,7 +173,7 @@ namespace Dorleren.Omt.Service.Operation.Language
 			{
 				string[] array = content.Split(':');
 				primaryLocale = array[0];
-				parts = array[1].Split(',');
+				parts = array[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				secondaryLocales = parts.ToList();
 			}
 			else
