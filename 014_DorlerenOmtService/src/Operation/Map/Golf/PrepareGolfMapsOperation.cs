@@ -137,9 +137,9 @@ namespace Dorleren.Omt.Service.Operation.Map.Golf
             {
                 cancelToken.ThrowIfCancellationRequested();
 
-                // The recommended content is preferred, then the first one. First throws on an
-                // empty content list rather than returning null.
-                var content = update.AllContent.FirstOrDefault(x => x.IsRecommended) ?? update.AllContent.First();
+                // The recommended content is preferred, then the first one. An empty content list
+                // yields null.
+                var content = update.AllContent.FirstOrDefault(x => x.IsRecommended) ?? update.AllContent.FirstOrDefault();
                 if (content == null)
                 {
                     Logger.Warn($"No content found for [{update.DisplayName}]. Skipping...");
