@@ -96,7 +96,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
             Logger.Info($"Total size of software with locales: {totalSoftwareSize}");
 
             IReadOnlyList<string> requestLocales = request.Locales ?? new List<string>();
-            var locales2 = new HashSet<string>(requestLocales);
+            var locales2 = new HashSet<string>(requestLocales.Select(x => languagePackHelper.NormalizeLocale(x)), StringComparer.OrdinalIgnoreCase);
             // With no explicit locales in the request, the projection's primary and secondary
             // locales are kept; if there is no primary locale, every locale found in the mapset is
             // kept, so nothing is marked for removal.
@@ -104,8 +104,8 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
             {
                 if (projection.Locales != null && !string.IsNullOrEmpty(projection.Locales.PrimaryLocale))
                 {
-                    locales2.Add(projection.Locales.PrimaryLocale);
-                    locales2.UnionWith(projection.Locales.SecondaryLocales);
+                    locales2.Add(languagePackHelper.NormalizeLocale(projection.Locales.PrimaryLocale));
+                    locales2.UnionWith(projection.Locales.SecondaryLocales.Select(x => languagePackHelper.NormalizeLocale(x)));
                 }
                 else
                 {
