@@ -404,12 +404,18 @@ namespace Dorleren.Omt.Service.Operation.Map
                     });
                 }
 
-                response = await m_fileDownloader.DownloadAsync(mapFiles.Select(x => x.Downloadable), m_downloadCanceller.Token, progress);
+                try
+                {
+                    response = await m_fileDownloader.DownloadAsync(mapFiles.Select(x => x.Downloadable), m_downloadCanceller.Token, progress);
+                }
+                finally
+                {
+                    // Cleared before the using block disposes the source, so a later
+                    // CancelDownload finds null instead of a disposed source.
+                    m_downloadCanceller = null;
+                }
             }
 
-            // The field is cleared once the using block has disposed the source. A later
-            // CancelDownload then finds null instead of a disposed source.
-            m_downloadCanceller = null;
             return response;
         }
 
