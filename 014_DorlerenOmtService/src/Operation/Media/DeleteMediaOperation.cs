@@ -247,13 +247,18 @@ namespace Dorleren.Omt.Service.Operation.Media
 
         private async Task RemoveEmptyFolders(HashSet<string> deletedFiles, CancellationToken cancelToken)
         {
-            // Every ancestor of every deleted file is checked, and Distinct avoids visiting the
-            // same folder twice.
+            // Every ancestor of every deleted file is checked, except the configured media folders
+            // and their parents, and Distinct avoids visiting the same folder twice.
             foreach (string folderPath in deletedFiles.SelectMany(BuildFolderList).Distinct())
             {
                 if (cancelToken.IsCancellationRequested)
                 {
                     break;
+                }
+
+                if (IsContentFolderOrParent(folderPath))
+                {
+                    continue;
                 }
 
                 try
@@ -270,6 +275,18 @@ namespace Dorleren.Omt.Service.Operation.Media
                 {
                 }
             }
+        }
+
+        private bool IsContentFolderOrParent(string folderPath)
+        {
+            string folder = folderPath.Replace('\\', '/').Trim('/');
+            return m_deviceContentPaths.Any(p =>
+            {
+                string content = p.Replace('\\', '/').Trim('/');
+                return string.Equals(content, folder, StringComparison.OrdinalIgnoreCase)
+                    || folder.Length == 0
+                    || content.StartsWith(folder + "/", StringComparison.OrdinalIgnoreCase);
+            });
         }
 
         /// <summary>
