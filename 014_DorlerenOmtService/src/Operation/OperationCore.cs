@@ -112,7 +112,7 @@ namespace Dorleren.Omt.Service.Operation
         {
             // The registration is disposed after the wait, so a cancel that arrives later does not
             // touch this source.
-            using (token.Register(() => m_resourceAcquired.TrySetCanceled()))
+            using (token.Register(() => m_resourceAcquired.TrySetCanceled(token)))
             {
                 await m_resourceAcquired.Task;
             }
