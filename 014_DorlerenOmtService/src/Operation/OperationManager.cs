@@ -79,8 +79,8 @@ namespace Dorleren.Omt.Service.Operation
         {
             var cancelToken = CreateCanceller(opToken);
 
-            // Run the runnable asynchronously on the thread pool (independent of completion of this method).
-            var task = Task.Run(async () => await runnable.RunAsync(cancelToken), CancellationToken.None);
+            // Run the runnable on the thread pool (it completes independently of this method), waiting only until RunAsync has been called.
+            var task = Task.Factory.StartNew(() => runnable.RunAsync(cancelToken), CancellationToken.None, TaskCreationOptions.DenyChildAttach, TaskScheduler.Default).Result;
 
             RegisterTask(task, opToken);
         }
