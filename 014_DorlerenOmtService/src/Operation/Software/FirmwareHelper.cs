@@ -79,12 +79,13 @@ namespace Dorleren.Omt.Service.Operation.Software
                                     // Skips the RAM code payload, so the loop resumes at the
                                     // following record.
                                     binaryReader.BaseStream.Position += systemRecordSize;
+                                    regionCode = -1;
                                     continue;
                                 }
 
                                 using (FileLocker.WriterLock(dest))
                                 {
-                                    using (var target = new FileStream(dest, FileMode.OpenOrCreate))
+                                    using (var target = new FileStream(dest, FileMode.Create))
                                     {
                                         // The copy is a single read of the remaining bytes.
                                         // Convert.ToInt32 throws OverflowException if more than
@@ -105,7 +106,7 @@ namespace Dorleren.Omt.Service.Operation.Software
                     }
                 }
 
-                // -1 means the loop reached end of file without reading any region record.
+                // -1 means the loop reached end of file without keeping any region record.
                 if (regionCode == -1)
                 {
                     throw new IOException("Could not find region code in firmware header.");
