@@ -211,14 +211,14 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
 
                 //Write the files to the device
                 int fileDownloadCount = TransferFiles(syncFiles, device, progressAggregator);
+                var transferredFiles = syncFiles.Where(x => m_failedDownloadFiles.All(y => y.Key != x)).ToList();
 
                 //Update connect iq app info
-                if (syncFiles.Any(x => x.DataTypeName.IsIqApp()))
+                if (transferredFiles.Any(x => x.DataTypeName.IsIqApp()))
                 {
                     // This runs after the transfer, so the installed app list only holds apps
-                    // whose files were written. Apps whose transfer failed are still passed in,
-                    // though.
-                    await UpdateInstalledIqAppsAsync(device, syncFiles);
+                    // whose files were written. Apps whose transfer failed are left out.
+                    await UpdateInstalledIqAppsAsync(device, transferredFiles);
                 }
 
                 //Update the connect completed updates to device
@@ -234,7 +234,7 @@ namespace Dorleren.Omt.Service.Operation.Sync.Download
                     new DataStore((await m_deviceService.GetDataStoreAsync(req)).DataStore);
 
                 // Direct sync files have no UpdateKey and are left out.
-                List<IUpdateKey> updateKeys = syncFiles.Where(x => x.UpdateKey != null).Select(x => x.UpdateKey).ToList();
+                List<IUpdateKey> updateKeys = transferredFiles.Where(x => x.UpdateKey != null).Select(x => x.UpdateKey).ToList();
                 SetPerConnectionDataRequest pCDataRequest = new SetPerConnectionDataRequest() { Device = device, DataStore = DataStores.CreateCompletedUpdatesStore(existingDataStore, updateKeys) };
                 await m_deviceService.SetPerConnectionDataAsync(pCDataRequest, "Dorleren.Omt.Service.Update.CompletedUpdates");
 
