@@ -202,8 +202,11 @@ namespace Dorleren.Omt.Service.Shared.IO
                 return NativeMethods.CopyProgressResult.PROGRESS_CONTINUE;
             };
 
-            // The returned result is not checked here.
-            NativeMethods.CopyFile(sourcePath, destinationPath, copyProgress, IntPtr.Zero);
+            // A failed copy raises an exception, so callers such as MoveFile keep the source.
+            if (!NativeMethods.CopyFile(sourcePath, destinationPath, copyProgress, IntPtr.Zero))
+            {
+                throw new IOException("Failed to copy file: " + sourcePath);
+            }
 
             try
             {
