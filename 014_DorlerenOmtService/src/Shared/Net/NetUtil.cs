@@ -116,7 +116,7 @@ namespace Dorleren.Omt.Service.Shared.Net
                 return url;
             }
 
-            var startIndex = url.LastIndexOf("/")+1;
+            var startIndex = url.Split('?')[0].LastIndexOf("/")+1;
             var endIndex = url.IndexOf("?");
 
             //if there is no parameter use the rest of the string
