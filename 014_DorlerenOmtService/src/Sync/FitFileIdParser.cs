@@ -25,7 +25,7 @@ namespace Dorleren.Omt.Service.Sync
 
 			// The file is opened with FileShare none and a missing file throws here; parse errors
 			// are only logged.
-			using (var stream = new FileStream(path, FileMode.Open))
+			using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read))
 			{
 				ParseFitFile(stream);
 			}
