@@ -134,7 +134,7 @@ namespace Dorleren.Omt.Service.Update.Map
             if (string.IsNullOrWhiteSpace(deviceFileName) || forceUseUrlFilename)
             {
                 // if no file name has been configured, make on up using either the deliverable path, partnumber, or random file name as the basefilename
-                string urlFileName = m_downloadable?.DeliverablePathAndQuery?.ToString() ?? PartNumber ?? Path.GetRandomFileName();
+                string urlFileName = m_downloadable?.DeliverablePathAndQuery?.ToString().Split('?')[0] ?? PartNumber ?? Path.GetRandomFileName();
                 deviceFileName = Path.GetFileName(urlFileName);
             }
 
