@@ -203,6 +203,8 @@ namespace Dorleren.Omt.Service.Update.Map {
                 : other.m_preloaded;
             m_content = new List<IMapContent>(other.Content);
             m_displayLocale = other.DisplayLocale;
+            m_filesToRemove = new List<string>(other.m_filesToRemove);
+            m_partNumbersToRemove = new List<string>(other.m_partNumbersToRemove);
             m_estimatedSizeOfExistingContent = other.EstimatedSizeOfExistingContent;
         }
 
