@@ -234,10 +234,10 @@ namespace Dorleren.Omt.Service.Update.Map {
                     }
                 }
 
-                // Device NMaps capability may override the ContentType
-                string contentType = extraContent.ContentType == "SupplementalMaps" && !deviceSupportsNMaps
-                    ? "SupplementalMaps1"
-                    : "NMaps";
+                // Device NMaps capability may override the ContentType of SupplementalMaps; other types are kept
+                string contentType = extraContent.ContentType == "SupplementalMaps"
+                    ? (deviceSupportsNMaps ? "NMaps" : "SupplementalMaps1")
+                    : extraContent.ContentType;
 
                 // The with expression makes a copy, so the service's DTO is left unchanged.
                 var modContent = extraContent with { ContentType = contentType };
