@@ -99,7 +99,7 @@ namespace Dorleren.Omt.Service.Update.Software
             // Recomputes the same value as the branch above.
             m_isRecommended = (severity == SoftwareChangeSeverity.Recommended);
             // Assigned again below once the override is applied.
-            m_isRestartRequired = option.Installation.IsRestartRequired;
+            m_isRestartRequired = option.Installation?.IsRestartRequired ?? false;
             m_locale = option.Locale;
             m_partNumber = option.PartNumber;
             // Display version is shown when present; otherwise the semantic version text is used.
@@ -142,10 +142,10 @@ namespace Dorleren.Omt.Service.Update.Software
             }
 
             // Overrides win over the DTO values when supplied.
-            m_isReinstall = reinstallOverride ?? option.Installation.IsReinstall;
-            m_isRestartRequired = restartOverride ?? option.Installation.IsRestartRequired;
+            m_isReinstall = reinstallOverride ?? option.Installation?.IsReinstall ?? false;
+            m_isRestartRequired = restartOverride ?? option.Installation?.IsRestartRequired ?? false;
             m_dataType = option.DataType;
-            m_installationOrder = option.Installation.Order;
+            m_installationOrder = option.Installation?.Order ?? 0;
             m_changeSeverity = severity;
 
             if (!string.IsNullOrWhiteSpace(option.EulaUrl))
@@ -187,6 +187,7 @@ namespace Dorleren.Omt.Service.Update.Software
             m_version = other.Version;
             m_isRestartRequired = restartOverride ?? other.IsRestartRequired;
             m_installationOrder = other.InstallationOrder;
+            m_dataType = other.DataType;
         }
 
         public ISoftwareUpdate AsReinstall()
