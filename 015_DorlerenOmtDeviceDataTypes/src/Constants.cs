@@ -78,9 +78,8 @@ namespace Dorleren.Omt.Device.DataTypes
         /// entries with an empty second string have no such name. Invalid carries two empty
         /// strings, and UserProfile has an empty identifier but a non-empty name. Gaps in the
         /// numbering, such as 24, 26, 27 and 57 to 60, have no entry, so lookups by those types
-        /// need TryGetValue or ContainsKey. Several entries pass a FitDataType to FitDataTypeEntry
-        /// that differs from their dictionary key, so code reading the type back from an entry can
-        /// get a different value than the key it looked up.
+        /// need TryGetValue or ContainsKey. Each entry passes FitDataTypeEntry the same FitDataType
+        /// as its dictionary key.
         /// </summary>
         public static readonly Dictionary<FitDataType, FitDataTypeEntry> FitDataTypes = new Dictionary<FitDataType, FitDataTypeEntry>
         {
@@ -114,29 +113,29 @@ namespace Dorleren.Omt.Device.DataTypes
             {FitDataType.DailyAlert,            new FitDataTypeEntry(FitDataType.DailyAlert,            "FIT_TYPE_30", "") },
             {FitDataType.RawData,               new FitDataTypeEntry(FitDataType.RawData,               "FIT_TYPE_31", "") },
             {FitDataType.FitFileMonitoringB,    new FitDataTypeEntry(FitDataType.FitFileMonitoringB,    "FIT_TYPE_32", "") },
-            {FitDataType.MultiSport,            new FitDataTypeEntry(FitDataType.FitFileMonitoringB,    "FIT_TYPE_33", "") },
+            {FitDataType.MultiSport,            new FitDataTypeEntry(FitDataType.MultiSport,            "FIT_TYPE_33", "") },
             {FitDataType.SegmentLeaders,        new FitDataTypeEntry(FitDataType.SegmentLeaders,        "FIT_TYPE_34", "") },
-            {FitDataType.SegmentList,           new FitDataTypeEntry(FitDataType.SegmentLeaders,        "FIT_TYPE_35", "") },
+            {FitDataType.SegmentList,           new FitDataTypeEntry(FitDataType.SegmentList,           "FIT_TYPE_35", "") },
             {FitDataType.Swing,                 new FitDataTypeEntry(FitDataType.Swing,                 "FIT_TYPE_36", "") },
-            {FitDataType.GolfClub,              new FitDataTypeEntry(FitDataType.Swing,                 "FIT_TYPE_37", "") },
+            {FitDataType.GolfClub,              new FitDataTypeEntry(FitDataType.GolfClub,              "FIT_TYPE_37", "") },
             {FitDataType.Score,                 new FitDataTypeEntry(FitDataType.Score,                 "FIT_TYPE_38", "") },
             {FitDataType.Adjustment,            new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_39", "") },
-            {FitDataType.Configuration,         new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_40", "") },
-            {FitDataType.SettingsChangeLog,     new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_41", "") },
-            {FitDataType.Iop,                   new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_42", "") },
-            {FitDataType.Dog,                   new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_43", "") },
-            {FitDataType.BiometricData,         new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_44", "") },
-            {FitDataType.BatSwing,              new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_45", "") },
-            {FitDataType.Roster,                new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_46", "") },
-            {FitDataType.DivePlan,              new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_47", "") },
-            {FitDataType.HsaData,               new FitDataTypeEntry(FitDataType.Adjustment,            "FIT_TYPE_48", "") },
+            {FitDataType.Configuration,         new FitDataTypeEntry(FitDataType.Configuration,         "FIT_TYPE_40", "") },
+            {FitDataType.SettingsChangeLog,     new FitDataTypeEntry(FitDataType.SettingsChangeLog,     "FIT_TYPE_41", "") },
+            {FitDataType.Iop,                   new FitDataTypeEntry(FitDataType.Iop,                   "FIT_TYPE_42", "") },
+            {FitDataType.Dog,                   new FitDataTypeEntry(FitDataType.Dog,                   "FIT_TYPE_43", "") },
+            {FitDataType.BiometricData,         new FitDataTypeEntry(FitDataType.BiometricData,         "FIT_TYPE_44", "") },
+            {FitDataType.BatSwing,              new FitDataTypeEntry(FitDataType.BatSwing,              "FIT_TYPE_45", "") },
+            {FitDataType.Roster,                new FitDataTypeEntry(FitDataType.Roster,                "FIT_TYPE_46", "") },
+            {FitDataType.DivePlan,              new FitDataTypeEntry(FitDataType.DivePlan,              "FIT_TYPE_47", "") },
+            {FitDataType.HsaData,               new FitDataTypeEntry(FitDataType.HsaData,               "FIT_TYPE_48", "") },
             {FitDataType.Sleep,                 new FitDataTypeEntry(FitDataType.Sleep,                 "FIT_TYPE_49", "") },
-            {FitDataType.SoftwareInventory,     new FitDataTypeEntry(FitDataType.Sleep,                 "FIT_TYPE_50", "") },
-            {FitDataType.ChallengeResult,       new FitDataTypeEntry(FitDataType.Sleep,                 "FIT_TYPE_51", "") },
-            {FitDataType.UserBehaviorLog,       new FitDataTypeEntry(FitDataType.Sleep,                 "FIT_TYPE_52", "") },
-            {FitDataType.ShotRoundInfo,         new FitDataTypeEntry(FitDataType.Sleep,                 "FIT_TYPE_53", "") },
-            {FitDataType.ShotData,              new FitDataTypeEntry(FitDataType.Sleep,                 "FIT_TYPE_54", "") },
-            {FitDataType.ShotScorecard,         new FitDataTypeEntry(FitDataType.Sleep,                 "FIT_TYPE_55", "") },
+            {FitDataType.SoftwareInventory,     new FitDataTypeEntry(FitDataType.SoftwareInventory,     "FIT_TYPE_50", "") },
+            {FitDataType.ChallengeResult,       new FitDataTypeEntry(FitDataType.ChallengeResult,       "FIT_TYPE_51", "") },
+            {FitDataType.UserBehaviorLog,       new FitDataTypeEntry(FitDataType.UserBehaviorLog,       "FIT_TYPE_52", "") },
+            {FitDataType.ShotRoundInfo,         new FitDataTypeEntry(FitDataType.ShotRoundInfo,         "FIT_TYPE_53", "") },
+            {FitDataType.ShotData,              new FitDataTypeEntry(FitDataType.ShotData,              "FIT_TYPE_54", "") },
+            {FitDataType.ShotScorecard,         new FitDataTypeEntry(FitDataType.ShotScorecard,         "FIT_TYPE_55", "") },
             {FitDataType.PaceBands,             new FitDataTypeEntry(FitDataType.PaceBands,             "FIT_TYPE_56", "") },
             {FitDataType.ECG,                   new FitDataTypeEntry(FitDataType.ECG,                   "FIT_TYPE_61", "") },
             {FitDataType.UserProfile,           new FitDataTypeEntry(FitDataType.UserProfile,           "",  "FitnessUserProfile") }
