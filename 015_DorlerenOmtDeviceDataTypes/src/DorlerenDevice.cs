@@ -319,6 +319,7 @@ namespace Dorleren.Omt.Device.DataTypes
             m_maxIqAppDiskSpace = device.MaxIqAppsDiskSpace;
             m_installedMediaIqAppCacheSizes = device.InstalledMediaIqAppCacheSizes ?? new ReadOnlyDictionary<Guid, long>(new Dictionary<Guid, long>());
             m_updatesToInstallLocations = device.UpdatesToInstallLocations ?? new ReadOnlyDictionary<string, string>(new Dictionary<string, string>());
+            m_supportedDeviceLanguages = device.SupportedDeviceLanguages == null ? null : new ReadOnlyCollection<string>(device.SupportedDeviceLanguages.ToList());
             m_sdCardInfo = device.SdCardInfo;
             // No null check is needed when the source is a DorlerenDevice, since its getters
             // already substitute empty collections; other IDevice implementations must not return
