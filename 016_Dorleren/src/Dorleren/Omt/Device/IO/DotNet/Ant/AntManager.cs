@@ -1731,9 +1731,9 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             this.m_pinging = true;
             this.m_hostChannel.EnablePing(true);
 
-            // Zero is the same as default(TimeSpan). Negative values are not replaced here, and
-            // CancelAfter throws for a negative timeout other than -1 ms.
-            if (timeout == TimeSpan.Zero || timeout == default(TimeSpan))
+            // Zero is the same as default(TimeSpan). Negative values are replaced as well, so
+            // CancelAfter never receives a negative timeout.
+            if (timeout <= TimeSpan.Zero || timeout == default(TimeSpan))
             {
                 timeout = DefaultPingTimeout;
             }
