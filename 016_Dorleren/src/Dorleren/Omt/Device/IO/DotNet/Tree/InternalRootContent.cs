@@ -28,21 +28,27 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
             get {
                 if (IsTraversed)
                 {
-                    return m_children == null
+                    var current = m_children;
+                    return current == null
                         ? Enumerable.Empty<INodeContent>()
-                        : m_children.AsEnumerable();
+                        : current.AsEnumerable();
                 }
 
                 // The lock is static, so child loading in every InternalRootContent instance is
-                // serialized. The IsTraversed check above runs outside it, so two threads can both
-                // rebuild the list.
+                // serialized. The IsTraversed check above runs outside it, so it is repeated here and
+                // the list is built locally and published only once complete.
                 lock (m_lockObject)
                 {
-                    m_children = new LinkedList<INodeContent>();
+                    if (IsTraversed && m_children != null)
+                    {
+                        return m_children.AsEnumerable();
+                    }
+
+                    var children = new LinkedList<INodeContent>();
 
                     foreach (var node in this.GetChildEnumerator(m_device, m_storageId))
                     {
-                        m_children.AddLast(node);
+                        children.AddLast(node);
                     }
 
                     // add the specified protected content
@@ -57,14 +63,15 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
                             // AddFirst puts protected items at the front in reverse of their
                             // returned order; the TreeEnumerator, being LIFO, then visits them
                             // after the ordinary children.
-                            m_children.AddFirst(nodeContent);
+                            children.AddFirst(nodeContent);
                         }
                     }
 
+                    m_children = children;
                     IsTraversed = true;
-                }
 
-                return m_children.AsEnumerable();
+                    return children.AsEnumerable();
+                }
             }
         }
 
