@@ -40,7 +40,14 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
 
                 lock (m_lockObject)
                 {
-                    m_children = new LinkedList<INodeContent>();
+                    if (IsTraversed)
+                    {
+                        return m_children == null
+                            ? Enumerable.Empty<INodeContent>()
+                            : m_children.AsEnumerable();
+                    }
+
+                    var children = new LinkedList<INodeContent>();
 
                     // Non-containers still get an empty, traversed list, so the device is not
                     // queried again for files.
@@ -48,7 +55,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
                     {
                         foreach (var node in this.GetChildEnumerator(m_device, m_storageVolID))
                         {
-                            m_children.AddLast(node);
+                            children.AddLast(node);
                         }
 
                         // add the specified protected content
@@ -60,15 +67,15 @@ namespace Dorleren.Omt.Device.IO.DotNet.Tree
                             {
                                 // Unlike the internal root, protected children are appended here,
                                 // after the regular ones.
-                                m_children.AddLast(nodeContent);
+                                children.AddLast(nodeContent);
                             }
                         }
                     }
 
+                    m_children = children;
                     IsTraversed = true;
+                    return children.AsEnumerable();
                 }
-
-                return m_children.AsEnumerable();
             }
         }
 
