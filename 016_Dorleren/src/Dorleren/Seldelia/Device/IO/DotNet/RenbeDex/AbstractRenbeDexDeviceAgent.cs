@@ -400,9 +400,12 @@ namespace Dorleren.Omt.Device.IO.DotNet.RenbeDex
 
         public bool FileExistsInternal(string path)
         {
-            // The dictionary indexer throws KeyNotFoundException if EnumerateInternal has never
-            // run on this agent.
-            var paths = m_Directory[HistoryPath];
+            // Returns false if EnumerateInternal has never run on this agent.
+            IEnumerable<string> paths;
+            if (!m_Directory.TryGetValue(HistoryPath, out paths))
+            {
+                return false;
+            }
             // Exact, case-sensitive match against the stored "History\name" forms.
             return paths != null && paths.Any(x => x.Equals(path));
         }
