@@ -857,8 +857,8 @@ namespace Dynastream.Fit
                 messageIndex++;
                 mesg.SetField(new Field("Time256", 0, 2, 256, 0, "s", false, Profile.Type.Uint8));
                 // Time256 is given a component into field 4 (FractionalTimestamp) with a scale of
-                // 256 and a bit count of 0, taken from the FieldComponent arguments.
-                mesg.FieldsList[messageIndex].components.Add(new FieldComponent(4, false, 0, 256, 0));
+                // 256 and a bit count of 8, taken from the FieldComponent arguments.
+                mesg.FieldsList[messageIndex].components.Add(new FieldComponent(4, false, 8, 256, 0));
 
                 messageIndex++;
                 mesg.SetField(new Field("Force", 1, 131, 16, 0, "N", false, Profile.Type.Sint16));
