@@ -112,6 +112,7 @@ namespace Dorleren.Omt.Device.Detection.DotNet
                     mesgBroadcaster.HrmProfileMesgEvent += OnHrmProfileMesg;
                     mesgBroadcaster.FileCreatorMesgEvent += OnFileCreatorMesg;
                     mesgBroadcaster.DeviceInfoMesgEvent += OnDeviceInfoMesgEvent;
+                    fitSource.Position = 0;
                     decode.Read(fitSource);
 
                     DataTypes = m_dataTypes.ToLookup(x => x.Name);
