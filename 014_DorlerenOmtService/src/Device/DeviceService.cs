@@ -363,9 +363,15 @@ namespace Dorleren.Omt.Service.Device
                     var dfi = await deviceManager.GetDeviceFitInfoAsync();
                     // The installed Connect IQ apps come from the file that the device sends out, read as detection reads it.
                     var iqAppsPath = xmlDevice.GetDataTypePath(DeviceDataType.IqAppsConfiguration, TransferDirection.OutputFromUnit);
-                    var installedIqApps = iqAppsPath != null && await deviceManager.FileExistsAsync(iqAppsPath)
-                        ? Dorleren.Omt.Device.Detection.DotNet.StandardDeviceReader.CreateMtpDevice(XElement.Parse(xmlDevice.ToString()), await deviceManager.OpenReadAsync(iqAppsPath)).GetInstalledIqApps()
-                        : null;
+                    System.Collections.ObjectModel.ReadOnlyCollection<InstalledIqApp> installedIqApps = null;
+                    if (iqAppsPath != null && await deviceManager.FileExistsAsync(iqAppsPath))
+                    {
+                        // The reader keeps the file's stream open until it is disposed.
+                        using (var iqAppsReader = Dorleren.Omt.Device.Detection.DotNet.StandardDeviceReader.CreateMtpDevice(XElement.Parse(xmlDevice.ToString()), await deviceManager.OpenReadAsync(iqAppsPath)))
+                        {
+                            installedIqApps = iqAppsReader.GetInstalledIqApps();
+                        }
+                    }
                     var device = new DorlerenDevice(xmlDevice, dfi, info.ManufacturerID, info.DeviceType, info.MountPoint, installedIqApps);
 
                     // For these two firmware part numbers an empty data type list is replaced with

@@ -86,10 +86,9 @@ namespace Dorleren.Omt.Device.Detection.DotNet
 		}
 
 		/// <summary>
-		/// The reader owns nothing that needs releasing here; an injected stream is closed by
-		/// GetInstalledIqApps instead.
+		/// An injected stream is kept open across GetInstalledIqApps calls and is closed here.
 		/// </summary>
-		public void Dispose() { }
+		public void Dispose() { m_iqAppsConfigurationStream?.Dispose(); }
 
 		public uint GetUnitID()
 		{
@@ -605,10 +604,14 @@ namespace Dorleren.Omt.Device.Detection.DotNet
 				}
 			}
 			GetInstalledAppsResponse installedAppsResponse = null;
-			// An injected stream takes precedence over the file path and is disposed here with the
-			// file stream, so a second call on the same reader reads a stream that is already
-			// closed.
-			using (Stream stream = m_iqAppsConfigurationStream ?? new FileStream(path, FileMode.Open, FileAccess.Read))
+			// An injected stream takes precedence over the file path; it is rewound when possible
+			// and left open, while the file stream is disposed here.
+			Stream stream = m_iqAppsConfigurationStream ?? new FileStream(path, FileMode.Open, FileAccess.Read);
+			if (stream == m_iqAppsConfigurationStream && stream.CanSeek)
+			{
+				stream.Position = 0L;
+			}
+			using (stream == m_iqAppsConfigurationStream ? null : stream)
 			{
 				// The whole stream is read as one protobuf message; a missing service or response
 				// yields an empty list rather than an error.
