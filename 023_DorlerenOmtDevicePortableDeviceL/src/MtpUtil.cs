@@ -101,7 +101,8 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 					folder.Children.Clear();
 
 					foreach (MtpNode child in folderChildren)
-						folder.Children[child.Id] = child;
+						if (child != null)
+							folder.Children[child.Id] = child;
 				}
 
 				// Seed new local cache files.
@@ -186,11 +187,13 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 					// Check for errors.
 					tag_inner_PROPVARIANT deleteResult = default(tag_inner_PROPVARIANT);
 					// Only one Id was submitted, so the single result at index 0 carries its
-					// status; the status is logged but does not change the return value.
+					// status; the status is logged and a failure status returns false.
 					results.GetAt(0, ref deleteResult);
 					WpdErrorCode wpdResponse = PropVariantToErrorCode(deleteResult);
 
 					Logger.Error($"Deleted {node.Path}. WpdResponse: {wpdResponse}.");
+					if ((int)wpdResponse < 0)
+						return false;
 					parent.Children.Remove(node.Id);
 					WriteCacheToDisk(parent.StorageId);
 
@@ -262,7 +265,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 		public IEnumerable<string> EnumerateDirectories(string path, StorageLocation storageLocation, bool recursive)
 		{
 			lock (m_lock)
-				return GetNodes<MtpFolder>(path, storageLocation, recursive).Select(i => i.Path);
+				return GetNodes<MtpFolder>(path, storageLocation, recursive).Select(i => i.Path).ToList();
 		}
 
 		/// <summary>
@@ -278,7 +281,7 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 		public IEnumerable<string> EnumerateFiles(string path, StorageLocation storageLocation, bool recursive)
 		{
 			lock (m_lock)
-				return GetNodes<MtpFile>(path, storageLocation, recursive).Select(i => i.Path);
+				return GetNodes<MtpFile>(path, storageLocation, recursive).Select(i => i.Path).ToList();
 		}
 
 		/// <summary>
@@ -675,8 +678,8 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 
 				try
 				{
-					// The permit taken here is returned only in the close callback after the
-					// creation ack, or in the catch if creating the object fails.
+					// The permit taken here is returned in the close callback, once the creation
+					// ack arrives or times out, or in the catch if creating the object fails.
 					m_streamSemaphore.Wait();
 
 					// Create the object and get a write-only stream to it.
@@ -691,18 +694,22 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 					var writer = new MtpStream(stream, FileAccess.Write, null);
 					writer.Disposed += () =>
 					{
-						// Wait for file creation acknowledgment. Defined by WPDv2 and higher.
-						if (!m_objectCreationCookies[cookie]
-							.Wait(TimeSpan.FromSeconds(30)))
+						try
 						{
-							throw new TimeoutException(
-								$"Did not receive ack of file {path} for {m_mountPoint.UnitId}");
+							// Wait for file creation acknowledgment. Defined by WPDv2 and higher.
+							if (!m_objectCreationCookies[cookie]
+								.Wait(TimeSpan.FromSeconds(30)))
+							{
+								throw new TimeoutException(
+									$"Did not receive ack of file {path} for {m_mountPoint.UnitId}");
+							}
 						}
-
-						// On timeout the exception is thrown before these lines, so the cookie
-						// entry stays and the stream permit is not returned.
-						m_objectCreationCookies.Remove(cookie);
-						m_streamSemaphore.Release();
+						finally
+						{
+							// The cookie entry is removed and the stream permit returned even on timeout.
+							m_objectCreationCookies.Remove(cookie);
+							m_streamSemaphore.Release();
+						}
 					};
 					return writer;
 				}
@@ -942,12 +949,12 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 					MtpNode node = CreateNode(id, folder);
 
 					// A child that no longer resolves on the device is dropped and the enumeration
-					// stops at that point, so later children are not returned in this pass.
+					// continues with the next child.
 					if (node == null)
 					{
 						folder.Children.Remove(id);
 						WriteCacheToDisk(folder.StorageId);
-						yield break;
+						continue;
 					}
 
 					folder.Children[id] = node;
