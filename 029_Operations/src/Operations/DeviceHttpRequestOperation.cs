@@ -64,6 +64,7 @@ namespace Operations
 
             foreach (var request in deviceRequestProto.RawResourceRequests)
             {
+                var responseCount = deviceResponseProto.RawResourceResponses.Count;
                 try
                 {
                     var restClient = GetRestClient(request);
@@ -94,6 +95,8 @@ namespace Operations
                 catch (Exception ex)
                 {
                     Log.Error(ex, "DeviceHttpRequest Failed");
+                    if (deviceResponseProto.RawResourceResponses.Count == responseCount)
+                        deviceResponseProto.RawResourceResponses.Add(new RawResourceResponse());
                 }
             }
 
