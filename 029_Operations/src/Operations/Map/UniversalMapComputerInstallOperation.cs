@@ -274,7 +274,7 @@ namespace Operations.Map
                         WorkingDirectory = Drive,
                         Arguments = $"/i \"{destinationPath}\" TARGETDIR=\"{baseCampPath}\" /passive LANG={locale} ALLUSERS=1",
                         Verb = "runas",
-                        UseShellExecute = false,
+                        UseShellExecute = true,
                     },
                     EnableRaisingEvents = true
                 };
