@@ -153,7 +153,7 @@ namespace Operations.Marine
             // formats quickly and /Y skips the confirmation prompt.
             var startInfo = new ProcessStartInfo("format.com", (driveInfo.Name.Substring(0, 2) + " /Q /Y"))
             {
-                UseShellExecute = false,
+                UseShellExecute = true,
                 CreateNoWindow = true,
                 Verb = "runas",
             };
@@ -164,13 +164,16 @@ namespace Operations.Marine
             p.StartInfo = startInfo;
             p.EnableRaisingEvents = true;
             EventHandler onExited = null;
-            // The handler unhooks itself before completing the task so it fires once; the exit
-            // code is not checked.
-            onExited = (sender, e) => { p.Exited -= onExited; tcs.SetResult(true); };
+            // The handler unhooks itself before completing the task so it fires once; a non-zero
+            // exit code fails the operation.
+            onExited = (sender, e) => { p.Exited -= onExited; tcs.SetResult(p.ExitCode == 0); };
             p.Exited += onExited;
             p.Start();
 
-            await tcs.Task;
+            if (!await tcs.Task)
+            {
+                throw new OperationException("Formatting drive " + driveInfo.Name + " failed");
+            }
         }
 
         private string GetDownloadDestination(DeviceSoftwareUpdateDeliverable deliverable)
