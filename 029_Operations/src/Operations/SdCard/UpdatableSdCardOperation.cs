@@ -170,7 +170,7 @@ namespace Operations.SdCard
 
 		private async Task TransferAsync(AsyncCollection<File> files, EmbeddedUnlock[] unlocks, IVolumeManager volMgr)
 		{
-			while (await files.OutputAvailableAsync())
+			while (await files.OutputAvailableAsync(CancellationToken))
 			{
 				var file = await files.TakeAsync();
 
