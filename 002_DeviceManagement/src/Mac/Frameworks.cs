@@ -19,6 +19,7 @@ namespace DeviceManagement.Mac
         public static extern OwnedCFString CFURLCopyFileSystemPath(CFUrl anURL, int pathStyle);
 
         [DllImport(Constants.CoreFoundationLibrary)]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool CFBooleanGetValue(CFObject boolean);
     }
 
