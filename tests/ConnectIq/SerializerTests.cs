@@ -36,5 +36,15 @@ namespace Tests.ConnectIq
 
             Assert.Throws<ParseException>(() => Serializer.Serialize((byte) 1));
         }
+
+        [Fact]
+        public void Serialize_NullValueInAMap_ReadsBackAsNull()
+        {
+            var values = Deserializer.Deserialize(Serializer.Serialize(new Dictionary<object, object> { ["unit"] = null, ["count"] = 2 }));
+
+            var read = Assert.IsAssignableFrom<IDictionary<object, object>>(Assert.Single(values));
+            Assert.Null(read["unit"]);
+            Assert.Equal(2, read["count"]);
+        }
     }
 }
