@@ -138,6 +138,20 @@ namespace Tests.DeviceManagement
             Assert.Equal(device, disconnected.Single().Device);
         }
 
+        [Fact]
+        public async Task VirtualDevice_FileWrittenWithALeadingSeparator_IsFoundAtItsPath()
+        {
+            WriteVirtualDevice("trail", DeviceXmlSample.Xml, 3912345678);
+            using var service = CreateService(new SubscriptionService());
+            var manager = service.GetManager(await StartAndFindAsync(service, 3912345678));
+            var coursePath = Path.Combine("Dorleren", "Courses", "loop.fit");
+
+            (await manager.OpenWriteAsync(Path.DirectorySeparatorChar + coursePath, 10, StorageLocation.Internal)).Dispose();
+
+            Assert.True(await manager.FileExistsAsync(coursePath, StorageLocation.Internal));
+            Assert.Equal(new[] { coursePath }, await manager.EnumerateFilesAsync("Dorleren", true, StorageLocation.Internal));
+        }
+
         private sealed class NoAnalytics : AnalyticsApi.IAnalyticsProvider
         {
             public void TrackEvent(string name, IDictionary<string, string> properties = null) { }
