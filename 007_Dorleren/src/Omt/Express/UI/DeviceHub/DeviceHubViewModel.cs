@@ -62,6 +62,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         /// </summary>
         private readonly TaskCompletionSource<bool> m_windowLoaded = new TaskCompletionSource<bool>();
         private readonly Dictionary<IHubItem, ILifetimeScope> m_hubItemScopes = new Dictionary<IHubItem, ILifetimeScope>();
+        private readonly object m_hubItemsLock = new object();
         private readonly IDeviceRepository m_deviceRepository;
         private readonly INavigationService m_navigationService;
         private readonly ActiveItem m_activeItem;
@@ -116,7 +117,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             HubItems = new ObservableCollection<IHubItem>();
             // This allows the collection to be changed from background threads, such as the
             // handlers resumed after awaits or the memory card events, while WPF binds to it.
-            BindingOperations.EnableCollectionSynchronization(HubItems, new object());
+            BindingOperations.EnableCollectionSynchronization(HubItems, m_hubItemsLock);
 
             // Loading starts after HubItems is assigned, so it may complete synchronously.
             LoadingTask = new TaskAdapter(LoadHubAsync());
@@ -260,7 +261,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
                     }
                     else
                     {
-                        HubItems.Remove(item);
+                        lock (m_hubItemsLock)
+                        {
+                            HubItems.Remove(item);
+                        }
                         (item as IDisposable)?.Dispose();
                     }
                 }
@@ -337,13 +341,19 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
             foreach (var updatableSdCard in m_updatableSdCardRepo.GetConnectedDevices())
             {
-                HubItems.Add(m_updatableSdCardHubItemFactory(updatableSdCard));
+                lock (m_hubItemsLock)
+                {
+                    HubItems.Add(m_updatableSdCardHubItemFactory(updatableSdCard));
+                }
             }
         }
 
         private void UpdatableSdCardRepo_UpdatableSdCardConnected(UpdatableSdCard updatableSdCard)
         {
-            HubItems.Add(m_updatableSdCardHubItemFactory(updatableSdCard));
+            lock (m_hubItemsLock)
+            {
+                HubItems.Add(m_updatableSdCardHubItemFactory(updatableSdCard));
+            }
         }
 
         /// <summary>
@@ -352,12 +362,15 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         /// </summary>
         private void UpdatableSdCardRepo_UpdatableSdCardDisconnected(UpdatableSdCard updatableSdCard)
         {
-            var sdCard = HubItems.OfType<UpdatableSdCardHubItemViewModel>()
-                                 .SingleOrDefault(i => i.ItemId == updatableSdCard.CardId.ToString());
-            if (sdCard is not null)
+            lock (m_hubItemsLock)
             {
-                HubItems.Remove(sdCard);
-                sdCard.Dispose();
+                var sdCard = HubItems.OfType<UpdatableSdCardHubItemViewModel>()
+                                     .SingleOrDefault(i => i.ItemId == updatableSdCard.CardId.ToString());
+                if (sdCard is not null)
+                {
+                    HubItems.Remove(sdCard);
+                    sdCard.Dispose();
+                }
             }
         }
 
@@ -371,7 +384,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
             var hubItem = scope.Resolve<Func<IClientDevice, DeviceHubItemViewModel>>()(device);
             m_hubItemScopes[hubItem] = scope;
-            HubItems.Add(hubItem);
+            lock (m_hubItemsLock)
+            {
+                HubItems.Add(hubItem);
+            }
         }
 
         private void AddAccountHubItem(IAccount account)
@@ -380,7 +396,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
             var hubItem = scope.Resolve<MarineHubItemViewModel>();
             m_hubItemScopes[hubItem] = scope;
-            HubItems.Add(hubItem);
+            lock (m_hubItemsLock)
+            {
+                HubItems.Add(hubItem);
+            }
         }
 
         /// <summary>
@@ -389,7 +408,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         /// </summary>
         private void RemoveHubItem(IHubItem hubItem)
         {
-            HubItems.Remove(hubItem);
+            lock (m_hubItemsLock)
+            {
+                HubItems.Remove(hubItem);
+            }
 
             m_hubItemScopes[hubItem].Dispose();
             m_hubItemScopes.Remove(hubItem);
