@@ -31,6 +31,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
         
         private readonly ILinkProcess m_linkProcess;
         private readonly IUnitService _unitService;
+        private readonly object m_manualsLock = new object();
 
         public event Action<IManagementTab> SelectionRequested;
 
@@ -70,7 +71,7 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             Manuals = new ObservableCollection<IHyperlink>();
             // Lets items be added from whichever thread resumes LoadAsync while the view is bound
             // to the collection.
-            BindingOperations.EnableCollectionSynchronization(Manuals, new object());
+            BindingOperations.EnableCollectionSynchronization(Manuals, m_manualsLock);
 
             OpenManualCommand = new RelayCommand<IHyperlink>(StartOpenManual);
 
@@ -102,7 +103,10 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
                 var manuals = await _unitService.GetUnitManualsAsync();
                 foreach (var item in TranslateManuals(manuals.Select(i => new Hyperlink(i.Name, i.Url))))
                 {
-                    Manuals.Add(item);
+                    lock (m_manualsLock)
+                    {
+                        Manuals.Add(item);
+                    }
                 }
             }
             catch (Exception ex)
@@ -113,7 +117,10 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement
             // Also reached when the request failed, so a failed load still shows one link.
             if (Manuals.Count == 0)
             {
-                Manuals.Add(new Hyperlink(Properties.Resources.DorlerenProductSupport, new Uri("https://vendor.example/support")));
+                lock (m_manualsLock)
+                {
+                    Manuals.Add(new Hyperlink(Properties.Resources.DorlerenProductSupport, new Uri("https://vendor.example/support")));
+                }
             }
         }
 
