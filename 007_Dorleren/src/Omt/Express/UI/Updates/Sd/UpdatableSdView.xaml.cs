@@ -15,6 +15,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Sd
         private const string ConditionsOfUseUrl = "https://static.vendor.example/pdfs/legal/Web_order_statement.pdf";
 
         private readonly ILogger<DlcPurchasablesViewModel> _logger;
+        private readonly object _purchasablesLock = new object();
 
         protected readonly UI.Navigation.INavigationService _navigationService;
         private readonly UI.Util.ILinkProcess _linkProcess;
@@ -73,7 +74,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Sd
 
             // Commands and the async load add to Purchasables off the UI thread, so the view's
             // binding needs this lock to read the collection while it changes.
-            System.Windows.Data.BindingOperations.EnableCollectionSynchronization(Purchasables, new object());
+            System.Windows.Data.BindingOperations.EnableCollectionSynchronization(Purchasables, _purchasablesLock);
         }
 
         public async Task OnNavigatedToAsync(UI.Navigation.NavigationDirection direction)
@@ -98,7 +99,10 @@ namespace Dorleren.Omt.Express.UI.Updates.Sd
 				// A null code list asks for the plain prices with no discount applied.
 				foreach (var purchasable in await GetPurchasablesAsync(discountCodes: null))
 				{
-					Purchasables.Add(purchasable);
+					lock (_purchasablesLock)
+					{
+						Purchasables.Add(purchasable);
+					}
 				}
 			}
 			catch (Exception ex)
@@ -129,10 +133,13 @@ namespace Dorleren.Omt.Express.UI.Updates.Sd
 				{
 					// Clear comes after the fetch succeeds, so a failed lookup never leaves the
 					// list empty.
-					Purchasables.Clear();
-					foreach (var purchasable in newPurchasables)
+					lock (_purchasablesLock)
 					{
-						Purchasables.Add(purchasable);
+						Purchasables.Clear();
+						foreach (var purchasable in newPurchasables)
+						{
+							Purchasables.Add(purchasable);
+						}
 					}
 					return true;
 				}
