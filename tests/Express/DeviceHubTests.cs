@@ -326,6 +326,46 @@ namespace Tests.Express
             Assert.Equal("en-US", settings.SelectedCountry.Locale);
         }
 
+        [Fact]
+        public async Task AUnitReportedWithASupportedAndALegacyEntryIsNotListedAsUnsupported()
+        {
+            var provider = _container.Resolve<Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders.UnsupportedDeviceViewProvider>();
+            var listed = new TaskCompletionSource<IEnumerable<string>>();
+            provider.ConnectedDevicesChanged += (sender, args) => listed.TrySetResult(args.Inserted.Select(m => m.Identifier).ToList());
+            IDetailedDevice Reported(uint unitId, bool isLegacy, bool isSupported) => Answers.Of<IDetailedDevice>(
+                ("UnitID", unitId), ("Capabilities", Answers.Of<ICapabilities>(("IsLegacyDevice", isLegacy), ("IsSupported", isSupported))));
+
+            // Unit 11 is reported twice (as the service reports a device that also answers on the older link); unit 12 only as legacy.
+            _container.Resolve<Dorleren.Omt.Service.Subscription.ISubService>().Publish(new Dorleren.Omt.Service.Subscription.DeviceChangedMessage(
+                new List<IDetailedDevice> { Reported(11, true, false), Reported(12, true, false), Reported(11, false, true) }, null));
+
+            Assert.Equal(new[] { "12" }, await listed.Task);
+            provider.Dispose();
+        }
+
+        /// <summary>An object of an interface that answers the given members by name and its type's default to the others.</summary>
+        private sealed class Answers : RealProxy
+        {
+            private readonly Dictionary<string, object> _answers;
+
+            private Answers(Type type, (string Name, object Value)[] answers)
+                : base(type)
+            {
+                _answers = answers.ToDictionary(a => "get_" + a.Name, a => a.Value);
+            }
+
+            public static T Of<T>(params (string Name, object Value)[] answers) => (T)new Answers(typeof(T), answers).GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                var result = _answers.TryGetValue(call.MethodName, out var answer) ? answer
+                    : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
         /// <summary>The navigation that a view model asks for opens no window here: each call returns its type's default or, for a modal, the answer given.</summary>
         private sealed class NoWindowNavigation : RealProxy
         {
