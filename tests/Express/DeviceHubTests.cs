@@ -366,6 +366,31 @@ namespace Tests.Express
             }
         }
 
+        [Fact]
+        public async Task AMarineInstallStepReportsTheOutcomeOfItsOperationAlone()
+        {
+            // The marine update wizard's install step, as its factory makes it for the bulk software update operation.
+            var step = _container.Resolve<Func<global::Operations.Operation, Dorleren.Omt.Express.UI.Operation.GenericProgressViewModel, Dorleren.Omt.Express.UI.Updates.Marine.WizardOperationProgressViewModel>>();
+
+            var finished = new FinishedOperation(null);
+            await finished.RunAsync();
+            Assert.Equal(Dorleren.Omt.Express.Wizard.CompletionStatus.RanToCompletion, step(finished, null).Status);
+
+            var failed = new FinishedOperation(new IOException("The card was removed."));
+            await failed.RunAsync();
+            Assert.Equal(Dorleren.Omt.Express.Wizard.CompletionStatus.Failed, step(failed, null).Status);
+        }
+
+        /// <summary>An operation that ends at once, with the given fault or none.</summary>
+        private sealed class FinishedOperation : global::Operations.Operation
+        {
+            private readonly Exception _fault;
+
+            public FinishedOperation(Exception fault) => _fault = fault;
+
+            protected override Task ExecuteAsync() => _fault == null ? Task.CompletedTask : throw _fault;
+        }
+
         /// <summary>The navigation that a view model asks for opens no window here: each call returns its type's default or, for a modal, the answer given.</summary>
         private sealed class NoWindowNavigation : RealProxy
         {
