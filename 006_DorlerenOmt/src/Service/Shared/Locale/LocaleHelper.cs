@@ -55,7 +55,7 @@ namespace Dorleren.Omt.Service.Shared.Locale
                 if ( LocaleDisplayNames.ContainsKey( fullLocale ) )
                     return fullLocale;
 
-                if ( fullLocale.Length > 2 )
+                if ( fullLocale.Length > 2 && fullLocale[2] == '_' )
                 {
                     fullLocale = fullLocale.Substring( 0, 2 );
                     if ( LocaleDisplayNames.ContainsKey( fullLocale ) )
