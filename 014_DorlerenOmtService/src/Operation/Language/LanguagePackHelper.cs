@@ -211,7 +211,7 @@ namespace Dorleren.Omt.Service.Operation.Language
 			{
 				return fullLocale;
 			}
-			if (fullLocale.Length > 2)
+			if (fullLocale.Length > 2 && fullLocale[2] == '_')
 			{
 				fullLocale = fullLocale.Substring(0, 2);
 				if (FriendlyNames.ContainsKey(fullLocale.ToLowerInvariant()))
