@@ -90,7 +90,7 @@ namespace Dorleren.Omt.Service.Update.Language
 
 				// Only the first two characters are tried as a fallback, so a code like "mn_MN"
 				// that fails in full is not retried as "mn".
-				if (locale.Length > 2)
+				if (locale.Length > 2 && locale[2] == '_')
 				{
 					locale = locale.Substring(0, 2); //grab just en for en_US
 					if (s_locales.Contains(locale.ToLowerInvariant()))
