@@ -68,7 +68,7 @@ namespace Dorleren.Omt.Service.Update.Language
 
                 // Falls back to the first two characters, so "de-AT" returns "de" while an
                 // unsupported "xx-YY" returns null.
-                if (locale.Length > 2)
+                if (locale.Length > 2 && locale[2] == '_')
                 {
                     locale = locale.Substring(0, 2);
                     if (s_locales.Contains(locale.ToLowerInvariant()))
