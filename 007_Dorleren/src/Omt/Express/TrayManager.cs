@@ -840,7 +840,16 @@ namespace Dorleren.Omt.Express
                         var getDataStoreRequest = new GetDataStoreRequest();
                         getDataStoreRequest.Device = device;
                         getDataStoreRequest.DataStoreId = "Dorleren.Omt.Express.Repositories.DeviceRepository";
-                        var registrationInfo = await m_deviceService.GetDataStoreAsync(getDataStoreRequest);
+                        GetDataStoreResponse registrationInfo;
+                        try
+                        {
+                            registrationInfo = await m_deviceService.GetDataStoreAsync(getDataStoreRequest);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Warn(ex, "There was an error getting the device's data store after sync");
+                            return;
+                        }
 
                         registrationInfo.DataStore.GetString("RegistrationEmail");
                         var legacyUserName = registrationInfo.DataStore.GetString("RegistrationUserName");
