@@ -2,6 +2,8 @@ using System.Threading.Tasks;
 using Autofac;
 using Dorleren.Omt.Device.DataTypes;
 using Dorleren.Omt.Device.DataTypes.MountPoints;
+using Dorleren.Omt.Service.Operation.Language;
+using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Application;
 using Dorleren.Omt.Service.Update.Language;
@@ -51,6 +53,15 @@ namespace Tests.Service
             var pack = Assert.Single(packs.Updates);
             Assert.Equal("de", pack.DisplayName);
             Assert.Equal("3.10", Assert.Single(pack.SoftwareUpdates).Version);
+        }
+
+        [Fact]
+        public void AThreeLetterLanguageIsNotTakenForTheTwoLetterLanguageItStartsWith()
+        {
+            // The update wizard normalizes the device's language, and a map's language packs are picked by the helper's.
+            Assert.Equal("de", LocaleHelper.NormalizeLocale("de-AT"));
+            Assert.Null(LocaleHelper.NormalizeLocale("fil-PH"));
+            Assert.Null(new LanguagePackHelper().NormalizeLocale("fil_PH"));
         }
     }
 }
