@@ -193,7 +193,7 @@ namespace Dorleren.Omt.Service.Update.Map {
                         size = size ?? deliverableContentUrl.Size;
                         break;
                     case UrlType.Manifest:
-                        if (!Uri.TryCreate(deliverableContentUrl.Url, UriKind.Absolute, out manifestUri)) {
+                        if (!Uri.TryCreate(deliverableContentUrl.Url, UriKind.RelativeOrAbsolute, out manifestUri)) {
                             Logger.Warn("Unable to create manifest from url: " + deliverableContentUrl.Url);
                             continue;
                         }
