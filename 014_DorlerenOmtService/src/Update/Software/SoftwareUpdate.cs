@@ -209,9 +209,8 @@ namespace Dorleren.Omt.Service.Update.Software
 
             if (capabilities.ConsumesSoftwareUpdates)
             {
-                // Extension of the full path-and-query string, so a query string can change the
-                // result.
-                string fileExtension = Path.GetExtension(Downloadable.DeliverablePathAndQuery.ToString());
+                // Extension of the path alone; a query string does not change the result.
+                string fileExtension = Path.GetExtension(Downloadable.DeliverablePathAndQuery.ToString().Split('?')[0]);
 
                 // Only locale-free files are deletable; language files with .lng or .ln2
                 // extensions are always kept.
