@@ -63,6 +63,22 @@ namespace Tests.Service
             Assert.Equal(new[] { 35000L }, InstalledFirmware(device));
         }
 
+        [Fact]
+        public async Task ABackgroundDownloadFromHostsThatNameNoBackgroundHostFailsInsteadOfRetryingWithoutEnd()
+        {
+            var (_, update) = await ListedDeviceAndItsUpdateAsync();
+            var downloads = _container.Resolve<Dorleren.Omt.Service.Download.IDownloadService>();
+            downloads.SetDownloadPriority(Dorleren.Omt.Service.Download.DownloadPriority.Low);
+            var hosts = new Dorleren.Omt.Service.Download.DownloadHosts(update.Downloadable.DownloadHosts.ForegroundHosts[0], null, null);
+            var file = new Dorleren.Omt.Service.Download.Downloadable(update.Downloadable.AssociatedUpdateKey, update.Downloadable.DeliverablePathAndQuery, null, hosts,
+                update.Downloadable.DeliverableMd5, update.Downloadable.Size);
+
+            var download = downloads.DownloadAsync(new Dorleren.Omt.Service.Download.DownloadRequest("background", file));
+
+            Assert.Same(download, await Task.WhenAny(download, Task.Delay(10000)));
+            await Assert.ThrowsAnyAsync<System.Exception>(() => download);
+        }
+
         /// <summary>A short silent PCM wave file with the given tags.</summary>
         private static string WriteWave(string folder, string name, string title, string genre)
         {
