@@ -28,7 +28,7 @@ namespace Dorleren.Omt.Service.Operation.Sync
         public bool ParseFitFile(string path)
         {
             var isValid = true;
-            using (var fs = new FileStream(path, FileMode.Open))
+            using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 var decode = new Decode();
                 var mesgBroadcaster = new MesgBroadcaster();
