@@ -21,7 +21,7 @@ namespace Dorleren.Omt.Service.Util
 		private System.DateTime m_trueUpTime;
 		public System.DateTime ParseAdjustmentFile(string fitPath)
 		{
-			using (var fileStream = new FileStream(fitPath, FileMode.Open))
+			using (var fileStream = new FileStream(fitPath, FileMode.Open, FileAccess.Read))
 			{
 				return ParseAdjustmentFile(fileStream);
 			}
