@@ -282,10 +282,9 @@ namespace Dorleren.Omt.Service.Update.Map
                         additionalContent[childDownloadable.PartNumber] = childDownloadable;
                     }
                 }
-                // This overwrites the DTO's content type in place. Only "SupplementalMaps" on a
-                // device without NMaps support becomes "SupplementalMaps1"; every other type
-                // becomes "NMaps".
-                extraContentDto.ContentType = extraContentDto.ContentType == "SupplementalMaps" && !deviceSupportsNMaps ? "SupplementalMaps1" : "NMaps";
+                // This overwrites the DTO's content type in place. "SupplementalMaps" becomes "NMaps",
+                // or "SupplementalMaps1" on a device without NMaps support; other types are kept.
+                extraContentDto.ContentType = extraContentDto.ContentType == "SupplementalMaps" ? (deviceSupportsNMaps ? "NMaps" : "SupplementalMaps1") : extraContentDto.ContentType;
                 var added = Dorleren.Omt.Service.Update.Map.AdditionalContent.Create(key, extraContentDto, hosts);
                 if (added != null)
                 {
