@@ -212,7 +212,7 @@ namespace Dorleren.Omt.Service.Update.Map
                 // Fallback order: deliverable path, then part number, then a random name, so a
                 // name always results. Path.GetFileName takes the last segment, e.g.
                 // "maps/a/file.img" gives "file.img".
-                fileName = m_downloadable?.DeliverablePathAndQuery?.ToString() ??
+                fileName = m_downloadable?.DeliverablePathAndQuery?.ToString().Split('?')[0] ??
                            PartNumber ?? Path.GetRandomFileName();
                 fileName = Path.GetFileName(fileName);
             }
