@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -57,6 +58,30 @@ namespace Tests.Service
             var trips = Assert.Single(io.EnumerateInternal(device.MountPoint, Path.Combine("Dorleren", "Trips"), false));
             Assert.Equal(new FileInfo(Path.Combine(_server.DataFolder, "files", "trips-backup.db")).Length, io.FileSizeInternal(device.MountPoint, trips));
             Assert.Empty((await _container.Resolve<IUpdateService>().GetConnectQueueAsync(device)).Queue);
+        }
+
+        [Fact]
+        public async Task ASyncFileTheDeviceHasNoPlaceForIsNeitherRecordedCompletedNorAcknowledged()
+        {
+            // The listed unit without its trips data type, so a restored trips file has nowhere to go.
+            var device = await AttachAsync(ListedUnit, ListedDeviceXml.Replace("<DataType><Name>Trips</Name>" + TripsFile("OutputFromUnit") + TripsFile("InputToUnit") + "</DataType>", ""));
+            var unitId = new UnitId(ListedUnit);
+            await SignInAsync(unitId);
+            var backups = _container.Resolve<Func<UnitId, global::Networking.Connect.IDeviceBackupService>>()(unitId);
+            await backups.RestoreBackupAsync(Assert.Single(await backups.GetCompatibleBackupsAsync()));
+            var updates = _container.Resolve<IUpdateService>();
+            var restored = (await updates.GetConnectQueueAsync(device)).Queue.Single(i => i.DeviceDataType == "Trips").MessageId;
+            async Task<IList<string>> CompletedAsync() => (await _container.Resolve<IDeviceService>().GetDataStoreAsync(
+                new GetDataStoreRequest { Device = device, DataStoreId = "Dorleren.Omt.Service.Update.CompletedUpdates" })).DataStore.GetStringList("CompletedUpdates") ?? new List<string>();
+            var before = await CompletedAsync();
+
+            var sync = _container.Resolve<IOperationService>().StartSyncDownload(new SyncRequest { Device = device });
+            await Assert.ThrowsAnyAsync<Exception>(() => _container.Resolve<IOperationManager>().GetTask<int>(sync.Token));
+
+            Assert.DoesNotContain((await CompletedAsync()).Except(before), id => id.StartsWith($"ConnectItem.{restored} - "));
+            Assert.Contains((await updates.GetConnectQueueAsync(device)).Queue, i => i.MessageId == restored);
+            // The other tests find the queue as it was.
+            await _container.Resolve<Func<UnitId, global::Networking.Connect.IDeviceService>>()(unitId).AckDownloadAsync(restored);
         }
 
         [Fact]
