@@ -364,12 +364,13 @@ namespace Dorleren.Omt.Service.Shared
                         var response = await client.SendAsync(request);
                         var json = await response.Content.ReadAsStringAsync();
                         var serviceRegistryInfo = JsonConvert.DeserializeObject<ServiceRegistry>(json);
-                        // Each attempt replaces the shared dictionary, so a reply with no property
-                        // sources leaves it null until another server answers.
-                        s_datacenterOverridesDict = serviceRegistryInfo?.Propertysources?.FirstOrDefault()?.DatacenterOverrides;
+                        // Only a non-empty reply replaces the shared dictionary, so an empty or
+                        // failed one keeps the overrides already loaded.
+                        var fetchedOverrides = serviceRegistryInfo?.Propertysources?.FirstOrDefault()?.DatacenterOverrides;
 
-                        if (s_datacenterOverridesDict?.Count > 0)
+                        if (fetchedOverrides?.Count > 0)
                         {
+                            s_datacenterOverridesDict = fetchedOverrides;
                             // Random.Next(1, 8) adds 1 to 7 days; with the default 7 the cache
                             // lasts 8 to 14 days, spreading refreshes across installs.
                             s_datacenterOverridesExpiration = DateTime.Now.AddDays(ExpireCacheDelay + new Random().Next(1, 8));
