@@ -509,6 +509,7 @@ namespace Dorleren.Omt.Device.DataTypes
             m_maxIqAppDiskSpace = device.MaxIqAppsDiskSpace;
             m_installedMediaIqAppCacheSizes = device.InstalledMediaIqAppCacheSizes ?? new ReadOnlyDictionary<Guid, long>(new Dictionary<Guid, long>());
             m_updatesToInstallLocations = device.UpdatesToInstallLocations ?? new ReadOnlyDictionary<string, string>(new Dictionary<string, string>());
+            m_supportedDeviceLanguages = device.SupportedDeviceLanguages == null ? null : new ReadOnlyCollection<string>(device.SupportedDeviceLanguages.ToList());
             m_installedIqApps = device.InstalledIqApps == null ? new ReadOnlyCollection<InstalledIqApp>(new List<InstalledIqApp>()) : new ReadOnlyCollection<InstalledIqApp>(device.InstalledIqApps.ToList());
             // The storage location object is shared with the source, not copied.
             m_sdCardInfo = device.SdCardInfo;
