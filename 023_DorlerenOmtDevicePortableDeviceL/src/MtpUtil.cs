@@ -163,8 +163,9 @@ namespace Dorleren.Omt.Device.PortableDeviceLib
 							MtpDataCommand.SendOpCode(m_device, OpCode.DorlerenDeleteObject, ToIntegerId(node.Id));
 
 						Logger.Info($"Deleted {node.Path}. Response: {responseCode}.");
-						// The cached child is removed regardless of the response code, which is
-						// only logged.
+						// A refused delete keeps the cached child and returns false.
+						if (responseCode != ResponseCode.Ok)
+							return false;
 						parent.Children.Remove(node.Id);
 						WriteCacheToDisk(parent.StorageId);
 
