@@ -172,5 +172,24 @@ namespace Tests.DeviceIO
             DorlerenDevice again = Detect(drive);
             Assert.True(io.FileExistsInternal(again.MountPoint, "Dorleren/Activity/walk.fit"));
         }
+
+        [Fact]
+        public void UnpluggedDeviceKeepsItsSupportedLanguages()
+        {
+            string drive = WriteDevice("L", "9");
+            string xmlPath = Path.Combine(drive, "Dorleren", "DorlerenDevice.xml");
+            XElement xml = XElement.Load(xmlPath);
+            XNamespace languages = "http://www.dorleren.com/xmlschemas/SupportedDeviceLanguages/v1";
+            xml.Add(new XElement(xml.Name.Namespace + "Extensions", new XElement(languages + "SupportedDeviceLanguages",
+                new XElement(languages + "Language", "de"), new XElement(languages + "Language", "fr"))));
+            xml.Save(xmlPath);
+            DorlerenDevice device = Detect(drive);
+
+            // The device service keeps an unplugged device with a disconnected mount point.
+            IDevice unplugged = DorlerenDevice.ChangeMountPoint(device, device.MountPoint.AsDisconnected());
+
+            Assert.Equal(new[] { "de", "fr" }, device.SupportedDeviceLanguages);
+            Assert.Equal(new[] { "de", "fr" }, unplugged.SupportedDeviceLanguages);
+        }
     }
 }
