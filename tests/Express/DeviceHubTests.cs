@@ -215,6 +215,19 @@ namespace Tests.Express
         }
 
         [Fact]
+        public async Task AnAddOnInstallTracksOneOperationForTheDevicesUnit()
+        {
+            var device = await AddAttachedDeviceAsync(_container.Resolve<IDeviceRepository>());
+            // The install launcher calls the factory that it was given when an add-on install starts, after its own resolve has ended.
+            var dlcInfo = _container.Resolve<Func<IClientDevice, Dorleren.Omt.Express.UI.Updates.DlcOperationInfo>>();
+
+            var info = dlcInfo(device);
+
+            Assert.NotNull(info);
+            Assert.Same(info, dlcInfo(device));
+        }
+
+        [Fact]
         public async Task TheNicknameGivenInTheAddDeviceWizardNamesTheAddedDevice()
         {
             var pending = _container.Resolve<PendingItem>();
