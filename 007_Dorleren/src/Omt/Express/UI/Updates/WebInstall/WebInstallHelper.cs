@@ -8,6 +8,7 @@ using Dorleren.Omt.Express.Properties;
 using Dorleren.Omt.Express.Repositories;
 using Dorleren.Omt.Express.UI.Navigation;
 using Dorleren.Omt.Express.UI.Updates.Map;
+using Dorleren.Omt.Service.Dlc;
 using Dorleren.Omt.Service.Shared.Locale;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Map;
@@ -16,20 +17,22 @@ using Newtonsoft.Json;
 namespace Dorleren.Omt.Express.UI.Updates.WebInstall
 {
     /// <summary>
-    /// Reads a web install's manifest and finds, for each known device, the map update that the
-    /// manifest's endpoint offers it.
+    /// Reads a web install's manifest and finds, for each known device, the map update and the
+    /// add-on content that the manifest's endpoints offer it.
     /// </summary>
     public class WebInstallHelper
     {
         private readonly IDeviceRepository m_deviceRepository;
         private readonly IUpdateService m_updateService;
         private readonly INavigationService m_navigationService;
+        private readonly IDlcService m_dlcService;
 
-        public WebInstallHelper(IDeviceRepository deviceRepository, IUpdateService updateService, INavigationService navigationService)
+        public WebInstallHelper(IDeviceRepository deviceRepository, IUpdateService updateService, INavigationService navigationService, IDlcService dlcService)
         {
             m_deviceRepository = deviceRepository;
             m_updateService = updateService;
             m_navigationService = navigationService;
+            m_dlcService = dlcService;
         }
 
         /// <summary>
@@ -60,29 +63,25 @@ namespace Dorleren.Omt.Express.UI.Updates.WebInstall
         }
 
         /// <summary>
-        /// The update that the map endpoint offers the device; null when it offers none. A DLC
-        /// endpoint is offered through the device's purchases, so it adds nothing here.
+        /// The update that the map endpoint offers the device and the add-on content that the DLC
+        /// endpoint offers it; null when neither offers anything.
         /// </summary>
         public async Task<DeviceInstall> GetDeviceInstallAsync(IClientDevice device, Uri mapUpdateUri, Uri dlcUri)
         {
-            if (mapUpdateUri == null)
-            {
-                return null;
-            }
-
-            var response = await m_updateService.GetExternalMapUpdatesAsync(new ExternalMapUpdateRequest
+            var dlcUpdates = dlcUri == null ? null : (await m_dlcService.GetExternalDlcUpdatesAsync(device.XmlDevice, dlcUri)).DlcUpdates;
+            var response = mapUpdateUri == null ? null : await m_updateService.GetExternalMapUpdatesAsync(new ExternalMapUpdateRequest
             {
                 Device = device.Device,
                 Locale = LocaleHelper.GetDorlerenLocale(),
                 MapUpdateUri = mapUpdateUri,
             });
-            if (response?.Update == null)
+            if (response?.Update == null && !(dlcUpdates?.Any() ?? false))
             {
                 return null;
             }
 
-            var maps = new[] { new MapItem(response.Update) };
-            return new DeviceInstall(device, UpdateGroup.CreateUpdateGroup(maps, null, null, null));
+            var maps = response?.Update == null ? null : new[] { new MapItem(response.Update) };
+            return new DeviceInstall(device, UpdateGroup.CreateUpdateGroup(maps, null, null, null, dlcUpdates: dlcUpdates));
         }
 
         public void ShowGenericManifestErrorModal() =>
