@@ -20,7 +20,7 @@
 // refreshToken, wifiOAuth, consents (state by consent type), charts (the sellable chart regions it
 // holds), subscriptions (scrId, name, expires)), backups.json (the Connect backups: deviceBackupId, partNumber, date, files
 // (dataType, name, file)), dlc.json (downloadable content: partNumber, name, description, productType, isTrial, devices (the device
-// part numbers it suits), regions (contentPartNumber, regionId, file)), prices.json (the shop's price list: partNumber, listPrice,
+// part numbers it suits), regions (contentPartNumber, regionId, file), dataTypes (the device data types its files go to)), prices.json (the shop's price list: partNumber, listPrice,
 // salePrice), countries.json (the countries the shop sells in: name, locale), notifications.json (this program's notifications: type, level, title, message, linkText, linkUrl, unitId),
 // app-config.json (the feature rules: name, value), applications.json (this program's own releases: applicationName, version,
 // isRequiredUpdate, canInstallSilently, file),
@@ -32,7 +32,7 @@
 // ephemeris of each GPS chip). What the account does while it runs is kept in memory: consents granted or revoked, units
 // registered and named, files queued (a backup's restore, a Connect IQ install) and acknowledged, backups deleted. Uploads are kept by
 // content while it runs, so a file sent twice is reported a duplicate; map and Gemini section activations unlock nothing (nothing
-// is paid), and the stand-in issues no unlock codes.
+// is paid), and the stand-in issues no unlock codes. A web install's add-on endpoint is web-install/dlc.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -189,6 +189,8 @@ namespace Stubs.WebServer
                     return (200, GarageContent(path[2]));
                 case "web-install/map-update":
                     return (200, ExternalMapUpdate(body));
+                case "web-install/dlc":
+                    return (200, ExternalDlcUpdates(body));
                 case "omt/gemini-service/units/{id}/updates":
                     return (200, GeminiUpdates(body));
                 case "omt/gemini-service/units/{id}/activations":
@@ -960,6 +962,27 @@ namespace Stubs.WebServer
                     ["downloadHosts"] = new Dictionary<string, object> { ["foregroundPrimaryHost"] = BaseUrl, ["backgroundPrimaryHost"] = BaseUrl, ["failoverHosts"] = new List<object>() },
                     ["filesToRemove"] = new List<object>()
                 }
+            };
+        }
+
+        /// <summary>
+        /// A web install's add-on endpoint: each product of dlc.json with files that suits the part number that the device
+        /// description sends, its region files downloaded from here to the product's data types.
+        /// </summary>
+        private object ExternalDlcUpdates(string body)
+        {
+            var partNumber = Get((Json.Parse(body) as Dictionary<string, object>) ?? new Dictionary<string, object>(), "softwarePartNumber");
+            return new Dictionary<string, object>
+            {
+                ["dlcUpdateDetails"] = Data("dlc.json").Where(p => ((Get(p, "devices") as List<object>) ?? new List<object>()).Contains(partNumber) && Regions(p).Any()).Select(p => new Dictionary<string, object>
+                {
+                    ["name"] = Get(p, "name"),
+                    ["downloads"] = Regions(p).Select(r => new Dictionary<string, object>
+                    {
+                        ["downloadKey"] = Get(r, "contentPartNumber"), ["downloadUrl"] = FileUrl((string)Get(r, "file")), ["sizeInBytes"] = DataFile(r).Length,
+                        ["md5"] = Md5(DataFile(r).FullName), ["dataTypes"] = Get(p, "dataTypes")
+                    }).ToList()
+                }).ToList()
             };
         }
 
