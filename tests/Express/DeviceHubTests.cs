@@ -84,18 +84,18 @@ namespace Tests.Express
             return (await repository.GetAllDevicesAsync()).Single(d => d.UnitId == HubUnit);
         }
 
-        /// <summary>Connects the listed unit as a virtual device, as the device service reads it.</summary>
-        private async Task<IDetailedDevice> AttachAsync()
+        /// <summary>Connects the listed unit (or another of the given part number) as a virtual device, as the device service reads it.</summary>
+        private async Task<IDetailedDevice> AttachAsync(uint unit = HubUnit, string partNumber = "006-B3113-00")
         {
             await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
             // The unit is a Connect IQ watch (the stand-in lists apps for it).
-            DeviceServiceTests.WriteVirtualDevice("hub", DeviceXmlSample.Xml.Replace("3912345678", HubUnit.ToString()).Replace("006-B1234-00", "006-B3113-00")
-                .Replace("</Extensions>", @"<IQAppExt xmlns=""http://www.dorleren.com/xmlschemas/IqExt/v1""><MaxApps>16</MaxApps></IQAppExt></Extensions>"), HubUnit);
+            DeviceServiceTests.WriteVirtualDevice("hub", DeviceXmlSample.Xml.Replace("3912345678", unit.ToString()).Replace("006-B1234-00", partNumber)
+                .Replace("</Extensions>", @"<IQAppExt xmlns=""http://www.dorleren.com/xmlschemas/IqExt/v1""><MaxApps>16</MaxApps></IQAppExt></Extensions>"), unit);
             IDetailedDevice attached = null;
             for (var i = 0; i < 100 && attached == null; i++)
             {
                 await Task.Delay(50);
-                attached = await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(HubUnit);
+                attached = await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(unit);
             }
 
             Assert.NotNull(attached);
@@ -225,6 +225,19 @@ namespace Tests.Express
 
             Assert.NotNull(info);
             Assert.Same(info, dlcInfo(device));
+        }
+
+        [Fact]
+        public async Task AWebInstallWithOnlyAnAddOnEndpointGivesTheDeviceItsAddOnDownloads()
+        {
+            // The unit whose part number dlc.json's safety cameras suit (units.json).
+            var device = new ClientDevice(await AttachAsync(3987650003, "006-B5000-00"), new DeviceSettings());
+            var endpoint = new Uri(new Uri(Environment.GetEnvironmentVariable(global::Networking.LegacyOverrides.ServicesBaseUrlVariable)), "web-install/dlc");
+
+            var install = await _container.Resolve<Dorleren.Omt.Express.UI.Updates.WebInstall.WebInstallHelper>().GetDeviceInstallAsync(device, null, endpoint);
+
+            var content = Assert.Single(Assert.Single(install.Update.DlcUpdates).Downloadables);
+            Assert.Equal(new[] { "CustomPOI" }, content.DataTypes);
         }
 
         [Fact]
