@@ -20,8 +20,8 @@ public abstract class DashboardViewModel : ViewModelBase, Notification.INotifica
   private readonly INavigationService _navigationService;
   private readonly IIndex<Type, ISecondaryPod> _secondaryPodIndex;
   private readonly IIndex<Type, IPrimaryPod>               _primaryPodIndex;
-  private readonly object _primaryPodsLock = new object();
-  private readonly object _secondaryPodsLock = new object();
+  protected readonly object _primaryPodsLock = new object();
+  protected readonly object _secondaryPodsLock = new object();
 
   public ObservableCollection<IPrimaryPod>         PrimaryPods   { get; } = new ObservableCollection<IPrimaryPod>();
   public ObservableCollection<ISecondaryPod> SecondaryPods { get; } = new ObservableCollection<ISecondaryPod>();

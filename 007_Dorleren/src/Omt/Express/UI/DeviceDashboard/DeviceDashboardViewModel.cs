@@ -217,7 +217,10 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
                 UpdatableSdCard updatableSdCard = _updatableSdCardRepo.GetUpdatableSdCard(ddDevice);
                 if (updatableSdCard != null)
                 {
-                    PrimaryPods.Add(_sdCardPodFactory(updatableSdCard));
+                    lock (_primaryPodsLock)
+                    {
+                        PrimaryPods.Add(_sdCardPodFactory(updatableSdCard));
+                    }
                 }
             }
 
@@ -420,8 +423,14 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
             //Check to see if our device is connected still,  If so re-init the pods.  If not,  disable the update button on Gemini Updates so the user can't do anything.
             if (_device.Device.MountPoint.IsConnected)
             {
-                PrimaryPods.Clear();
-                SecondaryPods.Clear();
+                lock (_primaryPodsLock)
+                {
+                    PrimaryPods.Clear();
+                }
+                lock (_secondaryPodsLock)
+                {
+                    SecondaryPods.Clear();
+                }
                 LoadAsync();
             }
             else
@@ -445,12 +454,15 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
             if (DeviceManagementInterop.GetDevice(_device.UnitId) == _updatableSdCardRepo.GetParentDevice(updatableSdCard))
             {
                 // Remove the pod if it is already there
-                var pod = PrimaryPods.SingleOrDefault(i => i is UpdatableSdCardLinkPodViewModel);
-                if (pod != null)
+                lock (_primaryPodsLock)
                 {
-                    PrimaryPods.Remove(pod);
+                    var pod = PrimaryPods.SingleOrDefault(i => i is UpdatableSdCardLinkPodViewModel);
+                    if (pod != null)
+                    {
+                        PrimaryPods.Remove(pod);
+                    }
+                    PrimaryPods.Add(_sdCardPodFactory(updatableSdCard));
                 }
-                PrimaryPods.Add(_sdCardPodFactory(updatableSdCard));
 
             }
         }
@@ -459,10 +471,13 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
         {
             if (DeviceManagementInterop.GetDevice(_device.UnitId) == _updatableSdCardRepo.GetParentDevice(updatableSdCard))
             {
-                var pod = PrimaryPods.SingleOrDefault(i => i is UpdatableSdCardLinkPodViewModel);
-                if (pod != null)
+                lock (_primaryPodsLock)
                 {
-                    PrimaryPods.Remove(pod);
+                    var pod = PrimaryPods.SingleOrDefault(i => i is UpdatableSdCardLinkPodViewModel);
+                    if (pod != null)
+                    {
+                        PrimaryPods.Remove(pod);
+                    }
                 }
             }
         }
