@@ -84,18 +84,18 @@ namespace Tests.Express
             return (await repository.GetAllDevicesAsync()).Single(d => d.UnitId == HubUnit);
         }
 
-        /// <summary>Connects the listed unit as a virtual device, as the device service reads it.</summary>
-        private async Task<IDetailedDevice> AttachAsync()
+        /// <summary>Connects the listed unit (or another of the given part number) as a virtual device, as the device service reads it.</summary>
+        private async Task<IDetailedDevice> AttachAsync(uint unit = HubUnit, string partNumber = "006-B3113-00")
         {
             await _container.Resolve<global::DeviceManagement.IDeviceService>().StartAsync();
             // The unit is a Connect IQ watch (the stand-in lists apps for it).
-            DeviceServiceTests.WriteVirtualDevice("hub", DeviceXmlSample.Xml.Replace("3912345678", HubUnit.ToString()).Replace("006-B1234-00", "006-B3113-00")
-                .Replace("</Extensions>", @"<IQAppExt xmlns=""http://www.dorleren.com/xmlschemas/IqExt/v1""><MaxApps>16</MaxApps></IQAppExt></Extensions>"), HubUnit);
+            DeviceServiceTests.WriteVirtualDevice("hub", DeviceXmlSample.Xml.Replace("3912345678", unit.ToString()).Replace("006-B1234-00", partNumber)
+                .Replace("</Extensions>", @"<IQAppExt xmlns=""http://www.dorleren.com/xmlschemas/IqExt/v1""><MaxApps>16</MaxApps></IQAppExt></Extensions>"), unit);
             IDetailedDevice attached = null;
             for (var i = 0; i < 100 && attached == null; i++)
             {
                 await Task.Delay(50);
-                attached = await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(HubUnit);
+                attached = await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(unit);
             }
 
             Assert.NotNull(attached);
@@ -215,6 +215,32 @@ namespace Tests.Express
         }
 
         [Fact]
+        public async Task AnAddOnInstallTracksOneOperationForTheDevicesUnit()
+        {
+            var device = await AddAttachedDeviceAsync(_container.Resolve<IDeviceRepository>());
+            // The install launcher calls the factory that it was given when an add-on install starts, after its own resolve has ended.
+            var dlcInfo = _container.Resolve<Func<IClientDevice, Dorleren.Omt.Express.UI.Updates.DlcOperationInfo>>();
+
+            var info = dlcInfo(device);
+
+            Assert.NotNull(info);
+            Assert.Same(info, dlcInfo(device));
+        }
+
+        [Fact]
+        public async Task AWebInstallWithOnlyAnAddOnEndpointGivesTheDeviceItsAddOnDownloads()
+        {
+            // The unit whose part number dlc.json's safety cameras suit (units.json).
+            var device = new ClientDevice(await AttachAsync(3987650003, "006-B5000-00"), new DeviceSettings());
+            var endpoint = new Uri(new Uri(Environment.GetEnvironmentVariable(global::Networking.LegacyOverrides.ServicesBaseUrlVariable)), "web-install/dlc");
+
+            var install = await _container.Resolve<Dorleren.Omt.Express.UI.Updates.WebInstall.WebInstallHelper>().GetDeviceInstallAsync(device, null, endpoint);
+
+            var content = Assert.Single(Assert.Single(install.Update.DlcUpdates).Downloadables);
+            Assert.Equal(new[] { "CustomPOI" }, content.DataTypes);
+        }
+
+        [Fact]
         public async Task TheNicknameGivenInTheAddDeviceWizardNamesTheAddedDevice()
         {
             var pending = _container.Resolve<PendingItem>();
@@ -324,6 +350,71 @@ namespace Tests.Express
             var settings = _container.Resolve<Func<global::Networking.CustomerGuid, Dorleren.Omt.Express.UI.AddVessel.AddVesselSettingsViewModel>>()(new global::Networking.CustomerGuid(customer));
             await settings.LoadCountriesTask.Completion;
             Assert.Equal("en-US", settings.SelectedCountry.Locale);
+        }
+
+        [Fact]
+        public async Task AUnitReportedWithASupportedAndALegacyEntryIsNotListedAsUnsupported()
+        {
+            var provider = _container.Resolve<Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders.UnsupportedDeviceViewProvider>();
+            var listed = new TaskCompletionSource<IEnumerable<string>>();
+            provider.ConnectedDevicesChanged += (sender, args) => listed.TrySetResult(args.Inserted.Select(m => m.Identifier).ToList());
+            IDetailedDevice Reported(uint unitId, bool isLegacy, bool isSupported) => Answers.Of<IDetailedDevice>(
+                ("UnitID", unitId), ("Capabilities", Answers.Of<ICapabilities>(("IsLegacyDevice", isLegacy), ("IsSupported", isSupported))));
+
+            // Unit 11 is reported twice (as the service reports a device that also answers on the older link); unit 12 only as legacy.
+            _container.Resolve<Dorleren.Omt.Service.Subscription.ISubService>().Publish(new Dorleren.Omt.Service.Subscription.DeviceChangedMessage(
+                new List<IDetailedDevice> { Reported(11, true, false), Reported(12, true, false), Reported(11, false, true) }, null));
+
+            Assert.Equal(new[] { "12" }, await listed.Task);
+            provider.Dispose();
+        }
+
+        /// <summary>An object of an interface that answers the given members by name and its type's default to the others.</summary>
+        private sealed class Answers : RealProxy
+        {
+            private readonly Dictionary<string, object> _answers;
+
+            private Answers(Type type, (string Name, object Value)[] answers)
+                : base(type)
+            {
+                _answers = answers.ToDictionary(a => "get_" + a.Name, a => a.Value);
+            }
+
+            public static T Of<T>(params (string Name, object Value)[] answers) => (T)new Answers(typeof(T), answers).GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                var result = _answers.TryGetValue(call.MethodName, out var answer) ? answer
+                    : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public async Task AMarineInstallStepReportsTheOutcomeOfItsOperationAlone()
+        {
+            // The marine update wizard's install step, as its factory makes it for the bulk software update operation.
+            var step = _container.Resolve<Func<global::Operations.Operation, Dorleren.Omt.Express.UI.Operation.GenericProgressViewModel, Dorleren.Omt.Express.UI.Updates.Marine.WizardOperationProgressViewModel>>();
+
+            var finished = new FinishedOperation(null);
+            await finished.RunAsync();
+            Assert.Equal(Dorleren.Omt.Express.Wizard.CompletionStatus.RanToCompletion, step(finished, null).Status);
+
+            var failed = new FinishedOperation(new IOException("The card was removed."));
+            await failed.RunAsync();
+            Assert.Equal(Dorleren.Omt.Express.Wizard.CompletionStatus.Failed, step(failed, null).Status);
+        }
+
+        /// <summary>An operation that ends at once, with the given fault or none.</summary>
+        private sealed class FinishedOperation : global::Operations.Operation
+        {
+            private readonly Exception _fault;
+
+            public FinishedOperation(Exception fault) => _fault = fault;
+
+            protected override Task ExecuteAsync() => _fault == null ? Task.CompletedTask : throw _fault;
         }
 
         /// <summary>The navigation that a view model asks for opens no window here: each call returns its type's default or, for a modal, the answer given.</summary>

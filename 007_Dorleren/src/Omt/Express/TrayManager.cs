@@ -804,10 +804,19 @@ namespace Dorleren.Omt.Express
             {
                 return;
             }
-            var request = new GetDevicesRequest { DeviceListId = DeviceListId };
-            var devices = await m_deviceService.GetDevicesAsync(request);
-            // SingleOrDefault throws if the list holds two devices with this unit id.
-            var device = devices.Devices.SingleOrDefault(i => i.UnitID == unitId);
+            GetDevicesResponse devices;
+            try
+            {
+                var request = new GetDevicesRequest { DeviceListId = DeviceListId };
+                devices = await m_deviceService.GetDevicesAsync(request);
+            }
+            catch (Exception ex)
+            {
+                Logger.Warn(ex, "There was an error getting devices after sync");
+                return;
+            }
+            // If the list holds two devices with this unit id, the first one is used.
+            var device = devices.Devices.FirstOrDefault(i => i.UnitID == unitId);
 
             if (device == null)
             {
@@ -831,7 +840,16 @@ namespace Dorleren.Omt.Express
                         var getDataStoreRequest = new GetDataStoreRequest();
                         getDataStoreRequest.Device = device;
                         getDataStoreRequest.DataStoreId = "Dorleren.Omt.Express.Repositories.DeviceRepository";
-                        var registrationInfo = await m_deviceService.GetDataStoreAsync(getDataStoreRequest);
+                        GetDataStoreResponse registrationInfo;
+                        try
+                        {
+                            registrationInfo = await m_deviceService.GetDataStoreAsync(getDataStoreRequest);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Warn(ex, "There was an error getting the device's data store after sync");
+                            return;
+                        }
 
                         registrationInfo.DataStore.GetString("RegistrationEmail");
                         var legacyUserName = registrationInfo.DataStore.GetString("RegistrationUserName");

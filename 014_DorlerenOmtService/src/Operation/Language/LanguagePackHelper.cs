@@ -173,7 +173,7 @@ namespace Dorleren.Omt.Service.Operation.Language
 			{
 				string[] array = content.Split(':');
 				primaryLocale = array[0];
-				parts = array[1].Split(',');
+				parts = array[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				secondaryLocales = parts.ToList();
 			}
 			else
@@ -211,7 +211,7 @@ namespace Dorleren.Omt.Service.Operation.Language
 			{
 				return fullLocale;
 			}
-			if (fullLocale.Length > 2)
+			if (fullLocale.Length > 2 && fullLocale[2] == '_')
 			{
 				fullLocale = fullLocale.Substring(0, 2);
 				if (FriendlyNames.ContainsKey(fullLocale.ToLowerInvariant()))

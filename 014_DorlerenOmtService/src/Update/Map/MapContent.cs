@@ -193,7 +193,7 @@ namespace Dorleren.Omt.Service.Update.Map {
                         size = size ?? deliverableContentUrl.Size;
                         break;
                     case UrlType.Manifest:
-                        if (!Uri.TryCreate(deliverableContentUrl.Url, UriKind.Absolute, out manifestUri)) {
+                        if (!Uri.TryCreate(deliverableContentUrl.Url, UriKind.RelativeOrAbsolute, out manifestUri)) {
                             Logger.Warn("Unable to create manifest from url: " + deliverableContentUrl.Url);
                             continue;
                         }
@@ -234,10 +234,10 @@ namespace Dorleren.Omt.Service.Update.Map {
                     }
                 }
 
-                // Device NMaps capability may override the ContentType
-                string contentType = extraContent.ContentType == "SupplementalMaps" && !deviceSupportsNMaps
-                    ? "SupplementalMaps1"
-                    : "NMaps";
+                // Device NMaps capability may override the ContentType of SupplementalMaps; other types are kept
+                string contentType = extraContent.ContentType == "SupplementalMaps"
+                    ? (deviceSupportsNMaps ? "NMaps" : "SupplementalMaps1")
+                    : extraContent.ContentType;
 
                 // The with expression makes a copy, so the service's DTO is left unchanged.
                 var modContent = extraContent with { ContentType = contentType };

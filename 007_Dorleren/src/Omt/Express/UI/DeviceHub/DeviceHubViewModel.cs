@@ -62,6 +62,7 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         /// </summary>
         private readonly TaskCompletionSource<bool> m_windowLoaded = new TaskCompletionSource<bool>();
         private readonly Dictionary<IHubItem, ILifetimeScope> m_hubItemScopes = new Dictionary<IHubItem, ILifetimeScope>();
+        private readonly object m_hubItemsLock = new object();
         private readonly IDeviceRepository m_deviceRepository;
         private readonly INavigationService m_navigationService;
         private readonly ActiveItem m_activeItem;
@@ -113,17 +114,15 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             m_updatableSdCardRepo = updatableSdCardRepo;
             m_updatableSdCardHubItemFactory = updatableSdCardHubItemFactory;
 
-            // Loading starts before HubItems is assigned. The first await inside LoadHubAsync
-            // yields before the items are touched, so this relies on the lock or the repository
-            // not completing synchronously.
-            LoadingTask = new TaskAdapter(LoadHubAsync());
-
-            AddADeviceCommand = new RelayCommand(AddADevice);
-
             HubItems = new ObservableCollection<IHubItem>();
             // This allows the collection to be changed from background threads, such as the
             // handlers resumed after awaits or the memory card events, while WPF binds to it.
-            BindingOperations.EnableCollectionSynchronization(HubItems, new object());
+            BindingOperations.EnableCollectionSynchronization(HubItems, m_hubItemsLock);
+
+            // Loading starts after HubItems is assigned, so it may complete synchronously.
+            LoadingTask = new TaskAdapter(LoadHubAsync());
+
+            AddADeviceCommand = new RelayCommand(AddADevice);
             m_deviceRepository.DevicesChanged += DeviceRepositoryOnDevicesChanged;
             m_navigationService.CurrentPageChanged += NavigationServiceOnCurrentPageChanged;
             m_subService.Subscribe<AccountAddedMessage>(OnAccountAddedMessage);
@@ -163,14 +162,16 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
                     AddDeviceHubItem(device);
                 }
 
-                // This passes the result straight to RemoveHubItem. An unknown UnitId yields null,
-                // and the scope lookup then throws.
+                // An unknown UnitId yields null, which is skipped.
                 foreach (var device in args.RemovedDevices)
                 {
                     var target = HubItems.OfType<DeviceHubItemViewModel>()
                                       .SingleOrDefault(i => i.Device.UnitId == device.UnitId);
 
-                    RemoveHubItem(target);
+                    if (target is not null)
+                    {
+                        RemoveHubItem(target);
+                    }
                 }
             }
         }
@@ -252,6 +253,21 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
             using (await m_lock.LockAsync())
             {
                 m_notificationManager.ClearNotifications(DeviceHubNotifications);
+                foreach (var item in HubItems.ToList())
+                {
+                    if (m_hubItemScopes.ContainsKey(item))
+                    {
+                        RemoveHubItem(item);
+                    }
+                    else
+                    {
+                        lock (m_hubItemsLock)
+                        {
+                            HubItems.Remove(item);
+                        }
+                        (item as IDisposable)?.Dispose();
+                    }
+                }
                 // Wrapping the load in the adapter lets a failure be read from IsFaulted instead
                 // of being thrown here. Items added before the fault stay in the list.
                 var adapter = new TaskAdapter(LoadHubItemsAsync());
@@ -325,13 +341,19 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
             foreach (var updatableSdCard in m_updatableSdCardRepo.GetConnectedDevices())
             {
-                HubItems.Add(m_updatableSdCardHubItemFactory(updatableSdCard));
+                lock (m_hubItemsLock)
+                {
+                    HubItems.Add(m_updatableSdCardHubItemFactory(updatableSdCard));
+                }
             }
         }
 
         private void UpdatableSdCardRepo_UpdatableSdCardConnected(UpdatableSdCard updatableSdCard)
         {
-            HubItems.Add(m_updatableSdCardHubItemFactory(updatableSdCard));
+            lock (m_hubItemsLock)
+            {
+                HubItems.Add(m_updatableSdCardHubItemFactory(updatableSdCard));
+            }
         }
 
         /// <summary>
@@ -340,12 +362,15 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         /// </summary>
         private void UpdatableSdCardRepo_UpdatableSdCardDisconnected(UpdatableSdCard updatableSdCard)
         {
-            var sdCard = HubItems.OfType<UpdatableSdCardHubItemViewModel>()
-                                 .SingleOrDefault(i => i.ItemId == updatableSdCard.CardId.ToString());
-            if (sdCard is not null)
+            lock (m_hubItemsLock)
             {
-                HubItems.Remove(sdCard);
-                sdCard.Dispose();
+                var sdCard = HubItems.OfType<UpdatableSdCardHubItemViewModel>()
+                                     .SingleOrDefault(i => i.ItemId == updatableSdCard.CardId.ToString());
+                if (sdCard is not null)
+                {
+                    HubItems.Remove(sdCard);
+                    sdCard.Dispose();
+                }
             }
         }
 
@@ -359,7 +384,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
             var hubItem = scope.Resolve<Func<IClientDevice, DeviceHubItemViewModel>>()(device);
             m_hubItemScopes[hubItem] = scope;
-            HubItems.Add(hubItem);
+            lock (m_hubItemsLock)
+            {
+                HubItems.Add(hubItem);
+            }
         }
 
         private void AddAccountHubItem(IAccount account)
@@ -368,7 +396,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
 
             var hubItem = scope.Resolve<MarineHubItemViewModel>();
             m_hubItemScopes[hubItem] = scope;
-            HubItems.Add(hubItem);
+            lock (m_hubItemsLock)
+            {
+                HubItems.Add(hubItem);
+            }
         }
 
         /// <summary>
@@ -377,7 +408,10 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
         /// </summary>
         private void RemoveHubItem(IHubItem hubItem)
         {
-            HubItems.Remove(hubItem);
+            lock (m_hubItemsLock)
+            {
+                HubItems.Remove(hubItem);
+            }
 
             m_hubItemScopes[hubItem].Dispose();
             m_hubItemScopes.Remove(hubItem);
