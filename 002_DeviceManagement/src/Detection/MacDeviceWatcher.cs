@@ -155,7 +155,7 @@ namespace DeviceManagement.Detection
                         {
                             // Product 3 of this vendor is skipped; other products count only if
                             // libmtp accepts the device at that bus and address.
-                            case Constants.DorlerenVendorId when descr.IdProduct != 3:
+                            case Constants.DorlerenVendorId when descr.IdProduct != Constants.DorlerenDeviceProductId:
                                 {
                                     var id = Usb.GetBusNumber(deviceHandle);
                                     var address = Usb.GetDeviceAddress(deviceHandle);
@@ -177,7 +177,7 @@ namespace DeviceManagement.Detection
                                 }
                             // Reported as an ANT stick only if its product id is in the known
                             // list.
-                            case 0x0FCF:
+                            case Constants.AntStickVid:
                                 if (Constants.AntStickPids.Contains(descr.IdProduct))
                                 {
                                     using var handle = Usb.Open(deviceHandle);

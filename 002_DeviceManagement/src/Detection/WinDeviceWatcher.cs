@@ -111,7 +111,7 @@ namespace DeviceManagement.Detection
                 // Shell notifications arrive as WM_MEDIA_CHANGE (value 1690). An empty entry with
                 // recursion on watches every item, catching media insert and remove on drives that
                 // send no interface change.
-                _shellNotifRegId = PInvoke.SHChangeNotifyRegister((HWND)hwnd, flags, (int)events, 1690u, 1,
+                _shellNotifRegId = PInvoke.SHChangeNotifyRegister((HWND)hwnd, flags, (int)events, (uint)WindowsMessage.WM_MEDIA_CHANGE, 1,
                     notifyentry);
 
                 var filter = new DEV_BROADCAST_DEVICEINTERFACE
@@ -373,8 +373,8 @@ namespace DeviceManagement.Detection
                         // vendor on a disk or USB-device interface is not reported from here.
                         DeviceType? type = (vid, classGuid) switch
                         {
-                            _ when vid == 0x091E && classGuid == PInvoke.GUID_DEVINTERFACE_WPD => DeviceType.MTP,
-                            _ when vid == 0x0FCF && classGuid == PInvoke.GUID_DEVINTERFACE_USB_DEVICE && Constants.AntStickPids.Contains(pid) => DeviceType.AntStick,
+                            _ when vid == Constants.DorlerenVendorId && classGuid == PInvoke.GUID_DEVINTERFACE_WPD => DeviceType.MTP,
+                            _ when vid == Constants.AntStickVid && classGuid == PInvoke.GUID_DEVINTERFACE_USB_DEVICE && Constants.AntStickPids.Contains(pid) => DeviceType.AntStick,
                             _ => null
                         };
 
@@ -427,7 +427,7 @@ namespace DeviceManagement.Detection
             if (match != null && match.Success)
             {
                 var vid = Convert.ToUInt16(match.Groups[1].Value, 16);
-                if (vid == 0x091E)
+                if (vid == Constants.DorlerenVendorId)
                 {
                     type = DeviceType.UMS;
                     var diskMatch = DiskRegex.Match(diskInfo.DiskId);
