@@ -136,10 +136,10 @@ namespace RenbeDex
         }
 
         [HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both branches end in GarbageCollector. Dispose() passes true.
-            if (!A_0)
+            if (!disposing)
             {
                 GarbageCollector();
             }
