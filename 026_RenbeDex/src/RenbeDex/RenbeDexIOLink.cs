@@ -50,8 +50,7 @@ namespace RenbeDex
             // The unmanaged buffer is freed right after this call, so the insert has to copy the
             // characters rather than keep the pointer.
             Module1.std_basic_string_char_insert(os, chr, num);
-            IntPtr intPtr1 = new IntPtr((void*)chr);
-            Marshal.FreeHGlobal(intPtr1);
+            Marshal.FreeHGlobal(intPtr);
         }
 
         public MemoryRegion MemoryRegionFromRegionInfo(RegionInfo regInfo)
