@@ -31,7 +31,7 @@ namespace RenbeDex
         {
             char* chr;
             char* pchr;
-            uint num;
+            uint length;
             IntPtr intPtr = Marshal.StringToHGlobalUni(s);
             chr = (char*)intPtr.ToPointer();
             // For an empty string the terminator comes first, so the length is 0 and the scan is
@@ -43,13 +43,13 @@ namespace RenbeDex
                 }
                 while ((int) *pchr != 0);
                 // Length in UTF-16 code units, not counting the terminator; "abc" gives 3.
-                num = (uint)(pchr - chr);
+                length = (uint)(pchr - chr);
             } else {
-                num = 0;
+                length = 0;
             }
             // The unmanaged buffer is freed right after this call, so the insert has to copy the
             // characters rather than keep the pointer.
-            Module1.std_basic_string_char_insert(os, chr, num);
+            Module1.std_basic_string_char_insert(os, chr, length);
             Marshal.FreeHGlobal(intPtr);
         }
 
