@@ -80,7 +80,7 @@ public static class Module1
     }
 
     /// <summary>Sets a native wide string to count UTF-16 characters.</summary>
-    public static unsafe void ddx(std.wstring* os, char* chars, uint count)
+    public static unsafe void std_basic_wstring_assign(std.wstring* os, char* chars, uint count)
     {
         Assign(&os->Text, &os->Length, new string(chars, 0, (int)count));
     }

@@ -34,7 +34,7 @@ namespace RenbeDex
                 // The byte distance between the two pointers, halved, gives the char count. For
                 // example, "hello" spans 10 bytes, so count is 5.
                 uint count = (uint)((int)i - (int)p) / 2;
-                Module1.ddx(os, p, count);
+                Module1.std_basic_wstring_assign(os, p, count);
             }
         }
     }
