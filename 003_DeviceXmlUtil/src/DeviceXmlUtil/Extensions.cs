@@ -31,13 +31,13 @@ public class Extensions
         {
             // Each Update needs a StorageDesc element. A repeated StorageDesc throws on the
             // duplicate key.
-            var list = updatesToInstallLocations
+            var partNumbersByStorage = updatesToInstallLocations
                 .Elements(Namespaces.Default + "Update")
                 .ToDictionary(
                     i => i.Element(Namespaces.Default + "StorageDesc").Value,
                     i => i.Elements(Namespaces.Default + "PartNumbers").Elements().Select(o => o.Value).ToArray()
                 );
-            UpdatesToInstallLocation = new(list);
+            UpdatesToInstallLocation = new(partNumbersByStorage);
         }
 
         if (element.Element(Namespaces.Default + "RegisterExtension") is XElement registerExtension)
@@ -64,8 +64,8 @@ public class Extensions
         // becomes 0.
         var reservedSpace = element.Element(Namespaces.Default + "ReservedSpace")?.Value
             ?? element.Element(Namespaces.ReservedSpace + "ReservedSpace")?.Value;
-        _ = ulong.TryParse(reservedSpace, out ulong l);
-        ReservedSpace = l;
+        _ = ulong.TryParse(reservedSpace, out ulong reservedBytes);
+        ReservedSpace = reservedBytes;
 
         if (element.Element(Namespaces.IqExt + "IQAppExt") is XElement iqAppExt)
         {
@@ -93,8 +93,8 @@ public class Extensions
             {
                 // Name and Supported attributes are required on every child. A Supported value
                 // that fails to parse counts as false.
-                _ = bool.TryParse(i.Attribute("Supported").Value, out bool tool);
-                return new SupportedTool(i.Attribute("Name").Value, tool);
+                _ = bool.TryParse(i.Attribute("Supported").Value, out bool supported);
+                return new SupportedTool(i.Attribute("Name").Value, supported);
             }).ToArray();
         }
 
