@@ -94,16 +94,15 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
                 IsProcessing = true;
                 // The not-connected dialog is built up front but shown only when the device is not
                 // ready; closing it with a false result ends the add.
-                NotConnectedViewModel notConnectedVm = m_notConnectedVmFactory((IDeviceInfo)Device);
-                if (!(await ((IDeviceInfo)Device).IsCommunicationReadyAsync(m_deviceService)) && !m_navigationService.ShowModal(notConnectedVm, true, ModalType.Generic))
+                NotConnectedViewModel notConnectedVm = m_notConnectedVmFactory(Device);
+                if (!(await Device.IsCommunicationReadyAsync(m_deviceService)) && !m_navigationService.ShowModal(notConnectedVm, true, ModalType.Generic))
                 {
                     Logger.Info("Device or ANT stick not connected, aborting add device.");
                     return;
                 }
-                ReadDeviceRequest readDeviceRequest = new ReadDeviceRequest();
-                readDeviceRequest.DeviceInfo = (IDeviceInfo)Device;
-                readDeviceRequest.Locale = LocaleHelper.GetDorlerenLocale();
-                ReadDeviceRequest request = readDeviceRequest;
+                ReadDeviceRequest request = new ReadDeviceRequest();
+                request.DeviceInfo = Device;
+                request.Locale = LocaleHelper.GetDorlerenLocale();
                 var readResult = await m_deviceService.ReadDeviceAsync(request);
                 // Settings are left at their default value because only the device identity is
                 // needed to look up updates.
