@@ -148,8 +148,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
             catch (Exception exception)
             {
                 Logger.Warn(exception, "Unable to get update for new device");
-                MessageViewModel vm2 = MessageViewModel.CreateSingleOptionMessage(Resources.GenericManifestFailureHeader, Resources.ServerError, Resources.OkButton);
-                m_navigationService.ShowModal(vm2, true, ModalType.Generic);
+                MessageViewModel serverErrorVm = MessageViewModel.CreateSingleOptionMessage(Resources.GenericManifestFailureHeader, Resources.ServerError, Resources.OkButton);
+                m_navigationService.ShowModal(serverErrorVm, true, ModalType.Generic);
                 m_navigationService.GoBackToRoot(null);
                 return;
             }
@@ -157,8 +157,8 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
             // update, and is reported the same way as a server failure.
             if (updateGroup == null)
             {
-                MessageViewModel vm3 = MessageViewModel.CreateSingleOptionMessage(Resources.GenericManifestFailureHeader, Resources.ServerError, Resources.OkButton);
-                m_navigationService.ShowModal(vm3, true, ModalType.Generic);
+                MessageViewModel noUpdateVm = MessageViewModel.CreateSingleOptionMessage(Resources.GenericManifestFailureHeader, Resources.ServerError, Resources.OkButton);
+                m_navigationService.ShowModal(noUpdateVm, true, ModalType.Generic);
                 m_navigationService.GoBackToRoot(null);
                 return;
             }
@@ -181,26 +181,26 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
         private async Task<UpdateGroup> GetUpdateAsync(IClientDevice device)
         {
             Task<DeviceInstall> task = null;
-            Uri uri = null;
-            Uri uri2 = null;
+            Uri mapUpdateUri = null;
+            Uri dlcUri = null;
             if (m_hasMapUpdates)
             {
                 // A relative or malformed endpoint yields null instead of an exception.
-                if (!Uri.TryCreate(m_manifestDetails.MapUpdateEndpoint, UriKind.Absolute, out uri))
+                if (!Uri.TryCreate(m_manifestDetails.MapUpdateEndpoint, UriKind.Absolute, out mapUpdateUri))
                 {
                     return null;
                 }
             }
             if (m_hasDlcUpdates)
             {
-                if (!Uri.TryCreate(m_manifestDetails.DlcEndpoint, UriKind.Absolute, out uri2))
+                if (!Uri.TryCreate(m_manifestDetails.DlcEndpoint, UriKind.Absolute, out dlcUri))
                 {
                     return null;
                 }
             }
-            if (uri != null || uri2 != null)
+            if (mapUpdateUri != null || dlcUri != null)
             {
-                task = m_webInstallHelper.GetDeviceInstallAsync(device, uri, uri2);
+                task = m_webInstallHelper.GetDeviceInstallAsync(device, mapUpdateUri, dlcUri);
             }
             if (task == null)
             {
