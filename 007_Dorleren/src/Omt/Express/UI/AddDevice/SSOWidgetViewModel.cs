@@ -454,11 +454,10 @@ namespace Dorleren.Omt.Express.UI.AddDevice
         {
             Logger.Info("Device Registration Successful!");
 
-            PendingDevice pending = m_pendingDevice;
             // GetConnectUserDataAsync returns null on any failure, so ReceivedConnectUserData
             // records whether the user settings were actually fetched. A failure here does not
             // stop registration.
-            pending.ConnectUserData = await GetConnectUserDataAsync();
+            m_pendingDevice.ConnectUserData = await GetConnectUserDataAsync();
             m_pendingDevice.ReceivedConnectUserData = (m_pendingDevice.ConnectUserData != null);
 
             if (!string.IsNullOrWhiteSpace(m_accountEmail))
