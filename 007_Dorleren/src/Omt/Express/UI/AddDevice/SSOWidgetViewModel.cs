@@ -270,10 +270,10 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                 httpRequest.Content = new StringContent(String.Format("login-url={0}&ticket={1}", m_serviceUrl, m_serviceTicket));
                 httpRequest.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
 
-                OAuthRequestBuilder durable = new OAuthRequestBuilder(httpRequest.RequestUri);
+                OAuthRequestBuilder requestBuilder = new OAuthRequestBuilder(httpRequest.RequestUri);
                 string method = httpRequest.Method.ToString();
-                string signature = durable.GenerateSignatureWithTicket(method, m_serviceUrl, m_serviceTicket);
-                string header = durable.GenerateHeader(signature);
+                string signature = requestBuilder.GenerateSignatureWithTicket(method, m_serviceUrl, m_serviceTicket);
+                string header = requestBuilder.GenerateHeader(signature);
                 httpRequest.Headers.Add("Authorization", header);
 
                 HttpResponseMessage response = await httpClient.SendAsync(httpRequest);
@@ -285,7 +285,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice
                 // oauth_token_secret: b }. A pair with no '=', a duplicate key, or a missing key
                 // throws, and that exception is handled by the catch below as an SSO failure.
                 string[] responseValues = responseResult.Split('&');
-                Dictionary<string, string> valuePairs = responseValues.Select(response1 => response1.Split('=')).ToDictionary(response1 => response1[0], response1 => response1[1]);
+                Dictionary<string, string> valuePairs = responseValues.Select(pair => pair.Split('=')).ToDictionary(pair => pair[0], pair => pair[1]);
 
                 // OAuthData is built here with only the token and secret. The empty user name and
                 // user id 0 are filled in later by GetConnectAccountAsync, which replaces this
