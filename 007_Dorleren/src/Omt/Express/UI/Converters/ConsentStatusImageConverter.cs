@@ -18,7 +18,7 @@ namespace Dorleren.Omt.Express.UI.Converters
         /// </summary>
         private static readonly string ConsentGranted = Path.Combine("pack://application:,,,/Resources/Graphics/", "Express_Icon_Green_Check.png");
         private static readonly string ConsentRevoked = Path.Combine("pack://application:,,,/Resources/Graphics/", "Express_Hub_Icon_Error.png");
-        private static readonly string ConsentUnknownU1F4A9 = Path.Combine("pack://application:,,,/Resources/Graphics/", "Express_Icon_Form_Field_Error.png");
+        private static readonly string ConsentUnknown = Path.Combine("pack://application:,,,/Resources/Graphics/", "Express_Icon_Form_Field_Error.png");
 
         /// <summary>
         /// Granted shows a check and revoked an error icon. Every other state, including new ones,
@@ -48,7 +48,7 @@ namespace Dorleren.Omt.Express.UI.Converters
                 //other states - unknown, unavailable
                 case ConsentState.Unknown:
                 default:
-                    imagePath = ConsentUnknownU1F4A9;
+                    imagePath = ConsentUnknown;
                     break;
             }
 
