@@ -313,14 +313,14 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
                             // dialog while tasks are still running shows none.
                             if (updateTasks.Any(x => x.IsFaulted))
                             {
-                                NotificationBanner notification2 = NotificationBanner.CreateDeviceNotification(
+                                NotificationBanner errorNotification = NotificationBanner.CreateDeviceNotification(
                                     NotificationType.WorkStatus,
                                     NotificationDisplayType.Error, 
                                     Resources.UnableToInstallNotification, 
                                     m_device.UnitId, 
                                     null,
                                     NotificationPriorityLevel.Normal);
-                                m_notificationManager.AddNotification(notification2);
+                                m_notificationManager.AddNotification(errorNotification);
                             }
 
                             // if steps failed to complete (or were cancelled), also cancel remaining steps if still running
