@@ -178,12 +178,10 @@ namespace Dorleren.Omt.Express.UI.Updates.WebInstall
             // A null task from the service is treated as already complete.
             if (whenCompleteTask != null)
             {
-                var task = whenCompleteTask;
-                await task;
+                await whenCompleteTask;
             }
 
-            Task task1 = minDelay;
-            await task1;
+            await minDelay;
         }
 
         private async Task OnOperationStatusMessageAsync(OperationStatusMessage message)
