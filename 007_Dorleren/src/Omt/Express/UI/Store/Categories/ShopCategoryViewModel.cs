@@ -56,7 +56,7 @@ namespace Dorleren.Omt.Express.UI.Store.Categories
                         string.Format(trackingQueryPart, DateTime.Now.ToString("yyMMdd"),
                             trackingCountry.ToUpper());
 
-                    var uriBuilder = new UriBuilder(((IRecommendedProduct) this).PurchaseUrl);
+                    var uriBuilder = new UriBuilder(PurchaseUrl);
                     // UriBuilder.Query returns the leading "?". It is cut off before appending,
                     // otherwise the query would get "??". Length 1 means only "?", with no
                     // parameters.
@@ -86,7 +86,7 @@ namespace Dorleren.Omt.Express.UI.Store.Categories
             /// here.
             /// </summary>
             public string FormattedDescription =>
-                ((IRecommendedProduct) this).Description.StripHtml().Trim();
+                Description.StripHtml().Trim();
 
             public string ProductType { get; set; }
         }
