@@ -952,11 +952,11 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
       private readonly SemaphoreSlim m_tabSemaphore = new SemaphoreSlim(1);
       private void BaseCampBrowse()
       {
-         var folderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
-         var result = folderBrowserDialog1.ShowDialog();
+         var folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
+         var result = folderBrowserDialog.ShowDialog();
          if (result == System.Windows.Forms.DialogResult.OK)
          {
-            BaseCampPath = folderBrowserDialog1.SelectedPath;
+            BaseCampPath = folderBrowserDialog.SelectedPath;
          }
       }
    }

@@ -145,8 +145,8 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
 
             // Checks again for updates after a redemption so the dashboard reflects what the user
             // just got, then returns to it without animation.
-            var request1 = new UpdateCheckRequest(m_device, RequestCacheLevel.NoCache, false, UpdateCheckType.All);
-            await m_updateChecker.CheckForUpdatesAsync(request1, System.Threading.CancellationToken.None);
+            var updateCheckRequest = new UpdateCheckRequest(m_device, RequestCacheLevel.NoCache, false, UpdateCheckType.All);
+            await m_updateChecker.CheckForUpdatesAsync(updateCheckRequest, System.Threading.CancellationToken.None);
             m_navigationService.GoBackToType(NavigationArgs.NoAnimate, typeof(DashboardViewModel));
         }
     }

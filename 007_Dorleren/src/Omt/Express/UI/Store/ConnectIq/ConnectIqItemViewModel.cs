@@ -241,8 +241,8 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
             try
             {
                 // Pads the wait to a minimum duration so the processing state doesn't flash by.
-                var wait2 = Task.Delay(UiConstants.MiniumExecutionTimeShort);
-                await Task.WhenAll(wait, wait2);
+                var minimumWait = Task.Delay(UiConstants.MiniumExecutionTimeShort);
+                await Task.WhenAll(wait, minimumWait);
                 // The device's installed list is read back after the install. A missing entry is
                 // treated as an unsupported app type and reported as a failure.
                 var item = await GetIqStoreAppAsync();
@@ -333,18 +333,18 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
             waitTasks.Add(m_operationService.WhenCompleteAsync(new OperationsRequest(m_operationToken)));
             if (IqItem.HasSettings && IqItem.IqApp is IqStoreApp storeApp)
             {
-                var request2 = new DeleteFileRequest
+                var settingsRequest = new DeleteFileRequest
                 {
                     Device = m_device.Device,
                     FilePath = storeApp.GetSettingsFilePath(m_device.Device)
                 };
 
-                if (!string.IsNullOrWhiteSpace(request2.FilePath))
+                if (!string.IsNullOrWhiteSpace(settingsRequest.FilePath))
                 {
-                    Logger.Info("Removing Store IQ item " + Title + " Settings @ " + request2.FilePath);
+                    Logger.Info("Removing Store IQ item " + Title + " Settings @ " + settingsRequest.FilePath);
                     // This overwrites the token, so from here on only the settings deletion's
                     // progress reaches the aggregator.
-                    m_operationToken = m_operationService.StartDeleteFileAsync(request2).Token;
+                    m_operationToken = m_operationService.StartDeleteFileAsync(settingsRequest).Token;
                     waitTasks.Add(m_operationService.WhenCompleteAsync(new OperationsRequest(m_operationToken)));
                 }
             }

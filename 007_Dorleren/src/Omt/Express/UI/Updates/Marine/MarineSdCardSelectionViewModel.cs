@@ -591,22 +591,22 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
             }
 
             // Check the drives for the folder
-            List<string> drives2 = new List<string>();
+            List<string> taggedDrives = new List<string>();
 
             foreach (string drive in AvailableDrives)
             {
                 if (!drive.Equals(Properties.Resources.SelectDrive))
                 {
                     if (HasChartSubscriptions(drive))
-                        drives2.Add(drive + Properties.Resources.SubscriptionFound);
+                        taggedDrives.Add(drive + Properties.Resources.SubscriptionFound);
                     else
-                        drives2.Add(drive + Properties.Resources.SubscriptionNotFound);
+                        taggedDrives.Add(drive + Properties.Resources.SubscriptionNotFound);
                 }
             }
             // The tagged names replace the list, with the placeholder put back by the setter.
             // Because of the appended suffix, the earlier plain drive name rarely matches, so
             // selection usually falls back to the placeholder.
-            AvailableDrives = drives2.ToList().AsReadOnly();
+            AvailableDrives = taggedDrives.ToList().AsReadOnly();
             SelectedItem = AvailableDrives.FirstOrDefault(x => x == oldSelectedItem) ?? AvailableDrives.FirstOrDefault();
         }
 

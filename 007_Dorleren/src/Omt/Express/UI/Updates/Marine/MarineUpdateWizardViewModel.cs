@@ -310,11 +310,11 @@ namespace Dorleren.Omt.Express.UI.Updates.Marine
             {
                 if (marineSelectionVm.MarineBulkSoftwareUpdateOperation is not null)
                 {
-                    var vm0 = m_marineSoftwareUpdateProgressVmFactory(marineSelectionVm.MarineBulkSoftwareUpdateOperation, marineSelectionVm.GenericProgressViewModel);
-                    vm0.StepNumber = GetBubbleIndex(stepKey) + 1;
-                    vm0.TotalSteps = StepKeys.Count();
+                    var vm = m_marineSoftwareUpdateProgressVmFactory(marineSelectionVm.MarineBulkSoftwareUpdateOperation, marineSelectionVm.GenericProgressViewModel);
+                    vm.StepNumber = GetBubbleIndex(stepKey) + 1;
+                    vm.TotalSteps = StepKeys.Count();
 
-                    return new KeyedStep(StepDownloading, vm0);
+                    return new KeyedStep(StepDownloading, vm);
                 }
                 else
                 {
