@@ -48,7 +48,7 @@ namespace Dorleren.Omt.Express.UI.Sso
         private readonly UnitId _unitId;
         private readonly IClientDevice m_device;
         private readonly DeviceServiceInterface m_deviceService;
-        private readonly IDeviceServ m_networkingDeviceSerivce;
+        private readonly IDeviceServ m_networkingDeviceService;
         private readonly INavigationService m_navigationService;
         private readonly INotificationManager m_notificationManager;
         private readonly IOperationService m_operationService;
@@ -82,14 +82,14 @@ namespace Dorleren.Omt.Express.UI.Sso
         /// </summary>
         private int _registrationRetryCount;
 
-        public ConnectTicketExchanger(UnitId unitId, IClientDevice device, IUserProfileService userProfileService, DeviceServiceInterface deviceService, IDeviceServ networkingDeviceSerivce, IOperationService operationService, 
+        public ConnectTicketExchanger(UnitId unitId, IClientDevice device, IUserProfileService userProfileService, DeviceServiceInterface deviceService, IDeviceServ networkingDeviceService, IOperationService operationService, 
                                       INavigationService navigationService, INotificationManager notificationManager, Networking.OAuth.ITicketExchanger ticketExchanger, ILinkProcess linkProcess, DeviceManagement.IDeviceService dmDeviceService,
                                       IAuthManager authManager, Networking.Connect.IDeviceService connectDeviceService, Func<WriteDataTypeFileRequest, WriteDataTypeFileOperation> writeSetupDeviceOpFunc, DorlerenEnvironment dorlerenEnvironment, Networking.Connect.IUserService userService, IConsentManager consentManager)
         {
             _unitId = unitId;
             m_device = device ?? throw new ArgumentNullException(nameof(device));
             m_deviceService = deviceService ?? throw new ArgumentNullException(nameof(deviceService));
-            m_networkingDeviceSerivce = networkingDeviceSerivce ?? throw new ArgumentNullException(nameof(networkingDeviceSerivce));
+            m_networkingDeviceService = networkingDeviceService ?? throw new ArgumentNullException(nameof(networkingDeviceService));
             m_operationService = operationService ?? throw new ArgumentNullException(nameof(operationService));
             m_navigationService = navigationService ?? throw new ArgumentNullException(nameof(navigationService));
             m_notificationManager = notificationManager ?? throw new ArgumentNullException(nameof(notificationManager));
@@ -203,7 +203,7 @@ namespace Dorleren.Omt.Express.UI.Sso
         /// </summary>
         private async Task CheckPrimaryWearableAndTrainingStatusAsync()
         {
-            PrimaryTrainingDeviceResponse primTrainingDevResponse = await m_networkingDeviceSerivce.GetPrimaryTrainingAndRegisteredDevicesAsync((await m_userProfileService.GetConnectAccountAsync()).UserId);
+            PrimaryTrainingDeviceResponse primTrainingDevResponse = await m_networkingDeviceService.GetPrimaryTrainingAndRegisteredDevicesAsync((await m_userProfileService.GetConnectAccountAsync()).UserId);
 
             Networking.Connect.Dto.DeviceService.PrimaryTrainingDevice primaryTrainingDevice = primTrainingDevResponse.PrimaryTrainingDevice;
             List<RegisteredDevice> registeredDevices = primTrainingDevResponse.RegisteredDevices;
