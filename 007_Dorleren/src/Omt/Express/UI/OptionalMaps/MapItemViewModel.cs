@@ -130,7 +130,7 @@ namespace Dorleren.Omt.Express.UI.OptionalMaps
                 // selected, viewed on the tab it is installed on, and not restricted. Viewed from
                 // the other tab, or with a non-preferred option, the map reads as plainly
                 // installed.
-                var preferred = (!Map.IsReinstall && ((InstallOption?.IsPreferred ?? false) && OriginalStorageLocation == CurrentTab && !_restricted)) ? true : false;
+                var preferred = (!Map.IsReinstall && ((InstallOption?.IsPreferred ?? false) && OriginalStorageLocation == CurrentTab && !_restricted));
 
                 // MapState depends only on where the map was installed, the selected option and
                 // the tab, never on MapAction. Only the tab and InstallOption setters raise it.
