@@ -690,8 +690,7 @@ namespace Dorleren.Omt.Express
          builder.RegisterType<WindowsDriveFormatter>().As<IDriveFormatter>();
          builder.RegisterType<RealFileSystem>().As<IFileSystem>();
 
-         var asm1 = typeof(OperationBase).Assembly;
-         builder.RegisterAssemblyTypes(asm1).AssignableTo<OperationBase>();
+         builder.RegisterAssemblyTypes(typeof(OperationBase).Assembly).AssignableTo<OperationBase>();
 
          builder.RegisterType<DeviceService>().As<IDeviceService>().As<IAntDeviceService>().SingleInstance();
          builder.RegisterType<global::Services.SubscriptionService>().As<global::Services.ISubscriptionService>().SingleInstance();
