@@ -60,30 +60,18 @@ namespace Dorleren.Omt.Express.Models
         /// </summary>
         public bool RequiresDevice {
             get {
-                var reinstallsAnyOrDefault = m_reinstalls.Any();
-                var iqAppsAnyOrDefault = m_iqApps.Any();
-
-                if (reinstallsAnyOrDefault || iqAppsAnyOrDefault)
+                if (m_reinstalls.Any() || m_iqApps.Any())
                     return true;
 
-                var syncsAnyOrDefault = m_syncs.Any();
-
-                if (syncsAnyOrDefault)
+                if (m_syncs.Any())
                     return true;
 
-                var softwaresAnyOrDefault = m_softwares.Any();
-                var hasSafetyCamUpdatesAnyOrDefault = SafetyCameraUpdates.Any();
-                var hasDlcUpdatesAnyOrDefault = DlcUpdates.Any();
-
-                if (softwaresAnyOrDefault || hasSafetyCamUpdatesAnyOrDefault || hasDlcUpdatesAnyOrDefault)
+                if (m_softwares.Any() || SafetyCameraUpdates.Any() || DlcUpdates.Any())
                     return true;
 
                 // HasFlag tests for the Device bit, so options that combine Device with other
                 // flags still match.
-                var mapsAnyOrDefault = m_maps.Any(x => x.InstallOptions.HasFlag(InstallationOptions.Device));
-                var universalMapsAnyOrDefault = UniversalMaps.Any();
-
-                return mapsAnyOrDefault || universalMapsAnyOrDefault || GeminiMapUpdates.Any();
+                return m_maps.Any(x => x.InstallOptions.HasFlag(InstallationOptions.Device)) || UniversalMaps.Any() || GeminiMapUpdates.Any();
             }
         }
 
