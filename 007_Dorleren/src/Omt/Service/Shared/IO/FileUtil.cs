@@ -327,7 +327,7 @@ namespace Dorleren.Omt.Service.Shared.IO
         public long GetDirectorySize(string path)
         {
             var directory = new DirectoryInfo(path);
-            // We cannot assume the directory only contains files since this can be used on Mac OS. See PreSjFdq for reference
+            // We cannot assume the directory only contains files since this can be used on Mac OS.
             return directory.GetFiles().Sum(file => file.Length)
                    + directory.GetDirectories().Sum(directoryInfo => GetDirectorySize(directoryInfo.FullName));
         }
