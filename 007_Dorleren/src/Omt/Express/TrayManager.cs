@@ -78,7 +78,7 @@ namespace Dorleren.Omt.Express
         private string m_savedTrayTooltip;
 
         private static readonly TimeSpan NotificationDelay = TimeSpan.FromDays(7);
-        private static readonly TimeSpan BubbleDelayMilliseconds = TimeSpan.FromSeconds(10);
+        private static readonly TimeSpan BubbleDelay = TimeSpan.FromSeconds(10);
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
         #endregion
@@ -722,7 +722,7 @@ namespace Dorleren.Omt.Express
                 // Every qualifying update message restarts the same 10 s one-shot delay. A burst
                 // of messages therefore produces one notification pass, 10 s after the last
                 // message, covering everything gathered in m_devicesWithUpdates.
-                m_bubbleDelayTimer.Change((int)BubbleDelayMilliseconds.TotalMilliseconds, Timeout.Infinite);
+                m_bubbleDelayTimer.Change((int)BubbleDelay.TotalMilliseconds, Timeout.Infinite);
             }
         }
 
