@@ -299,15 +299,15 @@ namespace Dorleren.Omt.Express
                }
             }
             // Velopack - Check Express self-update
-            var VelopackUpdateManager = new VelopackUpdateManager();
-            var updateInfo = await VelopackUpdateManager.CheckForAppUpdate(default);
+            var updateManager = new VelopackUpdateManager();
+            var updateInfo = await updateManager.CheckForAppUpdate(default);
             // Downgrades are never applied, even when the feed offers an older release.
             if (updateInfo != null && !updateInfo.IsDowngrade)
             {
                m_subService.Publish(new VelopackUpdateFoundMessage(updateInfo.TargetFullRelease.Version.ToString()));
                Logger.Info($"Velopack: VelopackCheckForAppUpdateAsync - Updating Express to {updateInfo.TargetFullRelease.SHA1}");
                // will self-terminate
-               await VelopackUpdateManager.StartAppUpdate(updateInfo, default);
+               await updateManager.StartAppUpdate(updateInfo, default);
 
                // If the Express.exe updates & restarts at this point. The app closes will not complete below.
                Logger.Info($"Velopack: VelopackCheckForAppUpdateAsync - Successfully Updated Express to {updateInfo.TargetFullRelease.SHA1}");

@@ -185,13 +185,13 @@ namespace Dorleren.Omt.Express.Models
 
         public static bool IsDeviceXMLExpired(this IDetailedDevice device)
         {
-            var DeviceXMLCreationTime = device?.Device.GetXmlCreationTime();
-            if (!string.IsNullOrWhiteSpace(DeviceXMLCreationTime))
+            var xmlCreationTime = device?.Device.GetXmlCreationTime();
+            if (!string.IsNullOrWhiteSpace(xmlCreationTime))
             {
                 DateTime currentDate = DateTime.UtcNow;
                 // The creation time is in milliseconds since the Unix epoch, so it is divided by
                 // 1000 to get seconds.
-                DateTime dirDate = DateUtilities.GetUnixDateFromLong(Convert.ToInt64(DeviceXMLCreationTime) / 1000);
+                DateTime creationDate = DateUtilities.GetUnixDateFromLong(Convert.ToInt64(xmlCreationTime) / 1000);
                 try
                 {
                     // Network time is preferred over the local clock. On any failure the UTC
@@ -203,9 +203,9 @@ namespace Dorleren.Omt.Express.Models
                     Logger.Warn(ex, "Failed to get network time. Comparing to system local time.");
                 }
 
-                Logger.Info($"Checking if GDXML is expired. Current Date {currentDate}, Creation Date: {dirDate}");
+                Logger.Info($"Checking if GDXML is expired. Current Date {currentDate}, Creation Date: {creationDate}");
                 // TimeSpan.Days truncates, so an age of 23h59m is not expired and 24h00m is.
-                if ((currentDate - dirDate).Days >= 1)
+                if ((currentDate - creationDate).Days >= 1)
                 {
                     return true;
                 }
