@@ -722,7 +722,7 @@ namespace Dorleren.Omt.Service.Download
                         var path = item.Downloader.LocalFile;
 
                         //Normally, downloader names the final file successfully so below chunk won't happen.
-                        //But in the case that a user tries to download a locale he already has (Nums RELEASE-284) we actually have to rename the file to something reasonable
+                        //But in the case that a user tries to download a locale he already has we actually have to rename the file to something reasonable
                         if (File.Exists(path))
                         {
                             path = GenerateLocalPath(m_path, item.Downloadable);
