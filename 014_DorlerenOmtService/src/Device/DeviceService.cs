@@ -410,7 +410,7 @@ namespace Dorleren.Omt.Service.Device
 
                     var dfi = await device.GetDeviceFitInfoAsync();
 
-                    deviceInfo = GetDeviceInfoAsync(msg.Device, xmlDevice, dfi);
+                    deviceInfo = GetDeviceInfo(msg.Device, xmlDevice, dfi);
                     break;
             }
 
@@ -433,7 +433,7 @@ namespace Dorleren.Omt.Service.Device
             }
         }
 
-        private static IDeviceInfo GetDeviceInfoAsync(DeviceManagement.IDevice device, XmlDevice xmlDevice, IDeviceFitInfo dfi)
+        private static IDeviceInfo GetDeviceInfo(DeviceManagement.IDevice device, XmlDevice xmlDevice, IDeviceFitInfo dfi)
         {
             IDeviceInfo deviceInfo;
             switch (device.DeviceType)
