@@ -96,7 +96,7 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
             Logger.Info($"Total size of software with locales: {totalSoftwareSize}");
 
             IReadOnlyList<string> requestLocales = request.Locales ?? new List<string>();
-            var locales2 = new HashSet<string>(requestLocales.Select(x => languagePackHelper.NormalizeLocale(x)), StringComparer.OrdinalIgnoreCase);
+            var localesToKeep = new HashSet<string>(requestLocales.Select(x => languagePackHelper.NormalizeLocale(x)), StringComparer.OrdinalIgnoreCase);
             // With no explicit locales in the request, the projection's primary and secondary
             // locales are kept; if there is no primary locale, every locale found in the mapset is
             // kept, so nothing is marked for removal.
@@ -104,14 +104,14 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
             {
                 if (projection.Locales != null && !string.IsNullOrEmpty(projection.Locales.PrimaryLocale))
                 {
-                    locales2.Add(languagePackHelper.NormalizeLocale(projection.Locales.PrimaryLocale));
-                    locales2.UnionWith(projection.Locales.SecondaryLocales.Select(x => languagePackHelper.NormalizeLocale(x)));
+                    localesToKeep.Add(languagePackHelper.NormalizeLocale(projection.Locales.PrimaryLocale));
+                    localesToKeep.UnionWith(projection.Locales.SecondaryLocales.Select(x => languagePackHelper.NormalizeLocale(x)));
                 }
                 else
                 {
                     // Just keep all locales in the mapset
-                    locales2.UnionWith(additionalLanguagePacks.Select(x => x.Key));
-                    locales2.UnionWith(softwareLanguagePacks.Select(x => x.Key));
+                    localesToKeep.UnionWith(additionalLanguagePacks.Select(x => x.Key));
+                    localesToKeep.UnionWith(softwareLanguagePacks.Select(x => x.Key));
                 }
             }
 
@@ -121,14 +121,14 @@ namespace Dorleren.Omt.Service.Operation.Map.Rules
             List<ISoftwareUpdate> softwareToRemove = new List<ISoftwareUpdate>();
 
             foreach (IGrouping<string, IAdditionalContent> additions in additionalLanguagePacks
-                .Where(addition => !locales2.Contains(addition.Key)))
+                .Where(addition => !localesToKeep.Contains(addition.Key)))
             {
                 additionsToRemove.AddRange(additions);
                 Logger.Info($"Adding additions for locale {additions.Key} to unnecessary list.");
             }
 
             foreach (IGrouping<string, ISoftwareUpdate> software in softwareLanguagePacks
-                .Where(sw => !locales2.Contains(sw.Key)))
+                .Where(sw => !localesToKeep.Contains(sw.Key)))
             {
                 softwareToRemove.AddRange(software);
                 Logger.Info($"Adding software for locale {software.Key} to unnecessary list.");
