@@ -89,13 +89,13 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
                     // a version and a size for it.
                     if (!string.IsNullOrWhiteSpace(fileName) && version.HasValue && fileSize.HasValue)
                     {
-                        IqStoreApp app1;
+                        IqStoreApp storeApp;
                         // Apps that TryCreate rejects are left out of the results rather than
                         // failing the whole read.
                         if (IqStoreApp.TryCreate(id, app.AppType.ToAppType(), appInfo.GetStoreAppName(id), fileName, app.Disabled, version.GetValueOrDefault(),
-                                fileSize.GetValueOrDefault(), storeIsFavorite, out app1))
+                                fileSize.GetValueOrDefault(), storeIsFavorite, out storeApp))
                         {
-                            yield return app1;
+                            yield return storeApp;
                         }
                     }
                 }
@@ -140,12 +140,12 @@ namespace Dorleren.Omt.Service.Operation.ConnectIq
                 var id = app.StoreAppId.CreateBigEndianGuid();
                 if (!id.IsPreloaded())
                 {
-                    IqStoreApp app1;
+                    IqStoreApp storeApp;
                     // The file size is cast straight to long with no range check.
                     if (IqStoreApp.TryCreate(id, app.AppType.ToAppType(), app.Name, app.Filename, app.Disabled, app.Version,
-                        (long)app.Filesize, app.ShouldSerializeFavorite() ? app.Favorite : (bool?)null, out app1))
+                        (long)app.Filesize, app.ShouldSerializeFavorite() ? app.Favorite : (bool?)null, out storeApp))
                     {
-                        yield return app1;
+                        yield return storeApp;
                     }
                 }
             }
