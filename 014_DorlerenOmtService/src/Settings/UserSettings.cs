@@ -17,8 +17,7 @@ namespace Dorleren.Omt.Service.Settings {
                 if ( value ) {
                     // The executable path is quoted so spaces in it survive, and /minimized
                     // follows it.
-                    string value1 = $"\"{Process.GetCurrentProcess().MainModule.FileName}\" /minimized";
-                    Set( RegKey.LaunchExpressWithWindows, value1 );
+                    Set( RegKey.LaunchExpressWithWindows, $"\"{Process.GetCurrentProcess().MainModule.FileName}\" /minimized" );
                 }
                 else
                     Delete( RegKey.LaunchExpressWithWindows );
