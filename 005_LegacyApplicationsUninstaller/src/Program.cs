@@ -48,12 +48,12 @@ namespace LegacyApplicationsUninstaller
             };
             m_relatedApplications.Add(antApplication);
 
-            RelatedApplication gEI = new RelatedApplication()
+            RelatedApplication embeddedInstaller = new RelatedApplication()
             {
                 ProcessName = "Dorleren Embedded Installer",
                 UpgradeCode = "{A52A4799-F381-4138-920E-97A50DEAE4D2}"
             };
-            m_relatedApplications.Add(gEI);
+            m_relatedApplications.Add(embeddedInstaller);
 
             // Errors are logged rather than rethrown, so the process always ends normally.
             try
