@@ -23,7 +23,7 @@ namespace Dorleren.Omt.Service.Sync
 				throw new System.ArgumentNullException("path");
 			}
 
-			// The file is opened with FileShare none and a missing file throws here; parse errors
+			// The file is opened for reading only and a missing file throws here; parse errors
 			// are only logged.
 			using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read))
 			{
