@@ -733,8 +733,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             long gtime = entry.TimeStamp * TimeSpan.TicksPerSecond;
             DateTime modDateTime = DateTimeExtensions.FromDorlerenTime(new TimeSpan(gtime));
 
-            // 128 is the FIT file data type
-            bool isReadable = entry.FileDataType == 128 && ANTFS_Directory.IsFileReadable(entry) && !ANTFS_Directory.IsFileArchived(entry);
+            bool isReadable = entry.FileDataType == Constants.AntFSFitDataType && ANTFS_Directory.IsFileReadable(entry) && !ANTFS_Directory.IsFileArchived(entry);
 
             // The file number, data type and subtype are passed through so callers can classify
             // entries without another query.

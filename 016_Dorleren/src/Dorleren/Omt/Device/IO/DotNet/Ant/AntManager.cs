@@ -2150,7 +2150,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             {
                 return new TypeSubtype
                 {
-                    Type = 128, // FIT 
+                    Type = DataTypes.Constants.AntFSFitDataType,
                     Subtype = (byte)match.FitType
                 };
             }
@@ -2169,7 +2169,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
 
             return new TypeSubtype
             {
-                Type = 1, // Firmware
+                Type = DataTypes.Constants.AntFSFirmwareType,
                 Subtype = fileType
             };
         }
