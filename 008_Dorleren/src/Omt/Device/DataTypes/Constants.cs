@@ -34,12 +34,12 @@ namespace Dorleren.Omt.Device.DataTypes
         public const string WifiDataType = "WiFiConfiguration";
 
         /// <summary>
-        /// Dorleren MTP database file firmware type.
+        /// ANT-FS file data type of firmware files.
         /// </summary>
         public const byte AntFSFirmwareType = 1;
 
         /// <summary>
-        /// Dorleren MTP database file data type.
+        /// ANT-FS file data type of FIT files.
         /// </summary>
         public const byte AntFSFitDataType = 128;
 
