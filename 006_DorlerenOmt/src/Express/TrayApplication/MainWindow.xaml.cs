@@ -953,7 +953,6 @@ namespace Dorleren.Omt.Express.TrayApplication
                 else if (device.Capabilities.RequiresUserAttention && savedDevice.DataTypes["FIT_TYPE"].Count() == 0)
                 {
                     // This device needs user attention
-                    unitId = device.UnitID;
                     LaunchExpress(unitId);
                     return;
                 }
