@@ -413,8 +413,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
                 var waiter = new ChannelWaiter(this.m_hostChannel, DownloadCodes);
                 // Index 0 is the directory, and it gets its own longer timeout of 120 s.
                 this.m_hostChannel.Download(0, 0, 0);
-                var result = waiter.Wait(DirectoryListingTimeout);
-                return result;
+                return waiter.Wait(DirectoryListingTimeout);
             }
             catch (ANT_Exception e)
             {
@@ -627,8 +626,7 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
                 this.GoAuthLayer(ANTFS_HostChannel.State.TRANSPORT, deviceID);
                 var waiter = new ChannelWaiter(this.m_hostChannel, EraseCodes);
                 this.m_hostChannel.EraseData(fileIndex);
-                var response = waiter.Wait(DefaultTimeout);
-                return response;
+                return waiter.Wait(DefaultTimeout);
             }
             catch (ANT_Exception e)
             {
