@@ -1706,14 +1706,14 @@ namespace Dorleren.Omt.Device.IO.DotNet.Ant
             // value fills the high 32 bits and the second fills the low 32 bits. Addition acts
             // here as a bitwise OR because the low half is a 32-bit value and never carries into
             // the high half.
-            var saltedDegviceId = ((ulong)(deviceID ^ 0x7D04FCDB) << 32) + (deviceID ^ 0x42AF7186);
+            var saltedDeviceId = ((ulong)(deviceID ^ 0x7D04FCDB) << 32) + (deviceID ^ 0x42AF7186);
             var passKey = new byte[8];
             int j = 0;
             // Writes the key least significant byte first, so passKey[0] is the low byte of the
             // second salted value and passKey[7] is the high byte of the first salted value.
             for (int i = 0; i < 64; i += 8)
             {
-                passKey[j++] = (byte)((saltedDegviceId >> i) & 0xFF);
+                passKey[j++] = (byte)((saltedDeviceId >> i) & 0xFF);
             }
 
             return passKey;
