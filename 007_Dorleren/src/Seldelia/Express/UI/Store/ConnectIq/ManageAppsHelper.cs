@@ -244,8 +244,7 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
                 Logger.Info($"App Permissions changed. Permissions: {appPermssions.Permissions}");
                 // The install proceeds only if the dialog returns at least one accepted item; an
                 // empty result means the user declined.
-                var accepeted = installHelper.AcceptIqPermisions(new List<IIqItem>() { appPermssions }).Any();
-                return accepeted;
+                return installHelper.AcceptIqPermisions(new List<IIqItem>() { appPermssions }).Any();
             }
             return true;
         }
