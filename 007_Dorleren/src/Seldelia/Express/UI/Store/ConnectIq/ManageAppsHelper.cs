@@ -238,13 +238,13 @@ namespace Dorleren.Omt.Express.UI.Store.ConnectIq
                 return false;
             }
 
-            var appPermssions = itemVm.IqItem.IqItem;
-            if (appPermssions.PermissionsChanged)
+            var iqItem = itemVm.IqItem.IqItem;
+            if (iqItem.PermissionsChanged)
             {
-                Logger.Info($"App Permissions changed. Permissions: {appPermssions.Permissions}");
+                Logger.Info($"App Permissions changed. Permissions: {iqItem.Permissions}");
                 // The install proceeds only if the dialog returns at least one accepted item; an
                 // empty result means the user declined.
-                return installHelper.AcceptIqPermisions(new List<IIqItem>() { appPermssions }).Any();
+                return installHelper.AcceptIqPermisions(new List<IIqItem>() { iqItem }).Any();
             }
             return true;
         }
