@@ -304,8 +304,7 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection.ViewProviders
             var gmaData = File.ReadAllBytes(gmaPath);
             // The whole file goes into memory and becomes Base64, which is about 4/3 of its size;
             // for example, 3 MB becomes 4 MB of text.
-            var gma = Convert.ToBase64String(gmaData);
-            return gma;
+            return Convert.ToBase64String(gmaData);
         }
     }
 }
