@@ -184,7 +184,7 @@ namespace Dorleren.Omt.Express.UI.Updates
         /// </summary>
         private void OnNavigationServicePageChanged(object sender, object e)
         {
-            if (e == (object)this)
+            if (e == this)
             {
                 this.AddBanner();
             }
