@@ -52,7 +52,7 @@ namespace Dorleren.Omt.Service.Device
         private const int SERVICE_CONTROL_DEVICEEVENT = 0x0000000B;
 
         [DllImport("user32.dll", SetLastError = true)]
-        public static extern IntPtr RegisterDeviceNotification(IntPtr intPtr, IntPtr notificationFilter, int flags);
+        public static extern IntPtr RegisterDeviceNotification(IntPtr recipient, IntPtr notificationFilter, int flags);
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern uint UnregisterDeviceNotification(IntPtr hHandle);
@@ -109,9 +109,9 @@ namespace Dorleren.Omt.Service.Device
         public void Start(ServiceBase service)
         {
             // need strongly referenceable ptr to callback to avoid GC
-            var intPtr = RegisterServiceCtrlHandlerEx(service.ServiceName, m_callback, IntPtr.Zero);
+            var serviceStatusHandle = RegisterServiceCtrlHandlerEx(service.ServiceName, m_callback, IntPtr.Zero);
             // On failure, m_service stays unset and no device notifications are registered.
-            if (IntPtr.Zero == intPtr)
+            if (IntPtr.Zero == serviceStatusHandle)
             {
                 Logger.Error("Failed to register for service events.");
                 return;
@@ -131,10 +131,10 @@ namespace Dorleren.Omt.Service.Device
             notificationFilter = Marshal.AllocHGlobal(dbSize);
             Marshal.StructureToPtr(deviceInterface, notificationFilter, true);
 
-            // SERVICE_HANDLE is needed because intPtr is a service status handle rather than a
+            // SERVICE_HANDLE is needed because serviceStatusHandle is a service status handle rather than a
             // window. ALL_INTERFACE_CLASSES makes the class guid in the filter irrelevant, so
             // every interface class is reported.
-            m_deviceEventHandle = RegisterDeviceNotification(intPtr, notificationFilter, DEVICE_NOTIFY_SERVICE_HANDLE | DEVICE_NOTIFY_ALL_INTERFACE_CLASSES);
+            m_deviceEventHandle = RegisterDeviceNotification(serviceStatusHandle, notificationFilter, DEVICE_NOTIFY_SERVICE_HANDLE | DEVICE_NOTIFY_ALL_INTERFACE_CLASSES);
             if (m_deviceEventHandle == IntPtr.Zero)
             {
                 Logger.Warn("Failed to register for device notifications.");
