@@ -13,7 +13,7 @@ namespace DeviceManagement.LibUsb
         /// </summary>
         protected override bool ReleaseHandle()
         {
-            Usb.Exit(this);
+            Usb.Exit(handle);
             return true;
         }
     }

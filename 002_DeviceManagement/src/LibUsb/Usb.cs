@@ -27,7 +27,7 @@ internal static unsafe class Usb
     public static extern Error Init(out ContextHandle handle);
 
     [DllImport(LibUsbPath, EntryPoint = "libusb_exit")]
-    public static extern void Exit(ContextHandle handle);
+    public static extern void Exit(IntPtr handle);
 
     [DllImport(LibUsbPath, EntryPoint = "libusb_bulk_transfer")]
     public static extern Error BulkTransfer(DeviceHandle devHandle, byte endpoint, byte[] data, int length, out int actualLength, uint timeout);
