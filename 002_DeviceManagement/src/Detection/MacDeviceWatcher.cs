@@ -52,6 +52,8 @@ namespace DeviceManagement.Detection
         /// </summary>
         private readonly Dictionary<string, Device> _connectedVolumes = new(StringComparer.OrdinalIgnoreCase);
         private readonly HotplugCallbackFn _callbackFunc;
+        private readonly DiskArbitration.DiskDescriptionChangedCallback _changedCallback;
+        private readonly DiskArbitration.DiskDisappearedCallback _disappearedCallback;
         private readonly FileSystemWatcher _fileSystemWatcher;
         private readonly DASession _session;
 
@@ -62,9 +64,11 @@ namespace DeviceManagement.Detection
 
         public MacDeviceWatcher()
         {
-            // Kept in a field so the GC does not collect the delegate while libusb still holds it
-            // as a callback.
+            // Kept in fields so the GC does not collect the delegates while libusb and
+            // DiskArbitration still hold them as callbacks.
             _callbackFunc = HotplugCallbackFunction;
+            _changedCallback = Changed;
+            _disappearedCallback = Disappeared;
             _fileSystemWatcher = new FileSystemWatcher("/Volumes");
             _fileSystemWatcher.Created += OnFileSystemWatcherEvent;
             _fileSystemWatcher.Deleted += OnFileSystemWatcherEvent;
@@ -110,8 +114,8 @@ namespace DeviceManagement.Detection
             var items = CoreFoundation.CFArrayCreateMutable(IntPtr.Zero, 0, IntPtr.Zero);
             CoreFoundation.CFArrayAppendValue(items, MacConstants.VolumePathKey);
 
-            DiskArbitration.DARegisterDiskDescriptionChangedCallback(_session, IntPtr.Zero, items, Changed, IntPtr.Zero);
-            DiskArbitration.DARegisterDiskDisappearedCallback(_session, IntPtr.Zero, Disappeared, IntPtr.Zero);
+            DiskArbitration.DARegisterDiskDescriptionChangedCallback(_session, IntPtr.Zero, items, _changedCallback, IntPtr.Zero);
+            DiskArbitration.DARegisterDiskDisappearedCallback(_session, IntPtr.Zero, _disappearedCallback, IntPtr.Zero);
 
             // DiskArbitration callbacks run on a system global queue, not on this thread.
             var queue = dispatch_get_global_queue(0, 0);
