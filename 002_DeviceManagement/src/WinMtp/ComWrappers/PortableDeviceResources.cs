@@ -55,7 +55,7 @@ namespace DeviceManagement.WinMtp.ComWrappers
         {
             string stringId = MtpNode.GetStringId(objectId);
             using var attributes = GetResourceAttributes(stringId, key);
-            uint size = attributes.GetUnsignedIntegerValue(PropertyKey.WPD_RESOURCE_ATTRIBUTE_TOTAL_SIZE);
+            long size = (long)attributes.GetUnsignedLargeIntegerValue(PropertyKey.WPD_RESOURCE_ATTRIBUTE_TOTAL_SIZE);
 
             uint optimalReadBufferSize = 0;
             Resources.GetStream(stringId, ref key, 0, ref optimalReadBufferSize, out IStream stream);
