@@ -139,7 +139,8 @@ namespace DeviceManagement.LibMtp
                 // has a real parent id.
                 var parent = CreateDirectory(Path.GetDirectoryName(path), storageLocation);
 
-                // The send runs after this method returns and the lock is released.
+                // The send runs after this method returns and the lock is released; it takes the
+                // lock again for the whole transfer.
                 var sendFromFdTask = Task.Run(() =>
                 {
                     unsafe
@@ -155,14 +156,14 @@ namespace DeviceManagement.LibMtp
                             // as the parent id for the root.
                             fileT->parent_id = parent.Id == 0 ? uint.MaxValue : parent.Id;
 
-                            var result = Mtp.LIBMTP_Send_File_From_File_Descriptor(_handle, serverPipe.SafePipeHandle.DangerousGetHandle().ToInt32(), fileT, null, IntPtr.Zero);
-
-                            // Dispose server pipe so that Read operations to client pipe end immediately
-                            serverPipe.Dispose();
-
-                            if (result == 0)
+                            using (_lock.Lock())
                             {
-                                using (_lock.Lock())
+                                var result = Mtp.LIBMTP_Send_File_From_File_Descriptor(_handle, serverPipe.SafePipeHandle.DangerousGetHandle().ToInt32(), fileT, null, IntPtr.Zero);
+
+                                // Dispose server pipe so that Read operations to client pipe end immediately
+                                serverPipe.Dispose();
+
+                                if (result == 0)
                                 {
                                     parent.Children[filename] = new MtpNode(fileT->item_id, parent.Id, parent.StorageId, filename, Path.Combine(parent.Path, filename), size, fileT->filetype);
                                 }
@@ -190,8 +191,8 @@ namespace DeviceManagement.LibMtp
                     throw new FileNotFoundException($"Device {_device.Id}, StorageLocation {storageLocation}", path);
 
                 // The returned stream is filled by a background transfer, so reading it is what
-                // drives the download.
-                return OpenRead(node.Id);
+                // drives the download; the transfer takes the lock once this call releases it.
+                return OpenRead(node.Id, true);
             }
         }
 
@@ -397,7 +398,8 @@ namespace DeviceManagement.LibMtp
 
         private XmlDevice ReadXmlDevice()
         {
-            using (var stream = OpenRead(_gdxmlFile.Value.Id))
+            // Read to the end here, under the caller's lock or before the event thread starts.
+            using (var stream = OpenRead(_gdxmlFile.Value.Id, false))
             {
                 return Serializer.Deserialize(stream);
             }
@@ -505,7 +507,7 @@ namespace DeviceManagement.LibMtp
             return paths;
         }
 
-        private Stream OpenRead(uint fileId)
+        private Stream OpenRead(uint fileId, bool lockTransfer)
         {
             // Create pipe
             var serverPipe = new AnonymousPipeServerStream(PipeDirection.Out, HandleInheritability.Inheritable);
@@ -513,7 +515,8 @@ namespace DeviceManagement.LibMtp
 
             Task.Run(() =>
             {
-                Mtp.LIBMTP_Get_File_To_File_Descriptor(_handle, fileId, serverPipe.SafePipeHandle.DangerousGetHandle().ToInt32(), null, IntPtr.Zero);
+                using (lockTransfer ? _lock.Lock() : null)
+                    Mtp.LIBMTP_Get_File_To_File_Descriptor(_handle, fileId, serverPipe.SafePipeHandle.DangerousGetHandle().ToInt32(), null, IntPtr.Zero);
 
                 // Dispose server pipe so that Read operations to client pipe end immediately
                 serverPipe.Dispose();
