@@ -8,6 +8,7 @@ using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Download;
 using Dorleren.Omt.Service.Migration;
 using Dorleren.Omt.Service.Settings;
+using Dorleren.Omt.Service.Shared;
 using Dorleren.Omt.Service.Shared.Encryption;
 using Dorleren.Omt.Service.Sync;
 using Dorleren.Omt.Service.Update;
@@ -57,9 +58,12 @@ namespace Tests.ServiceConfig
         }
 
         [Fact]
-        public async Task TheOlderSettingsAreMigratedIntoTheDownloadScheduleProxyAndLaunchSettings()
+        public async Task TheOlderSettingsAreMigratedIntoTheDownloadScheduleProxyLaunchAndAutoUpdateSettings()
         {
             Directory.CreateDirectory(_folder);
+            // The older program's auto-update choice lies in its folder of the machine's program data.
+            var olderFolder = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Dorleren\Express")).FullName;
+            File.WriteAllText(Path.Combine(olderFolder, "autoinstall.config"), "0");
             File.WriteAllText(Path.Combine(_folder, "core_service_settings.xml"),
                 "<Settings><DownloadManager><DownloadSchedule><Day0>0011</Day0></DownloadSchedule><ProxySettings>" +
                 "<UseSystemSettings>false</UseSystemSettings><Url>proxy.local</Url><Port>8080</Port><Username>u</Username><Password>p</Password>" +
@@ -79,6 +83,8 @@ namespace Tests.ServiceConfig
             var schedule = ApplicationSettings.Get().BackgroundDownloadSchedule;
             Assert.Equal(0b1100, schedule[firstDay]);
             Assert.Equal(0, schedule[(DayOfWeek)(((int)firstDay + 1) % 7)]);
+            Assert.Equal("0", File.ReadAllText(SharedConstants.AutoUpdateConfigFile));
+            File.Delete(SharedConstants.AutoUpdateConfigFile);
         }
     }
 }

@@ -369,6 +369,7 @@ namespace Dorleren.Omt.Service.Migration
             try
             {
                bool isAutoUpdate = File.ReadAllText(autoUpdateFilePath) != "0";
+               File.WriteAllText(SharedConstants.AutoUpdateConfigFile, isAutoUpdate ? "1" : "0");
                File.Delete(autoUpdateFilePath);
 
                Logger.Info("Migrated auto update configuration.");
