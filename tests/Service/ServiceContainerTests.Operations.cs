@@ -1,17 +1,23 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
 using Dorleren.Omt.Device.IO;
 using Dorleren.Omt.Service.Device;
 using Dorleren.Omt.Service.Media;
 using Dorleren.Omt.Service.Operation;
+using Dorleren.Omt.Service.Operation.Dlc;
+using Dorleren.Omt.Service.Operation.Map;
 using Dorleren.Omt.Service.Operation.Media;
+using Dorleren.Omt.Service.Operation.Progress;
 using Dorleren.Omt.Service.Operation.Software;
 using Dorleren.Omt.Service.Update;
 using Dorleren.Omt.Service.Update.Map;
 using Dorleren.Omt.Service.Update.Software;
+using Tests.DeviceManagement;
 using Xunit;
 
 namespace Tests.Service
@@ -61,6 +67,30 @@ namespace Tests.Service
 
             Assert.True(await _container.Resolve<IOperationManager>().GetTask<bool>(token));
             Assert.Equal(new[] { 35000L }, InstalledFirmware(device));
+        }
+
+        [Fact]
+        public async Task AGartavikUpdateThatFindsItsDeviceGoneFailsAndEndsItsSoftwareUpdates()
+        {
+            var (device, update) = await ListedDeviceAndItsUpdateAsync();
+            await DeviceServiceTests.DisconnectAsync("service");
+            for (var i = 0; i < 100 && await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(ListedUnit) != null; i++)
+            {
+                await Task.Delay(50);
+            }
+
+            // The operation as the container builds it, keeping the software updates that it starts.
+            var softwareFactory = _container.Resolve<Func<SoftwareOperationRequest, UpdateSoftwareOperation>>();
+            var children = new List<UpdateSoftwareOperation>();
+            var operation = new GartavikUpdateSoftwareOperation(new GartavikSoftwareOperationRequest(
+                    new GartavikUpdateSoftwareRequest { Device = device, Updates = new List<ISoftwareUpdate> { update }, FailOnDisconnectedDevice = true }, new Progress<IOperationStatus>()),
+                _container.Resolve<IDeviceService>(), _container.Resolve<IUpdateService>(), _container.Resolve<IDeviceIO>(),
+                request => { var child = softwareFactory(request); children.Add(child); return child; }, _container.Resolve<Func<MapActivator.Request, IContentActivator>>());
+            operation.ResourceAcquired();
+
+            await Assert.ThrowsAsync<IOException>(() => operation.StartAsync(CancellationToken.None));
+            var childCompleted = children.Single().WhenCompleteAsync();
+            Assert.Same(childCompleted, await Task.WhenAny(childCompleted, Task.Delay(10000)));
         }
 
         [Fact]

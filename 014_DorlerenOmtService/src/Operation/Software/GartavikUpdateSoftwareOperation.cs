@@ -172,20 +172,20 @@ namespace Dorleren.Omt.Service.Operation.Software
                 op.StartAsync(m_opCancellationTokenSource.Token);
             }
 
-            var whenAcquiredTask = WhenAcquiredAsync();
-            // The waiting phase is reported only when the resource is not already held.
-            if (!whenAcquiredTask.IsCompleted)
-            {
-                m_status.SetPhase(Phase.WaitingForResource).ReportTo(m_progress);
-            }
-
-            await whenAcquiredTask.ConfigureAwait(false);
-
-            // Uses the caller's token, not the linked one.
-            var device = await GetConnectedDeviceAsync(cancelToken).ConfigureAwait(false);
-
             try
             {
+                var whenAcquiredTask = WhenAcquiredAsync();
+                // The waiting phase is reported only when the resource is not already held.
+                if (!whenAcquiredTask.IsCompleted)
+                {
+                    m_status.SetPhase(Phase.WaitingForResource).ReportTo(m_progress);
+                }
+
+                await whenAcquiredTask.ConfigureAwait(false);
+
+                // Uses the caller's token, not the linked one.
+                var device = await GetConnectedDeviceAsync(cancelToken).ConfigureAwait(false);
+
                 // Null when the request carries no map reinstall, which skips activation and
                 // unlock copying.
                 m_activationRequest = GetActivationRequest(device);
