@@ -171,8 +171,10 @@ namespace Dynastream.Fit
             mesg.FieldsList[messageCounter].subfields[fieldCounter].AddMap(0, 61);
             fieldCounter++;
             mesg.FieldsList[messageCounter].subfields.Add(new Subfield("LowSpo2AlertThreshold", 132, 100, 0, "percent"));
+            mesg.FieldsList[messageCounter].subfields[fieldCounter].AddMap(0, 62);
             fieldCounter++;
             mesg.FieldsList[messageCounter].subfields.Add(new Subfield("Spo2Reading", 132, 100, 0, "percent"));
+            mesg.FieldsList[messageCounter].subfields[fieldCounter].AddMap(0, 63);
             fieldCounter++;
             mesg.FieldsList[messageCounter].subfields.Add(new Subfield("NutritionData", 134, 1, 0, ""));
             mesg.FieldsList[messageCounter].subfields[fieldCounter].AddMap(0, 64);

@@ -174,12 +174,17 @@ namespace Tests.Fit
             var otherMaker = new FileIdMesg();
             otherMaker.SetManufacturer(263);
             otherMaker.SetProduct(12);
+            var spo2 = new Mesg(Profile.GetMesg(21));
+            spo2.SetFieldValue(0, 0, (byte)63, FitConst.SubfieldIndexMainField);
+            spo2.SetFieldValue(3, 0, 9650u, FitConst.SubfieldIndexMainField);
 
             Assert.Equal((ushort)40, capabilities.GetMaxPerFileType());
             capabilities.SetFieldValue(2, 0, (byte)0, FitConst.SubfieldIndexMainField);
             Assert.Null(capabilities.GetMaxPerFileType());
             Assert.Equal((ushort)40, capabilities.GetCount());
             Assert.Null(otherMaker.GetDorlerenProduct());
+            // Event 63 reads Data as the SpO2 reading in hundredths of a percent.
+            Assert.Equal(96.5, spo2.GetFieldValue(3, 0, FitConst.SubfieldIndexActiveSubfield));
         }
 
         [Fact]
