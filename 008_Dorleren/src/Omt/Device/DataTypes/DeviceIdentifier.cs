@@ -42,5 +42,17 @@ namespace Dorleren.Omt.Device.DataTypes
             // PairingStatus is left out of this text.
             return $"ID: {this.UnitID}, DeviceType:{this.DeviceType}, Manufacturer ID: {this.ManufacturerID}, Model: {this.Model}";
         }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as DeviceIdentifier;
+            return other != null && this.UnitID == other.UnitID && this.DeviceType == other.DeviceType
+                && this.ManufacturerID == other.ManufacturerID && this.Model == other.Model && this.PairingStatus == other.PairingStatus;
+        }
+
+        public override int GetHashCode()
+        {
+            return this.UnitID.GetHashCode();
+        }
     }
 }
