@@ -199,7 +199,7 @@ namespace Operations.Map
                 var xmlDevice = await _deviceService.GetXmlDeviceAsync(_device);
                 if (xmlDevice == null)
                 {
-                    TheResult.WithError($"Unable to get {nameof(XmlDevice)} for {_device}");
+                    lock (TheResult) TheResult.WithError($"Unable to get {nameof(XmlDevice)} for {_device}");
 
                     return new UniversalMapUpdateOperationResponse(new(),
                         _maps.Where(i => i.MapAction != MapAction.None).ToList());
@@ -208,7 +208,7 @@ namespace Operations.Map
 
                 if (!spaceReqs.SpaceForDownload || !spaceReqs.SpaceForTransfer)
                 {
-                    TheResult.WithError(new Error("Not enough space for Universal Map download/transfer.")
+                    lock (TheResult) TheResult.WithError(new Error("Not enough space for Universal Map download/transfer.")
                         .WithMetadata(JObject.FromObject(spaceReqs).ToObject<Dictionary<string, object>>()));
 
                     return new UniversalMapUpdateOperationResponse(new(),
@@ -229,13 +229,13 @@ namespace Operations.Map
                 {
                     await UninstallMapFilesAsync(map, StorageLocation.Internal);
 
-                    TheResult.WithSuccess(new MapSuccess(map));
+                    lock (TheResult) TheResult.WithSuccess(new MapSuccess(map));
                 }
 
                 foreach (var map in _maps.Where(i => i.MapAction == MapAction.UninstallRemovable))
                 {
                     await UninstallMapFilesAsync(map, StorageLocation.Sd);
-                    TheResult.WithSuccess(new MapSuccess(map));
+                    lock (TheResult) TheResult.WithSuccess(new MapSuccess(map));
                 }
 
                 // Both run on thread-pool threads at the same time and share TheResult and the map
@@ -255,7 +255,7 @@ namespace Operations.Map
 
                 foreach (var map in _maps.Where(i => i.MapAction != MapAction.None))
                 {
-                    if (TheResult.HasSuccess<MapSuccess>(i => i.Map == map))
+                    lock (TheResult) if (TheResult.HasSuccess<MapSuccess>(i => i.Map == map))
                     {
                         maps.Add(map);
                     }
@@ -278,12 +278,12 @@ namespace Operations.Map
             {
                 // This runs even when an exception occurs, so a device that was partly changed is
                 // still recorded as done.
-                if (TheResult.HasSuccess<UninstallFileSuccess>() || TheResult.HasSuccess<TransferFileSuccess>())
+                lock (TheResult) if (TheResult.HasSuccess<UninstallFileSuccess>() || TheResult.HasSuccess<TransferFileSuccess>())
                 {
                     CompletedDevices.Add(_device);
                 }
 
-                LogOperationReport();
+                lock (TheResult) LogOperationReport();
             }
         }
 
@@ -385,7 +385,7 @@ namespace Operations.Map
         {
             // Once a map has failed any step or already removed its files, this does nothing, so
             // repeated calls from several files or from the space fallback are harmless.
-            if (TheResult.HasError<MapStepError>(i => i.Map == map) || TheResult.HasSuccess<UninstallFileSuccess>(i => i.Map == map))
+            lock (TheResult) if (TheResult.HasError<MapStepError>(i => i.Map == map) || TheResult.HasSuccess<UninstallFileSuccess>(i => i.Map == map))
                 return;
 
             foreach (var ftr in map.Map.FilesToRemove ?? Array.Empty<FileToRemove>())
@@ -393,11 +393,11 @@ namespace Operations.Map
                 try
                 {
                     await _deviceManager.DeleteAsync(ftr.FileName, storageLocation);
-                    TheResult.WithSuccess(new UninstallFileSuccess(map, ftr, storageLocation));
+                    lock (TheResult) TheResult.WithSuccess(new UninstallFileSuccess(map, ftr, storageLocation));
                 }
                 catch (Exception exception)
                 {
-                    TheResult.WithError(new UninstallFileError(exception, map, ftr, storageLocation));
+                    lock (TheResult) TheResult.WithError(new UninstallFileError(exception, map, ftr, storageLocation));
                     // A failed delete cancels only this map's own token source. Other files in the
                     // loop are still attempted.
                     map.Cancel();
@@ -418,7 +418,7 @@ namespace Operations.Map
 
                 // A map shared by several files stops at its first failed file, so the rest of its
                 // files are skipped.
-                if (TheResult.HasError<MapStepError>(i => impactedMaps.Contains(i.Map)))
+                lock (TheResult) if (TheResult.HasError<MapStepError>(i => impactedMaps.Contains(i.Map)))
                     continue;
 
                 using var mapCts = CreateTokenSource(impactedMaps);
@@ -464,7 +464,7 @@ namespace Operations.Map
 
                     
                     foreach (var map in updatesAndReinstalls[mapFile])
-                        TheResult.WithSuccess( new DownloadFileSuccess(map, mapFile, downloadUri));
+                        lock (TheResult) TheResult.WithSuccess( new DownloadFileSuccess(map, mapFile, downloadUri));
 
                     // Success is recorded only after the download completes. The handoff can wait
                     // if the consumer is slow, but the collection is unbounded, so in practice it
@@ -476,7 +476,7 @@ namespace Operations.Map
                     fileLock.Dispose();
                     foreach (var map in impactedMaps)
                     {
-                        TheResult.WithError(new DownloadFileError(exception, map, mapFile));
+                        lock (TheResult) TheResult.WithError(new DownloadFileError(exception, map, mapFile));
                         map.Cancel();
                     }
                 }
@@ -500,7 +500,7 @@ namespace Operations.Map
                 {
                     var impactedMaps = updatesAndReinstalls[mapFile];
 
-                    if (TheResult.HasError<MapStepError>(i => impactedMaps.Contains(i.Map)))
+                    lock (TheResult) if (TheResult.HasError<MapStepError>(i => impactedMaps.Contains(i.Map)))
                         continue;
 
                     using var mapCts = CreateTokenSource(impactedMaps);
@@ -517,7 +517,7 @@ namespace Operations.Map
                         await UninstallMapFilesAsync(map, StorageLocation.Sd);
                     }
 
-                    if (TheResult.HasError<MapStepError>(i => impactedMaps.Contains(i.Map)) ||  mapCts.IsCancellationRequested)
+                    lock (TheResult) if (TheResult.HasError<MapStepError>(i => impactedMaps.Contains(i.Map)) ||  mapCts.IsCancellationRequested)
                         continue;
                     
                     try
@@ -559,13 +559,13 @@ namespace Operations.Map
 
                         
                         foreach (var map in impactedMaps)
-                            TheResult.WithSuccess( new TransferFileSuccess(map, mapFile));
+                            lock (TheResult) TheResult.WithSuccess( new TransferFileSuccess(map, mapFile));
                     } 
                     catch(Exception exception)
                     {
                         foreach (var map in impactedMaps)
                         {
-                            TheResult.WithError(new TransferFileError(exception, map, mapFile));
+                            lock (TheResult) TheResult.WithError(new TransferFileError(exception, map, mapFile));
                             map.Cancel();
                         }
                     }
@@ -577,7 +577,7 @@ namespace Operations.Map
         {
             foreach (var map in _maps.Where(i => i.MapAction is MapAction.InstallInternal or MapAction.MoveToInternal or MapAction.InstallRemovable or MapAction.UpdateRemovable or MapAction.MoveToRemovable))
             {
-                if (TheResult.HasError<MapStepError>(i => i.Map == map))
+                lock (TheResult) if (TheResult.HasError<MapStepError>(i => i.Map == map))
                     continue;
 
                 // The unlock is skipped if the map was cancelled during download or transfer, or
@@ -603,15 +603,15 @@ namespace Operations.Map
                         }
                     }, mapCts.Token);
 
-                    TheResult.WithSuccess(new UnlockSuccess(map));
+                    lock (TheResult) TheResult.WithSuccess(new UnlockSuccess(map));
                     // MapSuccess is the only marker ExecuteAsync checks when sorting maps into
                     // succeeded and failed. For install, move and update actions it comes only
                     // from this point, after every earlier step.
-                    TheResult.WithSuccess(new MapSuccess(map));
+                    lock (TheResult) TheResult.WithSuccess(new MapSuccess(map));
                 }
                 catch (Exception exception)
                 {
-                    TheResult.WithError(new UnlockError(exception, map));
+                    lock (TheResult) TheResult.WithError(new UnlockError(exception, map));
                     map.Cancel();
                 }
             }
@@ -691,7 +691,7 @@ namespace Operations.Map
             {
                 // This runs on the messaging thread, while downloads and transfers may be in
                 // progress, and it cancels everything still running.
-                TheResult.WithError($"{DateTime.UtcNow} - Device Disconnected");
+                lock (TheResult) TheResult.WithError($"{DateTime.UtcNow} - Device Disconnected");
                 Status = OperationStatus.DeviceDisconnected;
                 Cancel();
             }
