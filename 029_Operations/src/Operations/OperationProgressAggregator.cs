@@ -48,14 +48,14 @@ namespace Operations
         public Networking.DownloadManager.DownloadProgress GetDownloadReporter(long totalBytes)
         {
             var downloadProgress = new Networking.DownloadManager.DownloadProgress(totalBytes);
-            _downloadProgress.Add(downloadProgress);
+            lock (_lock) _downloadProgress.Add(downloadProgress);
             return downloadProgress;
         }
 
         public IProgress<long> GetTransferReporter(long totalBytes)
         {
             var transferProgress = new TransferProgress(totalBytes);
-            _transferProgress.Add(transferProgress);
+            lock (_lock) _transferProgress.Add(transferProgress);
             return transferProgress;
         }
 
