@@ -535,11 +535,11 @@ namespace Operations.Map
                                await UninstallMapFilesAsync(map, StorageLocation.Internal);
                                await UninstallMapFilesAsync(map, StorageLocation.Sd);
                             }
+                            deviceFreeBytes = await _deviceManager.GetFreeSpaceAsync(mapFile.StorageLocation);
                         }
 
-                        // The free space value is not read again after the mass uninstall, so the
-                        // check still compares against the earlier number and throws whenever it
-                        // was short.
+                        // The free space is read again after the mass uninstall, so this check
+                        // counts the room that it freed.
                         if (deviceFreeBytes < mapFile.Deliverable.SizeInBytes)
                         {
                             throw new IOException("There is not enough space on the device to install the map file.");
