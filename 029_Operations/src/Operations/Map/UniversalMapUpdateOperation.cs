@@ -656,7 +656,7 @@ namespace Operations.Map
                     try
                     {
                         Log.Information($"FreeSpaceForDownloadAsync: Deleting {fileInfo.FullName}");
-                        await FileLocker.WriterLockAsync(fileInfo.FullName, token);
+                        using var fileLock = await FileLocker.WriterLockAsync(fileInfo.FullName, token);
                         fileInfo.Delete();
                     }
                     catch (Exception ex)
