@@ -13,6 +13,8 @@ using Autofac.Features.OwnedInstances;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 
+using Nito.AsyncEx;
+
 using NLog;
 
 using Dorleren.Omt.Device.DataTypes;
@@ -73,6 +75,7 @@ namespace Dorleren.Omt.Express.UI.Media {
         private MediaIndex _deviceMediaIndex;
 
         private TaskAdapter _loadingTask;
+        private readonly AsyncLock _populateLock = new AsyncLock();
 
         private bool _allFilteredItemsExistOnDevice;
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
@@ -514,12 +517,13 @@ namespace Dorleren.Omt.Express.UI.Media {
                 _ => IsMediaEmpty
             };
 
-            // This is not awaited. The collection is rebuilt in the background, and callers
-            // continue before FilteredMusicCollection is updated.
+            // This is not awaited. The collection is rebuilt in the background, one rebuild after
+            // another, and callers continue before FilteredMusicCollection is updated.
             PopulateMusicCollectionAsync();
         }
 
         private async Task PopulateMusicCollectionAsync() {
+            using var populating = await _populateLock.LockAsync();
             var items = new List<MusicItemViewModel>();
             var mediaIndex = IsLocalCategorySelected ? _computerMediaIndex : _deviceMediaIndex;
 
