@@ -147,6 +147,7 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             PurchasableMapUpdates = new ReadOnlyObservableCollection<PurchasableItem>(_purchasableMapUpdates);
             _products = new Dictionary<string, ProductDetails>();
             GetPricingCommand = new AsyncCommand(LoadPricingDetailsAsync);
+            SignOutCommand = new AsyncCommand(SignOutAsync);
             // Fire-and-forget: the constructor cannot await, and failures surface as the "pricing
             // not available" message inside the method.
             _ = LoadInitialPricingDetailsAsync();
@@ -155,7 +156,6 @@ namespace Dorleren.Omt.Express.UI.WhiteLabelCheckout
             PurchaseMapUpdateCommand = new AsyncCommand<PurchasableItem>(PurchaseMapUpdateAsync);
             ActivateMapCommand = new AsyncCommand<PurchasableItem>(ActivateNowAsync);
             SignInCommand = new AsyncCommand(SignInAsync);
-            SignOutCommand = new AsyncCommand(SignOutAsync);
             DiscountCodeCommand = new AsyncCommand<IEnumerable<string>, bool>(ValidateDiscountCodesAsync);
             // Forwards every change on the command so the view re-reads IsChangingDiscountCode
             // while validation runs.
