@@ -150,7 +150,7 @@ namespace Dorleren.Omt.Express.UI.Navigation
 
         /// <summary>
         /// Active and pending updates share this handler; the most recent one wins. Setting null
-        /// clears the state but raises no change events.
+        /// clears the state, and the change events are raised either way.
         /// </summary>
         private void OnClientDeviceUpdated(object? sender, IClientDevice? navDevice)
         {
@@ -165,8 +165,9 @@ namespace Dorleren.Omt.Express.UI.Navigation
                 // Picks up a device that was already connected before this one was chosen, since
                 // no connect message will arrive for it.
                 _device = _deviceService.GetDevice(navDevice.UnitId);
-                RaiseEvents();
             }
+
+            RaiseEvents();
         }
 
         private void RaiseEvents()
