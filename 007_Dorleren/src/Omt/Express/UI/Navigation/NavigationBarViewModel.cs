@@ -90,10 +90,11 @@ namespace Dorleren.Omt.Express.UI.Navigation
             m_pendingItem = pendingItem;
             m_navigationBarUpdatableSdFactory = navigationBarUpdatableSdFactory;
 
-            // Seeded from the service now, because the configuration event only reports later
-            // changes.
+            // Seeded from the service and the active card now, because their events only report
+            // later changes.
             m_canGoBack = m_navigationService.CanGoBack;
             m_canGoBackToRoot = m_navigationService.CanGoBackToRoot;
+            OnActiveUpdatableSdCardUpdated(m_activeItem.UpdatableSdCard);
 
             // Every handler added here has to be removed in Dispose, or the long-lived items keep
             // this view model alive.
