@@ -5,6 +5,7 @@ using Dorleren.Omt.Service.Sync;
 using Dorleren.Omt.Service.Update.Software;
 using Dorleren.Omt.Service.Utility;
 using GalaSoft.MvvmLight;
+using Networking.Omt.Dto.UniversalMaps;
 using NLog;
 using System;
 using System.Linq;
@@ -73,6 +74,8 @@ namespace Dorleren.Omt.Express.UI.DeviceHub
                 updatesAvailable += updateResult?.IqItemsResponse?.Apps?.Count ?? 0;
                 updatesAvailable += updateResult?.ConnectQueueResponse?.Queue?.Count ?? 0;
                 updatesAvailable += updateResult?.DlcUpdatesResponse?.SafetyCameraUpdates?.Count ?? 0;
+                // Universal maps count unless not installed or offered as a reinstall.
+                updatesAvailable += updateResult?.UniversalMapUpdateResponse?.Maps?.Count(i => !i.IsReinstall && i.InstallationState != InstallationState.NotInstalled) ?? 0;
 
                 AvailableUpdatesCount = updatesAvailable;
                 BadgeState = BadgeState.Default;
