@@ -3,6 +3,7 @@ using System.Linq;
 using Dorleren.Omt.Express.Models;
 using Dorleren.Omt.Express.UI.DeviceDashboard;
 using Dorleren.Omt.Service.Update.Software;
+using Networking.Omt.Dto.UniversalMaps;
 
 namespace Dorleren.Omt.Express.Sync
 {
@@ -24,8 +25,8 @@ namespace Dorleren.Omt.Express.Sync
 
         /// <summary>
         /// Stores the updates that the check found: map updates the device has not rejected,
-        /// software updates above Low severity, Connect IQ apps, Connect queue items and safety
-        /// camera updates.
+        /// software updates above Low severity, Connect IQ apps, Connect queue items, safety
+        /// camera updates and universal maps that are installed and not offered as a reinstall.
         /// </summary>
         public void SetAvailableUpdates(IClientDevice device, UpdateCheckResult result)
         {
@@ -34,6 +35,7 @@ namespace Dorleren.Omt.Express.Sync
             count += result?.IqItemsResponse?.Apps?.Count ?? 0;
             count += result?.ConnectQueueResponse?.Queue?.Count ?? 0;
             count += result?.DlcUpdatesResponse?.SafetyCameraUpdates?.Count ?? 0;
+            count += result?.UniversalMapUpdateResponse?.Maps?.Count(i => !i.IsReinstall && i.InstallationState != InstallationState.NotInstalled) ?? 0;
 
             m_availableUpdates[device.UnitId] = count;
         }
