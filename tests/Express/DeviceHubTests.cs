@@ -26,7 +26,7 @@ namespace Tests.Express
     /// made: the navigation opens no windows.
     /// </summary>
     [Collection(nameof(DeviceServiceTests.VirtualDevicesPath))]
-    public class DeviceHubTests : IClassFixture<StandInServerFixture>, IDisposable
+    public partial class DeviceHubTests : IClassFixture<StandInServerFixture>, IDisposable
     {
         /// <summary>The unit that the stand-in server's data lists (units.json).</summary>
         private const uint HubUnit = 3987654321;
@@ -386,7 +386,7 @@ namespace Tests.Express
             {
                 var call = (IMethodCallMessage)msg;
                 var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answers.TryGetValue(call.MethodName, out var answer) ? answer
+                var result = _answers.TryGetValue(call.MethodName, out var answer) || _answers.TryGetValue("get_" + call.MethodName, out answer) ? answer
                     : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
