@@ -221,9 +221,6 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
                 var statusCode = response.First()?.StatusCode ?? RegistrationStatus.UnKnown;
                 switch (statusCode)
                 {
-                    // An already registered card is still reported as success, since the card ends
-                    // up on the account either way.
-                    case RegistrationStatus.AlreadyRegistered:
                     case RegistrationStatus.RegisteredNeedsNewSetup:
                         {
                             var notification = NotificationBanner.CreateNotification(
@@ -235,9 +232,10 @@ namespace Dorleren.Omt.Express.UI.AddDevice.DeviceDetection
                             _notificationManager.AddNotification(notification);
                         }
                         break;
-                    // The two failure statuses open a modal showing the chart, each with its own
-                    // explanation text. Every other status falls through to the generic error
-                    // banner.
+                    // The failure statuses below open a modal showing the chart, with the
+                    // explanation text of their case. Every other status falls through to the
+                    // generic error banner.
+                    case RegistrationStatus.AlreadyRegistered:
                     case RegistrationStatus.BottomReached:
                         {
                             var displayChartVM = new DisplayChartViewModel(Name, GraphicUrl);
