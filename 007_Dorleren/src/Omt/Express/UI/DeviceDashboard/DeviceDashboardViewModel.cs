@@ -307,10 +307,10 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard
                     var setupDevice = await _operationService.RunOperationAsync(device.UnitId, setupDeviceDataTypeOp);
                     if (setupDevice.NeedsCredentials)
                     {
-                        // Reuses the same request, now set to Read, to fetch the ConnectConfig
-                        // data itself; a null result means the device holds no OAuth credentials,
-                        // so the LTE prompt is shown.
-                        setupDeviceRequest.TransferDirection = TransferDirectionType.OutputFromUnit;
+                        // Reuses the same request, now set to the file written to the unit, to
+                        // fetch the ConnectConfig credentials; a null result means the device holds
+                        // no OAuth credentials, so the LTE prompt is shown.
+                        setupDeviceRequest.TransferDirection = TransferDirectionType.InputToUnit;
                         var oauthCredentialsDataTypeOp = _readDataDataTypeOpFunc(setupDeviceRequest);
                         var oauthCredentials = await _operationService.RunOperationAsync(device.UnitId, oauthCredentialsDataTypeOp);
                         if (oauthCredentials == null)
