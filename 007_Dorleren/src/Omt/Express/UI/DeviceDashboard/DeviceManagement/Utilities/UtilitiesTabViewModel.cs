@@ -363,14 +363,15 @@ namespace Dorleren.Omt.Express.UI.DeviceDashboard.DeviceManagement.Utilities
             }
 
             var driveInfoRequest = new DriveInfoRequest {Device = m_device.Device};
-            // Drive info is a two-step operation: this call starts it and returns a token, and the
-            // result is awaited with that token.
-            var startOfResponse = m_operationService.StartGetDriveInfo(driveInfoRequest);
-
-            var operationRequest = new OperationRequest {Token = startOfResponse.Token};
 
             try
             {
+                // Drive info is a two-step operation: this call starts it and returns a token, and
+                // the result is awaited with that token.
+                var startOfResponse = m_operationService.StartGetDriveInfo(driveInfoRequest);
+
+                var operationRequest = new OperationRequest {Token = startOfResponse.Token};
+
                 var driverInfoResponse = await m_operationService.GetDriveInfoResultAsync(operationRequest);
 
                 InternalSpaceCapacity = driverInfoResponse.InternalCapacity;
