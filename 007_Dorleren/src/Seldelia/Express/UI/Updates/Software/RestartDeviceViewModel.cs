@@ -151,7 +151,7 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
                                   title);
 
             // The handler reads the completion sources, which are assigned only once OnRunAsync
-            // reaches each wait.
+            // reaches each wait (the disconnect one before the eject).
             m_subService.SubscribeAsync<DeviceChangedMessage>(OnDeviceChangedMessageAsync);
 
             taskBarInfo.ShowPendingUserAction();
@@ -223,13 +223,14 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
                 if (previousDevice != null)
                 {
                     m_previousFirmwareVersion = previousDevice.FirmwareVersion;
+                    // Created before the eject, so a removal that arrives while the eject is still
+                    // awaited is not missed; removals received earlier are ignored.
+                    m_disconnectedTcs = new TaskCompletionSource<bool>();
                     if (IsAutomaticRestart)
                     {
                         await m_deviceService.EjectAsync(Device.Device.MountPoint);
                     }
 
-                    // m_disconnectedTcs is created only here, so removals received earlier are
-                    // ignored.
                     await WhenDisconnectedAsync();
                 }
 
@@ -285,7 +286,6 @@ namespace Dorleren.Omt.Express.UI.Updates.Software
 
         private async Task WhenDisconnectedAsync()
         {
-            m_disconnectedTcs = new TaskCompletionSource<bool>();
             await m_disconnectedTcs.Task;
         }
 
