@@ -91,6 +91,14 @@ namespace Tests.Express
             // The unit is a Connect IQ watch (the stand-in lists apps for it).
             DeviceServiceTests.WriteVirtualDevice("hub", DeviceXmlSample.Xml.Replace("3912345678", unit.ToString()).Replace("006-B1234-00", partNumber)
                 .Replace("</Extensions>", @"<IQAppExt xmlns=""http://www.dorleren.com/xmlschemas/IqExt/v1""><MaxApps>16</MaxApps></IQAppExt></Extensions>"), unit);
+            var attached = await WaitForAttachedAsync(unit);
+            Assert.NotNull(attached);
+            return attached;
+        }
+
+        /// <summary>The unit's device once the service has attached it (null if it does not within five seconds).</summary>
+        private async Task<IDetailedDevice> WaitForAttachedAsync(uint unit)
+        {
             IDetailedDevice attached = null;
             for (var i = 0; i < 100 && attached == null; i++)
             {
@@ -98,7 +106,6 @@ namespace Tests.Express
                 attached = await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(unit);
             }
 
-            Assert.NotNull(attached);
             return attached;
         }
 
@@ -369,7 +376,10 @@ namespace Tests.Express
             provider.Dispose();
         }
 
-        /// <summary>An object of an interface that answers the given members by name and its type's default to the others.</summary>
+        /// <summary>
+        /// An object of an interface that answers the given members by name and its type's default to the others; an answer
+        /// that is a function of the call's arguments is called (a throw is the call's).
+        /// </summary>
         private sealed class Answers : RealProxy
         {
             private readonly Dictionary<string, object> _answers;
@@ -386,9 +396,17 @@ namespace Tests.Express
             {
                 var call = (IMethodCallMessage)msg;
                 var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answers.TryGetValue(call.MethodName, out var answer) || _answers.TryGetValue("get_" + call.MethodName, out answer) ? answer
-                    : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+                try
+                {
+                    var result = _answers.TryGetValue(call.MethodName, out var answer) || _answers.TryGetValue("get_" + call.MethodName, out answer)
+                        ? answer is Func<object[], object> function ? function(call.Args) : answer
+                        : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                    return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+                }
+                catch (Exception e)
+                {
+                    return new ReturnMessage(e, call);
+                }
             }
         }
 

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
@@ -31,7 +28,7 @@ namespace Tests.Express
     /// <summary>
     /// Steps that a listed device or card takes from the hub (a card's registration, the dashboard's credential check, the
     /// utilities tab, the restart after a software update), with the calls to the device or the web services that their
-    /// outcome turns on answered by <see cref="Calls"/>, or with a mass storage device. A view model whose constructor
+    /// outcome turns on answered by <see cref="Answers"/>, or with a mass storage device. A view model whose constructor
     /// names WPF types is made without it (<see cref="WithFields"/>).
     /// </summary>
     public partial class DeviceHubTests
@@ -40,21 +37,22 @@ namespace Tests.Express
         public async Task AChartCardThatTheServerReportsAlreadyRegisteredIsShownAsNotRegistered()
         {
             _container.Resolve<ActiveItem>().Account = Answers.Of<Dorleren.Omt.Service.Account.IAccount>(("CustomerGuid", Guid.NewGuid().ToString()));
-            var notifications = new Calls(typeof(INotificationManager));
-            var accounts = new Calls(typeof(IMarineAccountService), ("RegisterCardsToCustomerAsync",
-                args => Task.FromResult(new[] { new CardRegistration { Gma = "GMA-1", StatusCode = RegistrationStatus.AlreadyRegistered } })));
+            var banners = new List<NotificationBanner>();
+            var notifications = Answers.Of<INotificationManager>(("AddNotification", (Func<object[], object>)(args => { banners.Add((NotificationBanner)args[0]); return null; })));
+            var accounts = Answers.Of<IMarineAccountService>(("RegisterCardsToCustomerAsync",
+                Task.FromResult(new[] { new CardRegistration { Gma = "GMA-1", StatusCode = RegistrationStatus.AlreadyRegistered } })));
             object modal = null;
             var card = _container.Resolve<MarineChartViewModel>(
                 new TypedParameter(typeof(GmaContent), new GmaContent { Gma = "GMA-1", Identifier = "chart-1", Name = "Coastal chart" }),
                 new TypedParameter(typeof(INavigationService), new NoWindowNavigation(m => { modal = m; return true; }).GetTransparentProxy()),
-                new TypedParameter(typeof(INotificationManager), notifications.GetTransparentProxy()),
-                new TypedParameter(typeof(Func<global::Networking.CustomerGuid, IMarineAccountService>), (Func<global::Networking.CustomerGuid, IMarineAccountService>)(c => (IMarineAccountService)accounts.GetTransparentProxy())));
+                new TypedParameter(typeof(INotificationManager), notifications),
+                new TypedParameter(typeof(Func<global::Networking.CustomerGuid, IMarineAccountService>), (Func<global::Networking.CustomerGuid, IMarineAccountService>)(c => accounts)));
 
             // The Add command's method (WPF's CommandManager does not run here).
             await (Task)typeof(MarineChartViewModel).GetMethod("AddChartAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(card, new object[] { default(CancellationToken) });
 
             Assert.Equal(Resources.MarineCardRegistrationFailedAlreadyRegistered, Assert.IsType<ItemsViewModel>(modal).Body);
-            Assert.DoesNotContain(notifications.Made, c => c.MethodName == nameof(INotificationManager.AddNotification) && ((NotificationBanner)c.Args[0]).NotificationDisplayType == NotificationDisplayType.Success);
+            Assert.DoesNotContain(banners, b => b.NotificationDisplayType == NotificationDisplayType.Success);
         }
 
         [Fact]
@@ -79,14 +77,7 @@ namespace Tests.Express
             var usb = Activator.CreateInstance(service.GetType().Assembly.GetType("DeviceManagement.Ums.UmsDevice", true), drive, "WATCH",
                 $"USB#VID_091E&PID_0003#{HubUnit}", global::DeviceManagement.DeviceType.UMS, DateTime.Now);
             await (Task)service.GetType().GetMethod("HandleDeviceConnectionAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, new[] { usb });
-            IDetailedDevice attached = null;
-            for (var i = 0; i < 100 && attached == null; i++)
-            {
-                await Task.Delay(50);
-                attached = await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(HubUnit);
-            }
-
-            var device = new ClientDevice(attached, new DeviceSettings());
+            var device = new ClientDevice(await WaitForAttachedAsync(HubUnit), new DeviceSettings());
             var scope = _container.BeginDeviceScope(device.Device);
             var modals = new List<object>();
             var dashboard = WithFields<DeviceDashboardViewModel>(("_operationService", scope.Resolve<IOperationService>()),
@@ -108,8 +99,8 @@ namespace Tests.Express
         {
             var device = await AddAttachedDeviceAsync(_container.Resolve<Dorleren.Omt.Express.Repositories.IDeviceRepository>());
             // The device is gone just as the tab asks for its drive info.
-            var operations = new Calls(typeof(IOperationService), ("StartGetDriveInfo", args => throw new IOException("Device is not connected")));
-            var tab = WithFields<UtilitiesTabViewModel>(("m_device", device), ("m_operationService", operations.GetTransparentProxy()));
+            var operations = Answers.Of<IOperationService>(("StartGetDriveInfo", (Func<object[], object>)(args => throw new IOException("Device is not connected"))));
+            var tab = WithFields<UtilitiesTabViewModel>(("m_device", device), ("m_operationService", operations));
             var faults = new FaultsKept();
             var before = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(faults);
@@ -135,10 +126,10 @@ namespace Tests.Express
                     .Invoke(step, new object[] { new Dorleren.Omt.Service.Subscription.DeviceChangedMessage(inserted, removed) });
             RestartDeviceViewModel restart = null;
             // The device goes away while the eject call is still awaited.
-            var devices = new Calls(typeof(IDeviceService), ("GetAttachedDeviceAsync", args => Task.FromResult(unit)),
-                ("EjectAsync", args => Changed(restart, null, new[] { unit }).ContinueWith(t => true)));
+            var devices = Answers.Of<IDeviceService>(("GetAttachedDeviceAsync", Task.FromResult(unit)),
+                ("EjectAsync", (Func<object[], object>)(args => Changed(restart, null, new[] { unit }).ContinueWith(t => true))));
             restart = WithFields<RestartDeviceViewModel>(("<Device>k__BackingField", Answers.Of<IClientDevice>(("UnitId", HubUnit), ("Device", unit), ("Capabilities", Answers.Of<ICapabilities>()))),
-                ("<IsAutomaticRestart>k__BackingField", true), ("m_deviceService", devices.GetTransparentProxy()));
+                ("<IsAutomaticRestart>k__BackingField", true), ("m_deviceService", devices));
 
             var run = (Task)typeof(RestartDeviceViewModel).GetMethod("OnRunAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(restart, new object[] { default(CancellationToken) });
             // It comes back once it has restarted.
@@ -161,37 +152,6 @@ namespace Tests.Express
             }
 
             return made;
-        }
-
-        /// <summary>An object of an interface whose named methods answer by the given functions of their arguments (a throw is the call's), the others their type's default; it keeps the calls made.</summary>
-        private sealed class Calls : RealProxy
-        {
-            private readonly Dictionary<string, Func<object[], object>> _answers;
-
-            public Calls(Type type, params (string Name, Func<object[], object> Answer)[] answers)
-                : base(type)
-            {
-                _answers = answers.ToDictionary(a => a.Name, a => a.Answer);
-            }
-
-            public List<IMethodCallMessage> Made { get; } = new List<IMethodCallMessage>();
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                Made.Add(call);
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                try
-                {
-                    var result = _answers.TryGetValue(call.MethodName, out var answer) ? answer(call.Args)
-                        : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                    return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-                }
-                catch (Exception e)
-                {
-                    return new ReturnMessage(e, call);
-                }
-            }
         }
 
         /// <summary>A synchronization context that runs what is posted to it at once and keeps what that throws, as the window's dispatcher reports an unhandled fault.</summary>
