@@ -74,10 +74,7 @@ namespace Tests.Service
         {
             var (device, update) = await ListedDeviceAndItsUpdateAsync();
             await DeviceServiceTests.DisconnectAsync("service");
-            for (var i = 0; i < 100 && await _container.Resolve<IDeviceService>().GetAttachedDeviceAsync(ListedUnit) != null; i++)
-            {
-                await Task.Delay(50);
-            }
+            await WaitForDetachedDeviceAsync(ListedUnit);
 
             // The operation as the container builds it, keeping the software updates that it starts.
             var softwareFactory = _container.Resolve<Func<SoftwareOperationRequest, UpdateSoftwareOperation>>();

@@ -111,6 +111,15 @@ namespace Tests.Service
             return device;
         }
 
+        /// <summary>Returns once the device service no longer lists the unit (or after five seconds).</summary>
+        private async Task WaitForDetachedDeviceAsync(uint unit)
+        {
+            for (var i = 0; i < 100 && (await _container.Resolve<IDeviceService>().GetAttachedDevicesAsync()).Any(d => d.UnitID == unit); i++)
+            {
+                await Task.Delay(50);
+            }
+        }
+
         [Fact]
         public void EveryServiceRegisteredAsOneInstanceResolves()
         {
@@ -138,10 +147,7 @@ namespace Tests.Service
 
             // The device goes away between the update check and the install.
             await DeviceServiceTests.DisconnectAsync("service");
-            for (var i = 0; i < 100 && (await _container.Resolve<IDeviceService>().GetAttachedDevicesAsync()).Any(d => d.UnitID == ListedUnit); i++)
-            {
-                await Task.Delay(50);
-            }
+            await WaitForDetachedDeviceAsync(ListedUnit);
 
             var token = operations.StartSoftwareUpdate(new UpdateSoftwareRequest { Device = device, Update = update, FailOnDisconnectedDevice = true }).Token;
 
