@@ -229,13 +229,15 @@ namespace Operations.Map
                 {
                     await UninstallMapFilesAsync(map, StorageLocation.Internal);
 
-                    lock (TheResult) TheResult.WithSuccess(new MapSuccess(map));
+                    lock (TheResult) if (!TheResult.HasError<MapStepError>(i => i.Map == map))
+                        TheResult.WithSuccess(new MapSuccess(map));
                 }
 
                 foreach (var map in _maps.Where(i => i.MapAction == MapAction.UninstallRemovable))
                 {
                     await UninstallMapFilesAsync(map, StorageLocation.Sd);
-                    lock (TheResult) TheResult.WithSuccess(new MapSuccess(map));
+                    lock (TheResult) if (!TheResult.HasError<MapStepError>(i => i.Map == map))
+                        TheResult.WithSuccess(new MapSuccess(map));
                 }
 
                 // Both run on thread-pool threads at the same time and share TheResult and the map
