@@ -63,6 +63,22 @@ namespace Tests.Operations
             Assert.False(await manager.FileExistsAsync("old.img"));
         }
 
+        [Fact]
+        public async Task AnUninstallWhoseFileCannotBeDeletedIsReportedAsFailed()
+        {
+            DeviceServiceTests.WriteVirtualDevice("trail", DeviceXmlSample.Xml, 3912345678, ("old.img", 10000));
+            var subscriptions = new SubscriptionService();
+            using var service = DeviceServiceTests.CreateService(subscriptions);
+            var device = await DeviceServiceTests.StartAndFindAsync(service, 3912345678);
+            // The device refuses to delete a file with no name.
+            var map = new UniversalMapRequest(new UniversalMap { DisplayName = "old", FilesToRemove = new[] { new FileToRemove { FileName = "" } } }, null, MapAction.UninstallInternal);
+
+            using var operation = new UniversalMapUpdateOperation(service, _fixture.Container.Resolve<IDownloadManager>(), new FileSystem(), new NoUnlocks(), new NoUnlocks(), subscriptions, device, new[] { map });
+            await operation.RunAsync();
+
+            Assert.Equal(OperationStatus.Failed, operation.Status);
+        }
+
         /// <summary>Activation that unlocks nothing, as for maps that need no unlock; nothing is tracked.</summary>
         private sealed class NoUnlocks : IUniversalMaps, AnalyticsApi.IAnalyticsProvider
         {
