@@ -167,6 +167,10 @@ namespace DeviceManagement.LibMtp
                                 {
                                     parent.Children[filename] = new MtpNode(fileT->item_id, parent.Id, parent.StorageId, filename, Path.Combine(parent.Path, filename), size, fileT->filetype);
                                 }
+                                else
+                                {
+                                    throw new LibMtpException("Failed to send " + path, _handle);
+                                }
                             }
                         }
                         finally
@@ -177,7 +181,7 @@ namespace DeviceManagement.LibMtp
                     return;
                 });
 
-                return clientPipe;
+                return new MtpPipeStream(clientPipe, sendFromFdTask);
             }
         }
 
@@ -513,16 +517,21 @@ namespace DeviceManagement.LibMtp
             var serverPipe = new AnonymousPipeServerStream(PipeDirection.Out, HandleInheritability.Inheritable);
             var clientPipe = new AnonymousPipeClientStream(PipeDirection.In, serverPipe.ClientSafePipeHandle);
 
-            Task.Run(() =>
+            var transfer = Task.Run(() =>
             {
                 using (lockTransfer ? _lock.Lock() : null)
-                    Mtp.LIBMTP_Get_File_To_File_Descriptor(_handle, fileId, serverPipe.SafePipeHandle.DangerousGetHandle().ToInt32(), null, IntPtr.Zero);
+                {
+                    var result = Mtp.LIBMTP_Get_File_To_File_Descriptor(_handle, fileId, serverPipe.SafePipeHandle.DangerousGetHandle().ToInt32(), null, IntPtr.Zero);
 
-                // Dispose server pipe so that Read operations to client pipe end immediately
-                serverPipe.Dispose();
+                    // Dispose server pipe so that Read operations to client pipe end immediately
+                    serverPipe.Dispose();
+
+                    if (result != 0)
+                        throw new LibMtpException("Failed to read file " + fileId, _handle);
+                }
             });
 
-            return clientPipe;
+            return new MtpPipeStream(clientPipe, transfer);
         }
 
         private MtpNode CreateDirectory(string path, StorageLocation storageLocation)
