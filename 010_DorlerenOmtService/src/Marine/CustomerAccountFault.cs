@@ -25,11 +25,11 @@ namespace Dorleren.Omt.Service.Marine
         /// <summary>
         /// Construct a new CustomerAccountFault
         /// </summary>
-        /// <param name="status">Not none</param>
+        /// <param name="status">Not Normal</param>
         public CustomerAccountFault(CustomerAccountCode status)
         {
-            // None is rejected, so a fault always carries an actual error code.
-            if (status == CustomerAccountCode.None)
+            // Normal is rejected, so a fault always carries an actual error code.
+            if (status == CustomerAccountCode.Normal)
                 throw new ArgumentException(string.Format("{0} must be an error code", status));
             // Read-only after construction.
             m_status = status;

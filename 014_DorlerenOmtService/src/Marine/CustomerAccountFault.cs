@@ -5,7 +5,7 @@ namespace Dorleren.Omt.Service.Marine
         readonly CustomerAccountCode m_status;
         public CustomerAccountCode AccountStatus { get { return this.m_status; } }
         /// <summary>
-        /// None is rejected because a fault must always carry an actual error code.
+        /// Normal is rejected because a fault must always carry an actual error code.
         /// </summary>
         public CustomerAccountFault(CustomerAccountCode status)
         {
