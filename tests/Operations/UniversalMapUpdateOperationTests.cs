@@ -66,7 +66,7 @@ namespace Tests.Operations
         [Fact]
         public async Task AnUninstallWhoseFileCannotBeDeletedIsReportedAsFailed()
         {
-            DeviceServiceTests.WriteVirtualDevice("trail", DeviceXmlSample.Xml, 3912345678, ("old.img", 10000));
+            DeviceServiceTests.WriteVirtualDevice("trail", DeviceXmlSample.Xml, 3912345678);
             var subscriptions = new SubscriptionService();
             using var service = DeviceServiceTests.CreateService(subscriptions);
             var device = await DeviceServiceTests.StartAndFindAsync(service, 3912345678);
